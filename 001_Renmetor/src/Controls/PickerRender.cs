@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Renmetor.Controls
+{
+    public class PickerRender : Picker
+    {
+        public PickerRender()
+        {
+        }
+    }
+}

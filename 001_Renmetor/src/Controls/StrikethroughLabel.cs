@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Renmetor.Controls
+{
+    public class StrikethroughLabel : Label
+    {
+        public StrikethroughLabel() : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,300 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ComponentModel;
+using Xamarin.Forms;
+using Renmetor.InterFaces;
+using Renmetor.Modelo;
+using System.Net.Http;
+using ModernHttpClient;
+using Newtonsoft.Json;
+using MvvmHelpers;
+using System.Collections.ObjectModel;
+using FreshMvvm;
+using Renmetor.Pages;
+using Renmetor.ModelView;
+using Renmetor.PageModels.History;
+using Renmetor.PageModels.Order;
+using Plugin.Messaging;
+using Renmetor.Helpers;
+using Renmetor.Datos;
+using Renmetor.Pages.ContentViews.PopupView;
+using Renmetor.Pages.Carousel;
+using Rg.Plugins.Popup.Pages;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Renmetor.Modelo.SQL;
+using Plugin.Permissions.Abstractions;
+using Renmetor.Pages.ContentViews.UserController;
+using Xamarin.Forms.Xaml;
+using Microsoft.AppCenter.Crashes;
+using Renmetor.Pages.ContentViews.Configuration;
+using Rg.Plugins.Popup.Services;
+using Plugin.Media.Abstractions;
+using Plugin.Media;
+using Xamarin.Auth;
+using Renmetor.Models.Partner;
+using Humanizer;
+using Plugin.Settings;
+using Renmetor.ValueConverters;
+using Renmetor.Pages.ContentViews;
+using Xamarin.Essentials;
+
+using CarouselView.FormsPlugin.Abstractions;
+
+using ImageCircle.Forms.Plugin.Abstractions;
+using Renmetor.Helpers.Partner;
+using Xamarin.Forms.PlatformConfiguration;
+
+namespace Renmetor.PageModels.Tablet
+{
+    public partial class MainTabletPageModel : BasePageModel
+    {
+        private async void ValidarDescuentoAsync(int id)
+        {
+            try
+            {
+                genCategory = "Line";
+                var catalogo = ArbolCatalogo
+                    .Where(x => x.categoria.Equals(StringResources.OPTION_COSTS_DESCUENTOS_LBL1))
+                    .Select(c => c.genCatalogoId);
+
+                var s = listCategoryOne
+                    .Where(c => catalogo.Contains(c.genCatalogoId));
+
+                if (s.Count() > 0)
+                {
+                    CategorySelected = s.FirstOrDefault().Linea;
+                    listViewProduct.FlowItemsSource = s.OrderBy(a => a.sortId).ToList();
+
+                    quantityItem = listCategoryOne
+                        .Where(c => catalogo.Contains(c.genCatalogoId))
+                        .Count();
+
+                    menuCategory = false;
+
+                    if (IsMain)
+                    {
+                        IsMain = false;
+                        IsLarge = false;
+                        IsDetail = false;
+                        IsMedium = true;
+                    }
+
+                    await PopupNavigation.Instance.PopAsync(true);
+                }
+                else
+                {
+                    var popup = new MessageBox("belneren_basic_icons_attention", MessageSearchWithOutItems, "belneren_basic_icons_line_arrow_right");
+                    await popup.Show();
+                }
+            }
+            catch (Exception ex)
+            {
+                var popup = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout, "belneren_basic_icons_line_arrow_right");
+                await popup.Show();
+
+                Crashes.TrackError(ex);
+            }
+        }
+        private async void SelectProductsTablet(string type)
+        {
+            try
+            {
+                if (status == 0)
+                {
+                    status = 1;
+                    pullcontrol = this.CurrentPage.FindByName<Refractored.XamForms.PullToRefresh.PullToRefreshLayout>("pullcontrol");
+                    if (type == "1")
+                    {
+                        UserDialogs.Instance.ShowLoading(wait_info_product, MaskType.Black);
+                    }
+                    else
+                    {
+                        IsDisconect = false;
+                        IsRefresh = true;
+                    }
+                    var countShoppincart = 0;
+                    countShoppincart = db.GetList<ShoppingCar>(item => item.tenantId == customer.tenantId && item.accountId == customer.accountId).Count();
+                    if (!shoppingCarItem.Equals(countShoppincart) && shoppingCarItem > 0)
+                    {
+                        var isask = false;
+                        if (Constants.tenantData == 104)
+                        {
+                            MessageBoxQuestion cart = new MessageBoxQuestion(question_shoppincar_confirm_message);
+                            isask = await cart.Show();
+                        }
+                        else
+                        {
+                            MessageBoxQuestion cartmessage = new MessageBoxQuestion(QUESTION_REFRESH);
+                            isask = await cartmessage.Show();
+                        }
+
+                        if (isask)
+                        {
+                            if (type == "1")
+                            {
+                                UserDialogs.Instance.HideLoading();
+                            }
+                            else
+                            {
+                                Device.BeginInvokeOnMainThread(() =>
+                                {
+                                    IsRefresh = false;
+                                    pullcontrol.IsRefreshing = false;
+                                });
+                            }
+
+                            AddItemInShoppingCar();
+                            if (userConnected.isGuest)
+                            {
+                                await CoreMethods.PushPageModel<LoginGuestPageModel>(new CheckOut()
+                                {
+                                    ProductSelected = listCategoryOne.Where(a => !a.amount.Equals(DOUBLE0)).ToList(),
+                                    ProductList = listCategoryOne.ToList(),
+                                    CustomerInfo = customer,
+                                    validateIsGuest = true
+                                });
+                            }
+                            else
+                            {
+                                await CoreMethods.PushPageModel<CheckoutCatalogoPageModel>(new CheckOut()
+                                {
+                                    ProductSelected = listCategoryOne.Where(a => !a.amount.Equals(DOUBLE0)).ToList(),
+                                    ProductList = listCategoryOne.ToList(),
+                                    CustomerInfo = customer,
+                                });
+                            }
+                            status = 0;
+                            return;
+                        }
+                    }
+
+                    if (await conexion.CheckConnect())
+                    {
+                        InfoItems itemsInfo = await listFill.FillItemFromRefresh(customer, userConnected, db, isShowItemCode);
+
+                        listCategoryOne = new ObservableCollection<Orden>(itemsInfo.ListOrden.OrderBy(x => x.sortId));
+                        _ = Task.Run(() =>
+                        {
+                            if (userConnected.isGuest)
+                            {
+                                MigrateProductsToGuest();
+                            }
+                        });
+
+                        SearchText = "";
+                        genCategory = null;
+                        CategorySelected = TODOS_FILTRO;
+                        listViewProduct.FlowItemsSource = listCategoryOne;
+                        categoryProducts = listCategoryOne
+                         .Where(a => !a.amount.Equals(DOUBLE0))
+                         .OrderBy(a => int.Parse(a.Category.OrderingPop))
+                         .GroupBy(a => a.parcatalogoid).ToList();
+
+                        if (itemsInfo.ResultConfig != null)
+                        {
+                            listConfig = db.GetList<vw_Config>(a => a.active == true && a.tenantId == userConnected.tenantId);
+                            LogoSplash = objectFill.FillLogoSplash(db, userConnected);
+                            TitleHeader = Main;
+                            TitleHeaderMain = Main;
+                            GetInfoUser();
+                            SetTitle();
+
+                            body.Children.Clear();
+
+                            CreateBanner();
+                            CreateView();
+                        }
+                        ValidarCategorias(body);
+
+
+                        categoryProduct = stringAll;
+                        quantityItem = listCategoryOne.Count;
+                        balance = promotion.calcularBalance(listCategoryOne);
+                        shoppingCarItem = ShoppingCarItem();
+                        isPending = shoppingCarItem > 0;
+
+                        status = 0;
+                        if (type == "1")
+                        {
+                            UserDialogs.Instance.HideLoading();
+                        }
+                        else
+                        {
+                            IsRefresh = false;
+                            pullcontrol.IsRefreshing = false;
+                        }
+                        IsRefresh = false;
+                        pullcontrol.IsRefreshing = false;
+                        GC.Collect();
+                    }
+                    else
+                    {
+                        if (type == "1")
+                        {
+                            var accept = await CoreMethods.DisplayAlert(stringTitleMessage, VALIDATE_CONEXION, OPEN_BROWSER, stringCancel);
+                            if (accept)
+                            {
+                                Device.OpenUri(new Uri("https://www.google.com/"));
+                            }
+                            UserDialogs.Instance.HideLoading();
+                        }
+                        else
+                        {
+                            IsDisconect = true;
+                            Device.BeginInvokeOnMainThread(() =>
+                            {
+                                IsRefresh = false;
+                                pullcontrol.IsRefreshing = false;
+                            });
+                        }
+                        status = 0;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ValidarCategorias(body);
+                if (type == "1")
+                {
+                    UserDialogs.Instance.HideLoading();
+                }
+                else
+                {
+                    IsRefresh = false;
+                    pullcontrol.IsRefreshing = false;
+                }
+                status = 0;
+                Crashes.TrackError(ex);
+                GC.Collect();
+            }
+        }
+        private async void ReturntoMainProducts()
+        {
+            if (status == 0)
+            {
+                status = 1;
+                ViewListBy(Main);
+                visibleReturntoMain = false;
+                status = 0;
+            }
+        }
+
+        private async void SelectCategories()
+        {
+            if (status == 0)
+            {
+                status = 1;
+                await PopupNavigation.Instance.PushAsync(new CategoriesViewTablet(allcategories, SearchDepartment,
+                DepartamentoCommand, db, userConnected, new List<bool>() { filterSpecial },
+                ChangeFilterStatusCommand));
+                status = 0;
+            }
+        }
+        private async void SelectOrder(string option)
+        {
+            await ChangeProductFilter(option);
+        }
+    }
+}

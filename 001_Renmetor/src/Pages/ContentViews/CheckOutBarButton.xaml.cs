@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace Renmetor.Pages.ContentViews
+{
+    public partial class CheckOutBarButton  : ContentView
+    {
+        public CheckOutBarButton()
+        {
+            InitializeComponent();
+        }
+    }
+}

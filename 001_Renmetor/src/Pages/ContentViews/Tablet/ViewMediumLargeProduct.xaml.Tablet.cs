@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Renmetor.Pages.ContentViews.Tablet
+{
+    [XamlCompilation (XamlCompilationOptions.Compile)]
+    public partial class ViewMediumLargeProduct : ContentView
+    {
+        public ViewMediumLargeProduct ()
+        {
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using FreshMvvm;
+using DLToolkit.Forms.Controls;
+using Renmetor.Utils;
+using Renmetor.PageModels;
+using Renmetor.Models;
+using Renmetor.Services;
+using Renmetor.Controls;
+using Renmetor.Controls.TemplatesCell;
+
+namespace Renmetor.Pages.ContentViews.Template
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ViewDetailItem : ContentView
+    {
+        public object ParentContext { get; set; }
+        public static readonly BindableProperty ParentContextProperty =
+                BindableProperty.Create(
+                                        nameof(ParentContext),
+                                        typeof(object),
+                                        typeof(ViewDetailItem),
+                                        null,
+                                        BindingMode.OneWay,
+                                        null,
+                                        OnParentContextPropertyChanged);
+
+    }
+}

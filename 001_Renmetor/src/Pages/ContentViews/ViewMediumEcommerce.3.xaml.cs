@@ -1,0 +1,17 @@
+using Renmetor.Services;
+using Renmetor.ViewModels;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Renmetor.Pages.ContentViews
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ViewMediumEcommerce : ContentView
+    {
+        public ViewMediumEcommerce()
+        {
+            InitializeComponent();
+        }
+    }
+}

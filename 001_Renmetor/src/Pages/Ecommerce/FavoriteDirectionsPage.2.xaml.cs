@@ -1,0 +1,20 @@
+using CarouselView.FormsPlugin.Abstractions;
+using Renmetor.Controls;
+using Renmetor.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Renmetor.Pages.Ecommerce
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FavoriteDirectionsPage : ContentPage
+    {
+        public FavoriteDirectionsPage()
+        {
+            InitializeComponent();
+			var vm = new FavoriteDirectionViewModel();
+            BindingContext =vm;
+        }
+
+	}
+}

@@ -1,0 +1,21 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Renmetor.Pages.Ecommerce
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ListAddressPage : ContentPage
+    {
+        public ListAddressPage()
+        {
+            InitializeComponent();
+
+            NavigationPage.SetHasNavigationBar(this, false);
+            BackgroundColor = Color.White;
+
+            ListAddress.ItemSelected += (sender, e) => {
+            ((ListView)sender).SelectedItem = null; // de-select the row
+            };
+        }
+    }
+}

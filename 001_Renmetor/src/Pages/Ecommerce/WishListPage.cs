@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Renmetor.Pages.Ecommerce
+{
+	public partial class WishListPage : ContentPage
+	{
+	}
+}

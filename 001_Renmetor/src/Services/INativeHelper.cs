@@ -1,0 +1,7 @@
+namespace Renmetor.Services
+{
+    public interface INativeHelper
+    {
+        void CloseApp();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Renmetor.Services
+{
+    public interface IScreenshotManager
+    {
+        Task<byte[]> CaptureAsync();
+    }
+}
