@@ -6,7 +6,6 @@ using Microsoft.AppCenter.Crashes;
 using Microsoft.AppCenter.Analytics;
 using System.Threading.Tasks;
 using Microsoft.AppCenter.Push;
-using Renmetor.Services.Repository;
 using Renmetor.Helpers;
 using Xamarin.Forms.Maps;
 using Renmetor.Pages;

@@ -17,7 +17,6 @@ using FreshMvvm;
 using Microsoft.AppCenter.Push;
 using Plugin.SecureStorage;
 using Renmetor.Services;
-using ModelItem = Renmetor.Modelo.Product;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

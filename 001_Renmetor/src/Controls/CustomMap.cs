@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Renmetor.ModelView;
-using Renmetor.Views;
 using Xamarin.Forms.GoogleMaps;
 
 namespace Renmetor.Controls

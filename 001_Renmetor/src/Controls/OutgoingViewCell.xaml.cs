@@ -7,7 +7,7 @@ using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 namespace Renmetor.Controls
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class OutgoingViewCell : ViewCell
+    public partial class OutgoingViewCell : Xamarin.Forms.ViewCell
 	{
 		public OutgoingViewCell ()
 		{

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Renmetor.ViewModels;
 using System.Linq.Expressions;
 
 namespace Renmetor.Controls

@@ -3,7 +3,6 @@ using Renmetor.Helpers;
 using System.Globalization;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Pages;
-using Renmetor.Popup;
 using Renmetor.Modelo.SQL;
 
 using Xamarin.Forms;

@@ -7,7 +7,6 @@ using Renmetor.PageModels;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.Services;
-using Renmetor.Validators;
 using Renmetor.Datos;
 using System;
 using System.Collections;

@@ -4,7 +4,7 @@ using System.Linq;
 using Renmetor.Modelo;
 namespace Renmetor.Helpers
 {
-    public class FillList
+    public partial class FillList
     {
         public List<ItemList> GetOrdenProduct(List<Modelo.SQL.vw_itemByTenant> products,
                                               IEnumerable<Modelo.SQL.vw_PriceList> listPrice_customer,

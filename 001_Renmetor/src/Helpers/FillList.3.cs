@@ -1,25 +1,12 @@
 using DLToolkit.Forms.Controls;
-using SyrovoMobile.Modelo;
-using Renmetor.Helpers.RestApi;
 using Renmetor.Modelo;
-using Renmetor.Modelo.DocumentosModel;
-using Renmetor.Modelo.FormulariosModel;
-using Renmetor.Modelo.OdataOffline;
-using Renmetor.Modelo.TripModels;
 using Renmetor.Services;
-using Renmetor.Views;
-using Renmetor.Views.ClienteHomeTabbedPages;
-using Renmetor.Views.TripsViews;
-using Renmetor.Maps.ViewModels;
-using Renmetor.Views.LocationViews;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
-using Renmetor.Resources;
-using WpCommon;
 using SignaturePad.Forms;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -29,11 +16,8 @@ using System.Net.Http;
 using Acr.UserDialogs.Infrastructure;
 using Acr.UserDialogs;
 using Humanizer;
-using Renmetor.Views.ClienteHomeTabbedPages.PresupuestoViews;
-using Renmetor.Views.PricingViews;
 using Plugin.Settings;
 using CarouselView.FormsPlugin.Abstractions;
-using Renmetor.Views.ClienteHomeTabbedPages.OrdenesViews;
 
 namespace Renmetor.Helpers
 {

@@ -4,11 +4,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Renmetor.Datos;
-using Renmetor.Menssage;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
-using Renmetor.ViewModel;
 
 namespace Renmetor.Helpers
 {

@@ -13,7 +13,7 @@ using Xamarin.Forms;
 
 namespace Renmetor.Helpers
 {
-    public class FillList
+    public partial class FillList
     {
         public ObservableCollection<Renmetor.ModelView.Orden> Fill_Orden(List<ordenModel> products, clienteModel customer, UserLog userConnected, bool isShowCode)
         {

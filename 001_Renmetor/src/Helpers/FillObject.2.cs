@@ -16,5 +16,17 @@ namespace Renmetor.Helpers
             }
             return LogoRenmetor.parameter;
         }
+
+        // The company logo: the image (URL or base64) that the SM109 setting ("LogoRenmetor" above) holds.
+        public Xamarin.Forms.ImageSource FillLogoSplash(DataAcces db, UserLog userConnected)
+        {
+            return convertToImage(FillMainTitle(db, userConnected));
+        }
+
+        public Xamarin.Forms.ImageSource FillLogoSplash2(System.Collections.Generic.List<Renmetor.Modelo.SQL.vw_Config> listConfig)
+        {
+            var logo = listConfig?.Find(config => config.code.Equals("SM109"));
+            return convertToImage(logo == null ? "Calrenor" : logo.parameter);
+        }
     }
 }

@@ -8,15 +8,12 @@ using ModernHttpClient;
 using System.Threading.Tasks;
 using Renmetor.Services;
 using Xamarin.Forms;
-using Renmetor.Tools;
-using Renmetor.Modelo.SQL.Request;
 using Renmetor.ModelView;
 using Plugin.SecureStorage;
 using System.IO;
 using ZXing.Net.Mobile.Forms;
 using Renmetor.Datos;
 using Renmetor.ModelView.Integrations;
-using Renmetor.ModelView.Helper;
 
 namespace Renmetor.Helpers
 {

@@ -5,7 +5,6 @@ using Renmetor.Datos;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.Services;
-using Renmetor.Views;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Plugin.SecureStorage;
@@ -26,7 +25,7 @@ namespace Renmetor.Helpers
 {
     public class MainEcommerceHelpers
     {
-        public void ScrolledBanners(CarouselView Carousel)
+        public void ScrolledBanners(Xamarin.Forms.CarouselView Carousel)
         {
             // This only covers scheduling the timer. An exception thrown later inside the tick
             // callback is not caught here.

@@ -1,10 +1,7 @@
-using Renmetor.Data;
 using Renmetor.Datos;
 using Renmetor.Modelo;
 using Renmetor.Modelo.BELNEREN;
-using Renmetor.Modelo.Sage;
 using Renmetor.Modelo.SQL;
-using Renmetor.Presentador;
 using Renmetor.Services;
 using System;
 using System.Collections.Generic;

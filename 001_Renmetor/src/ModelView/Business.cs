@@ -1,5 +1,4 @@
 using Renmetor.Modelo;
-using Renmetor.Modelo.Base;
 using Renmetor.Modelo.SQL;
 using System;
 using System.Collections.Generic;

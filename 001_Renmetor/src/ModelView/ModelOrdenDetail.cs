@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
-using Xamarin.CustomControls.WrapRepeaterView;
 
 namespace Renmetor.ModelView
 {

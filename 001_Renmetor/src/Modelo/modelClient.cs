@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Renmetor.Modelo;
-using Renmetor.Modelo.Base;
 using Renmetor.Modelo.SQL;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using FreshMvvm;
 using Plugin.SecureStorage;
 using Renmetor.Helpers;
-using Renmetor.Languages.Interface;
 using Renmetor.Language;
 using Renmetor.Modelo;
 using System;
@@ -673,6 +672,10 @@ namespace Renmetor.PageModels
         }
 
         #region Methods
+        public ImageSource FillImage()
+        {
+            return fill_object.FillLogoSplash(db, userConnected);
+        }
         public ImageSource ConvertImage(string base64)
         {
             Uri uri;

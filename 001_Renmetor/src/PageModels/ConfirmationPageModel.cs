@@ -5,14 +5,6 @@ using Newtonsoft.Json;
 using PCLStorage;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
-using Renmetor.Model.Batch;
-using Renmetor.Model.DeliveredBatch;
-using Renmetor.Model.Document;
-using Renmetor.Model.DownloadDocuments;
-using Renmetor.PageModels.Abstract;
-using Renmetor.Services.AppContext;
-using Renmetor.Services.Client;
-using Renmetor.Services.Timestamp;
 using Xamarin.Forms;
 
 namespace Renmetor.PageModels

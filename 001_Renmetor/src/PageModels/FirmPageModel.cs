@@ -1,6 +1,5 @@
 using FreshMvvm;
 using SignaturePad.Forms;
-using Renmetor.DataAccess;
 using Renmetor.ModelView;
 using System;
 using System.IO;

@@ -5,8 +5,6 @@ using Rg.Plugins.Popup.Services;
 using Renmetor.Helpers;
 using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
-using Renmetor.PageModels.NCNP;
-using Renmetor.PageModels.PopUpPageModels;
 using Renmetor.Pages.ContentViews.PopupView;
 using System;
 using System.Linq;

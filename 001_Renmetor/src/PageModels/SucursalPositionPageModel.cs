@@ -1,10 +1,7 @@
 using Renmetor.Datos;
-using Renmetor.Interfaces;
 using Renmetor.Modelo;
 using Renmetor.ModelView;
-using Renmetor.Moldes;
 using Renmetor.Pages;
-using Renmetor.Servicios;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using Renmetor.Utilities;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Essentials;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Renmetor.ViewModels;
 using FreshMvvm;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

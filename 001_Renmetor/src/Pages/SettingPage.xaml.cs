@@ -1,14 +1,10 @@
 using Plugin.Settings;
 using Plugin.DeviceInfo;
-using Renmetor.ViewModels;
 using Xamarin.Forms;
-using Renmetor.Models;
 using Xamarin.Forms.Xaml;
 using Renmetor.Language;
 using Plugin.SecureStorage;
 using Renmetor.Helpers;
-using Renmetor.Models.General;
-using Renmetor.Models.Tenant;
 using FFImageLoading.Svg.Forms;
 using Renmetor.Controls;
 namespace Renmetor.Pages

@@ -2,9 +2,6 @@ using FFImageLoading.Forms;
 using Renmetor.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Renmetor.Effects;
-using Renmetor.Managers;
-using Renmetor.ViewModels;
 namespace Renmetor.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

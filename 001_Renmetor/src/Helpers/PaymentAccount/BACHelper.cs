@@ -4,7 +4,6 @@ using Renmetor.Modelo;
 using Renmetor.Services;
 using Renmetor.ModelView;
 using Xamarin.Forms;
-using Renmetor.Resx;
 
 namespace Renmetor.Helpers.PaymentAccount
 {

@@ -1,4 +1,3 @@
-using App2.Modelo;
 using System;
 
 namespace Renmetor.Modelo.SQL

@@ -1,4 +1,3 @@
-using App2.Modelo;
 using System;
 using System.ComponentModel;
 using Xamarin.Forms;

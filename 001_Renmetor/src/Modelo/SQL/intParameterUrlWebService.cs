@@ -1,4 +1,3 @@
-using App2.Modelo;
 
 namespace Renmetor.Modelo.SQL
 {

@@ -5,7 +5,6 @@ using MvvmHelpers;
 using Renmetor.PageModels.Client;
 using Renmetor.Modelo;
 using System.Collections.ObjectModel;
-using Renmetor.Utilidad;
 using Xamarin.Forms;
 using Plugin.Messaging;
 using Renmetor.Pages.ContentViews.PopupView;

@@ -9,9 +9,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Renmetor.Datos;
 using Renmetor.Modelo;
-using Renmetor.Views.ExtenteView;
 using Rg.Plugins.Popup.Services;
-using Renmetor.Views;
 using Renmetor.ModelView;
 namespace Renmetor.PageModels.Business
 {

@@ -4,8 +4,6 @@ using Acr.UserDialogs;
 using Microsoft.AppCenter.Crashes;
 using Plugin.Settings;
 using Renmetor.Helpers;
-using Renmetor.Helpers.Enums;
-using Renmetor.Models;
 using Renmetor.Modelo;
 using PCLStorage;
 

@@ -6,14 +6,12 @@ using System.Threading.Tasks;
 using FreshMvvm;
 using Microsoft.AppCenter.Crashes;
 using Plugin.Permissions.Abstractions;
-using Renmetor.Core.Utility;
 using Renmetor.Datos;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
 using Renmetor.Pages.ContentViews.PopupView;
 using Renmetor.PageModels.Products;
-using Renmetor.Resources;
 using Xamarin.Forms;
 
 namespace Renmetor.PageModels.Ecommerce

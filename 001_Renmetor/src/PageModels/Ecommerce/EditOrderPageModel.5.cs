@@ -4,25 +4,13 @@ using FreshMvvm;
 using Renmetor.Pages;
 using Renmetor.Pages.Ecommerce;
 using Renmetor.ModelView;
-using Renmetor.Pages.MyAccount;
 using Rg.Plugins.Popup.Pages;
-using Renmetor.Pages.Locations;
 using Renmetor.Controls;
-using Renmetor.Models;
-using Renmetor.Pages.Register;
-using Renmetor.Repository;
 using PCLStorage;
 using Renmetor.Pages.ContentViews.PopupView;
 using Plugin.Settings;
 using Rg.Plugins.Popup.Services;
-using Renmetor.Application;
-using Renmetor.Application.Ecommerce.Command;
 using Plugin.Settings.Abstractions;
-using Renmetor.Models.Entidades;
-using Renmetor.Modelo.Tables;
-using Renmetor.Application.Logi.Command;
-using Renmetor.Domain;
-using Renmetor.Modelo.Repositorio;
 
 namespace Renmetor.PageModels.Ecommerce
 {

@@ -5,20 +5,13 @@ using System.Threading.Tasks;
 using Humanizer;
 using Microsoft.AppCenter.Crashes;
 using Rg.Plugins.Popup.Services;
-using Renmetor.ContentPages.EcommercePageFolder.Product;
 using Renmetor.Controls;
 using Renmetor.Datos;
 using Renmetor.Language;
 using Renmetor.Modelo.SQL;
-using Renmetor.Modelo.Utils;
 using Renmetor.ModelView;
-using Renmetor.PageModels.Ecommerce.Product;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.RepoDB;
 using Renmetor.Services;
-using Renmetor.Services.APIs.v1;
-using Renmetor.Services.NuveiPayService;
-using Renmetor.Services.NuveiPayService.Response;
 using Xamarin.Forms;
 
 namespace Renmetor.PageModels.Ecommerce

@@ -9,7 +9,6 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Renmetor;
 using Renmetor.Datos;
-using Renmetor.Globals;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
@@ -18,8 +17,6 @@ using Renmetor.Pages.Ecommerce;
 using Xamarin.Forms;
 using Renmetor.PageModels.Order;
 using Renmetor.PageModels.Products;
-using Renmetor.Pages.ContentViews.Ecommerce;
-using Renmetor.PageModels.Popup;
 using IconFacade = Renmetor.Globals.Fonts.Icons.IconFacade;
 
 namespace Renmetor.PageModels.Ecommerce

@@ -9,7 +9,6 @@ using Microsoft.AppCenter.Crashes;
 using Renmetor.Datos;
 using Renmetor.ModelView;
 using Renmetor.Modelo;
-using Renmetor.Modelo.Constants;
 using Renmetor.Modelo.SQL;
 using Renmetor.Pages.ContentViews.PopupView;
 using Renmetor.PageModels.Order;

@@ -4,8 +4,6 @@ using Renmetor.Modelo;
 using Renmetor.Pages.ContentViews.PopupView;
 using Renmetor.Pages.Ecommerce;
 using Renmetor.Services;
-using Renmetor.Validations;
-using Renmetor.Views;
 using Xamarin.Forms;
 
 namespace Renmetor.PageModels.Ecommerce

@@ -1,12 +1,5 @@
 using FreshMvvm;
-using Renmetor.Model.Entities;
-using Renmetor.Navigation;
-using Renmetor.PageModels.Env;
-using Renmetor.pages.Ecommerce;
-using Renmetor.PageRefresh;
-using Renmetor.PageRefresh.Interfaces;
 using Renmetor.Pages.Ecommerce;
-using Renmetor.Services.Interfaces;
 using System;
 using Xamarin.Forms;
 

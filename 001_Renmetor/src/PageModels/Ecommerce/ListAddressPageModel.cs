@@ -8,10 +8,8 @@ using FreshMvvm;
 
 using Renmetor.Modelo;
 using Renmetor.Helpers;
-using Renmetor.PageModels.User;
 using Renmetor.Modelo.SQL;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Mensajes;
 
 using CarouselView.FormsPlugin.Abstractions;
 

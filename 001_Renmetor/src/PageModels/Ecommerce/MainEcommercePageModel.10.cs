@@ -6,7 +6,6 @@ using Acr.UserDialogs;
 using Renmetor.Controls;
 using Renmetor.Modelo.SQL;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Utils;
 using Xamarin.Forms;
 
 namespace Renmetor.PageModels.Ecommerce

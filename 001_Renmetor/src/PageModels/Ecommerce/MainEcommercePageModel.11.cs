@@ -7,11 +7,9 @@ using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
 using Renmetor.Pages.Ecommerce;
 using Renmetor.Pages.Order;
-using Renmetor.Pages.Tickets;
 using Xamarin.Forms;
 using Renmetor.PageModels.Order;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Validations;
 namespace Renmetor.PageModels.Ecommerce
 {
     public partial class MainEcommercePageModel:BasePageModel

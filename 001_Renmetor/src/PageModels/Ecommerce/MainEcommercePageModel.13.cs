@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Renmetor.ModelView;
-using Renmetor.Layouts.Products;
 using Renmetor.Helpers;
 using Renmetor.PageModels.Products;
 using Renmetor.PageModels.Ecommerce;
-using Renmetor.Locations;
-using Renmetor.PageModels.Locations;
-using Renmetor.Models;
 using Xamarin.Forms;
 using Renmetor.PageModels.Order;
-using Renmetor.PageModels.PreOrders;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 

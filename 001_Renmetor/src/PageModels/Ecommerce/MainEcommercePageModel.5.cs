@@ -12,9 +12,7 @@ using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
 using Renmetor.PageModels.Ecommerce;
 using Renmetor.PageModels.Login;
-using Renmetor.PageModels.Notification;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Resx;
 using Xamarin.Forms;
 
 namespace Renmetor.PageModels.Ecommerce
@@ -79,7 +77,7 @@ namespace Renmetor.PageModels.Ecommerce
 
                     ArbolCatalogo = ((ObservableCollection<vw_Catalogo>)helper_product.CreateViewDeparment(departamento, stringAll, SearchDepartment, DepartamentoCommand, db, userConnected));
 
-                    CreateView();
+                    CreateGridForItems();
 
                     mainHelpers.ScrolledBanners(carouselBanners);
                 }

@@ -4,7 +4,6 @@ using FFImageLoading.Forms;
 using Refractored.XamForms.PullToRefresh;
 using Xamarin.Forms;
 using Renmetor.Services;
-using Renmetor.Clases.Helpers;
 using Renmetor.ModelView;
 using Renmetor.Datos;
 using Renmetor.Modelo;

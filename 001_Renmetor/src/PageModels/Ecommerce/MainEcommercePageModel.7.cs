@@ -18,7 +18,6 @@ using Xamarin.CustomControls;
 using Renmetor.Modelo.SQL;
 using Renmetor.Modelo;
 using Xamarin.Forms.Xaml;
-using Renmetor.Utils;
 
 namespace Renmetor.PageModels.Ecommerce
 {
@@ -35,7 +34,7 @@ namespace Renmetor.PageModels.Ecommerce
         /// Validates the Guest User before let the access to other Views or Register Checker
         /// </summary>
         /// <returns>true if is Valid or false is not valid or the answer was negative.</returns>
-        public async Task<bool> ValidateGuestUserMain()
+        public async Task<bool> ValidateGuest()
         {
             //Validation User type guest
             if (userConnected.isGuest)

@@ -15,14 +15,12 @@ using Renmetor.Datos;
 using Renmetor.ModelView;
 using Renmetor.Modelo;
 using Renmetor.Helpers;
-using Renmetor.Pages.Ecommerce.PopuView;
 using Renmetor.Pages.ContentViews.PopupView;
 using Xamarin.Essentials;
 using Acr.UserDialogs;
 using Renmetor.Pages.ContentViews;
 using Rg.Plugins.Popup.Services;
 using System.Collections.ObjectModel;
-using Renmetor.Helpers.GridColumnanDefinistion;
 using Xamarin.CustomControls;
 using PCLStorage;
 using Refractored.XamForms.PullToRefresh;
@@ -153,7 +151,7 @@ namespace Renmetor.PageModels.Ecommerce
                             body.Children.Clear();
                             CreateBanner();
                         }
-                        CreateView();
+                        CreateGridForItems();
                         ArbolCatalogo = helper_product.CreateViewDeparment(departamento, stringAll, SearchDepartment, DepartamentoCommand, db, userConnected);
                         ValidarCategorias(body);
                         quantityItem = listCategoryOne.Count();

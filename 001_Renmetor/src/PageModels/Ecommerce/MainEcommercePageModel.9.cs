@@ -40,7 +40,7 @@ namespace Renmetor.PageModels.Ecommerce
                 status = 0;
             }
         }
-        public async void SearchCategory()
+        public async void SearchCategoryItems()
         {
             try
             {

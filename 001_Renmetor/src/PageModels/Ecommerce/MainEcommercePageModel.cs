@@ -6,9 +6,7 @@ namespace Renmetor.PageModels.Ecommerce {
     using System.Linq;
     using Renmetor.Controls;
 
-    using Renmetor.CustomCells;
     using Renmetor.Helpers;
-    using Renmetor.Helpers.Cart;
     using System.Collections.ObjectModel;
     using Renmetor.Modelo.SQL;
     using Renmetor.ModelView;

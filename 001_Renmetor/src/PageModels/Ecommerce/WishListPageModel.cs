@@ -7,7 +7,6 @@ using Microsoft.AppCenter;
 using Renmetor.Datos;
 using Renmetor.Helpers;
 using Renmetor.Modelo;
-using Renmetor.Modelo.Extensions;
 using Renmetor.ModelView;
 using Renmetor.PageModels.Order;
 using Renmetor.PageModels.Products;

@@ -9,10 +9,7 @@ using Renmetor.Modelo;
 using Renmetor.ModelView;
 using Renmetor.Services;
 using Renmetor.Datos;
-using Renmetor.NavigationControllers;
 using Renmetor.PageModels.Ecommerce;
-using Renmetor.PageModels.Account;
-using Renmetor.PageModels.Menu;
 using Renmetor.Pages.ContentViews.PopupView;
 using Acr.UserDialogs;
 using Plugin.DeviceInfo;
@@ -38,7 +35,7 @@ namespace Renmetor.PageModels.Login
                     if (await popupsecurity.Show())
                     {
                         UserDialogs.Instance.ShowLoading(WaitInfo, MaskType.Black);
-                        LoginSocial(InfoUser, true);
+                        VALIDATE_USER_TASK(InfoUser, true);
                         return true;
                     }
                     else

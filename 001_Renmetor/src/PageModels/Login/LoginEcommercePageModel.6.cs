@@ -6,18 +6,15 @@ using Xamarin.Auth;
 using Renmetor.Datos;
 using Xamarin.Forms;
 using Acr.UserDialogs;
-using Renmetor.Models;
 using Plugin.SecureStorage;
 using Renmetor.Helpers;
 using Renmetor.Pages.Login;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
-using Renmetor.Models.Mapping;
 using System.Net.Http;
 using Renmetor.Pages.ContentViews;
 using Renmetor.ModelView;
 using Renmetor.Services;
-using Renmetor.UI.Helpers;
 using Renmetor.PageModels.Security;
 
 namespace Renmetor.PageModels.Login
@@ -43,7 +40,7 @@ namespace Renmetor.PageModels.Login
                     {
                         try
                         {
-                            LoginSocial(_infoSocial);
+                            VALIDATE_USER_TASK(_infoSocial, false);
                         }
                         catch (Exception exc)
                         {
@@ -80,7 +77,7 @@ namespace Renmetor.PageModels.Login
                 {
                     try
                     {
-                        await CreateUserFacebook();
+                        await ValidateSocialEmail();
                     }
                     catch (Exception exc)
                     {

@@ -8,11 +8,9 @@ using Xamarin.Forms;
 
 namespace Renmetor.PageModels.Login
 {
-                public class LoginEcommercePageModel : BasePageModel
+                public partial class LoginEcommercePageModel : BasePageModel
                 {
                     #region bool
-                    public bool IsSocialConfig { get; set; }
-                    public bool IsGuestConfig { get; set; }
                     bool demo;
                     bool conex;
 
@@ -109,9 +107,6 @@ namespace Renmetor.PageModels.Login
             FillObject fill = new FillObject ();
 
             #region Buttons config
-
-            public bool IsActiveCreateUser { get; set; }
-            public bool IsActiveChangePassword { get; set; }
         #endregion
         public LoginEcommercePageModel()
         {
@@ -126,65 +121,12 @@ namespace Renmetor.PageModels.Login
                             }                                            
                             });
 
-             LoginCommand=new Command (async() => {
-                        
-
-                        if (!validate.Connection ()) {
-                            await CoreMethods.DisplayAlert ("ERROR", "Debe tener una conexión activa para continuar", "Aceptar");
-                            return;
-                        }
-                        user = validate.UserLogin ();
-                        await LoadFromUrlSupplier (user);
-                    });
-            CreateUserCommand = new Command (async() => {
-                        try {
-                            await CoreMethods.PushPageModel<SignupEcommercePageModel> ();
-                        }catch(Exception ex){
-                            if (debug)
-                                Debug.Write ("LoginPageModel CreateUserCommand " + ex);
-                            string message= getMessage (ex);
-                            await CoreMethods.DisplayAlert ("ERROR",message,"Aceptar");
-                        }
-                    });
-            GuestCommand = new Command (async() => {
-                            });
-
-                    LoginActionCommand = new Command<string>(async (parameter) => { 
-                        
-                        if (!validate.Connection ())
-                        {
-                            await CoreMethods.DisplayAlert("ERROR", "Debe tener una conexión activa para continuar", "Aceptar"); return;
-                        }
-                        switch (parameter) { 
-                            case "facebook":
-                                break;
-                            case "google":
-                                break;
-                            default:
-                                break;
-                        }
-                    });
-                    LoginProviderCommand = new Command (async() => {
-                                try {
-                                    await CoreMethods.PushPageModel<SignupEcommercePageModel> ();
-                                }catch(Exception ex){
-                                    if (debug)
-                                        Debug.Write ("LoginPageModel LoginProviderCommand " + ex);
-                                    string message= getMessage (ex);
-                                    await CoreMethods.DisplayAlert ("ERROR",message,"Aceptar");
-                                }
-                            });
-                    RecoveryCommand = new Command (async() => {
-                                try {
-                                    await CoreMethods.PushPageModel<RecoveryPasswordEcommercePageModel> ();
-                                }catch(Exception ex){
-                                    if (debug)
-                                        Debug.Write ("LoginPageModel createRecoveryCommand " + ex);
-                                    string message= getMessage (ex);
-                                    await CoreMethods.DisplayAlert ("ERROR",message,"Aceptar");
-                                }
-                            
-                            });
+            LoginCommand = new Command(LoginEmailAddressCommand);
+            CreateUserCommand = new Command(RegisterCommand);
+            GuestCommand = new Command(ValidateUser);
+            LoginActionCommand = new Command<string>(Init);
+            LoginProviderCommand = new Command(() => Singleton_GetAccountsCompleted(this, null));
+            RecoveryCommand = new Command(RecoveryAccount);
         }
         bool isBusiness;
 
@@ -203,7 +145,5 @@ namespace Renmetor.PageModels.Login
         }
         #endregion
         public int isLogin;
-        public bool isPass { get; set; }
-        public string iconPass { get; set; }
     }
 }

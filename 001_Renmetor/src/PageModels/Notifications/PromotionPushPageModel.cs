@@ -3,16 +3,12 @@ using Xamarin.Forms;
 using FreshMvvm;
 using Renmetor.Modelo;
 using Plugin.Messaging;
-using Renmetor.Settings;
 using Plugin.Settings.Abstractions;
 using Plugin.Settings;
-using Renmetor.PageModels.Administration;
-using Renmetor.PageModels.UserRegistration;
 using Plugin.SecureStorage;
 using Acr.UserDialogs;
 using Renmetor.Helpers;
 using Renmetor.Modelo.SQL;
-using Renmetor.PageModels.Shops;
 using Rg.Plugins.Popup.Services;
 
 namespace Renmetor.PageModels.Notifications

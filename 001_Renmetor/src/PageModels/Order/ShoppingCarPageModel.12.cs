@@ -8,7 +8,6 @@ using Renmetor.Modelo.SQL;
 using Renmetor.PageModels.Ecommerce;
 using Renmetor.PageModels.Tablet;
 using Renmetor.Pages;
-using Renmetor.Pages.ContentViews.ConfirmView;
 using Renmetor.Pages.ContentViews.PopupView;
 using Renmetor.Services;
 using System;

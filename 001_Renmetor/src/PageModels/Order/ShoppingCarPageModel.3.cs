@@ -20,13 +20,11 @@ using Plugin.SecureStorage;
 using Renmetor.ModelView;
 using FreshMvvm;
 using Renmetor.Pages.Order;
-using Renmetor.Pages.VipMenu;
 using Plugin.DeviceInfo;
 using System.Linq.Expressions;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
-using Renmetor.Modelo.ModelView;
 using Rg.Plugins.Popup.Extensions;
 
 namespace Renmetor.PageModels.Order

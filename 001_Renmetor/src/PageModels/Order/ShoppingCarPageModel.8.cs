@@ -12,20 +12,12 @@ using Plugin.Messaging;
 using Plugin.Settings;
 using Rg.Plugins.Popup.Services;
 using Renmetor.Controls;
-using Renmetor.Enum;
 using Renmetor.Helpers;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.Pages;
 using Renmetor.Pages.ContentViews;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Pages.ContentViews.PopupView.ShoppingCar;
-using Renmetor.Pages.ContentViews.ShoppingCar;
-using Renmetor.Provider;
-using Renmetor.Repository.Auth;
-using Renmetor.Repository.DataBase.Base;
-using Renmetor.Repository.DataBase.Catalog;
-using Renmetor.Repository.Order;
 using Xamarin.Forms;
 
 namespace Renmetor.PageModels.Order

@@ -12,35 +12,24 @@ using Renmetor.Pages.Order;
 using Xamarin.Forms;
 using Humanizer;
 using Plugin.SecureStorage;
-using Renmetor.Renmetor.Utils;
 using Renmetor.Controls;
 using ZXing.Net.Mobile.Forms;
 using Xamarin.CustomControls;
-using Renmetor.Modelo.Response;
 using Microsoft.AppCenter.Push;
 using Plugin.Permissions.Abstractions;
 using Renmetor.Modelo.SQL;
 using Plugin.Settings;
-using Renmetor.Databases;
 using Message = FreshMvvm.Message;
-using Renmetor.Modelo.Request;
 using System.Net.Http;
 using FFImageLoading;
 using Acr.UserDialogs;
 using Xamarin.Auth;
-using Renmetor.Classes;
 using Xamarin.Forms.GoogleMaps;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Pages.ContentViews.PopupView.LocationPopup;
 using FFImageLoading.Forms.Platform;
-using Renmetor.Modelo.Dynamic.Response;
-using Renmetor.Modelo.Enums;
-using Renmetor.Modelo.Push;
 using MvvmHelpers;
-using Renmetor.Todo;
-using Renmetor.Modelo.Request_Response.Store;
 
 namespace Renmetor.PageModels.Order
 {

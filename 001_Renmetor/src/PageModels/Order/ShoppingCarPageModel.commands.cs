@@ -1,11 +1,8 @@
 using Acr.UserDialogs;
 using Microsoft.AppCenter.Crashes;
 using Renmetor.Datos;
-using Renmetor.Datos.ModelosServer;
-using Renmetor.Helper;
 using Renmetor.ModelView;
 using Renmetor.Modelo;
-using Renmetor.Modelo.Helper;
 using Renmetor.Pages.ContentViews.PopupView;
 using System;
 using System.Linq;

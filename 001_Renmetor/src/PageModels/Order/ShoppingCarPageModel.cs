@@ -10,18 +10,14 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Plugin.Messaging;
 using Plugin.Permissions.Abstractions;
-using Renmetor.Annotations;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.Helpers;
 using Renmetor.ModelView;
-using Renmetor.Modelo.ModelView;
 using Xamarin.Auth;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using ZXing.Net.Mobile.Forms;
-using Renmetor.Helpers.GoogleMap;
-using Renmetor.PageModels.Card;
 using ActionSheet = Renmetor.PageModels.Card.ActionSheet;
 
 namespace Renmetor.PageModels.Order

@@ -3,7 +3,6 @@ using FreshMvvm;
 using Microsoft.AppCenter.Crashes;
 using Renmetor.Enums;
 using Renmetor.Helpers;
-using Renmetor.Models.SQL;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;

@@ -18,11 +18,9 @@ using System.Xml.Serialization;
 using Renmetor.Pages.Payments;
 using Renmetor.Pages.Ecommerce;
 using Xamarin.Forms;
-using Renmetor.Modelo.DataSyncTabla;
 using Microsoft.AppCenter.Crashes;
 using Renmetor.Modelo.BELNEREN;
 using Renmetor.ModelView.Integrations;
-using Renmetor.Helpers.FillObjects;
 using Renmetor.Modelo.SQL;
 using ContentViews = Renmetor.Pages.ContentViews;
 

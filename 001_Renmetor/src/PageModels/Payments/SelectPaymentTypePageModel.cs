@@ -10,7 +10,6 @@ using Renmetor.Modelo;
 using Renmetor.Helpers;
 using Renmetor.Services;
 using Renmetor.Pages;
-using Renmetor.PageModels.Settings;
 using Renmetor.ModelView;
 using Renmetor.PageModels.Tablet;
 using Renmetor.Modelo.BELNEREN;
@@ -19,7 +18,6 @@ using Acr.UserDialogs;
 using Renmetor.Modelo.SQL;
 using Renmetor.ModelView.Integrations;
 using Renmetor.PageModels.Ecommerce;
-using Renmetor.Pages.ContentViews.Popup;
 using Renmetor.Pages.ContentViews.PopupView;
 
 namespace Renmetor.PageModels.Payments

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Plugin.Media.Abstractions;
 using Plugin.Media;
-using Renmetor.Pages.Rendering;
 using System;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;

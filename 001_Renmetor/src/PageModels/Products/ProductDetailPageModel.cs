@@ -17,7 +17,6 @@ using Renmetor.PageModels.Security;
 using Renmetor.PageModels.Tablet;
 using Renmetor.Pages.ContentViews.PopupView;
 using Renmetor.Services;
-using Renmetor.Helpers.Enum;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using CarouselView.FormsPlugin.Abstractions;

@@ -18,7 +18,6 @@ using Renmetor.PageModels.Security;
 using Renmetor.PageModels.Ecommerce;
 using Renmetor.PageModels.Sucursales;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Resources.Language;
 using Renmetor.Services;
 using System;
 using System.Collections.Generic;

@@ -140,7 +140,7 @@ namespace Renmetor.PageModels.Tablet
         }
 
         //Ordenar
-        async Task OrderListBy(string option)
+        async Task SerachSpecialItems(string option)
         {
             try
             {

@@ -1,12 +1,9 @@
 using System.Linq;
 using Xamarin.Forms;
-using Renmetor.CustomServices;
 using Microsoft.AppCenter.Crashes;
 using Renmetor.Controls;
 using System;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Utils.Extension;
-using Renmetor.Api.Controller;
 
 namespace Renmetor.PageModels.Tablet
 {

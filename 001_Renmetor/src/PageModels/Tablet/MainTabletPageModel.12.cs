@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using FreshMvvm;
-using Renmetor.Services.Interfaces;
 using Renmetor.ModelView;
 using Renmetor.Modelo;
 using Renmetor.Datos;
@@ -11,7 +10,6 @@ using Renmetor.Services;
 using Acr.UserDialogs;
 using Renmetor.Pages.ContentViews.PopupView;
 using Microsoft.AppCenter.Crashes;
-using Renmetor.Pages.Ecommerce.Tablet;
 using Renmetor.PageModels.Ecommerce;
 using Renmetor.PageModels.Order;
 
@@ -20,7 +18,7 @@ namespace Renmetor.PageModels.Tablet
     public partial class MainTabletPageModel : BasePageModel
     {
         #region overrided
-        public override async void Init(object initData)
+        public async void OpenWishList(object initData)
         {
             try
             {

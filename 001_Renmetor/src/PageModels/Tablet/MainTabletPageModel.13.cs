@@ -11,28 +11,19 @@ using Plugin.Messaging;
 using Renmetor.ModelView;
 using System.Threading.Tasks;
 using Renmetor.Helpers;
-using Renmetor.Pages.Generals;
 using Renmetor.Pages.Tablet;
 using Renmetor.Modelo.SQL;
 using Xamarin.Essentials;
-using Renmetor.Pages.MasterDetailPage;
-using Renmetor.Pages.MasterDetailPage.MasterDetail.Cells;
 using DLToolkit.Forms.Controls;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Pages.ContentViews.PopupView.Loader;
 using Renmetor.Pages.ContentViews.Tablet;
 using Microsoft.AppCenter.Crashes;
-using Renmetor.Pages.Carousel;
-using Renmetor.Pages.ContentViews.Tablet.LoyaltyTransition;
 using Plugin.Settings;
 using Messier16.Forms.Controls;
-using Renmetor.Pages.ContentViews.PopupView.GiftCardTransition;
 using Plugin.DeviceInfo;
 using ImageCircle.Forms.Plugin.Abstractions;
 using FFImageLoading.Svg.Forms;
 using FFImageLoading.Forms;
-using Renmetor.Pages.Categories;
-using Renmetor.PageModels.Categories;
 
 namespace Renmetor.PageModels.Tablet
 {

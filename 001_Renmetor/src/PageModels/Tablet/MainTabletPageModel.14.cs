@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using Xamarin.Forms;
-using Renmetor.InterFaces;
 using Renmetor.Modelo;
 using System.Net.Http;
 using ModernHttpClient;
@@ -13,37 +12,30 @@ using System.Collections.ObjectModel;
 using FreshMvvm;
 using Renmetor.Pages;
 using Renmetor.ModelView;
-using Renmetor.PageModels.History;
 using Renmetor.PageModels.Order;
 using Plugin.Messaging;
 using Renmetor.Helpers;
 using Renmetor.Datos;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.Pages.Carousel;
 using Rg.Plugins.Popup.Pages;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Renmetor.Modelo.SQL;
 using Plugin.Permissions.Abstractions;
-using Renmetor.Pages.ContentViews.UserController;
 using Xamarin.Forms.Xaml;
 using Microsoft.AppCenter.Crashes;
-using Renmetor.Pages.ContentViews.Configuration;
 using Rg.Plugins.Popup.Services;
 using Plugin.Media.Abstractions;
 using Plugin.Media;
 using Xamarin.Auth;
-using Renmetor.Models.Partner;
 using Humanizer;
 using Plugin.Settings;
-using Renmetor.ValueConverters;
 using Renmetor.Pages.ContentViews;
 using Xamarin.Essentials;
 
 using CarouselView.FormsPlugin.Abstractions;
 
 using ImageCircle.Forms.Plugin.Abstractions;
-using Renmetor.Helpers.Partner;
 using Xamarin.Forms.PlatformConfiguration;
 
 namespace Renmetor.PageModels.Tablet
@@ -204,7 +196,7 @@ namespace Renmetor.PageModels.Tablet
                             body.Children.Clear();
 
                             CreateBanner();
-                            CreateView();
+                            CreateDepartmentSections();
                         }
                         ValidarCategorias(body);
 
@@ -291,10 +283,6 @@ namespace Renmetor.PageModels.Tablet
                 ChangeFilterStatusCommand));
                 status = 0;
             }
-        }
-        private async void SelectOrder(string option)
-        {
-            await ChangeProductFilter(option);
         }
     }
 }

@@ -8,7 +8,6 @@ using Renmetor.Controls;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Renmetor.Datos;
-using Renmetor.RequestProvider;
 using Plugin.SecureStorage;
 using System.Globalization;
 using Renmetor.Modelo.SQL;
@@ -74,106 +73,6 @@ namespace Renmetor.PageModels.Tablet
             }
         }
 
-        public async void CreateView()
-        {
-            ValidateGuest();
-            var appconfig = db.Get<AppConfig>(a => a.code.Equals("SO106"));
-            var tiempo = appconfig == null ? 300000 : String.IsNullOrEmpty(appconfig.parameter) ? 300000 : Convert.ToInt32(appconfig.parameter);
-
-            inTime = Convert.ToInt32(tiempo);
-
-            try
-            {
-                Renmetor.Datos.variablesGlobal.vis_notLabel = false;
-                Renmetor.Datos.variablesGlobal.vistaPlantillas = 0;
-                var tabla = db.Table<OrderTables>();
-                if (tabla != null)
-                {
-                    Renmetor.Datos.variablesGlobal.currentOrderTables = new OrderTables();
-                    Renmetor.Datos.variablesGlobal.userCurrentOrder = new UserOrder();
-                    Renmetor.Datos.variablesGlobal.currentTable = null;
-                }
-
-                var currentOrder = Renmetor.Datos.variablesGlobal.currentOrder;
-                var currentPedidoId = Renmetor.Datos.variablesGlobal.currentPedidoTable;
-                var cantidad = Renmetor.Datos.variablesGlobal.currentOrder.items.Count;
-
-                if (currentPedidoId != null && cantidad <= 0)
-                {
-                    Renmetor.Datos.variablesGlobal.currentPedidoTable = null;
-                    Renmetor.Datos.variablesGlobal.vis_notLabel = true;
-                    var orderTable = db.Get<OrderTables>(a => a.OrderId == currentPedidoId.OrderId);
-
-                    var responseHttpDeleteTable = await HttpClientHelper.deleteAsync(variablesGlobal.url + variablesGlobal.routeOrderTable + orderTable.Sk_Id, orderTable.OrderId, true, true);
-                    if (!responseHttpDeleteTable.Status)
-                    {
-                        bool network = new ErrorHandle().ConectionNetwork();
-                        if (!network)
-                        {
-                            if (!responseHttpDeleteTable.response.exito)
-                            {
-                                #region horadanormal
-                                string[] horanormal = Convert.ToString(DateTime.Now, CultureInfo.InvariantCulture).Split(' ');
-                                string horadeldia = horanormal[1] + " " + horanormal[2];
-
-                                DateTime fecha;
-                                var time = TimeSpan.Parse(horadeldia);
-                                fecha = DateTime.Today.Add(time);
-                                DateTime hora24h = DateTime.Today.Add(time);
-
-                                var strFecha = String.Format("{0:dd/MM/yyyy}", fecha) + " " + String.Format("{0:HH:mm:ss}", hora24h);
-                                #endregion
-
-                                var code = string.Empty;
-                                if (String.IsNullOrEmpty(responseHttpDeleteTable.codeError))
-                                {
-                                    code = "U009-" + "|" + "Android" + "|" + "MainTabletPageModel" + "|" + "createview" + "|" + strFecha;
-                                }
-                                else
-                                {
-                                    code = responseHttpDeleteTable.codeError + "-" + "|" + "Android" + "|" + "MainTabletPageModel" + "|" + "createview" + "|" + strFecha;
-                                }
-
-                                Device.BeginInvokeOnMainThread(() => IsMain = false);
-                                ErrorHandle _eh = new ErrorHandle();
-                                _eh.notificationErrorAll(code);
-                            }
-
-                        }
-
-                    }
-
-                }
-
-                objectFill = new FillObject();
-                this.CreateBanner();
-
-                ValidateGuest();
-
-                if (departmentOneId != 0 && departamento != null)
-                {
-                    body = new StackLayout()
-                    {
-                        Orientation = StackOrientation.Vertical,
-                        Spacing = 30,
-                        VerticalOptions = LayoutOptions.FillAndExpand,
-                        HorizontalOptions = LayoutOptions.FillAndExpand,
-                    };
-
-                    CreateBannerCategory(body, CarruselImage[0]);
-                    CreateAllViewButton(body, departmentOneId, departamento.BindingContext.ToString());
-                    ValidarCategorias(body);
-                    var _end = this.UpdateUserPedidos();
-                }
-            }
-            catch (Exception e)
-            {
-                Device.BeginInvokeOnMainThread(() => IsMain = false);
-                ErrorHandle _eh = new ErrorHandle();
-                _eh.notificationErrorAll("U011", e.StackTrace, e.Source);
-            }
-
-        }
 
         public void CreateBannerCategory(StackLayout body, ImageSource banner)
         {
@@ -301,53 +200,6 @@ namespace Renmetor.PageModels.Tablet
             }
         }
 
-        public async Task<bool> ValidateGuest()
-        {
-
-            int auth = 1;
-
-            try
-            {
-                auth = Convert.ToInt32(CrossSecureStorage.Current.GetValue("login"));
-            }
-            catch (Exception e)
-            {
-
-            }
-            if (auth == 0)
-            {
-                departmentOneId = 29;
-            }
-            else
-            {
-                GetInfoUser();
-
-                departmentOneId = 12;
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    var collectionDepartment = db.Table<ItemCategory>().Where(a => a.ParentId.Equals("12")).OrderBy(a => a.departmentId).FirstOrDefault();
-                    if (collectionDepartment != null)
-                    {
-                        departmentOneId = collectionDepartment.departmentId - 1;
-                    }
-                    if (departmentOneId < 12)
-                    {
-                        departmentOneId = 12;
-                    }
-                    SearchDepartment = new Command((value) =>
-                    {
-                        NavigationService.NextPage(new ViewAllTabletPageModel("")
-                        {
-                            id_parent = value.ToString(),
-                            itemCategory = null
-                        });
-                    });
-                    CreateView();
-                });
-            }
-            bool res = true;
-            return res;
-        }
 
         private void GetInfoUser()
         {

@@ -1,6 +1,5 @@
 using FFImageLoading.Forms;
 using Renmetor.Controls;
-using Renmetor.Localization;
 using Renmetor.ModelView;
 using Xamarin.CustomControls;
 using Xamarin.Essentials;

@@ -1,9 +1,7 @@
 using FFImageLoading.Forms;
 using Renmetor.Controls;
-using Renmetor.DataObjects;
 using Renmetor.ModelView;
 using Renmetor.Pages;
-using Renmetor.Pages.Popup;
 using Renmetor.Pages.Tablet;
 using Xamarin.CustomControls;
 using Xamarin.Forms;

@@ -30,18 +30,14 @@ using DLToolkit.Forms.Controls;
 using Microsoft.AppCenter.Crashes;
 
 
-using Renmetor.Abstrac;
 using Renmetor.Controls;
-using Renmetor.Customization;
 using Renmetor.Helpers;
-using Renmetor.Interfaces;
 using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
 using Renmetor.PageModels;
 using Renmetor.Pages;
 using Renmetor.Pages.Tablet;
 using Renmetor.Services;
-using Renmetor.ViewModels;
 
 namespace Renmetor.PageModels.Tablet
 {
@@ -209,40 +205,6 @@ namespace Renmetor.PageModels.Tablet
             body.Children.Add(CarruselView);
         }
 
-        private async Task OrderByList()
-        {
-            Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Acomodando productos...", MaskType.Gradient);
-            try
-            {
-
-                if (quantityItem > 1)
-                {
-                    OrderListBy(helper_product.option);
-                    ob_ServicesGridView.qitem_ = quantityItem;
-                    ob_ServicesGridView.itemCurrency = stringSymbol;
-
-
-                    int cint = System.Linq.Enumerable.Count(listCategoryOne) <= 0 ? listCategoryOne.Count : System.Linq.Enumerable.Count(listCategoryOne);
-                    ob_ServicesGridView.CreateGrid(ref body, cint, _Screen.largeType, TotalItems, listCategoryOne);
-
-                    await paListaProductos.PostListProduct(user.customerId, user.partySitelId, listCategoryOne);
-                }
-                else
-                {
-                    TitleHeaderMain = "Ningún resultado encontrado";
-                }
-                HideTMProgress();
-            }
-            catch (Exception ex)
-            {
-                DisplayAlert("Información", "No se pudo obtener los resultados. Intente más tarde.", "Okay");
-                TitleHeaderMain = "Ningún resultado encontrado";
-                HideTMProgress();
-                #if DEBUG
-                Crashes.TrackError(ex.InnerException);
-                #endif
-            }
-        }
 
         private void OrderListBy(string option)
         {
@@ -353,89 +315,6 @@ namespace Renmetor.PageModels.Tablet
         }
 
         #region Commands methods
-        private async Task ChangeProductFilter(string option)
-        {
-
-            listViewProduct.FlowItemsSource = null;
-
-            if (option == null)
-            {
-                IsRefresh = false;
-                pullcontrol.IsRefreshing = false;
-
-                return;
-            }
-
-            if (Settings.IsYaEntre)
-            {
-                Settings.IsYaEntre = false;
-            }
-            else
-            {
-                return;
-            }
-
-            IsError = false;
-            IsRefresh = true;
-            helper_product = new ProductFilter_();
-            TitleHeaderMain = stringItems;
-            Settings.optionSelected = option;
-
-            if (option.Equals(DescuentoTitle))
-            {
-                CategorySelected = "Descuentos";
-                helper_product.option = ((option == "") ? Main : option);
-                helper_product.filterSpecial = IsOfferHome = true;
-
-                await OnCategorySelectionChanged(helper_product);
-                return;
-            }
-
-            if (option.Contains(FAVORITE))
-            {
-                CategorySelected = "Favoritos";
-                helper_product.option = ((option == "") ? Main : option);
-                helper_product.filterSpecial = IsWishList = true;
-
-                await OnCategorySelectionChanged(helper_product);
-                return;
-            }
-
-            if (option.Contains(SPETIAL))
-            {
-                CategorySelected = "Especiales";
-                helper_product.option = ((option == "") ? Main : option);
-                helper_product.filterSpecial = IsMyProduct = true;
-
-                await OnCategorySelectionChanged(helper_product);
-                return;
-            }
-
-            var resultCategory = resultados.FirstOrDefault(a => a.path.Equals(option));
-            if (resultCategory == null)
-            {
-                CategorySelected = "Todos";
-                helper_product.option = ((option == Main) ? Main : option);
-                helper_product.filterSpecial = isAll = true;
-                isAll = true;
-                q = null;
-
-
-                isOfferSearch = false;
-                await OnCategorySelectionChanged(helper_product);
-                return;
-            }
-
-            if (resultCategory.genDepartamentoId != -1)
-            {
-                CategorySelected = "Chao";
-                helper_product.option = ((option.Equals(Main)) ? Main : option);
-                helper_product.filterSpecial = IsDepartmentItem = true;
-
-
-                await OnCategorySelectionChanged(helper_product);
-            }
-        }
         #endregion
     }
 }

@@ -21,14 +21,13 @@ using Plugin.Messaging;
 using Humanizer;
 using Plugin.Media;
 using Plugin.SecureStorage;
-using Renmetor.Commons;
 using Renmetor.ModelView;
 
 namespace Renmetor.PageModels.Tablet
 {
     public partial class MainTabletPageModel : BasePageModel
     {
-        public async void init(object initData)
+        public override async void Init(object initData)
         {
             refreshItems(initData);
 
@@ -122,7 +121,7 @@ namespace Renmetor.PageModels.Tablet
                 DepartamentoCommand,
                 db,
                 userConnected);
-            CreateView();
+            CreateDepartmentSections();
             mainHelpers.ScrolledBanners(carouselBanners);
             Device.BeginInvokeOnMainThread(() =>
             {

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 
 using Renmetor.ModelView;
 using Renmetor.Pages.ContentViews.PopupView;
-using Renmetor.PageModels.PopUp;
 using Renmetor.PageModels.Sucursales;
 using MvvmHelpers;
 using Renmetor.Datos;
@@ -27,16 +26,9 @@ namespace Renmetor.PageModels.Tablet
 	{
 
 		#region traduccion
-		string MessageErrorShowLayout             = DependencyService.Get<ILocalize>().GetLocalizedHtml("MessageErrorShowLayout");
-		string MessageErrorConexion               = DependencyService.Get<ILocalize>().GetLocalizedHtml("MessageErrorConexion");
-		string MessageWithOutInfoDownload         = DependencyService.Get<ILocalize>().GetLocalizedHtml("MessageWithOutInfoDownload");
-		string WithOutHistoryOrderMessage         = DependencyService.Get<ILocalize>().GetLocalizedHtml("WithOutHistoryOrderMessage");
-		string ValidateWishlist                   = DependencyService.Get<ILocalize>().GetLocalizedHtml("ValidateWishlist");
 		#endregion
 
 		#region MyRegion
-		public int status=0;//estado 0:normal, 1:ejecutando una accion 
-		public bool menu { get; set; }
 
 		public RelayCommand GoToPageDetail => new RelayCommand(async (obj) =>
 		{

@@ -5,7 +5,6 @@ using Renmetor.ModelView;
 using Renmetor.Modelo;
 using Xamarin.Forms;
 using Renmetor.Helpers;
-using Renmetor.Infraestructura;
 using Renmetor.PageModels.Login;
 using Renmetor.Pages.ContentViews.PopupView;
 using Renmetor.Pages.ContentViews.Wizard;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Xamarin.Forms;
-using Renmetor.ViewModels.Business;
 using FFImageLoading.Work;
 using FFImageLoading.Transformations;
 using Xamarin.Essentials;

@@ -1,7 +1,4 @@
 using FreshMvvm;
-using Renmetor.ViewModels;
-using Renmetor.ViewModels.Portal;
-using Renmetor.Pages.CustomShare;
 using System;
 using System.Linq;
 using Xamarin.Forms;

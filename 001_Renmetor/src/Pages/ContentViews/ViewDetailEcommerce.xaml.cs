@@ -1,4 +1,3 @@
-using Renmetor.Pages.ProductDetailModal;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -14,10 +14,6 @@ namespace Renmetor.Pages.ContentViews
         private SvgCachedImage down;
         private ExtendedListView viewLargeList;
 
-        public ViewLargeEcommerce()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

@@ -7,8 +7,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
 using Xamarin.Essentials;
 using PCLStorage;
-using Renmetor.Pages.Root;
-using Renmetor.Pages.Popups;
 using Rg.Plugins.Popup.Services;
 
 namespace Renmetor.Pages.ContentViews

@@ -1,8 +1,5 @@
 using FFImageLoading.Forms;
-using Renmetor.CrossFuntions;
 using Renmetor.Helpers;
-using Renmetor.Models.Objects;
-using Renmetor.Pages.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

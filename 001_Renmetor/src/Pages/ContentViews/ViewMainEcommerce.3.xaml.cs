@@ -1,10 +1,6 @@
 using FFImageLoading.Forms;
 using Renmetor.Controls;
-using Renmetor.Models;
 using Renmetor.PageModels.Ecommerce;
-using Renmetor.Services.Exceptions;
-using Renmetor.Services.Navigation;
-using Renmetor.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,9 +1,5 @@
 using FreshMvvm;
 using Newtonsoft.Json;
-using Renmetor.Abstractions;
-using Renmetor.Domain;
-using Renmetor.HttpClients;
-using Renmetor.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

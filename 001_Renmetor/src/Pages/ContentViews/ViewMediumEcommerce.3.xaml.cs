@@ -1,5 +1,4 @@
 using Renmetor.Services;
-using Renmetor.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Renmetor.Controls;
-using Renmetor.Models.ApiModels;
-using Renmetor.Models.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Renmetor.ViewModels.EcommerceViewModels;
 using Renmetor.Pages.ContentViews;
 using FFImageLoading.Work;
 using FFImageLoading.Transformations;

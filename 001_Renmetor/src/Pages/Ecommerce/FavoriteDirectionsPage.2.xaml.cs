@@ -1,6 +1,5 @@
 using CarouselView.FormsPlugin.Abstractions;
 using Renmetor.Controls;
-using Renmetor.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

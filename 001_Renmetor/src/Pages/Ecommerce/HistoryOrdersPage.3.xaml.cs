@@ -1,15 +1,9 @@
 using FreshMvvm;
 using ImageCircle.Forms.Plugin.Abstractions;
-using Renmetor.Constants;
 using Renmetor.Controls;
 using Renmetor.Converters;
-using Renmetor.EventArguments;
-using Renmetor.Interfaces;
 using Renmetor.Language;
-using Renmetor.Managers;
-using Renmetor.Models;
 using Renmetor.PageModels;
-using Renmetor.Services.Rest;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

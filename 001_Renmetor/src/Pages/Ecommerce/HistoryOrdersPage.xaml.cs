@@ -1,9 +1,6 @@
 using Acr.UserDialogs;
 using FFImageLoading.Transformations;
 using Plugin.Messaging;
-using Renmetor.Components;
-using Renmetor.Models;
-using Renmetor.Models.Requests;
 using Plugin.Settings;
 using System;
 using System.Collections.Generic;

@@ -4,8 +4,6 @@ using Renmetor.Helpers;
 using Xamarin.Forms;
 using Renmetor.Language;
 using Xamarin.Forms.Xaml;
-using Renmetor.Models;
-using Renmetor.Logica;
 using System.Net.Http;
 using Renmetor.Controls;
 using System.Net.Http.Headers;

@@ -1,4 +1,3 @@
-using Renmetor.Addons;
 using Renmetor.Controls;
 using System;
 using Xamarin.Forms;

@@ -1,7 +1,5 @@
 using Renmetor.Helpers;
-using Renmetor.Models;
 using System.Collections.Generic;
-using Renmetor.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -6,13 +6,8 @@ namespace Renmetor.Pages.Products
     using FFImageLoading.Forms;
     using FreshMvvm;
     using MvvmHelpers;
-    using Pages.Payment;
-    using Pages.Stores;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
-    using Renmetor.Models;
-    using Renmetor.Pages.Filters;
-    using Renmetor.DesignClasses;
     using Renmetor.Language;
     using Renmetor.Services;
     using Renmetor.PageModels.Products;

@@ -1,6 +1,5 @@
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
-using Renmetor.Classes;
 using Xamarin.Forms;
 
 namespace Renmetor.Pages.Security

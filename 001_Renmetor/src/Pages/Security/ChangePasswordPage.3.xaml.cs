@@ -1,4 +1,3 @@
-using Renmetor.Localize;
 using FreshMvvm;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,16 +3,10 @@ using Xamarin.Essentials;
 using Renmetor.Controls;
 using Renmetor.Helpers;
 using Renmetor.Services;
-using Renmetor.Models.Technical;
-using Renmetor.ViewModels.Security;
-using Renmetor.ViewModels.Base;
-using Renmetor.Cells;
-using Renmetor.Source;
 using Renmetor.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;
-using Renmetor.Models;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 

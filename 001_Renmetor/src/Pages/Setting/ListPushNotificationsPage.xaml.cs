@@ -5,9 +5,6 @@ using Renmetor.Controls;
 using Renmetor.Pages.ContentViews;
 using MvvmHelpers;
 using Renmetor.Language;
-using Renmetor.Controls.Setting;
-using Renmetor.Models.Setting;
-using Renmetor.Pages.ContentViews.ExtendedControls;
 
 namespace Renmetor.Pages.Setting
 {

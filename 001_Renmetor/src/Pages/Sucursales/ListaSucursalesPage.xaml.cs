@@ -3,11 +3,9 @@ using Xamarin.Forms;
 using Humanizer;
 using Renmetor.Behaviors;
 using Renmetor.Language;
-using Renmetor.VisualElements;
 using Renmetor.Controls;
 using Plugin.Settings;
 using System.Collections.Generic;
-using Renmetor.Models;
 using FFImageLoading.Forms;
 
 namespace Renmetor.Pages.Sucursales

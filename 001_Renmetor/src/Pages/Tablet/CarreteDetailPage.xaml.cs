@@ -9,7 +9,6 @@ using Renmetor.Pages.ContentViews;
 using FFImageLoading;
 using FFImageLoading.Transformations;
 using FFImageLoading.Forms;
-using Renmetor.Classes;
 
 namespace Renmetor.Pages.Tablet
 {

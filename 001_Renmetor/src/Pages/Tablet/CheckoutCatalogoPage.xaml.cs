@@ -8,7 +8,6 @@ using Xamarin.Forms;
 
 using Renmetor.PageModels;
 
-using Renmetor.ViewModels.ContentPage;
 
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
@@ -24,9 +23,7 @@ using System.Net.Http;
 
 
 using Humanizer;
-using Renmetor.iOS;
 using Renmetor.PageModels.Tablet;
-using Renmetor.RealmModels;
 
 namespace Renmetor.Pages.Tablet
 {

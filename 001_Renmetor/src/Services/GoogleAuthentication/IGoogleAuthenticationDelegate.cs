@@ -1,4 +1,5 @@
 using System;
+using Renmetor.Helpers.Redes_Sociales;
 namespace Renmetor.Services.GoogleAuthentication
 {
     /// <summary>

@@ -1,10 +1,6 @@
 using Humanizer;
-using Renmetor.Crypto;
 using Renmetor.Datos;
-using Renmetor.Helpers.LocalDataBase;
 using Renmetor.Helpers.PaymentAccount;
-using Renmetor.Helpers.PrintServices;
-using Renmetor.Helpers.UserInfo;
 using Renmetor.Modelo;
 using Renmetor.Modelo.Pagadito;
 using Renmetor.Modelo.SQL.Payments;

@@ -1,9 +1,4 @@
 using FFImageLoading.Forms;
-using Renmetor.FreshMVVM;
-using Renmetor.Models;
-using Renmetor.TargetPlatform;
-using Renmetor.Utils;
-using Renmetor.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

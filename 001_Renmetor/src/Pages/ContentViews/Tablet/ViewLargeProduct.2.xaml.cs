@@ -4,9 +4,7 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Xaml.Internals;
 using DLToolkit.Forms.Controls;
 using FFImageLoading.Svg.Forms;
-using Renmetor.ViewModels;
 using System.Windows.Input;
-using Renmetor.Models;
 using Renmetor.Controls;
 using Renmetor.Language;
 
@@ -14,10 +12,6 @@ namespace Renmetor.Pages.ContentViews.Tablet
 {
     public partial class ViewLargeProduct : ContentView
     {
-        public ViewLargeProduct()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

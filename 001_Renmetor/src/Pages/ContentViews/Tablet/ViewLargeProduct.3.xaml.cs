@@ -2,10 +2,6 @@ using DLToolkit.Forms.Controls;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using FreshMvvm;
-using Renmetor.Models;
-using Renmetor.ViewModels.ContentViews;
-using Renmetor.ViewModels.Pages;
-using Renmetor.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -5,10 +5,7 @@ using Xamarin.Forms.Xaml.Internals;
 using FFImageLoading.Svg.Forms;
 
 using Renmetor.Converters;
-using Renmetor.Models;
-using Renmetor.Models.ProductRestaurant;
 using Renmetor.Language;
-using Renmetor.Language.Extensions;
 
 namespace Renmetor.Pages.ContentViews.Tablet
 {

@@ -11,10 +11,6 @@ namespace Renmetor.Pages.ContentViews.Tablet
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewMediumProduct : ContentView
     {
-        public ViewMediumProduct()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

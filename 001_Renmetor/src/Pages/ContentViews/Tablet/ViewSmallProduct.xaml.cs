@@ -3,7 +3,6 @@ using DLToolkit.Forms.Controls;
 using FFImageLoading.Svg.Forms;
 using FFImageLoading.Transformations;
 using FFImageLoading.Work;
-using Renmetor.Menu.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using Renmetor.i18n;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

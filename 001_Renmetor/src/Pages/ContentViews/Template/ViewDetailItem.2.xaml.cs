@@ -1,4 +1,3 @@
-using Renmetor.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

@@ -2,12 +2,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FreshMvvm;
 using DLToolkit.Forms.Controls;
-using Renmetor.Utils;
 using Renmetor.PageModels;
-using Renmetor.Models;
 using Renmetor.Services;
 using Renmetor.Controls;
-using Renmetor.Controls.TemplatesCell;
 
 namespace Renmetor.Pages.ContentViews.Template
 {

@@ -1,14 +1,9 @@
 using FreshMvvm;
 using Renmetor.Enums;
-using Renmetor.FreshMvvm;
 using Renmetor.PageModels;
-using Renmetor.Volley;
 using Xamarin.Forms;
-using Renmetor.DTOs.Models;
 using Renmetor.Services;
 using Acr.UserDialogs;
-using Renmetor.Generic;
-using Renmetor.Languages;
 using Plugin.Geolocator.Abstractions;
 
 namespace Renmetor.Pages.ContentViews.Template

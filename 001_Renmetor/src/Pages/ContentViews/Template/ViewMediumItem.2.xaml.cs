@@ -1,16 +1,11 @@
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
 using System.Windows.Input;
-using Renmetor.Model;
-using Renmetor.ViewModel;
-using Renmetor.Model.AppLanguage;
 using FFImageLoading.Svg.Forms;
 using FFImageLoading.Forms;
 using FFImageLoading;
 using Xamarin.CustomControls;
 using static Renmetor.Model.EnumScreen;
-using Renmetor.Pages.ContentViews.MediumViews;
-using Renmetor.Utilities;
 using Renmetor.Controls;
 using Xamarin.Forms.Xaml.Internals;
 

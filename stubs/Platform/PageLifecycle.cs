@@ -1,0 +1,68 @@
+// Stand-in for the Xamarin.Forms platform (what the Android head's activity and page renderers do once
+// the application is loaded): each page that joins the application is marked platform-enabled (so its
+// DisplayAlert/DisplayActionSheet reach FormsStandIn's answers), the page on top gets Appearing and the
+// page it covers or leaves gets Disappearing, and the application is started.
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace Stubs.Platform
+{
+    public static partial class FormsStandIn
+    {
+        /// <summary>As the head's LoadApplication + OnStart: shows app.MainPage (and later ones) and starts the app.</summary>
+        public static void LoadApplication(Application app)
+        {
+            Page shown = null;
+            var joined = new HashSet<Element>();
+
+            void ShowTop()
+            {
+                var top = app.MainPage == null ? null : app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
+                if (top == shown)
+                    return;
+                if (top != null)
+                    foreach (var element in new[] { top }.Concat(top.Descendants()))
+                        Join(element);
+                shown?.SendDisappearing();
+                shown = top;
+                top?.SendAppearing();
+            }
+
+            void Join(Element element)
+            {
+                if (!joined.Add(element))
+                    return;
+                if (element is Page page)
+                    page.IsPlatformEnabled = true;
+                if (element is NavigationPage nav)
+                {
+                    nav.Pushed += (s, e) => Switch(nav);
+                    nav.Popped += (s, e) => { e.Page.SendDisappearing(); Switch(nav); };
+                    nav.PoppedToRoot += (s, e) => Switch(nav);
+                    nav.DescendantAdded += (s, e) => Join(e.Element);
+                }
+            }
+
+            // Within the shown stack, the new top of a NavigationPage appears and the one under it disappears.
+            void Switch(NavigationPage nav)
+            {
+                foreach (var under in nav.Navigation.NavigationStack.Where(p => p != nav.CurrentPage))
+                    under.SendDisappearing();
+                if (shown != null && (shown == nav || shown.Descendants().Contains(nav)))
+                    nav.CurrentPage.SendAppearing();
+            }
+
+            app.DescendantAdded += (s, e) => Join(e.Element);
+            foreach (var element in app.Descendants())
+                Join(element);
+
+            app.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) ShowTop(); };
+            app.ModalPushed += (s, e) => ShowTop();
+            app.ModalPopped += (s, e) => ShowTop();
+
+            ShowTop();
+            app.SendStart();
+        }
+    }
+}
