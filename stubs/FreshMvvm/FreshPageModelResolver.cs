@@ -2,6 +2,8 @@
 // by name ("...PageModels.X.YPageModel" -> "...Pages.X.YPage", looked up in the page model's
 // assembly), creates both, sets the BindingContext, wires CurrentPage/CoreMethods and calls Init.
 using System;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using Xamarin.Forms;
 
 namespace FreshMvvm
@@ -25,8 +27,8 @@ namespace FreshMvvm
 
         internal static Page Resolve(Type pageModelType, object data, FreshBasePageModel previous)
         {
-            var pageModel = (FreshBasePageModel)Activator.CreateInstance(pageModelType);
-            var page = (Page)Activator.CreateInstance(GetPageTypeName(pageModelType));
+            var pageModel = (FreshBasePageModel)Create(pageModelType);
+            var page = (Page)Create(GetPageTypeName(pageModelType));
 
             page.BindingContext = pageModel;
             pageModel.CurrentPage = page;
@@ -35,6 +37,19 @@ namespace FreshMvvm
             pageModel.WirePageEvents(page);
             pageModel.Init(data);
             return page;
+        }
+
+        static object Create(Type type)
+        {
+            try
+            {
+                return Activator.CreateInstance(type);
+            }
+            catch (TargetInvocationException e) when (e.InnerException != null)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
         }
     }
 }

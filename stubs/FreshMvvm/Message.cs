@@ -17,7 +17,7 @@ namespace FreshMvvm
         public string Title { get; }
         public string Text { get; }
         public string[] Buttons { get; }
-        /// <summary>The button that answered it (null for a plain alert).</summary>
+        /// <summary>The button that answered it (a plain alert: its only button).</summary>
         public string Answer { get; set; }
 
         public override string ToString() => $"{Kind}: {Title} | {Text} -> {Answer}";

@@ -84,7 +84,7 @@ namespace FreshMvvm
 
         public Task DisplayAlert(string title, string message, string cancel)
         {
-            Record(new Message("Alert", title, message, new[] { cancel }), null);
+            Record(new Message("Alert", title, message, new[] { cancel }), cancel);
             return Task.CompletedTask;
         }
 

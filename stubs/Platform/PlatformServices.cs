@@ -85,7 +85,11 @@ namespace Stubs.Platform
             {
                 bool again;
                 try { again = callback(); }
-                catch { again = false; }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("Stubs.Platform: timer callback failed, timer stopped: " + e);
+                    again = false;
+                }
                 if (again)
                     timer.Change(interval, Timeout.InfiniteTimeSpan);
                 else

@@ -25,7 +25,8 @@ public sealed class Store
     public static Store Load(string seedPath, string? statePath)
     {
         string file = statePath != null && File.Exists(statePath) ? statePath : seedPath;
-        var node = JsonNode.Parse(File.ReadAllText(file)) as JsonObject
+        var node = JsonNode.Parse(File.ReadAllText(file), null,
+                       new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }) as JsonObject
                    ?? throw new InvalidDataException(file + " is not a JSON object");
         var store = new Store(node, statePath);
         Console.WriteLine($"Data loaded from {file}" + (statePath != null ? $", saved to {statePath}" : " (kept in memory only)"));
@@ -59,6 +60,8 @@ public sealed class Store
         if (tables[name] is not JsonArray a) { a = new JsonArray(); tables[name] = a; }
         return a;
     }
+
+    public IEnumerable<string> TableNames() => ((JsonObject)root["tables"]!).Select(kv => kv.Key);
 
     public IEnumerable<JsonObject> Rows(string table) => Table(table).OfType<JsonObject>();
 

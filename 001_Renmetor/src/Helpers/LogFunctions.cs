@@ -96,7 +96,7 @@ namespace Renmetor.Helpers
             return sync;
         }
 
-        public async void RegisterLogSession(UserLog user, bool isStart, bool isActivity, string social)
+        public async void RegisterLogSession(UserLog user, bool isStart, bool isActivity = false, string social = null)
         {
             try
             {

@@ -22,6 +22,9 @@ namespace Renmetor.PageModels.Ecommerce
 {
     public partial class MainEcommercePageModel : BasePageModel
     {
+        string gdo, gdp, gdq, gdr, gds, gdt;
+        decimal gdu, gdv;
+        bool gdw, gdx, gdy;
         #region Variables
             private ListView ctrlFavoritos = new ListView();
             private bool isFavorite = true;

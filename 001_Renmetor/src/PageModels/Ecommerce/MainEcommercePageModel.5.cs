@@ -34,7 +34,7 @@ namespace Renmetor.PageModels.Ecommerce
 
                 body = (StackLayout)CurrentPage.FindByName("body");
 
-                carouselBanners = (CarouselView)CurrentPage.FindByName("carousel");
+                carouselBanners = (Xamarin.Forms.CarouselView)CurrentPage.FindByName("carousel");
                 listCategoryOne = (ObservableCollection<Orden>)initData;
 
                 listConfig = new List<vw_Config>(db.GetList<vw_Config>((a) => a.active == true && a.tenantId == userConnected.tenantId));

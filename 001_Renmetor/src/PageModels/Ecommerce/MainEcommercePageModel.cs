@@ -14,6 +14,8 @@ namespace Renmetor.PageModels.Ecommerce {
     using System.Runtime.CompilerServices;
 
     public partial class MainEcommercePageModel : BasePageModel {
+        ListView gcx;
+        bool gcy;
         private Command _profileCommand;
 
         public Command ProfileCommand {

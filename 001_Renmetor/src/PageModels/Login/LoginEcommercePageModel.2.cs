@@ -17,6 +17,8 @@ using Xamarin.Auth;
 using Xamarin.Forms;
 namespace Renmetor.PageModels.Login {
     public partial class LoginEcommercePageModel : BasePageModel {
+        bool erc, erd, ere, erf, erj;
+        string erg, erh, eri, erk;
         public string FillTitle() {
             var r = db.Get<vw_Config>(a => a.code.Equals("SM109"));
             if (r == null) {

@@ -17,7 +17,6 @@ using System.Collections.Generic;
 
 using Renmetor.PageModels.Ecommerce;
 using Renmetor.PageModels.Tablet;
-using static Renmetor.Pages.ContentViews.PopupView.ModalView;
 
 namespace Renmetor.PageModels.Login
 {

@@ -283,7 +283,7 @@ namespace Renmetor.PageModels.Tablet
 
         //Helpers
         MainEcommerceHelpers mainHelpers = new MainEcommerceHelpers();
-        CarouselView carouselBanners = new CarouselView();
+        Xamarin.Forms.CarouselView carouselBanners = new Xamarin.Forms.CarouselView();
         SyncFirstTime syncInfo = new SyncFirstTime();
         List<Modelo.orderHeader> CollectionOrders = new List<Modelo.orderHeader>();
 

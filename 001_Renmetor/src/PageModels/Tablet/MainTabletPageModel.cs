@@ -957,23 +957,23 @@ namespace Renmetor.PageModels.Tablet
             }
         }
 
-        Command _auxCommand1;
-        Command _auxCommand2;
-        Command _auxCommand3;
-        Command _auxCommand4;
-        Command _auxCommand5;
-        Command _auxCommand6;
-        Command _auxCommand7;
-        Command _auxCommand8;
-        Command _auxCommand9;
-        Command _auxCommand10;
-        Command _auxCommand11;
+        Command bvk;
+        Command bvl;
+        Command bvm;
+        Command bvn;
+        Command bvo;
+        Command bvp;
+        Command bvq;
+        Command bvr;
+        Command bvs;
+        Command bvt;
+        Command bvu;
 
-        bool _auxFlag1;
-        bool _auxFlag2;
-        bool _auxFlag3;
-        bool _auxFlag4;
-        bool _auxFlag5;
+        bool bvv;
+        bool bvw;
+        bool bvx;
+        bool bvy;
+        bool bvz;
         #endregion
 
     }

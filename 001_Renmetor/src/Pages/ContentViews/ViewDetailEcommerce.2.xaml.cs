@@ -11,6 +11,10 @@ namespace Renmetor.Pages.ContentViews
 {
     public partial class ViewDetailEcommerce : ContentView
     {
+        private RoundedCustomEntry Buscar;
+        private SvgCachedImage down;
+        private ExtendedListView listViewProducts;
+
         [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent()
         {

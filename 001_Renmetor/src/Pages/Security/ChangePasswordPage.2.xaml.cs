@@ -9,10 +9,6 @@ namespace Renmetor.Pages.Security
         private SvgCachedImage back;
         private SvgCachedImage backTablet;
 
-		public ChangePasswordPage()
-		{
-			InitializeComponent();
-		}
 
         private void InitializeComponent()
         {

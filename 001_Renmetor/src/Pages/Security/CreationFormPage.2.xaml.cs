@@ -12,7 +12,6 @@ using FFImageLoading.Svg.Forms;
 
 namespace Renmetor.Pages.Security
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CreationFormPage : ContentPage
     {
         private Grid CreateUserForm;
@@ -22,10 +21,6 @@ namespace Renmetor.Pages.Security
         private SvgCachedImage backTablet;
         private CustomDatePicker DatetimePickerTablet;
 
-        public CreationFormPage()
-        {
-            InitializeComponent();
-        }
 
         private void DateEntry_Focused(object sender, FocusEventArgs e)
         {
@@ -53,9 +48,6 @@ namespace Renmetor.Pages.Security
         }
 
         private void HideDatetimePicker(object sender, EventArgs e)
-        {
-        }
-        private void DatePicker_DateSelected(object sender, DateChangedEventArgs e)
         {
         }
         #endregion

@@ -15,10 +15,6 @@ namespace Renmetor.Pages.Security
 		private SvgCachedImage back;
 		private SvgCachedImage backTablet;
 
-		public RecoveryAccountPage ()
-		{
-			InitializeComponent ();
-		}
 
 		private void InitializeComponent()
 		{

@@ -7,9 +7,12 @@ using Xamarin.Forms.Xaml.Internals;
 
 namespace Renmetor.Pages.ContentViews.Tablet
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewDetailProduct : ContentView
     {
+        private ViewDetailProduct MainTablet;
+        private SvgCachedImage down;
+        private FlowListView listViewProducts;
+
         private void InitializeComponent()
         {
             MainTablet = this;

@@ -12,6 +12,10 @@ namespace Renmetor.Pages.ContentViews.Tablet
 {
     public partial class ViewLargeProduct : ContentView
     {
+        private ViewLargeProduct MainTablet;
+        private SvgCachedImage down;
+        private FlowListView viewLargeList;
+
 
         private void InitializeComponent()
         {

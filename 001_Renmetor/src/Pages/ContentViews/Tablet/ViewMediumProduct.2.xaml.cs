@@ -8,9 +8,12 @@ using MultiBinding = Renmetor.Converters.MultiBinding;
 
 namespace Renmetor.Pages.ContentViews.Tablet
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewMediumProduct : ContentView
     {
+        private ViewMediumProduct MainTablet;
+        private SvgCachedImage down;
+        private FlowListView viewMediumList;
+
 
         private void InitializeComponent()
         {

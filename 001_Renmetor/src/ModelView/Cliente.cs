@@ -1,0 +1,6 @@
+namespace Renmetor.ModelView
+{
+    public class Cliente
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Renmetor.Modelo
+{
+    public class FacturasPendientes
+    {
+    }
+}

@@ -1,0 +1,42 @@
+// The start of the program here: what the Android head's activity does (Forms.Init, the head's
+// services, LoadApplication(new App())), on the Xamarin.Forms stand-in platform of stubs/Platform.
+using System;
+using Stubs.Platform;
+using Xamarin.Forms;
+using Renmetor.Services;
+
+namespace Renmetor.Droid
+{
+    public static class MainActivity
+    {
+        /// <summary>Starts the app as the head does; RENMETOR_IDIOM=tablet gives a tablet.</summary>
+        public static App Start()
+        {
+            var idiom = "tablet".Equals(Environment.GetEnvironmentVariable("RENMETOR_IDIOM"), StringComparison.OrdinalIgnoreCase)
+                ? TargetIdiom.Tablet : TargetIdiom.Phone;
+            FormsStandIn.Init(idiom);
+            DependencyService.Register<IConfig, Config>();
+
+            var app = new App();
+            FormsStandIn.LoadApplication(app);
+            return app;
+        }
+
+        /// <summary>The page the user sees: the top of the modal stack, else of the navigation stack.</summary>
+        public static Page CurrentPage(Application app)
+        {
+            var page = app.MainPage;
+            if (page.Navigation.ModalStack.Count > 0)
+                page = page.Navigation.ModalStack[page.Navigation.ModalStack.Count - 1];
+            return page is NavigationPage navigation ? navigation.CurrentPage : page;
+        }
+
+        public static int Main(string[] args)
+        {
+            var app = Start();
+            var page = CurrentPage(app);
+            Console.WriteLine("Opened: " + page.GetType().FullName + " (" + page.BindingContext?.GetType().FullName + ")");
+            return 0;
+        }
+    }
+}
