@@ -1,13 +1,14 @@
 using System;
 using Plugin.SecureStorage;
+using Renmetor.Modelo.Facebook;
 
-namespace Renmetor.Modelo.Facebook
+namespace Renmetor.Modelo
 {
     /// <summary>
-    /// Static fields, so the signed-in user and the flag are shared app-wide with no
+    /// The user signed in through a social network (Facebook or Google). Static fields, so the signed-in user and the flag are shared app-wide with no
     /// synchronisation.
     /// </summary>
-    public class FacebookAuth
+    public class SocialAuth
     {
         public static UserM User;
 
