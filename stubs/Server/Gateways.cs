@@ -149,7 +149,7 @@ public static class Gateways
                 new XAttribute(Soap + "encodingStyle", "http://schemas.xmlsoap.org/soap/encoding/"),
                 new XElement(Soap + "Body",
                     new XElement(Wspg + (operation + "Response"),
-                        new XElement("return", new XAttribute(Xsi + "type", "xsd:string"), value.ToJsonString())))));
+                        new XElement("return", new XAttribute(Xsi + "type", "xsd:string"), value.ToJsonString(new System.Text.Json.JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))))));
 
         IResult SoapFault(string message) =>
             Xml(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "SOAP-ENV", Soap),

@@ -474,7 +474,10 @@ app.MapPost("/Suppliapi/userLogin/UpdateLogin", async (HttpRequest r) =>
     {
         var user = UserById(Int(body, "userLoginId"));
         if (user == null || body == null) return Results.NotFound();
-        Merge(user, body, "userLoginId", "password", "password2", "usu", "pass", "tenantId", "Id");
+        // The app posts its whole local userLogin, where unset flags read false: only these fields are taken.
+        foreach (var k in new[] { "lastLoginDateTime", "facebookClientId", "facebookMail", "googleClientId", "googleMail", "tourIsEnded",
+                                  "serialNumber", "deviceName", "model", "brand", "os", "typeDevice" })
+            if (body[k] != null) user[k] = body[k]!.DeepClone();
         user["modifyDateTime"] = Now();
         return J(UserLogin(user));
     });
@@ -491,7 +494,7 @@ app.MapPost("/Suppliapi/userLogin/UpdateEmployee", async (HttpRequest r) =>
         if (account == null || body == null) return J("Usuario no encontrado");
         foreach (var k in new[] { "name", "lastName", "email", "emailAlt", "number", "contactGenderId", "addressLine", "addressLine2",
                                   "addressLine3", "postalCode", "image", "datebirthday", "latitude", "longitude" })
-            if (body.ContainsKey(k)) account[k] = body[k]?.DeepClone();
+            if (body[k] != null) account[k] = body[k]!.DeepClone();
         account["modifyDateTime"] = Now();
         return J(null);
     });
@@ -627,7 +630,9 @@ app.MapPost("/Suppliapi/account/PostAccounts", async (HttpRequest r) =>
     {
         var account = AccountById(Int(body, "accountId"));
         if (account == null || body == null) return Results.NotFound();
-        Merge(account, body, "accountId", "contactId", "tenantId");
+        // The app's account class has many fields it leaves unset (active reads false): only these are taken.
+        foreach (var k in new[] { "image", "inShoppingCar" })
+            if (body[k] != null) account[k] = body[k]!.DeepClone();
         account["modifyDateTime"] = Now();
         return J(Copy(account));
     });

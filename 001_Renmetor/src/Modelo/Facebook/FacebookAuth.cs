@@ -2,7 +2,7 @@ using System;
 using Plugin.SecureStorage;
 using Renmetor.Modelo.Facebook;
 
-namespace Renmetor.Modelo
+namespace Renmetor.ModelView
 {
     /// <summary>
     /// The user signed in through a social network (Facebook or Google). Static fields, so the signed-in user and the flag are shared app-wide with no
