@@ -9,6 +9,9 @@
 // Start: dotnet run --project stubs/Server -- --port 5080   (or --urls http://127.0.0.1:5080)
 // Options: --seed FILE (default: seed.json beside the program), --data FILE (state file: loaded if it
 // exists, written after every change; without it the data is kept in memory only).
+// Not part of the app's API, for looking and steering: GET /_stub/emails (e-mails the app asked to send,
+// recorded, not sent), GET /_stub/tables and /_stub/tables/{name} (everything held), POST /_stub/config?code=C
+// &parameter=P (change a vw_Config value), POST /_stub/tracking?cOrderId=N&cProcessStatusId=S (see Erp.cs).
 using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Text;
@@ -64,7 +67,8 @@ async Task<JsonObject?> Body(HttpRequest r)
 {
     using var reader = new StreamReader(r.Body);
     var text = await reader.ReadToEndAsync();
-    return string.IsNullOrWhiteSpace(text) ? null : JsonNode.Parse(text) as JsonObject;
+    try { return string.IsNullOrWhiteSpace(text) ? null : JsonNode.Parse(text) as JsonObject; }
+    catch (JsonException) { return null; }
 }
 bool Same(string? a, string? b) => a != null && b != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
 IEnumerable<JsonObject> ByTenant(string table, int tenant) => store.Rows(table).Where(x => (Int(x, "tenantId") ?? tenant) == tenant);
@@ -305,9 +309,9 @@ JsonObject SaveOrderLine(JsonObject line, JsonObject? header)
     return d;
 }
 // OrderInfo in (Header, ListDetail, CustomerInfo, paymentType...): stores the order, or with pay_order=False rolls it back.
-JsonObject SaveOrderInfo(JsonObject body, bool pay)
+JsonObject? SaveOrderInfo(JsonObject body, bool pay)
 {
-    var header = body["Header"] as JsonObject ?? throw new BadHttpRequestException("OrderInfo without Header");
+    if (body["Header"] is not JsonObject header) return null;
     var lines = (body["ListDetail"] as JsonArray)?.OfType<JsonObject>().ToList() ?? new();
     int? accountId = Int(body["CustomerInfo"] as JsonObject, "accountId");
     if (!pay)
@@ -743,13 +747,13 @@ app.MapPost("/Suppliapi/Order/SendTransaction", async (HttpRequest r) =>
     var body = await Body(r);
     if (body == null) return Results.BadRequest();
     bool pay = !string.Equals(Q(r, "pay_order"), "false", StringComparison.OrdinalIgnoreCase);
-    return store.Write(() => J(SaveOrderInfo(body, pay)));
+    return store.Write(() => SaveOrderInfo(body, pay) is JsonObject o ? J(o) : Results.BadRequest());
 });
 app.MapPost("/Suppliapi/Order/SendOrder", async (HttpRequest r) =>
 {
     var body = await Body(r);
     if (body == null) return Results.BadRequest();
-    return store.Write(() => J(SaveOrderInfo(body, true)["Header"]!.DeepClone()));
+    return store.Write(() => SaveOrderInfo(body, true) is JsonObject o ? J(o["Header"]!.DeepClone()) : Results.BadRequest());
 });
 app.MapPost("/Suppliapi/orderHeader/UpdateOrderHeader", async (HttpRequest r) =>
 {
@@ -812,9 +816,18 @@ Erp.Map(app, store, J);
 Gateways.Map(app, store);
 
 // ---------- looking at what the server holds (not part of the app's API) ----------
-app.MapGet("/", () => Results.Text("Renmetor replacement server (not the real backend). See /_stub/emails and /_stub/tables/{name}.\n"));
+app.MapGet("/", () => Results.Text("Renmetor replacement server (not the real backend). See /_stub/emails, /_stub/tables, /_stub/tables/{name}.\n"));
 app.MapGet("/_stub/emails", () => store.Read(() => J(ToArray(store.Rows("emails")))));
 app.MapGet("/_stub/tables", () => store.Read(() => J(new JsonArray(store.TableNames().Select(n => (JsonNode?)n).ToArray()))));
 app.MapGet("/_stub/tables/{name}", (string name) => store.Read(() => J(ToArray(store.Rows(name)))));
+// Changes one configuration value (vw_Config code), as the back office would; Delta/GetDeltaGeneralConfig then reports it.
+app.MapPost("/_stub/config", (HttpRequest r) => store.Write(() =>
+{
+    var row = ByTenant("config", Tenant(r)).FirstOrDefault(c => Str(c, "code") == Q(r, "code"));
+    if (row == null) return Results.NotFound();
+    row["parameter"] = Q(r, "parameter") ?? "";
+    row["modifyDateTime"] = Now();
+    return J(Copy(row));
+}));
 
 app.Run();
