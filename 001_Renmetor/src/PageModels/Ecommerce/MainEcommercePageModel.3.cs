@@ -187,7 +187,7 @@ namespace Renmetor.PageModels.Ecommerce
 				minus.SetBinding(ButtonImageControl.EventCommandProperty, new Binding { Source = this, Path = "MinusCommand" });
                 minus.SetBinding(ButtonImageControl.EventCommandParameterProperty, new Binding { Path = "." });
 
-                var amount = new CustomEntryIOS{
+                var amount = new CustomEntry{
                     BackgroundColor = Color.Transparent,
                     Keyboard = Keyboard.Numeric,
                     WidthRequest = 60,
@@ -196,9 +196,9 @@ namespace Renmetor.PageModels.Ecommerce
 				};
 				// The quantity is edited as text. CompletedCommand receives the item, not the
 				// typed value, so the handler reads cantidad from it.
-				amount.SetBinding(CustomEntryIOS.TextProperty, "cantidad");
-				amount.SetBinding(CustomEntryIOS.CompletedCommandProperty, new Binding { Source = this, Path = "CompletedCommand" });
-                amount.SetBinding(CustomEntryIOS.CompletedCommandParameterProperty, new Binding { Path = "." });
+				amount.SetBinding(CustomEntry.TextProperty, "cantidad");
+				amount.SetBinding(CustomEntry.CompletedCommandProperty, new Binding { Source = this, Path = "CompletedCommand" });
+                amount.SetBinding(CustomEntry.CompletedCommandParameterProperty, new Binding { Path = "." });
 
                 var plus = new ButtonImageControl()
 				{

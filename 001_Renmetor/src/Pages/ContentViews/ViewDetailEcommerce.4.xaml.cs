@@ -222,7 +222,7 @@ namespace Renmetor.Pages.ContentViews
 				minusB.GestureRecognizers.Add(CreateTap(mainEcommerce, "BindingContext.MinusCommand"));
 				quantityStack.Children.Add(minusB);
 
-				var quantityEntry = new CustomEntryIOS();
+				var quantityEntry = new CustomEntry();
 				quantityEntry.SetBinding(Entry.TextProperty, "cantidad");
 				quantityEntry.BackgroundColor = Color.Transparent;
 				quantityEntry.Keyboard = Keyboard.Numeric;
@@ -231,9 +231,9 @@ namespace Renmetor.Pages.ContentViews
 				quantityEntry.HorizontalOptions = LayoutOptions.Center;
 				quantityEntry.WidthRequest = 40;
 				quantityEntry.HeightRequest = 50;
-				quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandParameterProperty, ".");
-				quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandProperty, new Binding("BindingContext.CompletedCommand", source: mainEcommerce));
-				quantityEntry.SetBinding(CustomEntryIOS.FocusCommandProperty, new Binding("BindingContext.FocusCommand", source: mainEcommerce));
+				quantityEntry.SetBinding(CustomEntry.CompletedCommandParameterProperty, ".");
+				quantityEntry.SetBinding(CustomEntry.CompletedCommandProperty, new Binding("BindingContext.CompletedCommand", source: mainEcommerce));
+				quantityEntry.SetBinding(CustomEntry.FocusCommandProperty, new Binding("BindingContext.FocusCommand", source: mainEcommerce));
 				quantityStack.Children.Add(quantityEntry);
 
 				plusB.WidthRequest = 35;

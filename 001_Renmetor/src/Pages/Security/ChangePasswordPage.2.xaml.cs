@@ -1,6 +1,7 @@
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace Renmetor.Pages.Security
 {
@@ -28,7 +29,7 @@ namespace Renmetor.Pages.Security
 
             var lblTitle = new Label
             {
-                Text = Language.Language.CHANGE_PASSWORD,
+                Text = Translate("CHANGE_PASSWORD"),
                 FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
                 HorizontalTextAlignment = Xamarin.Forms.TextAlignment.Center,
                 VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center,
@@ -116,7 +117,7 @@ namespace Renmetor.Pages.Security
 
             var currentPassword = new Renmetor.Controls.RoundedCustomEntry
             {
-                Placeholder = Language.Language.CURRENT_PASSWORD,
+                Placeholder = Translate("CURRENT_PASSWORD"),
                 IsPassword = true,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -134,7 +135,7 @@ namespace Renmetor.Pages.Security
 
             var newPassword = new Renmetor.Controls.RoundedCustomEntry
             {
-                Placeholder = Language.Language.NEW_PASSWORD,
+                Placeholder = Translate("NEW_PASSWORD"),
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HeightRequest = 50,
@@ -152,7 +153,7 @@ namespace Renmetor.Pages.Security
 
             var confirmPassword = new Renmetor.Controls.RoundedCustomEntry
             {
-                Placeholder = Language.Language.REPEAT_NEW_PASSWORD,
+                Placeholder = Translate("REPEAT_NEW_PASSWORD"),
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HeightRequest = 50,
@@ -173,7 +174,7 @@ namespace Renmetor.Pages.Security
             // Forgot password reminder
             var forgotYourPasswordLabel = new Label
             {
-                Text = Language.Language.FORGOT_YOUR_PASSWORD,
+                Text = Translate("FORGOT_YOUR_PASSWORD"),
                 TextColor = (Color)Application.Current.Resources["SecondAppColor"],
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalTextAlignment = TextAlignment.Center
@@ -197,7 +198,7 @@ namespace Renmetor.Pages.Security
 
             var lblCode = new Label
             {
-                Text = Language.Language.INSERT_CODE_4,
+                Text = Translate("INSERT_CODE_4"),
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalTextAlignment = Xamarin.Forms.TextAlignment.Center,
                 FontFamily = Device.OnPlatform(
@@ -235,7 +236,7 @@ namespace Renmetor.Pages.Security
 
             var btnInserirCode = new Button
             {
-                Text = Language.Language.INSERT_CODE,
+                Text = Translate("INSERT_CODE"),
                 Style = Application.Current.Resources["btnLogin"] as Style,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -268,7 +269,7 @@ namespace Renmetor.Pages.Security
 
             var btnSave = new Button
             {
-                Text = Language.Language.Save,
+                Text = Translate("Save"),
                 Style = Application.Current.Resources["btnLogin"] as Style,
                 TextColor = Color.White
             };
@@ -287,7 +288,7 @@ namespace Renmetor.Pages.Security
 
             var btnCancelar = new Button
             {
-                Text = Language.Language.Cancel,
+                Text = Translate("Cancel"),
                 Style = Application.Current.Resources["btnLogin"] as Style
             };
 
@@ -321,7 +322,7 @@ namespace Renmetor.Pages.Security
 
             var lblTitleTablet = new Label
             {
-                Text = Language.Language.CHANGE_PASSWORD,
+                Text = Translate("CHANGE_PASSWORD"),
                 FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
                 HorizontalTextAlignment = Xamarin.Forms.TextAlignment.Center,
                 VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center,
@@ -449,7 +450,7 @@ namespace Renmetor.Pages.Security
 
             var currentPasswordTablet = new Renmetor.Controls.RoundedCustomEntry
             {
-                Placeholder = Language.Language.CURRENT_PASSWORD,
+                Placeholder = Translate("CURRENT_PASSWORD"),
                 IsPassword = true,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand
@@ -468,7 +469,7 @@ namespace Renmetor.Pages.Security
 
             var newPasswordTablet = new Renmetor.Controls.RoundedCustomEntry
             {
-                Placeholder = Language.Language.NEW_PASSWORD,
+                Placeholder = Translate("NEW_PASSWORD"),
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 IsPassword = true,
@@ -487,7 +488,7 @@ namespace Renmetor.Pages.Security
 
             var confirmPasswordTablet = new Renmetor.Controls.RoundedCustomEntry
             {
-                Placeholder = Language.Language.REPEAT_NEW_PASSWORD,
+                Placeholder = Translate("REPEAT_NEW_PASSWORD"),
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 IsPassword = true,
@@ -509,7 +510,7 @@ namespace Renmetor.Pages.Security
             // Forgot password reminder
             var forgotYourPasswordLabelTablet = new Label
             {
-                Text = Language.Language.FORGOT_YOUR_PASSWORD,
+                Text = Translate("FORGOT_YOUR_PASSWORD"),
                 TextColor = (Color)Application.Current.Resources["SecondAppColor"],
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalTextAlignment = TextAlignment.Center
@@ -534,7 +535,7 @@ namespace Renmetor.Pages.Security
 
             var lblCodeTablet = new Label
             {
-                Text = Language.Language.INSERT_CODE_4,
+                Text = Translate("INSERT_CODE_4"),
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalTextAlignment = Xamarin.Forms.TextAlignment.Center,
                 FontFamily = Device.OnPlatform(
@@ -575,7 +576,7 @@ namespace Renmetor.Pages.Security
 
             var btnInserirCodeTablet = new Button
             {
-                Text = Language.Language.INSERT_CODE,
+                Text = Translate("INSERT_CODE"),
                 Style = Application.Current.Resources["btnLogin"] as Style,
                 TextColor = Color.White
             };
@@ -608,7 +609,7 @@ namespace Renmetor.Pages.Security
 
             var btnSaveTablet = new Button
             {
-                Text = Language.Language.Save,
+                Text = Translate("Save"),
                 Style = Application.Current.Resources["btnLogin"] as Style,
                 TextColor = Color.White
             };
@@ -633,5 +634,10 @@ namespace Renmetor.Pages.Security
                 Tablet = gridTablet
             };
         }
+
+		private static string Translate(string key)
+		{
+			return (string)((IMarkupExtension)new Language.Extension { Text = key }).ProvideValue(null);
+		}
 	}
 }

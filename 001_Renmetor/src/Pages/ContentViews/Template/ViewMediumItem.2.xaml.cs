@@ -317,7 +317,7 @@ namespace Renmetor.Pages.ContentViews.Template
             minusImage.GestureRecognizers.Add(minusTap);
             quantityStack.Children.Add(minusImage);
 
-            var quantityEntry = new CustomEntryIOS();
+            var quantityEntry = new CustomEntry();
             quantityEntry.SetBinding(Entry.TextProperty, new Binding("cantidad"));
             quantityEntry.BackgroundColor = Color.Transparent;
             quantityEntry.Keyboard = Keyboard.Numeric;
@@ -326,9 +326,9 @@ namespace Renmetor.Pages.ContentViews.Template
             quantityEntry.HorizontalOptions = LayoutOptions.Center;
             quantityEntry.WidthRequest = 50;
             quantityEntry.HeightRequest = 50;
-            quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandProperty, new Binding("ParentContext.CompletedCommand", source: ViewMediumPage));
-            quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandParameterProperty, new Binding("."));
-            quantityEntry.SetBinding(CustomEntryIOS.FocusCommandProperty, new Binding("ParentContext.FocusCommand", source: ViewMediumPage));
+            quantityEntry.SetBinding(CustomEntry.CompletedCommandProperty, new Binding("ParentContext.CompletedCommand", source: ViewMediumPage));
+            quantityEntry.SetBinding(CustomEntry.CompletedCommandParameterProperty, new Binding("."));
+            quantityEntry.SetBinding(CustomEntry.FocusCommandProperty, new Binding("ParentContext.FocusCommand", source: ViewMediumPage));
             quantityStack.Children.Add(quantityEntry);
 
             var plusImage = new CachedImage
