@@ -135,6 +135,11 @@ namespace Renmetor.Datos
             }
             return list;
         }
+        // The stock the inventory service reports for an item.
+        public void StockItem(int itemId, decimal? inStock)
+        {
+            connection.Execute("UPDATE ordenModel SET inStock = ? WHERE itemId = ?", inStock, itemId);
+        }
         public void UpdateShoopingCar(ShoppingCar car)
         {
             var data = connection.Table<ShoppingCar>().Where(a => a.itemId == car.itemId&&a.accountId==car.accountId).FirstOrDefault();

@@ -9,9 +9,12 @@ namespace Renmetor.Helpers
 {
     public class Connectivity
     {
+        // The host whose reachability tells that the app is online.
+        public static string ProbeHost = "api.orders.example";
+
         public async Task<bool> CheckConnect()
         {
-            bool isReachable = await CrossConnectivity.Current.IsRemoteReachable("api.orders.example", 80, 10000);
+            bool isReachable = await CrossConnectivity.Current.IsRemoteReachable(ProbeHost, 80, 10000);
 
             if (isReachable && CrossConnectivity.Current.IsConnected)
                 return true;

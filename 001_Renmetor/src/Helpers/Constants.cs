@@ -12,7 +12,7 @@ namespace Renmetor.Helpers
         /// <summary>
         /// Keeps its trailing slash. None of the relative Suppliapi paths below starts with one.
         /// </summary>
-        public const string BaseUrl = "https://api.store-backend.example/";
+        public static string BaseUrl = "https://api.store-backend.example/";
         public const string GetDepartment = "Suppliapi/vw_Catalogo/GetDepartment";
 
         //ENTERPRISE BUILS

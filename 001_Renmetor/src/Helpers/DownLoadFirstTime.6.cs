@@ -31,7 +31,7 @@ namespace Renmetor.Helpers
             db.Insert(push);
         }
 
-        private async Task<bool> DownLoadTariffs()
+        public async Task<bool> DescargaAranceles()
         {
             try
             {
@@ -122,7 +122,7 @@ namespace Renmetor.Helpers
                     sendAccount.tenantId = accountUser.tenantId;
                     int shoppingCarCount = db.GetList<ShoppingCar>(a => a.accountId == order.CustomerInfo.accountId).Count();
                     sendAccount.inShoppingCar = shoppingCarCount > 0 ? true : false;
-                    RestClient.Post(Constants.PostAccounts, sendAccount, userConnected.userName, userConnected.password);
+                    RestClient.Post<account>(Constants.PostAccounts, sendAccount, userConnected.userName, userConnected.password);
                 }
             }
         }

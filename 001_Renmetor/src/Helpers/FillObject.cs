@@ -145,19 +145,6 @@ namespace Renmetor.Helpers
         }
 
 
-        public async Task DeviceRegister(vw_EcommerceUsers result, string number, bool demo)
-        {
-            string token = "";
-
-
-            Cliente client = new Cliente();
-            client.accountId = result.accountId.ToString();
-            client.contactId = result.contactId.ToString();
-            client.user_name = result.username;
-            client.token = token;
-
-            bool respuesta = await App.RestService.LogCustomerManager(result.accountId.ToString(), result.username, token, CrossSettings.Current.GetValueOrDefault(variablesGlobal.varUrlServer, ""), demo);
-        }
 
         public bool isPendingInvoices(int accountId)
         {

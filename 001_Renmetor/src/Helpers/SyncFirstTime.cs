@@ -50,7 +50,6 @@ namespace Renmetor.Helpers
                         OrderItemXrefContracts BELNEREN_DetailHeader = new OrderItemXrefContracts();
 
                         // Conversion UM
-                        intUMConversion intumconversion = new intUMConversion();
 
                         itemUM itemUM = new itemUM();
 
@@ -158,7 +157,7 @@ namespace Renmetor.Helpers
 
 
                     BELNEREN_Order.OrderContracts.Add(BELNEREN_Header);
-                    var ApiResponse = await RestClient.PostObjectByTenant<BELNERENResponsePostOrder>(url_exist.urlComplete, BELNEREN_Order);
+                    var ApiResponse = await RestClient.PostObjectByTenant<BELNERENResponsePostOrder>(url_exist.urlComplete, BELNEREN_Order, url_exist.authorizationUserName, url_exist.authorizationPassword);
                     return ApiResponse;
                 }
             }

@@ -21,6 +21,13 @@ namespace Renmetor.Helpers
     {
 		TrasladeText traslade = new TrasladeText();
 
+        // True when the item is not excluded from the customer's account (accountExcludeItemXref).
+        public bool validateExcludeList(ordenModel product, clienteModel customer)
+        {
+            using (var db = new DataAcces())
+                return db.Get<accountExcludeItemXref>(a => a.itemId == product.itemId && a.tenantId == product.tenantId && a.accountId == customer.accountId) == null;
+        }
+
 		public DateTime GetFechaPasada(UserLog userConnected)
         {
             using (DataAcces db = new DataAcces())

@@ -11,6 +11,7 @@ using System.Xml.Serialization;
 using Newtonsoft.Json.Converters;
 using Microsoft.AppCenter.Crashes;
 using Plugin.SecureStorage;
+using Renmetor.Helpers;
 
 namespace Renmetor.Services
 {
@@ -25,7 +26,7 @@ namespace Renmetor.Services
                 var phrase = $"{Username}:{Password}";
                 var token = Convert.ToBase64String((Encoding.UTF8.GetBytes(phrase)));
                 _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", token);
-                using (var response = await _httpClient.GetAsync($"{"https://api.inventory-orders.example/"}" + url))
+                using (var response = await _httpClient.GetAsync(Constants.BaseUrl + url))
                 {
                     if (response.IsSuccessStatusCode)
                     {
@@ -58,7 +59,7 @@ namespace Renmetor.Services
                     try
                     {
                         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", CrossSecureStorage.Current.GetValue("AthorizationToken"));
-                        using (var response = await client.GetAsync($"{"https://api.inventory-orders.example/"}" + url))
+                        using (var response = await client.GetAsync(Constants.BaseUrl + url))
                         {
                             if (response.IsSuccessStatusCode)
                             {
@@ -149,7 +150,7 @@ namespace Renmetor.Services
         {
             JsonSerializer ser = new JsonSerializer();
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", CrossSecureStorage.Current.GetValue("AthorizationToken"));
-            using (var response = await _httpClient.GetAsync($"{"https://api.inventory-orders.example/"}" + url))
+            using (var response = await _httpClient.GetAsync(Constants.BaseUrl + url))
             {
                 if (response.IsSuccessStatusCode)
                 {
@@ -184,7 +185,7 @@ namespace Renmetor.Services
                 {
                     HttpResponseMessage response = null;
                     _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", CrossSecureStorage.Current.GetValue("AthorizationToken"));
-                    response = await _httpClient.PostAsync($"{"https://api.inventory-orders.example/"}" + url, request);
+                    response = await _httpClient.PostAsync(Constants.BaseUrl + url, request);
                     if (response.IsSuccessStatusCode)
                     {
                         var data = JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());

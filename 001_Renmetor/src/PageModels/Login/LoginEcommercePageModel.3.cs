@@ -240,7 +240,7 @@ namespace Renmetor.PageModels.Login
                                 
                                 var ConcatInfo = (user3.tenantId+user3.userLoginId.ToString()+"-"+CrossDeviceInfo.Current.Model+CrossDeviceInfo.Current.Platform.ToString()+CrossDeviceInfo.Current.Version).ToString();
 
-                                fill_object.DeviceRegister(new vw_EcommerceUsers()
+                                fill_object.CreateTokenDevice(new vw_EcommerceUsers()
                                 {
                                     userLoginId = user3.userLoginId,
                                     tenantId = user3.tenantId,

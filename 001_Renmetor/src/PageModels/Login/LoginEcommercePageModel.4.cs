@@ -213,7 +213,7 @@ namespace Renmetor.PageModels.Login
 
             string codId = (searchEcommerce.tenantId.ToString() + searchEcommerce.userLoginId.ToString() + "-" + Plugin.DeviceInfo.CrossDeviceInfo.Current.Model + Plugin.DeviceInfo.CrossDeviceInfo.Current.Platform + Plugin.DeviceInfo.CrossDeviceInfo.Current.Version).ToString();
 
-            fill_object.DeviceRegister(searchEcommerce, codId, false);
+            fill_object.CreateTokenDevice(searchEcommerce, codId, false);
 
             RestClient.Post<userLogin>("Suppliapi/userLogin/UpdateLogin", vuser, userConnected.userName, userConnected.password);
 

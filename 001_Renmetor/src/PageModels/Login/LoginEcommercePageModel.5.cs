@@ -267,7 +267,7 @@ namespace Renmetor.PageModels.Login
                     db.Insert<UserLog>(userConnected);
 
                     string device_id = user_array.tenantId.ToString() + user_array.userLoginId + "-" + CrossDeviceInfo.Current.Model + CrossDeviceInfo.Current.Platform + CrossDeviceInfo.Current.Version;
-                    fill.DeviceRegister(user_array, device_id, demo);
+                    fill.CreateTokenDevice(user_array, device_id, demo);
 
                     RestClient.Post<userLogin>("Suppliapi/userLogin/UpdateLogin",
                         user, userConnected.userName, userConnected.password);

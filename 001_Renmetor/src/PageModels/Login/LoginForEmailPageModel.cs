@@ -165,8 +165,8 @@ namespace Renmetor.PageModels.Login
 
 		public LoginForEmailPageModel()
 		{
-			IsActiveCreateUser = Helpers.validate.IsShowElement(db, "SM139");
-			IsActiveChangePassword = Helpers.validate.IsShowElement(db, "SM141");
+			IsActiveCreateUser = validate.IsShowElement(db, "SM139");
+			IsActiveChangePassword = validate.IsShowElement(db, "SM141");
 			#region initialisition commands
 			BackCommand = new Command(async () => await Back());
 			ShowPasswordCommand = new Command(() => ShowPassword());
@@ -408,7 +408,7 @@ namespace Renmetor.PageModels.Login
 
 										string deviceInform = (userConnected.tenantId.ToString() + userConnected.userLoginId.ToString() + "-" + CrossDeviceInfo.Current.Model + CrossDeviceInfo.Current.Platform.ToString() + CrossDeviceInfo.Current.Version).ToString();
 
-										fill_object.DeviceRegister(info_usuario, deviceInform, demo);
+										fill_object.CreateTokenDevice(info_usuario, deviceInform, demo);
 
 										RestClient.Post<userLogin>("Suppliapi/userLogin/UpdateLogin", user, userConnected.userName, userConnected.password);
 

@@ -488,7 +488,7 @@ namespace Renmetor.PageModels.Order
                                         //INICIALIZAR LA INFORMACION NECESARIA
 
                                         string token = string.Concat(result.tenantId.ToString(), result.userLoginId.ToString(), "-", CrossDeviceInfo.Current.Model, CrossDeviceInfo.Current.Platform.ToString(), CrossDeviceInfo.Current.Version).ToString();
-                                        fill_object.DeviceRegister(result, token, false);
+                                        fill_object.CreateTokenDevice(result, token, false);
 
 
                                         await fill_object.GetOrdersClient(myClient, userConnected);
@@ -896,7 +896,7 @@ namespace Renmetor.PageModels.Order
                     UserDialogs.Instance.ShowLoading("Inciando sesión...", MaskType.Black);
 
                     string token = string.Concat(result.tenantId.ToString(), result.userLoginId.ToString(), "-", CrossDeviceInfo.Current.Model, CrossDeviceInfo.Current.Platform.ToString(), CrossDeviceInfo.Current.Version).ToString();
-                    fill_object.DeviceRegister(new vw_EcommerceUsers { userLoginId = result.userLoginId, tenantId = result.tenantId, userName = newUser2.userName, password = newUser2.password }, token, false);
+                    fill_object.CreateTokenDevice(new vw_EcommerceUsers { userLoginId = result.userLoginId, tenantId = result.tenantId, userName = newUser2.userName, password = newUser2.password }, token, false);
 
                     vw_EcommerceUsers ecommerceUser = await RestClient.Get<vw_EcommerceUsers>($"Suppliapi/EcommerceUsers/GetSocialEcommerceLogin?userName={SocialAuth.User.Email}&password={userConnected.password}&tenantId={Constants.tenantData.ToString()}&providerName={variablesGlobal.ProviderName}", userConnected.userName, userConnected.password);
                     db.UpdateEcommerceUsers(ecommerceUser);

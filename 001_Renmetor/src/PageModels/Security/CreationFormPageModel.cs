@@ -706,7 +706,7 @@ namespace Renmetor.PageModels.Security
                                                     await over_box.Show();
 
                                                     FillObject fill = new FillObject();
-                                                    fill.DeviceRegister(new vw_EcommerceUsers() { userLoginId = validaUser.userLoginId, tenantId = validaUser.tenantId, userName = respUserlogin.userName, password = respUserlogin.password }, string.Concat(validaUser.tenantId, validaUser.userLoginId, "-", CrossDeviceInfo.Current.Model, CrossDeviceInfo.Current.Platform, CrossDeviceInfo.Current.Version), false);
+                                                    fill.CreateTokenDevice(new vw_EcommerceUsers() { userLoginId = validaUser.userLoginId, tenantId = validaUser.tenantId, userName = respUserlogin.userName, password = respUserlogin.password }, string.Concat(validaUser.tenantId, validaUser.userLoginId, "-", CrossDeviceInfo.Current.Model, CrossDeviceInfo.Current.Platform, CrossDeviceInfo.Current.Version), false);
 
                                                     isLogin = 1;
 

@@ -142,7 +142,7 @@ namespace Renmetor.PageModels.Tablet
                 imgMinus.SetBinding(ButtonImageControl.EventCommandProperty, new Binding() { Source = this, Path = "MinusCommand" });
                 imgMinus.SetBinding(ButtonImageControl.EventCommandParameterProperty, ".");
 
-                CustomEntryIOS quantityLabel = new CustomEntryIOS()
+                CustomEntry quantityLabel = new CustomEntry()
                 {
                     BackgroundColor = Color.Transparent,
                     Keyboard = Keyboard.Numeric,
@@ -151,8 +151,8 @@ namespace Renmetor.PageModels.Tablet
                     FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label))
                 };
                 quantityLabel.SetBinding(Entry.TextProperty, "cantidad");
-                quantityLabel.SetBinding(CustomEntryIOS.CompletedCommandProperty, new Binding() { Source = this, Path = "CompletedCommand" });
-                quantityLabel.SetBinding(CustomEntryIOS.CompletedCommandParameterProperty, ".");
+                quantityLabel.SetBinding(CustomEntry.CompletedCommandProperty, new Binding() { Source = this, Path = "CompletedCommand" });
+                quantityLabel.SetBinding(CustomEntry.CompletedCommandParameterProperty, ".");
 
 
                 ButtonImageControl imgPlus = new ButtonImageControl

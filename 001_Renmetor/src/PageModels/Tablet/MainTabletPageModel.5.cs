@@ -14,7 +14,7 @@ namespace Renmetor.PageModels.Tablet
 		{
             var ItemTemplate = new DataTemplate(() =>
             {
-                var Quatity = new CustomEntryIOS
+                var Quatity = new CustomEntry
                 {
                     BackgroundColor = Color.Transparent,
                     Keyboard = Keyboard.Numeric,
@@ -24,8 +24,8 @@ namespace Renmetor.PageModels.Tablet
                     HorizontalOptions = LayoutOptions.Center
                 };
                 Quatity.SetBinding(Entry.TextProperty, "cantidad");
-                Quatity.SetBinding(CustomEntryIOS.CompletedCommandProperty, new Binding { Path = "CompletedCommand", Source = this });
-                Quatity.SetBinding(CustomEntryIOS.CompletedCommandParameterProperty, ".");
+                Quatity.SetBinding(CustomEntry.CompletedCommandProperty, new Binding { Path = "CompletedCommand", Source = this });
+                Quatity.SetBinding(CustomEntry.CompletedCommandParameterProperty, ".");
 
                 var ButtonMinus = new ButtonImageControl
                 {

@@ -120,10 +120,10 @@ namespace Renmetor.PageModels.Tablet
                 Minus.SetBinding(ButtonImageControl.EventCommandProperty, new Binding() { Source = this, Path = "MinusCommand" });
                 Minus.SetBinding(ButtonImageControl.EventCommandParameterProperty, new Binding("."));
 
-                var entry = new CustomEntryIOS() { Keyboard = Keyboard.Numeric, WidthRequest = 60, BackgroundColor = Color.Transparent, HorizontalTextAlignment = TextAlignment.Center };
+                var entry = new CustomEntry() { Keyboard = Keyboard.Numeric, WidthRequest = 60, BackgroundColor = Color.Transparent, HorizontalTextAlignment = TextAlignment.Center };
                 entry.SetBinding(Xamarin.Forms.Entry.TextProperty, new Binding("cantidad"));
-                entry.SetBinding(CustomEntryIOS.CompletedCommandProperty, new Binding() { Source = this, Path = "CompletedCommand" });
-                entry.SetBinding(CustomEntryIOS.CompletedCommandParameterProperty, new Binding("."));
+                entry.SetBinding(CustomEntry.CompletedCommandProperty, new Binding() { Source = this, Path = "CompletedCommand" });
+                entry.SetBinding(CustomEntry.CompletedCommandParameterProperty, new Binding("."));
 
                 var Plus = new ButtonImageControl { WidthRequest = 60, IsOpaque = true };
                 Plus.SetBinding(FFImageLoading.Forms.CachedImage.SourceProperty, new Binding("plus"));

@@ -11,6 +11,9 @@ namespace Renmetor.Pages.ContentViews
 	{
 		private sealed partial class cx
 		{
+			internal object[] parentValues;
+			internal ViewDetailEcommerce root;
+
 			internal object LoadDataTemplate()
 			{
 				string iosFont = Device.RuntimePlatform == Device.iOS ? "SFProText-Regular" : null;

@@ -280,7 +280,7 @@ namespace Renmetor.Pages.ContentViews.Tablet
             minusImage.GestureRecognizers.Add(CreateTapGesture("BindingContext.MinusCommand"));
             quantityLayout.Children.Add(minusImage);
 
-            var quantityEntry = new CustomEntryIOS()
+            var quantityEntry = new CustomEntry()
             {
                 BackgroundColor = Color.Transparent,
                 Keyboard = Keyboard.Numeric,
@@ -291,8 +291,8 @@ namespace Renmetor.Pages.ContentViews.Tablet
                 HeightRequest = 50
             };
             quantityEntry.SetBinding(Entry.TextProperty, "cantidad");
-            quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandParameterProperty, ".");
-            quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandProperty, new Binding("BindingContext.CompletedCommand", source: MainTablet));
+            quantityEntry.SetBinding(CustomEntry.CompletedCommandParameterProperty, ".");
+            quantityEntry.SetBinding(CustomEntry.CompletedCommandProperty, new Binding("BindingContext.CompletedCommand", source: MainTablet));
             quantityLayout.Children.Add(quantityEntry);
 
             var plusImage = new CachedImage()

@@ -141,20 +141,20 @@ namespace Renmetor.Pages.ContentViews.Template
             AddTapCommand(minusButton, "BindingContext.MinusCommand");
             quantityStack.Children.Add(minusButton);
 
-            var quantityEntry = new CustomEntryIOS
+            var quantityEntry = new CustomEntry
             {
                 BackgroundColor = Color.Transparent,
                 Keyboard = Keyboard.Numeric,
-                FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(CustomEntryIOS)),
+                FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(CustomEntry)),
                 HorizontalTextAlignment = TextAlignment.Center,
                 HorizontalOptions = LayoutOptions.Center,
                 WidthRequest = 50,
                 HeightRequest = 50
             };
             quantityEntry.SetBinding(Entry.TextProperty, "cantidad");
-            quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandParameterProperty, ".");
-            quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandProperty, new Binding("BindingContext.CompletedCommand", source: MainEcommerce));
-            quantityEntry.SetBinding(CustomEntryIOS.FocusCommandProperty, new Binding("BindingContext.FocusCommand", source: MainEcommerce));
+            quantityEntry.SetBinding(CustomEntry.CompletedCommandParameterProperty, ".");
+            quantityEntry.SetBinding(CustomEntry.CompletedCommandProperty, new Binding("BindingContext.CompletedCommand", source: MainEcommerce));
+            quantityEntry.SetBinding(CustomEntry.FocusCommandProperty, new Binding("BindingContext.FocusCommand", source: MainEcommerce));
             quantityStack.Children.Add(quantityEntry);
 
             var plusButton = new CachedImage { StyleId = "plusB", WidthRequest = 40, HeightRequest = 65 };

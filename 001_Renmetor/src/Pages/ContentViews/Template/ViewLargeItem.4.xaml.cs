@@ -267,7 +267,7 @@ namespace Renmetor.Pages.ContentViews.Template
             minusImage.GestureRecognizers.Add(PageCommandTap("BindingContext.MinusCommand"));
             quantityStack.Children.Add(minusImage);
 
-            var quantityEntry = new CustomEntryIOS
+            var quantityEntry = new CustomEntry
             {
                 BackgroundColor = Color.Transparent,
                 Keyboard = Keyboard.Numeric
@@ -278,9 +278,9 @@ namespace Renmetor.Pages.ContentViews.Template
             quantityEntry.HorizontalOptions = LayoutOptions.Center;
             quantityEntry.WidthRequest = 50;
             quantityEntry.HeightRequest = 50;
-            quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandParameterProperty, ".");
-            quantityEntry.SetBinding(CustomEntryIOS.CompletedCommandProperty, new Binding("BindingContext.CompletedCommand", source: MainEcommerce));
-            quantityEntry.SetBinding(CustomEntryIOS.FocusCommandProperty, new Binding("BindingContext.FocusCommand", source: MainEcommerce));
+            quantityEntry.SetBinding(CustomEntry.CompletedCommandParameterProperty, ".");
+            quantityEntry.SetBinding(CustomEntry.CompletedCommandProperty, new Binding("BindingContext.CompletedCommand", source: MainEcommerce));
+            quantityEntry.SetBinding(CustomEntry.FocusCommandProperty, new Binding("BindingContext.FocusCommand", source: MainEcommerce));
             quantityStack.Children.Add(quantityEntry);
 
             var plusImage = new CachedImage { WidthRequest = 40, HeightRequest = 65 };
