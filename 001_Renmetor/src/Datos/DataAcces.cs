@@ -88,6 +88,8 @@ namespace Renmetor.Datos
             connection.CreateTable<vw_employees>();
             connection.CreateTable<contactGender>();
             connection.CreateTable<CreditCard>();
+            connection.CreateTable<Cupon>();
+            connection.CreateTable<CuponDetallePorCupon>();
         }
         public void UpdateEmployeeInfo(vw_employees employee)
         {

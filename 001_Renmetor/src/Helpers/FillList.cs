@@ -314,7 +314,7 @@ namespace Renmetor.Helpers
                     {
                         foreach (var cuponDetalle in modelCuponDetalle)
                         {
-                            orderDetail orden = db.Get<orderDetail>(a => a.orderId == modelCuponConsume.orderId && a.itemId == cuponDetalle.itemId && a.active == true && a.uniqueCodeCupon == modelCuponConsume.uniqueCode && a.withBonus == true && a.tenantId == modelCuponConsume.tenantId);
+                            orderDetail orden = db.Get<orderDetail>(a => a.orderHeaderId == modelCuponConsume.orderId && a.itemId == cuponDetalle.itemId && a.active == true && a.uniqueCodeCupon == modelCuponConsume.uniqueCode && a.withBonus == true && a.tenantId == modelCuponConsume.tenantId);
                             if (orden != null)
                             {
                                 var itemExist = order.FirstOrDefault(x => x.itemId == orden.itemId);

@@ -100,6 +100,8 @@ namespace Renmetor.Modelo
         /// </summary>
         public bool? inShoppingCar { get; set; }
         public string ExternalIdGuest { get; set; }
+        // The currency symbol the customer buys in.
+        public string currency { get; set; }
         public int accountTypeId { get; set; }
     }
     #endregion

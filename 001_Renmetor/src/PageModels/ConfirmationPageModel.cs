@@ -9,7 +9,7 @@ using Xamarin.Forms;
 
 namespace Renmetor.PageModels
 {
-    public class ConfirmationPageModel : BasePageModel
+    public partial class ConfirmationPageModel : BasePageModel
     {
         //Atributtes
         private string _titulo = "Borrar datos";

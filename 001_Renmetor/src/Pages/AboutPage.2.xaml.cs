@@ -7,7 +7,6 @@ using FFImageLoading.Forms;
 
 namespace Renmetor.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AboutPage : ContentPage
     {
         private static readonly Color FrameBorderColor = Color.FromRgb(183, 198, 206);

@@ -44,6 +44,10 @@ namespace Renmetor.Modelo.SQL
         public int accountId { get; set; }
         public string external_itemId { get; set; }
         public decimal? AmountIva { get; set; }
+        // The coupon that the line took, and whether it was a bonus (gift) line.
+        public bool? active { get; set; }
+        public string uniqueCodeCupon { get; set; }
+        public bool? withBonus { get; set; }
         public string TariffCode { get; set; }
         public string TaxesCode { get; set; }
         public decimal decuentosUnitario { get; set; }

@@ -21,219 +21,26 @@ using Xamarin.Forms.Xaml;
 
 namespace Renmetor.PageModels.Ecommerce
 {
-    [QueryProperty(nameof(ObjId), nameof(ObjId))]
     public partial class EditOrderPageModel : BasePageModel
     {
         FillList fillList = new FillList();
         #region mostrar busqueda por departamento
 
-        private Command<Orden> _FavoriteCommand;
-        public Command<Orden> FavoriteCommand => _FavoriteCommand ?? (_FavoriteCommand = new Command<Orden>(async (Orden productSelected) =>
-        {
-            try
-            {
-                bool value = await Application.Current.MainPage.DisplayAlert("Advertencia", "Adicionar a Mi Lista", "SI", "No");
-                if (value == false) { return; }
-                bool Userfavorite = false;
-                if (CrossSecureStorage.Current.HasKey("Userfavorite"))
-                {
-                    Userfavorite = Convert.ToBoolean(CrossSecureStorage.Current.GetValue("Userfavorite"));
-                }
-                UserDialogs.Instance.ShowLoading(favorite, MaskType.Black);
-
-                App.uriBase = Settings.UriBase;
-                ConstructorAPI<TeamResponse<Prospecto>> constructorProspecto = new ConstructorAPI<TeamResponse<Prospecto>>() { PathAPI = "api/Prospectos", Filter = "" };
-                var userResult = await constructorProspecto.GetAll();
-                if ((bool)userResult.Result)
-                {
-                    var userSelected = userResult.Response.Data.list.Where(w => w.formulario != null && w.formulario.Length > 3 && int.Parse(w.formulario) == OrderHeader.Id).FirstOrDefault();
-                    if (userSelected != null)
-                    {
-                        userSelected.favorite = Userfavorite;
-                        string jsonString = JsonHelper.ToJson(userSelected);
-                        ConstructorAPI<Prospecto> constructorCustomer = new ConstructorAPI<Prospecto>() { PathAPI = "api/Prospectos", JsonSend = userSelected, IdSelected = userSelected.prospectoId };
-                        var customerResult = await constructorCustomer.PutInformation();
-                        if ((bool)customerResult.Result)
-                        {
-                            ToastConfig.SuccessToast(ConstRenmetor.Success);
-                        }
-                    }
-                }
-                UserDialogs.Instance.HideLoading();
-            }
-            catch (Exception ex)
-            {
-                UserDialogs.Instance.HideLoading();
-                await App.Current.MainPage.DisplayAlert("Error", $"{ex.Message}", "Ok");
-                FirebaseCrash.Log("SaveUserFavorite " + ex.Message, this.GetType());
-            }
-        }));
-
-        private Command<Orden> _FullScreenCommand;
-        public Command<Orden> FullScreenCommand => _FullScreenCommand ?? (_FullScreenCommand = new Command<Orden>(async (Orden product) =>
-        {
-            await App.Current.MainPage.Navigation.PushAsync(new ImagenPageView(product) { BackgroundColor = Color.Black });
-        }));
 
 
-        private Command _SearchCategory;
-        public Command SearchCategory => _SearchCategory ?? (_SearchCategory = new Command(async () =>
-        {
-            await Shell.Current.GoToAsync("//CatalogPageView");
-        }));
 
 
-        private Command _SearchItemCommand;
-        public Command SearchItemCommand => _SearchItemCommand ?? (_SearchItemCommand = new Command(async () =>
-        {
-            BasePageModel.itemList.orderInfo = orderInfo;
-            await Shell.Current.GoToAsync("//SearchProductPageView");
-        }));
 
-        private Command<int> _SearchDepartment;
-        public Command<int> SearchDepartment => _SearchDepartment ?? (_SearchDepartment = new Command<int>(async (int id) =>
-        {
-            try
-            {
-                BasePageModel.itemList.orderInfo = orderInfo;
-                BasePageModel.itemList.departamentoId = id;
-                await Shell.Current.GoToAsync("//SearchProductPageView");
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-            }
-        }));
 
-        private Command<int> _SearchFamily;
-        public Command<int> SearchFamily => _SearchFamily ?? (_SearchFamily = new Command<int>(async (int id) =>
-        {
-            try
-            {
-                BasePageModel.itemList.orderInfo = orderInfo;
-                BasePageModel.itemList.familyId = id;
-                await Shell.Current.GoToAsync("//SearchProductPageView");
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-            }
-        }));
 
-        private Command<int> _SearchLine;
-        public Command<int> SearchLine => _SearchLine ?? (_SearchLine = new Command<int>(async (int id) =>
-        {
-            BasePageModel.itemList.orderInfo = orderInfo;
-            BasePageModel.itemList.lineId = id;
-            await Shell.Current.GoToAsync("//SearchProductPageView");
-            PromotionPageModel.showIndicator = false;
-        }));
+
 
         
-        private Command<ButtonImageControl> _DepartamentoCommand;
-        public Command<ButtonImageControl> DepartamentoCommand => _DepartamentoCommand ?? (_DepartamentoCommand = new Command<ButtonImageControl>(async (ButtonImageControl button) =>
-        {
-            try
-            {
-                string value = button.ClassId;
-                isPending = false;
-
-                ArbolCatalogo = new ObservableCollection<vw_Catalogo>(BasePageModel.db.GetList<vw_Catalogo>(i => i.tenantId == userConnected.tenantId && i.activeFamilia == true && button.ClassId == "FAV" ? i.FavoriteDepartamento == value : i.genDepartamentoId.ToString() == value));
-                var administrator = ArbolCatalogo.Where(i => i.tenantId == userConnected.tenantId);
-                fillList.LabelSimple(administrator, stack_label_deparment, departamento, "Departamento", $"Ninguna {deparment}", ButtonType.Push, false);
-                Icon = "departament";
-                checklb = deparment;
-
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-            }
-        }));
-
-        private Command<ButtonImageControl> _FamiliaCommand;
-        public Command<ButtonImageControl> FamiliaCommand => _FamiliaCommand ?? (_FamiliaCommand = new Command<ButtonImageControl>(async (ButtonImageControl button) =>
-        {
-            try
-            {
-                string value = button.ClassId;
-                isPending = false;
-                var id = int.Parse(value);
-                ArbolCatalogo = new ObservableCollection<vw_Catalogo>(BasePageModel.db.GetList<vw_Catalogo>(i => i.tenantId == userConnected.tenantId && i.activeLinea == true && i.genFamiliaId == id));
-                var administrator = ArbolCatalogo.Where(i => i.tenantId == userConnected.tenantId);
-                fillList.LabelSimple(administrator, stack_label_deparment, departamento, "Departamento", $"Ninguna {deparment}", ButtonType.Familia, false);
-                Icon = "familia";
-                checklb = familia;
-
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-            }
-        }));
-
-        private Command<ButtonImageControl> _LineaCommand;
-        public Command<ButtonImageControl> LineaCommand => _LineaCommand ?? (_LineaCommand = new Command<ButtonImageControl>(async (ButtonImageControl button) =>
-        {
-            try
-            {
-                string value = button.ClassId;
-                isPending = false;
-                var id = int.Parse(value);
-                ArbolCatalogo = new ObservableCollection<vw_Catalogo>(BasePageModel.db.GetList<vw_Catalogo>(i => i.tenantId == userConnected.tenantId && i.activeLinea == true && i.genLineaId == id));
-                var administrator = ArbolCatalogo.Where(i => i.tenantId == userConnected.tenantId);
-                fillList.LabelSimple(administrator, stack_label_deparment, departamento, "Departamento", $"Ninguna {deparment}", ButtonType.Line, false);
-                Icon = "linea";
-                checklb = linea;
-
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-            }
-        }));
 
 
-        private Command<ButtonImageControl> _SubLineaCommand;
-        public Command<ButtonImageControl> SubLineaCommand => _SubLineaCommand ?? (_SubLineaCommand = new Command<ButtonImageControl>(async (ButtonImageControl button) =>
-        {
-            try
-            {
-                string value = button.ClassId;
-                isPending = false;
-                var id = int.Parse(value);
-                ArbolCatalogo = new ObservableCollection<vw_Catalogo>(BasePageModel.db.GetList<vw_Catalogo>(i => i.tenantId == userConnected.tenantId && i.activeSubLinea == true && i.genSubLineaId == id));
-                var administrator = ArbolCatalogo.Where(i => i.tenantId == userConnected.tenantId);
-                fillList.LabelSimple(administrator, stack_label_deparment, departamento, "Departamento", $"Ninguna {deparment}", ButtonType.SubLine, false);
-                Icon = "sublinea";
-                checklb = subLinea;
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-            }
-        }));
 
-        private Command<Orden> _InfoPromotionCommand;
-        public Command<Orden> InfoPromotionCommand => _InfoPromotionCommand ?? (_InfoPromotionCommand = new Command<Orden>(async (Orden orden) =>
-        {
-            try
-            {
-                UserDialogs.Instance.Alert(new AlertConfig()
-                {
-                    Title = "Información",
-                    Message = orden.name + Environment.NewLine + orden.condicion,
-                    CancelText = "Ok",
-                });
-                return;
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
 
-                return;
-            }
-        }));
+
 
 
         #endregion
@@ -465,264 +272,26 @@ namespace Renmetor.PageModels.Ecommerce
         #endregion
 
         #region Abrir ventanas
-        private Command _ExitPhoneCommand;
-        public Command ExitPhoneCommand => _ExitPhoneCommand ?? (_ExitPhoneCommand = new Command(async () =>
-        {
-            try
-            {
-                UserDialogs.Instance.Alert(new AlertConfig()
-                {
-                    Title = "Información",
-                    Message = "Descargando de la nube...",
-                    CancelText = "Ok",
-                });
-                return;
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-                return;
-            }
-        }));
 
-        private Command _ExitCommand;
-        public Command ExitCommand => _ExitCommand ?? (_ExitCommand = new Command(async () =>
-        {
-            try
-            {
-                try
-                {
-                    await Shell.Current.GoToAsync("..");
-                }
-                catch (Exception)
-                {
-
-                    throw;
-                }
-                return;
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-                return;
-            }
-        }));
 
         #endregion
 
         #region ListaCommand
 
-        private Command<Orden> _FocusCommand;
-        public Command<Orden> FocusCommand => _FocusCommand ?? (_FocusCommand = new Command<Orden>((Orden orden_original) =>
-        {
-            cantidad_original = orden_original.cantidad;
-        }));
-
-        private Command<Orden> _PlusCommand;
-        public Command<Orden> PlusCommand => _PlusCommand ?? (_PlusCommand = new Command<Orden>(async (Orden orden) =>
-        {
-            try
-            {
-                if (orden.stock < 1 && configPlugin.InventoryControl)
-                {
-                    return;
-                }
-                cantidad_original = orden.cantidad;
-                orden.cantidad = orden.cantidad + 1;
-                balance = promotion.calcularBalance(listCategoryOne);
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-
-            }
-        }));
-
-        private Command<Orden> _MinusCommand;
-        public Command<Orden> MinusCommand => _MinusCommand ?? (_MinusCommand = new Command<Orden>(async (Orden orden) =>
-        {
-            try
-            {
-                if (orden.cantidad < 1) { return; }
-                cantidad_original = orden.cantidad;
-                orden.cantidad -= 1;
-                orden.precioQuantityDiscount = orden.cantidad > 0 ? orden.precioQuantityDiscount : "0";
-                orden.Discount = orden.cantidad >= 1 ? orden.Discount : 0;
-                balance = promotion.calcularBalance(listCategoryOne);
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-
-            }
-        }));
 
 
-        private Command<Orden> _CompletedCommand;
-        public Command<Orden> CompletedCommand => _CompletedCommand ?? (_CompletedCommand = new Command<Orden>(async (Orden orden) =>
-        {
-            try
-            {
-                if (orden.cantidad == cantidad_original)
-                {
-                    orden.cantidad = orden.cantidad >= 1 ? orden.cantidad : cantidad_original;
-                    return;
-                }
-                if (orden.stock < 1 && configPlugin.InventoryControl)
-                {
-                    orden.cantidad = cantidad_original;
-                    return;
-                }
-                balance = promotion.calcularBalance(listCategoryOne);
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-
-            }
-        }));
-
-        private Command _SearchCommand;
-        public Command SearchCommand => _SearchCommand ?? (_SearchCommand = new Command(() =>
-        {
-            if (SearchText.Length == 0)
-            {
-                listViewProduct.ItemsSource = orderInfo.ProductSelected;
-                quantityItem = orderInfo.ProductSelected.Count;
-                return;
-            }
-            var producto = SearchText;
-            listViewProduct.ItemsSource = orderInfo.ProductSelected
-                .Where(c => c.name.ToUpper().Contains(producto.ToUpper())
-                || c.code.ToUpper().Contains(producto.ToUpper())
-                || c.listPrice.Contains(producto.ToUpper())
-                || c.Departamento.ToUpper().Contains(producto.ToUpper())
-                || c.Familia.ToUpper().Contains(producto.ToUpper())
-                || c.Linea.ToUpper().Contains(producto.ToUpper())
-                || c.SubLinea.ToUpper().Contains(producto.ToUpper()));
-            quantityItem = orderInfo.ProductSelected
-                .Where(c => c.name.ToUpper().Contains(producto.ToUpper())
-                || c.code.ToUpper().Contains(producto.ToUpper())
-                || c.listPrice.Contains(producto.ToUpper())
-                || c.Departamento.ToUpper().Contains(producto.ToUpper())
-                || c.Familia.ToUpper().Contains(producto.ToUpper())
-                || c.Linea.ToUpper().Contains(producto.ToUpper())
-                || c.SubLinea.ToUpper().Contains(producto.ToUpper())).Count();
-        }));
 
 
-        private Command<Orden> _DeleteCommand;
-        public Command<Orden> DeleteCommand => _DeleteCommand ?? (_DeleteCommand = new Command<Orden>(async (Orden item) =>
-        {
-            try
-            {
-                await DeleteItem(item);
-                return;
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-                return;
-            }
-        }));
-
-        private Command<object> _SelectedCommand;
-        public Command<object> SelectedCommand => _SelectedCommand ?? (_SelectedCommand = new Command<object>(async (object obj) =>
-        {
-            try
-            {
-                if (listViewProduct.SelectedItem == null) { return; }
-                editable = obj as Orden;
-                createOrderProductPage.OrderVIewModel = editable;
-                await Shell.Current.GoToAsync(nameof(CreateOrderProductPage));
-                return;
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-                return;
-            }
-        }));
-
-        private Command<Orden> _ImagenCommand;
-        public Command<Orden> ImagenCommand => _ImagenCommand ?? (_ImagenCommand = new Command<Orden>(async (Orden orden) =>
-        {
-            App.Current.MainPage.Navigation.PushAsync(new ImagenPageView(orden) { BackgroundColor = Color.Black });
-        }));
-
-        private Command _CheckOutCommand;
-        public Command CheckOutCommand => _CheckOutCommand ?? (_CheckOutCommand = new Command(async () =>
-        {
-            try
-            {
-                if (!(bool)await helperSecurity.ValidateTime()) return;
-
-                if (listCategoryOne.Where(a => a.cantidad > 0).Count() == 0)
-                {
-                    await DisplayAlert(ConstRenmetor.WARNING, RequiredPurchaseItem, ConstRenmetor.Accept);
-                    return;
-                }
-                listProductsSave.Clear();
-                foreach (var item in listCategoryOne.Where(a => a.cantidad > 0 && !string.IsNullOrEmpty(a.levelAuthorizationString)).ToList())
-                {
-                    item.OrderStateId = 2;
-                    listProductsSave.Add(item);
-                }
-                if (listProductsSave.Count == 0)
-                {
-                    await DisplayAlert("Productos", "No hay productos que guardar", "Ok");
-                    return;
-                }
-                await Shell.Current.GoToAsync(nameof(CreateOrderPage));
-
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-                return;
-            }
-
-        }));
-
-        private Command _CategoryCommand;
-        public Command CategoryCommand => _CategoryCommand ?? (_CategoryCommand = new Command( () =>
-        {
-            try
-            {
-                departamento.IsVisible = departamento.IsVisible ? false : true;
-            }
-            catch (Exception ex)
-            {
-                DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-                return;
-            }
-
-        }));
 
 
-        private Command _OrderCategoryCommand;
-        public Command OrderCategoryCommand => _OrderCategoryCommand ?? (_OrderCategoryCommand = new Command(async () =>
-        {
-            try
-            {
 
-                OrderCategory();
-                return;
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
 
-            }
-        }));
 
-        private Command _ShoopingCarCommand;
-        public Command ShoopingCarCommand => _ShoopingCarCommand ?? (_ShoopingCarCommand = new Command(() =>
-        {
-            listViewProduct.ItemsSource = orderInfo.ProductList.Where(a => a.cantidad > 0).OrderBy(p => p.name);
-            quantityItem = listCategoryOne.Count();
-            balance = promotion.calcularBalance(listCategoryOne);
-        }));
+
+
+
+
+
 
 
         #endregion

@@ -17,7 +17,6 @@ using Renmetor.Pages.Ecommerce;
 using Xamarin.Forms;
 using Renmetor.PageModels.Order;
 using Renmetor.PageModels.Products;
-using IconFacade = Renmetor.Globals.Fonts.Icons.IconFacade;
 
 namespace Renmetor.PageModels.Ecommerce
 {
@@ -71,7 +70,7 @@ namespace Renmetor.PageModels.Ecommerce
         /// <summary>
         /// Checnks the out command.
         /// </summary>
-        public async void CheckOutCommand()
+        public async void CheckOutOrder()
         {
             if (status != 0) return;
             status = 1;

@@ -503,32 +503,9 @@ namespace Renmetor.PageModels.Ecommerce
             });
         }
 
-        public async override void Init(object initData)
-        {
-
-            base.Init(initData);
-            listFill.EstatusCatalog = syncBELNEREN.GetCatalog();
-            host = downLoad.InternetAvailable();
-            conex = downLoad.ConnectedToInternet();
-            ShowSearchBar = false;
-
-            Orders = ObtenerOrdenesServicio.GetOrdersWithVigenciaStatus();
-
-        }
 
 
-        async Task Back()
-        {
-            await CoreMethods.SwitchSelectedTab(0);
-        }
 
-        async Task ShowTracking(Renmetor.Modelo.orderHeader Order)
-        {
-            ShowTrackingOrders = false;
-
-            var sqlDetail = syncBELNEREN.GetItems(Order.Id.ToString());
-            await CoreMethods.PushPageModel<PageModels.TrackingOrderPageModel>(Tuple.Create(Order, sqlDetail.ToList()));
-        }
 
     }
 }

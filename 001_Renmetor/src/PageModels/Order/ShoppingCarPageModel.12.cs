@@ -107,7 +107,7 @@ namespace Renmetor.PageModels.Order
         }
 
 
-        public async void ChangeFilterStatusCommand(string option)
+        public async void ChangeFilterStatus(string option)
         {
             await ChangeProductFilter(option);
         }

@@ -16,9 +16,7 @@ using Renmetor.Helpers;
 using Renmetor.ModelView;
 using Xamarin.Auth;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using ZXing.Net.Mobile.Forms;
-using ActionSheet = Renmetor.PageModels.Card.ActionSheet;
 
 namespace Renmetor.PageModels.Order
 {
@@ -907,7 +905,6 @@ namespace Renmetor.PageModels.Order
 
         private Command _orderCommand;
 
-        [UsedImplicitly]
         public Command OrderCommand
         {
             get { return _orderCommand; }

@@ -16,8 +16,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static Renmetor.PageModels.Inventory.InventoryControlPageModel;
-using static Renmetor.Services.WebServices;
 using static Humanizer.In;
 
 namespace Renmetor.PageModels.Order

@@ -21,7 +21,6 @@ using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using CarouselView.FormsPlugin.Abstractions;
 using FreshMvvm;
-using static Renmetor.Helpers.Enum.StandardResultEnum;
 
 namespace Renmetor.PageModels.Products
 {

@@ -11,7 +11,6 @@ using Renmetor.Language;
 
 namespace Renmetor.Pages.Ecommerce
 { 
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HistoryOrdersPage : ContentPage 
 	{ 
 		private SvgCachedImage back;
@@ -24,10 +23,6 @@ namespace Renmetor.Pages.Ecommerce
 		private SvgCachedImage downTablet;
 		private ListView listOrdersTablet;
 
-		public HistoryOrdersPage () 
-		{ 
-			InitializeComponent ();
-		} 
 
 		private void InitializeComponent ()
 		{

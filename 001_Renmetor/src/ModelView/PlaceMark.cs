@@ -1,0 +1,9 @@
+namespace Renmetor.ModelView
+{
+    /// <summary>
+    /// A place found on the map.
+    /// </summary>
+    public class PlaceMark
+    {
+    }
+}
