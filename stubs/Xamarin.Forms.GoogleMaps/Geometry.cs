@@ -100,6 +100,7 @@ namespace Xamarin.Forms.GoogleMaps
         public string Address { get; set; }
         public PinType Type { get; set; }
         public BitmapDescriptor Icon { get; set; }
+        public bool IsVisible { get; set; } = true;
     }
 
     public class Polygon

@@ -33,5 +33,8 @@ namespace Renmetor.ModelView
         public decimal? montoMinimoEnOrden { get; set; }
         public ImageSource image { get; set; }
         public bool makeOrder { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public byte[] firm { get; set; }
     }
 }

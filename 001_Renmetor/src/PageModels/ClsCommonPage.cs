@@ -15,6 +15,10 @@ namespace Renmetor.PageModels
                 RaisePropertyChanged(nameof(estado));
             }
         }
+        // The text sizes of the pages, from the size chosen in the settings.
+        public string TextSize { get; set; }
+        public string TextSize2 { get; set; }
+
         public ClsCommonPage()
         {
             if (Application.Current.Properties.ContainsKey("Size"))

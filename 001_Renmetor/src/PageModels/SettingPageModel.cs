@@ -555,7 +555,7 @@ namespace Renmetor.PageModels
                             if (appDevice != null)
                             {
                                 appDevice.active = false;
-                                await RestClient.Post(Constants.PostDevice, appDevice, userConnected.userName, userConnected.password);
+                                await RestClient.Post<AppDevice>(Constants.PostDevice, appDevice, userConnected.userName, userConnected.password);
                             }
                         }
                         variablesGlobal.ProviderName = null;

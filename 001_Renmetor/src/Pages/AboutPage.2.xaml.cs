@@ -9,6 +9,8 @@ namespace Renmetor.Pages
 {
     public partial class AboutPage : ContentPage
     {
+        private SvgCachedImage back, backTablet;
+
         private static readonly Color FrameBorderColor = Color.FromRgb(183, 198, 206);
 
         private void InitializeComponent()

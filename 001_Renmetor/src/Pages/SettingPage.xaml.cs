@@ -12,6 +12,14 @@ namespace Renmetor.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SettingPage : ContentPage
     {
+        // The currency picker opened with no currency downloaded: say so (ValidateCurrency).
+        void PickerRender_Focused(object sender, FocusEventArgs e)
+        {
+            var picker = (Picker)sender;
+            if (picker.ItemsSource == null || picker.ItemsSource.Count == 0)
+                (BindingContext as Renmetor.PageModels.SettingPageModel)?.ValidateCurrency?.Execute(null);
+        }
+
         private static readonly Color FrameColor = Color.FromHex("#F8F8FF");
         private static readonly Color MutedTextColor = Color.FromHex("#B7C6CE");
 

@@ -5,6 +5,7 @@ using Microsoft.AppCenter.Crashes;
 using Plugin.Settings;
 using Renmetor.Helpers;
 using Renmetor.Modelo;
+using Xamarin.Forms;
 using PCLStorage;
 
 namespace Renmetor.PageModels.Client

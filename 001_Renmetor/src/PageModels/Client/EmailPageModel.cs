@@ -15,6 +15,9 @@ namespace Renmetor.PageModels.Client
     /// </summary>
     public class EmailPageModel : BasePageModel
     {
+        // true while an e-mail is being sent.
+        new bool status;
+
         #region Properties
         string _email;
         public string email

@@ -250,7 +250,7 @@ namespace Renmetor.PageModels.Ecommerce
         /// </summary>
         public async void SetListMainOrLarge()
         {
-            await OrderByList();
+            await AsyncAlertOrderByDialog();
         }
 
         #endregion

@@ -4,6 +4,7 @@ using MvvmHelpers.Commands;
 using System;
 using Xamarin.Auth;
 using Renmetor.Datos;
+using Renmetor.Modelo;
 using Xamarin.Forms;
 using Acr.UserDialogs;
 using Plugin.SecureStorage;

@@ -682,7 +682,7 @@ namespace Renmetor.PageModels.Setting
                     Account.facebookMail = SocialAuth.User.Email;
                 }
 
-                RestClient.Post("Suppliapi/userLogin/UpdateLogin", Account, userConnected.userName, userConnected.password);
+                RestClient.Post<userLogin>("Suppliapi/userLogin/UpdateLogin", Account, userConnected.userName, userConnected.password);
 
                 db.Update(Account);
 
@@ -939,7 +939,7 @@ namespace Renmetor.PageModels.Setting
                 GoogleMail = "";
             }
 
-            RestClient.Post("Suppliapi/userLogin/UpdateLogin", Account, userConnected.userName, userConnected.password);
+            RestClient.Post<userLogin>("Suppliapi/userLogin/UpdateLogin", Account, userConnected.userName, userConnected.password);
 
             await new MessageBox("belneren_basic_icons_ok", YOURACCOURN + variablesGlobal.ProviderName + HASREMOVED, "belneren_basic_icons_line_arrow_right").Show();
 

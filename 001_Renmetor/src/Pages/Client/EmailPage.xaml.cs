@@ -3,7 +3,6 @@ using Renmetor.Controls;
 using Renmetor.Helpers;
 using Renmetor.Pages.ContentViews;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace Renmetor.Pages.Client
