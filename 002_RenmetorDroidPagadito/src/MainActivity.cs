@@ -3,6 +3,7 @@
 using System;
 using Stubs.Platform;
 using Xamarin.Forms;
+using Renmetor.Helpers;
 using Renmetor.Services;
 
 namespace Renmetor.Droid
@@ -16,10 +17,23 @@ namespace Renmetor.Droid
                 ? TargetIdiom.Tablet : TargetIdiom.Phone;
             FormsStandIn.Init(idiom);
             DependencyService.Register<IConfig, Config>();
+            DependencyService.Register<IPagadito, PagaditoService>();
+            PointAtServer(Environment.GetEnvironmentVariable("RENMETOR_SERVER"));
 
             var app = new App();
             FormsStandIn.LoadApplication(app);
             return app;
+        }
+
+        /// <summary>Points the app's hosts (API, reachability probe, gateways, ERP) at one server, e.g. http://127.0.0.1:5080/.</summary>
+        static void PointAtServer(string server)
+        {
+            if (string.IsNullOrEmpty(server))
+                return;
+            var root = server.TrimEnd('/') + "/";
+            Constants.BaseUrl = root;
+            Connectivity.ProbeHost = new Uri(root).Authority;
+            PagaditoService.Url = root + "pagadito";
         }
 
         /// <summary>The page the user sees: the top of the modal stack, else of the navigation stack.</summary>

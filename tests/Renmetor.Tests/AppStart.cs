@@ -1,0 +1,51 @@
+// Test helper: starts the program as 002's MainActivity does, on a data folder of the tests' own.
+using System;
+using System.IO;
+using Plugin.SecureStorage;
+using Renmetor;
+using Renmetor.Datos;
+using Renmetor.Droid;
+using Xamarin.Forms;
+
+namespace Renmetor.Tests
+{
+    public static class AppStart
+    {
+        public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "renmetor-tests-" + Guid.NewGuid().ToString("N"));
+
+        static AppStart()
+        {
+            Directory.CreateDirectory(DataFolder);
+            Environment.SetEnvironmentVariable("RENMETOR_DATA", DataFolder);
+            Environment.SetEnvironmentVariable("RENMETOR_FIRST_LAUNCH_EVER", "false");
+            Stubs.Platform.FormsStandIn.StoreFolder = Path.Combine(DataFolder, "Forms");
+        }
+
+        /// <summary>The stored values the start reads: null removes the key.</summary>
+        public static void Store(string isLogin, string idioma = null)
+        {
+            Set("isLogin", isLogin);
+            Set("Idioma", idioma);
+        }
+
+        static void Set(string key, string value)
+        {
+            if (value == null) CrossSecureStorage.Current.DeleteKey(key);
+            else CrossSecureStorage.Current.SetValue(key, value);
+        }
+
+        /// <summary>The local database as the app opens it.</summary>
+        public static DataAcces Database()
+        {
+            DependencyService.Register<Renmetor.Services.IConfig, Config>();
+            return new DataAcces();
+        }
+
+        public static Page Start(string idiom = "phone")
+        {
+            Environment.SetEnvironmentVariable("RENMETOR_IDIOM", idiom);
+            var app = MainActivity.Start();
+            return MainActivity.CurrentPage(app);
+        }
+    }
+}
