@@ -11,5 +11,6 @@ namespace Renmetor.ModelView
     {
         public ObservableCollection<Orden> orden { get; set; }
         public List<Cupon> cupones { get; set; }
+        public List<vw_Config> ResultConfig { get; set; }
     }
 }

@@ -38,7 +38,7 @@ namespace Renmetor.ModelView
         public int defaultImageId { get; set; }
         public string FotoProducto64 { get; set; }
         public string UrlImage { get; set; }
-        public string source { get; set; }
+        public ImageSource source { get; set; }
         public ImageSource Icon_promotion { get; set; }
         public int baseItemUMId { get; set; }
         public string baseUmName { get; set; }
@@ -93,5 +93,9 @@ namespace Renmetor.ModelView
         public bool isWishList { get; set; }
         public string iconWishList { get; set; }
         public bool catWishLish { get; set; }
+
+        // Selection in the lists
+        public bool IsSelected { get; set; }
+        public string lbName { get; set; }
     }
 }

@@ -10,5 +10,6 @@ namespace Renmetor.Modelo
         public string keyCodeTableName { get; set; }
         public int regId { get; set; }
         public string value { get; set; }
+        public string keyCodeType { get; set; }
     }
 }

@@ -29,5 +29,7 @@ namespace Renmetor.Modelo
         public DateTime insertDateTime { get; set; }
         public string FechaCreacion { get; set; }
         public bool sincro { get; set; }
+        public DateTime orderDate { get; set; }
+        public bool IsSelected { get; set; }
     }
 }

@@ -89,24 +89,7 @@ namespace Renmetor.PageModels.Ecommerce
             UserDialogs.Instance.HideLoading();
         }
 
-        private async Task<bool> DeleteItem(Orden item)
-        {
-            bool answer = await DisplayAlert(ConstRenmetor.WARNING, ConstRenmetor.QUESTION_DELETE, ConstRenmetor.YES, ConstRenmetor.NO);
-            if (!answer) { return false; }
-            listCategoryOne.Remove(item);
-            item.cantidad = 0;
-            item.listPrice = "0";
-            listViewProduct.SelectedItem = null;
-            listViewProduct.ItemsSource = listCategoryOne;
-            orderInfo.ProductSelected = listCategoryOne.ToList();
-            var listDelete = db.GetList<OrderDetail>($"where OrderId = {OrderHeader.Id} and ProductId = {item.id}");
-            if (listDelete.Count == 0) { return false; }
-            bool isDelete = OrderHeader.DeleteItem(listDelete);
-            OrderHeader.Discount = 0;
-            balance = promotion.calcularBalance(listCategoryOne);
-            ToastConfig.SuccessToast(ConstRenmetor.Success);
-            return true;
-        }
+        private Task<bool> DeleteItem(Orden item) => Item_Delete(item);
 
         #region Actions
 
@@ -238,35 +221,9 @@ namespace Renmetor.PageModels.Ecommerce
             return quantity;
         }
 
-        private async void OrderCategory()
+        // The order-by-category view (OrderCategory, listItemCategoria) belongs to another version; this page has none.
+        private void OrderCategory()
         {
-            try
-            {
-                if (OrderHeader.listItemCategoria == null || OrderHeader.listItemCategoria.Count == 0)
-                {
-                    OrderHeader.listItemCategoria = await OrderHeader.AddItemCategory(listCategoryOne.ToList(), OrderHeader.Id);
-                }
-                list_itemId = OrderHeader.listItemCategoria.Select(s => s.genCatalogoId).ToList();
-                lista_secundaria = listCategoryOne.Where(c => list_itemId.Contains(c.genCatalogoId) == false).ToList();
-                foreach (OrderCategory order in OrderHeader.listItemCategoria.Where(a => a.Activo == true))
-                {
-                    Orden orden = listCategoryOne.Where(s => s.genCatalogoId == order.genCatalogoId).FirstOrDefault();
-                    order.Cantidad = orden != null ? orden.cantidad : 0;
-                    order.listPrice = orden != null ? orden.listPrice : "0.0";
-                    order.Discount = orden != null ? orden.discount : 0;
-                    order.totalAmount = orden != null ? orden.totalAmount : 0;
-                    order.unitPriceMin = orden != null ? orden.unitPriceMin : 0;
-                    order.priceQuantityDiscount = orden != null ? orden.priceQuantityDiscount : "0";
-                }
-                listOrderCategories = OrderHeader.listItemCategoria.OrderBy(p => p.Codigo).ToList();
-                Renmetor.ModelView.OrderCategory.fillList.Construct(listOrderCategories, stackItemCategory, gridHeader, order_category, listCategoryOne, OrderCategoryCommand,
-                    OrderHeader.tipoPrecioId);
-            }
-            catch (Exception ex)
-            {
-                await DisplayAlert("Información", $"Active el plugin en el conector Web {ex.Message}{Environment.NewLine}{ex.StackTrace}", "Ok");
-
-            }
         }
 
         #endregion

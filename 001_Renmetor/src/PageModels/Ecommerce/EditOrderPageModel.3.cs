@@ -45,7 +45,7 @@ namespace Renmetor.PageModels.Ecommerce
             shoppingCarItem = ShoppingCarItem();
             isPending = shoppingCarItem > 0 ? true : false;
 
-            return false;
+            return true;
         }
 
         bool OtxtSearch_func(Orden c)

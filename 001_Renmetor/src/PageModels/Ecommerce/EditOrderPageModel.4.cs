@@ -12,12 +12,17 @@ using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
 using Renmetor.Pages.ContentViews.PopupView;
 using Renmetor.PageModels.Products;
+using Renmetor.Helpers;
+using Renmetor.Services;
 using Xamarin.Forms;
 
 namespace Renmetor.PageModels.Ecommerce
 {
     public partial class EditOrderPageModel : BasePageModel
     {
+        // This page shows no wish list; the list refreshed below stays detached.
+        ListView listWishList = new ListView();
+
         public async void OpenImageFullScreen(Orden product)
         {
             var resulProductImages = db.GetList<vw_ImagenesProducto>(a => a.tenantId == userConnected.tenantId && a.itemId == product.itemId
@@ -143,7 +148,7 @@ namespace Renmetor.PageModels.Ecommerce
                     {
                         try
                         {
-                            await db.InsertHttp(item_server, urlDataBase.urlMethodInsertWishListServer);
+                            await RestClient.Post<WishList>(Constants.PostWishtList, item_server, userConnected.userName, userConnected.password);
 
                             var resultWishList = db.GetList<WishList>(a => a.active == true);
 

@@ -128,6 +128,26 @@ private Renmetor.Modelo.orderHeader OrderHeader;
 private Renmetor.ModelView.CheckOut orderInfo;
 private bool isWishList;
 private string iconWishList;
+
+public EditOrderPageModel()
+{
+    ExitCommand = new Command(CancelOrder);
+    ExitPhoneCommand = new Command<Orden>(OnRemoveOneItemfromProductPageButtonClicked);
+    CheckOutCommand = new Command(CheckOutOrder);
+    CategoryCommand = new Command(OpenSearchDepartment);
+    ImagenCommand = new Command<Orden>(ToucheItem);
+    FullScreenCommand = new Command<Orden>(OpenImageFullScreen);
+    FavoriteCommand = new Command<Orden>(LoadItemDetails);
+    InfoPromotionCommand = new Command<Orden>(OnGoToInfoProductButtonClicked);
+    SelectedCommand = new Command<object>(ToggleListItem);
+    DeleteCommand = new Command<Orden>(RemoveOneItem);
+    PlusCommand = new Command<Orden>(OnAddOneItemfromProductPageButtonClicked);
+    MinusCommand = new Command<Orden>(MinusElement);
+    CompletedCommand = new Command<Orden>(OnCompletedListButtonClicked);
+    SubLineaCommand = new Command<Renmetor.Controls.ButtonImageControl>(OnButtonMenuCategoryPressed);
+    SearchItemCommand = new Command(SearchProductsWithOutItems);
+    OrderCommand = new Command(() => OnSortTapped(null, EventArgs.Empty));
+}
 }
  //Termina la clase
 }

@@ -153,7 +153,7 @@ namespace Renmetor.PageModels.Ecommerce
 
         private async void OrderTracking(orderHeader Order)
         {
-            ShowTracking(Order);
+            await SeeTracking();
         }
     }
 }

@@ -411,101 +411,13 @@ namespace Renmetor.PageModels.Ecommerce
         {
             validate = new Helpers.ValidateList();
 
-            SearchBarCommand = new Command(() =>
-            {
-                ChangeStatusSeachBar();
-            });
-
-            EditOrderCommand = new Command<Modelo.orderHeader>(async (Order) =>
-            {
-
-                await CoreMethods.PushPageModel<PageModels.OrderDetailPageModel>(Order);
-
-            });
-
-            DeleteOrderCommand = new Command(() =>
-            {
-
-                if (listFill.Orders == null || listFill.Orders.Count == 0)
-                    return;
-
-
-                var a = Orders.Where(b => b.IsSelected).FirstOrDefault();
-
-                if (a != null)
-                {
-                    syncBELNEREN.DeleteOrder(a.Id);
-                    listFill.Orders = syncBELNEREN.GetOrders(); ;
-
-                    MessagingService.Current.SendMessage<MessagingServiceAlert>(MessageKeys.alert, new MessagingServiceAlert
-                    {
-                        Title = Languages.Description.SuccessfulAlert,
-                        Message = Languages.Description.OrderDelete,
-                        Cancel = "OK"
-
-                    });
-
-                    Orders = listFill.Orders;
-
-                }
-
-
-            });
-
-            SearchCommand = new Command(() =>
-            {
-
-                ShowSearchBar = false;
-
-                if (listFill.Orders == null || listFill.Orders.Count() == 0)
-                    return;
-
-                if (String.IsNullOrWhiteSpace(SearchText))
-                {
-                    Orders = listFill.Orders.ToList();
-                    return;
-                }
-
-
-                Orders = listFill.Orders.Where(c => c.totalAmount.ToString().Contains(SearchText)
-                    || c.xorder.ToString().Contains(SearchText.ToLower())
-                    || c.items.ToString().Contains(SearchText.ToLower())
-                    || c.store.name_store.ToLower().Contains(SearchText.ToLower())
-                    || c.estatus.ToLower().Contains(SearchText.ToLower())
-                    || c.store.address.ToLower().Contains(SearchText.ToLower().ToLower())
-                    || c.store.telephone.ToLower().Contains(SearchText.ToLower())
-                    || c.store.email.ToLower().Contains(SearchText.ToLower())).ToList();
-
-            });
-
-
-            TrackingCommand = new Command<Modelo.orderHeader>(async (Order) =>
-            {
-
-
-                await ShowTracking(Order);
-
-
-            });
-
-
-
-            DownLoadCommand = new Command(async () =>
-            {
-
-                await DownLoadOrdersAzure();
-
-            });
-
-            BackCommand = new Command(async () =>
-            {
-                await Back();
-            });
+            SearchBarCommand = new Command(ChangeStatusSeachBar);
+            EditOrderCommand = new Command(GoLayoutCarOrder);
+            TrackingCommand = new Command(async () => await SeeTracking());
+            DeleteOrderCommand = new Command(DeleteOrder);
+            SearchCommand = new Command(FilterOrders);
+            DownLoadCommand = new Command(DownLoadOrders);
+            BackCommand = new Command(async () => await CoreMethods.PopPageModel());
         }
-
-
-
-
-
     }
 }

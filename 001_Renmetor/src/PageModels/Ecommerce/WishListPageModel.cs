@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Microsoft.AppCenter;
+using Crashes = Microsoft.AppCenter.Crashes;
 using Renmetor.Datos;
 using Renmetor.Helpers;
 using Renmetor.Modelo;
@@ -419,7 +419,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 catch (Exception e)
                 {
-                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout);
+                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout, "belneren_basic_icons_line_arrow_right");
 
                     await alert.Show();
 
@@ -470,7 +470,7 @@ namespace Renmetor.PageModels.Ecommerce
                                     }
                                     await RestClient.Get<string>($"{Constants.DeleteWishList}?itemId={productSelected.itemId}&accountId={Client.accountId}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
 
-                                    log.FavoriteAction(userConnected, (int)WishListFunctionalityEntryModel.Finished, variablesGlobal.current_employee.accountId.Value, 0, productSelected.itemId);
+                                    log.FavoriteAction(userConnected, 2, variablesGlobal.current_employee.accountId.Value, 0, productSelected.itemId, false);
                                 }
                                 catch (Exception)
                                 {
@@ -478,7 +478,7 @@ namespace Renmetor.PageModels.Ecommerce
                                 }
                             });
 
-                            MessageBox alert2 = new MessageBox("belneren_basic_icons_ok", RemoveItemInWishList);
+                            MessageBox alert2 = new MessageBox("belneren_basic_icons_ok", RemoveItemInWishList, "belneren_basic_icons_line_arrow_right");
 
                             await alert2.Show();
 
@@ -509,7 +509,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 catch (Exception e)
                 {
-                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", ErrorRemoveWishlitsMessage);
+                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", ErrorRemoveWishlitsMessage, "belneren_basic_icons_line_arrow_right");
 
                     await alert.Show();
 
@@ -545,7 +545,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 catch (Exception e)
                 {
-                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorSearch);
+                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorSearch, "belneren_basic_icons_line_arrow_right");
 
                     await alert.Show();
 
@@ -573,7 +573,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 catch (Exception e)
                 {
-                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorChangeQuantity);
+                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorChangeQuantity, "belneren_basic_icons_line_arrow_right");
 
                     await alert.Show();
 
@@ -602,7 +602,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 catch (Exception e)
                 {
-                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorChangeQuantity);
+                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorChangeQuantity, "belneren_basic_icons_line_arrow_right");
 
                     await alert.Show();
 
@@ -631,7 +631,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 catch (Exception e)
                 {
-                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorChangeQuantity);
+                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorChangeQuantity, "belneren_basic_icons_line_arrow_right");
 
                     await alert.Show();
 
@@ -659,7 +659,7 @@ namespace Renmetor.PageModels.Ecommerce
                             if (validate.IsShowElement(db, "SEM1") && listProducts.Where(a =>
                                a.totalAmount <= 0 && a.cantidad > 0).Any())
                             {
-                                MessageBox alert1 = new MessageBox("belneren_basic_icons_attention", MessageMinItemOrder);
+                                MessageBox alert1 = new MessageBox("belneren_basic_icons_attention", MessageMinItemOrder, "belneren_basic_icons_line_arrow_right");
 
                                 await alert1.Show();
 
@@ -673,7 +673,7 @@ namespace Renmetor.PageModels.Ecommerce
                                 var outStock = listProducts.Where(a => a.outStocklb && a.cantidad > 0);
                                 if (state && outStock.Count() > 0)
                                 {
-                                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageValidateInventoryOrder);
+                                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageValidateInventoryOrder, "belneren_basic_icons_line_arrow_right");
 
                                     await alert.Show();
 
@@ -682,7 +682,7 @@ namespace Renmetor.PageModels.Ecommerce
                                 }
                                 else if (state == false && outStock.Count() > 0 && Constants.tenantData != 104)
                                 {
-                                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageValidateInventoryOrder2);
+                                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageValidateInventoryOrder2, "belneren_basic_icons_line_arrow_right");
 
                                     await alert.Show();
                                 }
@@ -719,7 +719,7 @@ namespace Renmetor.PageModels.Ecommerce
                                 }
                                 else
                                 {
-                                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageValidateMinPriceOrder + stringSymbol + customer.montoMinimoEnOrden.ToString());
+                                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageValidateMinPriceOrder + stringSymbol + customer.montoMinimoEnOrden.ToString(), "belneren_basic_icons_line_arrow_right");
 
                                     await alert.Show();
                                 }
@@ -727,7 +727,7 @@ namespace Renmetor.PageModels.Ecommerce
                             }
                             else
                             {
-                                MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageMinItemOrder);
+                                MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageMinItemOrder, "belneren_basic_icons_line_arrow_right");
 
                                 await alert.Show();
                             }
@@ -740,7 +740,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 catch (Exception e)
                 {
-                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout);
+                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout, "belneren_basic_icons_line_arrow_right");
 
                     await alert.Show();
 
@@ -786,7 +786,7 @@ namespace Renmetor.PageModels.Ecommerce
                         }
                         else
                         {
-                            MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageValidateItemsShopping);
+                            MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageValidateItemsShopping, "belneren_basic_icons_line_arrow_right");
 
                             await alert.Show();
 
@@ -796,7 +796,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 catch (Exception e)
                 {
-                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout);
+                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout, "belneren_basic_icons_line_arrow_right");
 
                     await alert.Show();
 
@@ -825,7 +825,7 @@ namespace Renmetor.PageModels.Ecommerce
 
                         Task.Run(() =>
                         {
-                            log.ViewInfoAction(userConnected, (int)WishListFunctionalityEntryModel.Finished, variablesGlobal.current_employee.accountId.Value, orden.itemId);
+                            log.ViewInfoAction(userConnected, 2, variablesGlobal.current_employee.accountId.Value, orden.itemId);
 
                         });
 
@@ -834,7 +834,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 catch (Exception e)
                 {
-                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout);
+                    MessageBox alert = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout, "belneren_basic_icons_line_arrow_right");
 
                     await alert.Show();
 

@@ -27,6 +27,8 @@ namespace Renmetor.PageModels.Products
     public class ProductDetailPageModel : BasePageModel
     {
         #region variables
+        // status values of this page: free, busy
+        const int FAIL = 0, SUCCESS = 1;
         List<genAttribute> attributes = new List<genAttribute>();
         PickerRender pickerUnit = new PickerRender();
         public ObservableCollection<UnitItem> ListUM;

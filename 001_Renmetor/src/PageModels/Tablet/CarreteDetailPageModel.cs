@@ -1859,8 +1859,6 @@ namespace Renmetor.PageModels.Tablet
             List<int> catalogo = ListProducts.Where(p => p.active == true && p.DepartamentoId == product.DepartamentoId).Select(p => p.genCatalogoId).ToList();
             Fill_Info_Product(catalogo);
             ListarCatalogo();
-            isAccount = true;
-            isSales = false;
         }
 
         #region Metodos
@@ -1971,13 +1969,13 @@ namespace Renmetor.PageModels.Tablet
             model = product.modelo;
             upcCode = product.upcCode;
 
-            baseUmCodeVisible = validate.IsShowElement(db, userConnected, "SM113");
-            inventoryVisible = validate.IsShowElement(db, userConnected, "SM114");
-            minPriceVisible = validate.IsShowElement(db, userConnected, "SM115");
-            brandVisible = validate.IsShowElement(db, userConnected, "SM127");
-            modelVisible = validate.IsShowElement(db, userConnected, "SM128");
+            baseUmCodeVisible = validate.IsShowElement(db, "SM113");
+            inventoryVisible = validate.IsShowElement(db, "SM114");
+            minPriceVisible = validate.IsShowElement(db, "SM115");
+            brandVisible = validate.IsShowElement(db, "SM127");
+            modelVisible = validate.IsShowElement(db, "SM128");
 
-            bool isTablet = validate.IsShowElement(db, userConnected, "SM130");
+            bool isTablet = validate.IsShowElement(db, "SM130");
             validateSize = isTablet == true ? 10 : 20;
 
             if (!string.IsNullOrEmpty(product.Departamento))
@@ -2073,7 +2071,7 @@ namespace Renmetor.PageModels.Tablet
                     }
                     else
                     {
-                        byte[] imageBytes = Convert.FromBase64String(product.FotoProducto64);
+                        byte[] imageBytes = Convert.FromBase64String(product.imageDefault);
 
 
                         var imageSource = ImageSource.FromStream(() => new MemoryStream(imageBytes));

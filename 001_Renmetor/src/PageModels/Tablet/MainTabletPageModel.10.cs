@@ -60,7 +60,7 @@ namespace Renmetor.PageModels.Tablet
                             };
 
                             var tapGestureRecognizerFamili = new TapGestureRecognizer();
-                            tapGestureRecognizerFamili.Tapped += Familia_Tapped;
+                            tapGestureRecognizerFamili.Tapped += (s, e) => cleanGroupFilter(f.genFamiliaId);
 
                             var frame = new StackLayout
                             {
@@ -168,7 +168,7 @@ namespace Renmetor.PageModels.Tablet
                             };
 
                             var tapGestureRecognizer = new TapGestureRecognizer();
-                            tapGestureRecognizer.Tapped += LineaInternal_Tapped;
+                            tapGestureRecognizer.Tapped += (s, e) => ValidarDescuentoAsync(f.genLineaId);
 
                             var frameSub = new StackLayout
                             {
@@ -206,7 +206,7 @@ namespace Renmetor.PageModels.Tablet
                             };
 
                             var tapGestureRecognizerMore = new TapGestureRecognizer();
-                            tapGestureRecognizerMore.Tapped += (s, e) => Sub_Linea_Clicked(s as ButtonImageControl);
+                            tapGestureRecognizerMore.Tapped += (s, e) => FilterArboleda_Clicked(s as ButtonImageControl);
                             ((Xamarin.Forms.View)buttomMoreInternal).GestureRecognizers.Add(tapGestureRecognizerMore);
 
 

@@ -10,6 +10,8 @@ using Renmetor.ModelView;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.Pages.ContentViews.PopupView;
+using Renmetor.Helpers;
+using Renmetor.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -190,18 +192,7 @@ namespace Renmetor.PageModels.Tablet
                             item_server.tenantId = productSelected.tenantId;
                             Task.Run(async () =>
                             {
-                                httpClienteConfiguration = new HttpClienteConfiguration(CrossSettings.Current.GetValueOrDefault("AccountId", Convert.ToInt32(CrossDeviceInfo.Current.Id)), userConnected.tenantId);
-                                HttpResponseMessage response = await httpClienteConfiguration.HttpClientMetodoPost(item_server, "api/CapturaOrden/CapturaWishList");
-                                if (response.IsSuccessStatusCode)
-                                {
-                                    ErrorController errorController = new ErrorController();
-                                    errorController.Delete("CapturaOrden/CapturaOrderWish", Convert.ToInt32(CrossDeviceInfo.Current.Id), userConnected.tenantId);
-                                }
-                                else
-                                {
-                                    ErrorController errorController = new ErrorController();
-                                    errorController.Error(item_server, "CapturaOrden/CapturaOrderWish", Convert.ToInt32(CrossDeviceInfo.Current.Id), userConnected.tenantId);
-                                }
+                                await RestClient.Post<WishList>(Constants.PostWishtList, item_server, userConnected.userName, userConnected.password);
                             });
                             productSelected.isWishList = true;
                             productSelected.iconWishList = "heartRed";

@@ -42,7 +42,7 @@ namespace Renmetor.PageModels.Tablet
                         ProductList = listCategoryOne.ToList(),
                         producto = orden
                     });
-                    System.Threading.Tasks.Task.Run(AddToCheckOutProcess);
+                    System.Threading.Tasks.Task.Run(AddItemInShoppingCar);
                     status = 0;
                 }
                 catch (Exception ex)

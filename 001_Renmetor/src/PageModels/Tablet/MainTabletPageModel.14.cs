@@ -48,7 +48,7 @@ namespace Renmetor.PageModels.Tablet
             {
                 genCategory = "Line";
                 var catalogo = ArbolCatalogo
-                    .Where(x => x.categoria.Equals(StringResources.OPTION_COSTS_DESCUENTOS_LBL1))
+                    .Where(x => x.genLineaId == id)
                     .Select(c => c.genCatalogoId);
 
                 var s = listCategoryOne
@@ -142,7 +142,7 @@ namespace Renmetor.PageModels.Tablet
                             {
                                 await CoreMethods.PushPageModel<LoginGuestPageModel>(new CheckOut()
                                 {
-                                    ProductSelected = listCategoryOne.Where(a => !a.amount.Equals(DOUBLE0)).ToList(),
+                                    ProductSelected = listCategoryOne.Where(a => a.totalAmount > 0).ToList(),
                                     ProductList = listCategoryOne.ToList(),
                                     CustomerInfo = customer,
                                     validateIsGuest = true
@@ -152,7 +152,7 @@ namespace Renmetor.PageModels.Tablet
                             {
                                 await CoreMethods.PushPageModel<CheckoutCatalogoPageModel>(new CheckOut()
                                 {
-                                    ProductSelected = listCategoryOne.Where(a => !a.amount.Equals(DOUBLE0)).ToList(),
+                                    ProductSelected = listCategoryOne.Where(a => a.totalAmount > 0).ToList(),
                                     ProductList = listCategoryOne.ToList(),
                                     CustomerInfo = customer,
                                 });
@@ -166,23 +166,14 @@ namespace Renmetor.PageModels.Tablet
                     {
                         InfoItems itemsInfo = await listFill.FillItemFromRefresh(customer, userConnected, db, isShowItemCode);
 
-                        listCategoryOne = new ObservableCollection<Orden>(itemsInfo.ListOrden.OrderBy(x => x.sortId));
-                        _ = Task.Run(() =>
-                        {
-                            if (userConnected.isGuest)
-                            {
-                                MigrateProductsToGuest();
-                            }
-                        });
+                        listCategoryOne = new ObservableCollection<Orden>(itemsInfo.orden.OrderBy(x => x.sortId));
 
                         SearchText = "";
                         genCategory = null;
                         CategorySelected = TODOS_FILTRO;
                         listViewProduct.FlowItemsSource = listCategoryOne;
-                        categoryProducts = listCategoryOne
-                         .Where(a => !a.amount.Equals(DOUBLE0))
-                         .OrderBy(a => int.Parse(a.Category.OrderingPop))
-                         .GroupBy(a => a.parcatalogoid).ToList();
+                        categoryProducts = listCategoryOne.Where(a => a.DepartamentoId != 0 && a.activeDepartamento && a.priority > 0).OrderBy(a => a.priority).GroupBy(a => a.DepartamentoId).ToList();
+                        categoryProducts.AddRange(listCategoryOne.Where(a => a.DepartamentoId != 0 && a.activeDepartamento && a.priority == 0).GroupBy(a => a.DepartamentoId).ToList());
 
                         if (itemsInfo.ResultConfig != null)
                         {

@@ -215,7 +215,7 @@ namespace Renmetor.PageModels.Tablet
                     return;
                 _optionMenuSelected = value;
                 RaisePropertyChanged(nameof(OptionMenuSelected));
-                NavigationMenu(value);
+                GoToPageDetail.Execute(value);
             }
         }
 
@@ -348,7 +348,7 @@ namespace Renmetor.PageModels.Tablet
 
         async Task<bool> ShowMessage(string message)
         {
-            return await DisplayAlert("Renmetor", message, AceptarButton, CancelButton);
+            return await CoreMethods.DisplayAlert("Renmetor", message, stringAccept, stringCancel);
         }
 
         List<Modelo.SQL.contactAddress> GetAddress()

@@ -29,7 +29,7 @@ namespace Renmetor.PageModels.Tablet
     {
         public override async void Init(object initData)
         {
-            refreshItems(initData);
+            base.Init(initData);
 
             Device.BeginInvokeOnMainThread(
             () => {
@@ -45,7 +45,7 @@ namespace Renmetor.PageModels.Tablet
             departamento = CurrentPage.FindByName<StackLayout>("Departamento");
             body = CurrentPage.FindByName<StackLayout>("body");
 
-            carouselBanners = CurrentPage.FindByName<CarouselView>("carousel");
+            carouselBanners = CurrentPage.FindByName<Xamarin.Forms.CarouselView>("carousel");
             scrollCategories = CurrentPage.FindByName<StackLayout>("ScrollCategories");
 
             listCategoryOne = (ObservableCollection<Orden>)initData;

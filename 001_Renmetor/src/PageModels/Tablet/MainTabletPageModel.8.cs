@@ -28,6 +28,9 @@ namespace Renmetor.PageModels.Tablet
 		#region traduccion
 		#endregion
 
+		// The codeOption values of the slide menu (SlideMenuEcommerce)
+		enum MenuItemsEnum { MenuHome = 1, MenuSettings, MenuMyAddress, MenuDirectionFavorite, MenuAboutUs, MenuMyProfile, MenuWishList, MenuOrders }
+
 		#region MyRegion
 
 		public RelayCommand GoToPageDetail => new RelayCommand(async (obj) =>

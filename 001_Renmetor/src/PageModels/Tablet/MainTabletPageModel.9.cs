@@ -160,7 +160,7 @@ namespace Renmetor.PageModels.Tablet
                         codeOption = 3
                     };
                     status = 0;
-                    NavigationMenu(optionMenu);
+                    GoToPageDetail.Execute(optionMenu);
                 }
                 finally
                 {

@@ -976,5 +976,35 @@ namespace Renmetor.PageModels.Tablet
         bool bvz;
         #endregion
 
+        public MainTabletPageModel()
+        {
+            RefreshCommand = new Command<string>(SelectProductsTablet);
+            SearchDepartment = new Command<int>(cleanFilters);
+            SearchFamily = new Command<int>(cleanGroupFilter);
+            SearchLine = new Command<int>(ValidarDescuentoAsync);
+            DepartamentoCommand = new Command<ButtonImageControl>(Sub_Familia_Clicked);
+            ChangeFilterStatusCommand = new Command<string>(async option => await SerachSpecialItems(option));
+            CategoryCommand = new Command(SelectCategories);
+            PlusCommand = new Command<Orden>(ValidateMinPrice);
+            MinusCommand = new Command<Orden>(ValidateMinPriceSubtract);
+            CompletedCommand = new Command<Orden>(ValidateMinPriceComplete);
+            CheckOutCommand = new Command(CheckoutCatalogo);
+            ShoopingCarCommand = new Command(() => ValidateAddItemsLayout());
+            wishlistCommand = new Command(OpenWishList);
+            ProfileCommand = new Command(NotificationValidateHanlde);
+            PushCommand = new Command(NotificationHanlde);
+            OrderListCommand = new Command(OrderEvent);
+            SearchCommand = new Command(SearchTextChange);
+            SearchCategory = new Command(ExSearchText);
+            GoToViewMain = new Command(ReturntoMainProducts);
+            FullScreenCommand = new Command<Orden>(ShowFullImageProduct);
+            ImagenCommand = new Command<Orden>(addProduct);
+            InfoPromotionCommand = new Command<Orden>(ItemTapped);
+            FavoriteCommand = new Command<Orden>(orden => CloseCreateWishList_Clicked(null, EventArgs.Empty, orden));
+            ViewCommand = new Command(() => FilterBy_Clicked(null, EventArgs.Empty));
+            ChangeImageCommand = new Command(UserChangeImageProfile);
+            SearchBarCommand = new Command(ChangeStatusSeachBar);
+            SlideMenuCommand = new Command(() => menu = !menu);
+        }
     }
 }

@@ -11,6 +11,7 @@ namespace Renmetor.Pages.ContentViews
 {
     public partial class ViewDetailEcommerce : ContentView
     {
+        private ViewDetailEcommerce MainEcommerce;
         private RoundedCustomEntry Buscar;
         private SvgCachedImage down;
         private ExtendedListView listViewProducts;

@@ -144,6 +144,11 @@ namespace Renmetor.Pages.ContentViews
             Content = mainGrid;
         }
 
+        private object LoadItemTemplate()
+        {
+            return new ViewCell { View = Tablet.ProductTile.Create(this) };
+        }
+
         private static SvgCachedImage CreateHeaderIcon(string file, string commandPath)
         {
             var icon = new SvgCachedImage

@@ -35,6 +35,22 @@ namespace Renmetor.Pages.Ecommerce
 				Phone = BuildPhoneLayout (),
 				Tablet = BuildTabletLayout ()
 			};
+
+			// The page model looks the lists up by name.
+			var names = new Xamarin.Forms.Internals.NameScope ();
+			Xamarin.Forms.Internals.NameScope.SetNameScope (this, names);
+			((Xamarin.Forms.Internals.INameScope)names).RegisterName ("listOrders", listOrders);
+			((Xamarin.Forms.Internals.INameScope)names).RegisterName ("listOrdersTablet", listOrdersTablet);
+		}
+
+		private object LoadPhoneOrderCell ()
+		{
+			return new OrderCellTemplate { root = this }.LoadDataTemplate ();
+		}
+
+		private object LoadTabletOrderCell ()
+		{
+			return new OrderCellTemplate { root = this }.LoadDataTemplate ();
 		}
 
 		private View BuildPhoneLayout ()

@@ -18,6 +18,13 @@ namespace Renmetor.Pages.Products
     /// </summary>
     public partial class ProductDetailPage : ContentPage
     {
+        public ProductDetailPage()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            carousel.ItemTemplate = ProductImageTemplate();
+        }
+
         DataTemplate ProductImageTemplate()
         {
             return new DataTemplate(() =>

@@ -3,6 +3,7 @@ using Renmetor.Language;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Renmetor.PageModels;
+using Renmetor.PageModels.Tablet;
 using Acr.UserDialogs;
 using Renmetor.Controls;
 using Renmetor.Pages.ContentViews;
@@ -23,7 +24,7 @@ namespace Renmetor.Pages.Tablet
                 {
                     Aspect=Aspect.AspectFit
                 };
-                image.SetBinding(CachedImage.SourceProperty, nameof(ImageSizeModel.source));
+                image.SetBinding(CachedImage.SourceProperty, nameof(ModelView.Carrete.source));
 
                 Grid content = new Grid
                 {
@@ -67,12 +68,12 @@ namespace Renmetor.Pages.Tablet
                     VerticalOptions= LayoutOptions.StartAndExpand,
                     HeightRequest=110,
                     DownsampleToViewSize=true,//Toma en cuenta la medida de la view (en vez del alto, anchura o el original de la imagen) para computar el size de la imagen a retornar
-                    Transformations = { new RenmetorCircleTransformation
+                    Transformations = { new CircleTransformation
                         {
                             BorderSize =1, BorderHexColor = "#777777"
                         }}
                 };
-                image.SetBinding(CachedImage.SourceProperty, nameof(RecentProduct.UrlImage150));
+                image.SetBinding(CachedImage.SourceProperty, nameof(ModelView.Carrete.source));
 
                 Grid content = new Grid
                 {

@@ -116,5 +116,10 @@ namespace Renmetor.Pages.ContentViews.Tablet
 
             Content = mainGrid;
         }
+
+        private object LoadProductTemplate()
+        {
+            return ProductTile.Create(this);
+        }
     }
 }

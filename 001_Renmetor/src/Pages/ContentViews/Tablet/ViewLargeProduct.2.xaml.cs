@@ -129,5 +129,16 @@ namespace Renmetor.Pages.ContentViews.Tablet
 
             Content = mainGrid;
         }
+
+        private sealed class ProductCellTemplate
+        {
+            internal object[] parentValues;
+            internal ViewLargeProduct root;
+
+            internal object LoadDataTemplate()
+            {
+                return ProductTile.Create(root);
+            }
+        }
     }
 }

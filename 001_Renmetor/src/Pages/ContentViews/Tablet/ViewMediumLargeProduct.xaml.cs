@@ -134,5 +134,10 @@ namespace Renmetor.Pages.ContentViews.Tablet
 
             Content = root;
         }
+
+        private object LoadItemTemplate()
+        {
+            return new ViewCell { View = ProductTile.Create(this) };
+        }
     }
 }

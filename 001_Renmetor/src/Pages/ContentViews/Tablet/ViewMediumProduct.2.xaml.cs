@@ -110,6 +110,16 @@ namespace Renmetor.Pages.ContentViews.Tablet
             Content = mainGrid;
         }
 
+        private sealed class ProductTemplateLoader
+        {
+            internal ViewMediumProduct root;
+
+            internal object LoadDataTemplate()
+            {
+                return ProductTile.Create(root);
+            }
+        }
+
         private static string BoldFontFamily()
         {
             if (Device.RuntimePlatform == Device.iOS)
