@@ -53,7 +53,7 @@ namespace Renmetor.PageModels.Tablet
                              label.Margin = new Thickness(80, 0, 0, 0);
                              label.VerticalOptions = LayoutOptions.Center;
                              var tapCategory = new TapGestureRecognizer();
-                             tapCategory.Tapped += FilterCategory_Clicked;
+                             tapCategory.Tapped += (s, e) => LilstProduct_TapProduct((View)s);
                              var sl = new StackLayout();
                              sl.Margin = new Thickness(0, 0, 0, 0);
                              sl.ClassId = item.genSubLineaId.ToString();
@@ -80,11 +80,10 @@ namespace Renmetor.PageModels.Tablet
             }
 
         }
-        private async void LilstProduct_TapProduct(ButtonImageControl button)
+        private async void LilstProduct_TapProduct(View button)
         {
             try
             {
-                var stackParent = (StackLayout)((StackLayout)button.Parent).Parent;
                 int id = Convert.ToInt32(button.ClassId);
                 genCategory = "SubLine";
                 q = ArbolCatalogo.Where(a => a.genSubLineaId == id).Select(a => a.genCatalogoId);

@@ -48,7 +48,7 @@ namespace Renmetor.PageModels.Tablet
             carouselBanners = CurrentPage.FindByName<Xamarin.Forms.CarouselView>("carousel");
             scrollCategories = CurrentPage.FindByName<StackLayout>("ScrollCategories");
 
-            listCategoryOne = (ObservableCollection<Orden>)initData;
+            listCategoryOne = initData as ObservableCollection<Orden>;
             checklb = stringTotalOrder;
             totalOrder = 0.0M;
             Icon = "";
