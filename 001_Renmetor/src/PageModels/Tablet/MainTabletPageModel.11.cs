@@ -10,6 +10,8 @@ using Renmetor.ModelView;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.Pages.ContentViews.PopupView;
+using Renmetor.Helpers;
+using Renmetor.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,7 +53,7 @@ namespace Renmetor.PageModels.Tablet
                              label.Margin = new Thickness(80, 0, 0, 0);
                              label.VerticalOptions = LayoutOptions.Center;
                              var tapCategory = new TapGestureRecognizer();
-                             tapCategory.Tapped += FilterCategory_Clicked;
+                             tapCategory.Tapped += (s, e) => LilstProduct_TapProduct((View)s);
                              var sl = new StackLayout();
                              sl.Margin = new Thickness(0, 0, 0, 0);
                              sl.ClassId = item.genSubLineaId.ToString();
@@ -78,11 +80,10 @@ namespace Renmetor.PageModels.Tablet
             }
 
         }
-        private async void LilstProduct_TapProduct(ButtonImageControl button)
+        private async void LilstProduct_TapProduct(View button)
         {
             try
             {
-                var stackParent = (StackLayout)((StackLayout)button.Parent).Parent;
                 int id = Convert.ToInt32(button.ClassId);
                 genCategory = "SubLine";
                 q = ArbolCatalogo.Where(a => a.genSubLineaId == id).Select(a => a.genCatalogoId);
@@ -190,18 +191,7 @@ namespace Renmetor.PageModels.Tablet
                             item_server.tenantId = productSelected.tenantId;
                             Task.Run(async () =>
                             {
-                                httpClienteConfiguration = new HttpClienteConfiguration(CrossSettings.Current.GetValueOrDefault("AccountId", Convert.ToInt32(CrossDeviceInfo.Current.Id)), userConnected.tenantId);
-                                HttpResponseMessage response = await httpClienteConfiguration.HttpClientMetodoPost(item_server, "api/CapturaOrden/CapturaWishList");
-                                if (response.IsSuccessStatusCode)
-                                {
-                                    ErrorController errorController = new ErrorController();
-                                    errorController.Delete("CapturaOrden/CapturaOrderWish", Convert.ToInt32(CrossDeviceInfo.Current.Id), userConnected.tenantId);
-                                }
-                                else
-                                {
-                                    ErrorController errorController = new ErrorController();
-                                    errorController.Error(item_server, "CapturaOrden/CapturaOrderWish", Convert.ToInt32(CrossDeviceInfo.Current.Id), userConnected.tenantId);
-                                }
+                                await RestClient.Post<WishList>(Constants.PostWishtList, item_server, userConnected.userName, userConnected.password);
                             });
                             productSelected.isWishList = true;
                             productSelected.iconWishList = "heartRed";
