@@ -148,6 +148,13 @@ namespace Renmetor.Helpers
         //URL a la que el API Services va a redireccionar al cardholder cuando se deba autenticar para compras por Internet
         public const string URLRESPONSEBAC = "https://api.store-backend.example/SendTransaction/AuthorizacionConfirm?tenantId=";
 
+        /// <summary>
+        /// orderHeader.orderStatusId of a card payment (CreditCardPageModel): order = 1, what the
+        /// other payment flows send for a new order; cancelated = 5, the status HistoryOrders
+        /// leaves without tracking.
+        /// </summary>
+        public enum ShoppingCarStatus { order = 1, cancelated = 5 }
+
         //BAC
         public const string AccountNumberToSandbox = "YOUR_SANDBOX_ACCOUNT_NUMBER";
         /// <summary>
@@ -169,11 +176,11 @@ namespace Renmetor.Helpers
         /// This is the production host. The sandbox URLs use a different host with the same paths,
         /// so switching environments means switching the whole set of BAC values, not only the URL.
         /// </summary>
-        public const string AuthorizeUrl = "https://marlin.firstatlanticcommerce.com/PGServiceXML/Authorize";
+        public static string AuthorizeUrl = "https://marlin.firstatlanticcommerce.com/PGServiceXML/Authorize";
         /// <summary>
         /// Differs from AuthorizeUrl only by the 3DS suffix on the path.
         /// </summary>
-        public const string AuthorizeUrl3DS = "https://marlin.firstatlanticcommerce.com/PGServiceXML/Authorize3DS";
+        public static string AuthorizeUrl3DS = "https://marlin.firstatlanticcommerce.com/PGServiceXML/Authorize3DS";
 
         //BAC Sandbox
         public const string AcquirerIdSandBox = "464748";
@@ -193,8 +200,8 @@ namespace Renmetor.Helpers
         /// <summary>
         /// This is the sandbox host. Its paths and 3DS suffix match the production pair.
         /// </summary>
-        public const string AuthorizeUrlSandBox = "https://ecm.firstatlanticcommerce.com/PGServiceXML/Authorize";
-        public const string AuthorizeUrl3DSSandBox = "https://ecm.firstatlanticcommerce.com/PGServiceXML/Authorize3DS";
+        public static string AuthorizeUrlSandBox = "https://ecm.firstatlanticcommerce.com/PGServiceXML/Authorize";
+        public static string AuthorizeUrl3DSSandBox = "https://ecm.firstatlanticcommerce.com/PGServiceXML/Authorize3DS";
 
 
         //Categorias
@@ -488,9 +495,9 @@ namespace Renmetor.Helpers
         /// All three paths share one host and port, so moving that service means editing all three
         /// lines.
         /// </summary>
-        public const string PostJalsaTro = "http://203.0.113.10:45572/api/Preventas";
-        public const string PostJalsaTroDenegar = "http://203.0.113.10:45572/api/Preventa/Denegar";
-        public const string PostJalsaTroUpsert = "http://203.0.113.10:45572/api/DetallePagoPreventa/Upsert";
+        public static string PostJalsaTro = "http://203.0.113.10:45572/api/Preventas";
+        public static string PostJalsaTroDenegar = "http://203.0.113.10:45572/api/Preventa/Denegar";
+        public static string PostJalsaTroUpsert = "http://203.0.113.10:45572/api/DetallePagoPreventa/Upsert";
         #endregion
 
     }

@@ -30,6 +30,8 @@ namespace Renmetor.Helpers
             bool response = false;
 
             string parametro = $"/{userConnected.userLoginRoleId}/{userConnected.userLoginId}/{userConnected.contactId}";
+            var confBeforeDays = db.Get<vw_Config>(a => a.active == true && a.tenantId == userConnected.tenantId && a.code.Equals("SM102"));
+            int beforeDaysOrders = Convert.ToInt32(confBeforeDays?.parameter ?? "0");
 
             List<orderHeader> orderH;
             if (variablesGlobal.firstTime_order == 1) {
@@ -126,83 +128,12 @@ namespace Renmetor.Helpers
             }
         }
 
-        public async void UpdateShoppingCarServer(OrderInfo order) {
-
-            List<clienteCliolog> responsecliolog =
-                await RestClient
-                .GetListado<clienteCliolog>(
-                $"Suppliapi/accountClioReal/getClientFromAccountIdLocal/{order.Header.accountId}/{order.Header.tenantId}");
-
-            if (responsecliolog.Count == 0) {
-
-                var getUserLogin = db.Get<UserLog>(a => a.loginStatus == true);
-                UserLog changed = getUserLogin;
-                string parametro = $"/{changed.userLoginRoleId}/{changed.userLoginId}/{changed.contactId}";
-
-                List<clienteCliolog> api_getclient =
-                    await RestClient
-                        .GetListado<clienteCliolog>($"{Constants.DeltaClients}{parametro}" +
-                        $"&userLoginRoleId={changed.userLoginRoleId}&userLoginId={changed.userLoginId}" +
-                        $"&contactId={changed.contactId}&lastSyncDate={changed.lastLoginDateTime.Value.ToString("MM/dd/yyyy")}" +
-                        $"&accountId={order.Header.accountId}&tenantId={order.Header.tenantId}",
-                        changed.userName, changed.password);
-
-                clienteModel itemclient = new clienteModel
-                {
-                    accountId = api_getclient[0].accountId,
-                    tenantId = api_getclient[0].tenantId,
-
-                    accountNumber = api_getclient[0].accountNumber,
-
-                    iD15_Code = api_getclient[0].iD15_Code,
-                    accountName = api_getclient[0].accountName,
-
-                    Latitude = api_getclient[0].Latitude,
-                    Longitude = api_getclient[0].Longitude,
-
-                    objrowid = api_getclient[0].objrowid,
-                    crmRowId = api_getclient[0].crmRowId,
-                    companyName = api_getclient[0].companyName,
-
-                    HasChildren = api_getclient[0].HasChildren,
-                    LetraCliente = api_getclient[0].iD15_Code.Substring(0, 1).Replace(" ", ""),
-
-                    formSalesCode = api_getclient[0].formSalesCode,
-                    formSalesCodeName = api_getclient[0].formSalesCodeName,
-                    formSalesDescription = api_getclient[0].formSalesDescription,
-                    formSubSalesCode = api_getclient[0].formSubSalesCode,
-                    formSubSalesCodeName = api_getclient[0].formSubSalesCodeName,
-                    pricePlanId = api_getclient[0].pricePlanId,
-                    pricePlanCurrency = api_getclient[0].pricePlanCurrency,
-                    letraCliente = api_getclient[0].letraCliente
-                };
-
-                db.AddClient(itemclient);
-            }
-            else
-            {
-                clienteModel clienteSQL = db.Get<clienteModel>(a =>
-                    a.accountId == order.Header.accountId && a.tenantId == order.Header.tenantId);
-                order.Header.sqlAccountId = clienteSQL.Id;
-
-                order.HeaderStore.pricePlanId = responsecliolog[0].pricePlanId;
-                order.Header.pricePlanId = responsecliolog[0].pricePlanId;
-            }
-
-            if (order.HeaderStore.pricePlanId != 0) { // hasta que se haya descargado el precioplanid
-                var resultOrder = 
-                    await RestClient
-                    .PostObject<OrderInfo, BELNERENResponsePostOrder>(Constants.CreateOrder, order);
-                
-                orderHeader order_responsecs =
-                    await RestClient
-                        .GetValue<orderHeader>($"Suppliapi/orderHeader/GetDeltaorderHeaderPostorder/" +
-                        $"{(long)resultOrder.resultData.orderHeaderId}/{(long)resultOrder.resultData.accountId}",
-                        $"{(long)resultOrder.resultData.tenantId}");
-
-                SaveOrderToDB(order_responsecs, order);
-                VoidShoppingCar(order);
-            }
+        /// <summary>
+        /// Tells the server whether the account still has a cart (account/PostAccounts), once the
+        /// order is paid and the cart emptied.
+        /// </summary>
+        public void UpdateShoppingCarServer(OrderInfo order) {
+            AddAccountShoppingCar(order);
         }
 
         public void SaveOrderToDB(orderHeader resp, OrderInfo order)

@@ -93,5 +93,8 @@ namespace Renmetor.ModelView
         public bool isWishList { get; set; }
         public string iconWishList { get; set; }
         public bool catWishLish { get; set; }
+
+        // Marked in the cart's list (ShoppingCarPageModel.ChangeSelection).
+        public bool IsSelected { get; set; }
     }
 }

@@ -25,17 +25,14 @@ namespace Renmetor.PageModels
 
             LoginCommand = new Command(async () =>
             {
-                if (await DisplayAlert("Confirmación", "Desea borrar todos los datos", "Si", "No"))
+                if (await CoreMethods.DisplayAlert("Confirmación", "Desea borrar todos los datos", "Si", "No"))
                 {
-                    await CoreMethods.PopPageModel(true);
+                    DataToSend();
                 }
                     
             });
 
-            BackCommand = new Command(async () =>
-            {
-                await CoreMethods.PopPageModel(true);
-            });
+            BackCommand = new Command(GoBack);
 
         }
 

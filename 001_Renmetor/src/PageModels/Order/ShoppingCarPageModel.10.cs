@@ -146,7 +146,7 @@ namespace Renmetor.PageModels.Order
                                     product.totalAmount = product.precio * product.cantidad;
                                     product.plus = "plus";
                                     product.minus = "minus";
-                                    Task.Run(() => GlobalSetting.Instance.SaveData());
+                                    Task.Run(() => CompleteInfo(product));
 
                                     if (promotions.Where(a => a.active == true && DateTime.Now >= a.startdate && DateTime.Now <= a.deadline).ToList().Count > 0)
                                     {
@@ -242,7 +242,7 @@ namespace Renmetor.PageModels.Order
                                         product.totalAmount = product.precio * product.cantidad;
                                         product.plus = "plus";
                                         product.minus = "minus";
-                                        Task.Run(() => GlobalSetting.Instance.SaveData());
+                                        Task.Run(() => CompleteInfo(product));
 
                                         if (promotions.Count() > 0)
                                         {

@@ -27,7 +27,7 @@ namespace Renmetor.PageModels.Order
             listCategoryOne = new System.Collections.ObjectModel.ObservableCollection<Renmetor.ModelView.Orden>(orderInfo.ProductList.Where(a => a.cantidad > 0));
             balance = promotion.calcularBalance(listCategoryOne);
 
-            shoppingCarItem = await ShoppingCarItem();
+            shoppingCarItem = validate.ShoppingCarItem(listCategoryOne);
 
             Task.Run(() => CompleteInfo(orden));
         }
@@ -59,7 +59,7 @@ namespace Renmetor.PageModels.Order
 
 
                 }
-                shoppingCarItem = await ShoppingCarItem();
+                shoppingCarItem = validate.ShoppingCarItem(listCategoryOne);
 
                 balance = promotion.calcularBalance(listCategoryOne);
             }
@@ -183,7 +183,6 @@ namespace Renmetor.PageModels.Order
                         ProductList = listCategoryOne.ToList(),
                         producto = orden
                     });
-                    Task.Run(() => showPopUp());
                     status = 0;
                 }
                 catch (Exception er)

@@ -109,7 +109,7 @@ namespace Renmetor.PageModels.Order
 
         public async void ChangeFilterStatus(string option)
         {
-            await ChangeProductFilter(option);
+            await FilterSpecial(option);
         }
     }
 }

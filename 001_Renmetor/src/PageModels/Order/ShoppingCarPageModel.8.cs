@@ -45,6 +45,7 @@ namespace Renmetor.PageModels.Order
                 {
                     genCategory = "Department";
 
+                    SubCategoryIdSelected = id;
                     list_itemId = ArbolCatalogo.Where(a => a.genDepartamentoId == id).Select(a => a.genCatalogoId);
 
                     var searchRecords = listCategoryOne.Where(c => list_itemId.Contains(c.genCatalogoId));

@@ -190,8 +190,6 @@ namespace Renmetor.PageModels.Order
             await this.CoreMethods.PushPageModel<InfoProductPageModel>(orden);
         }
 
-        public int status = 0;
-
         public async void ExitShopping()
         {
             if (status != 0)

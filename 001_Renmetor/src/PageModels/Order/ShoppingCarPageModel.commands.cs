@@ -56,17 +56,7 @@ namespace Renmetor.PageModels.Order
                                 db.Delete(itemWish);//Se borra un item de la lista de seguimiento 
                             }
 
-                            Task.Run(async () =>
-                            {
-                                var itemWishListServer = await BasePageModel.db.FirstOrDefaultAsync<Renmetor.Modelo.SQL.WishListServer>(a => a.itemId == productSelected.itemId && a.tenantId == userConnected.tenantId);
-
-                                if (itemWishListServer != null)
-                                {
-                                    itemWishListServer.active = false;
-
-                                    await BasePageModel.db.UpdateAsync(itemWishListServer);
-                                }
-                            });
+                            Services.RestClient.Get<string>($"{Helpers.Constants.DeleteWishList}?itemId={productSelected.itemId}&accountId={Client.accountId}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
                            
                             productSelected.isWishList = false;
                             productSelected.iconWishList = "heart";
@@ -106,7 +96,7 @@ namespace Renmetor.PageModels.Order
 
                             Task.Run(new Func<Task>(async () =>
                             {
-                                await db.InsertAsync(item_server);
+                                await Services.RestClient.Post<WishList>(Helpers.Constants.PostWishtList, item_server, userConnected.userName, userConnected.password);
 
                             }));
 

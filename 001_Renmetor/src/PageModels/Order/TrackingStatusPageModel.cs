@@ -22,6 +22,12 @@ namespace Renmetor.PageModels.Order
 {
     public class TrackingStatusPageModel : BasePageModel
     {
+        /// <summary>
+        /// orderHeader.orderStatusId of an order in progress (5, cancelled, has no tracking:
+        /// HistoryOrdersPageModel.2).
+        /// </summary>
+        enum OrderStatus { Confirmed = 1, Prepared = 2, Invoiced = 3, Received = 4 }
+
         #region "Property Screen"
 
         Command _GetStatusCommand;
@@ -195,7 +201,7 @@ namespace Renmetor.PageModels.Order
         #region "Api"
         async Task GetOrderStatus()
         {
-            var url_webservices = db.Get<intUrlWebServices>(a => a.tenantId == userConnected.tenantId && a.intUrlModuleTypeId == (int?)intUrlCategory.Bear);
+            var url_webservices = db.Get<intUrlWebServices>(a => a.tenantId == userConnected.tenantId && a.intUrlModuleTypeId == 4);
             if (url_webservices is null == false)
             {
                 var url = db.Get<intParameterUrlWebService>(u => u.intUrlWebServicesId == url_webservices.intUrlWebServicesId && u.tenantId == userConnected.tenantId);

@@ -7,6 +7,7 @@ using FreshMvvm;
 using Renmetor;
 using Plugin.Messaging;
 using Renmetor.Helpers;
+using Renmetor.Helpers.PaymentAccount;
 using Renmetor.Services;
 using Renmetor.Modelo;
 using Renmetor.Converters;
@@ -219,6 +220,11 @@ namespace Renmetor.PageModels.Payments
     }
     #endregion
 
+    /// <summary>
+    /// The tenant of the JalsaTro (Global Alimentos) ERP, 93 as the other Preventas callers test.
+    /// </summary>
+    static class TenantIdExist { public const int belneren_alimentos = 93; }
+
     #region < Members of CreditCardPageModel >
     public CreditCardPageModel() : base()
     {
@@ -270,8 +276,8 @@ namespace Renmetor.PageModels.Payments
       helper = new Helpers.PaymentAccount.BACHelper(orderInfo.Header);
       totalAmount = orderInfo.Header.totalAmount.Value;
       bool IsEnviroment = !String.IsNullOrEmpty(orderInfo.CustomerInfo.accountNumber) && orderInfo.CustomerInfo.accountNumber == "$upL1";
-       AuthorizeUrl = IsEnviroment? "https://ecm.firstatlanticcommerce.com/PGServiceXML/Authorize": "https://marlin.firstatlanticcommerce.com/PGServiceXML/Authorize";
-       AuthorizeUrl3DS = IsEnviroment? "https://ecm.firstatlanticcommerce.com/PGServiceXML/Authorize3DS": "https://marlin.firstatlanticcommerce.com/PGServiceXML/Authorize3DS";
+       AuthorizeUrl = IsEnviroment? Constants.AuthorizeUrlSandBox: Constants.AuthorizeUrl;
+       AuthorizeUrl3DS = IsEnviroment? Constants.AuthorizeUrl3DSSandBox: Constants.AuthorizeUrl3DS;
       customer = orderInfo.CustomerInfo;
       TotalPay = PAY;
       if (card != null)
@@ -282,8 +288,8 @@ namespace Renmetor.PageModels.Payments
         this.isSaveCreditCard = true;
       }
       max = 4;
-      emailCS = db.GetConfigValue<String>("COI01");
-      phoneCS = db.GetConfigValue<String>("COI02");
+      emailCS = validate.GetConfigValue<String>(db, "COI01");
+      phoneCS = validate.GetConfigValue<String>(db, "COI02");
     }
     CreditCard card;
     public override async void ReverseInit(object returnedData)
@@ -405,8 +411,8 @@ namespace Renmetor.PageModels.Payments
           orderInfo.Header.orderHeaderId = vb.orderHeaderId;
           if (Constants.tenantData == TenantIdExist.belneren_alimentos)
           {
-            Post_Invoice post_Invoice = fill_object.ModelPostGlobalAlimentos(orderInfo);
-            response_invoice = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>("http://203.0.113.10:45572/api/Preventas", post_Invoice, "BELNEREN", "<API_PASSWORD>");
+            Post_Invoice post_Invoice = fill_object.ModelPostJalsaTro(orderInfo);
+            response_invoice = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>(Constants.PostJalsaTro, post_Invoice, "BELNEREN", "<API_PASSWORD>");
             if (response_invoice == null)
             {
               UserDialogs.Instance.HideLoading();
@@ -433,7 +439,7 @@ namespace Renmetor.PageModels.Payments
             if (AmexAuhtorizationResult == null)
             {
               if (Constants.tenantData == TenantIdExist.belneren_alimentos)
-                await RestClient.PostObjectByTenant<bool>("http://203.0.113.10:45572/api/Preventa/Denegar", upsetdiga, "BELNEREN", "<API_PASSWORD>");
+                await RestClient.PostObjectByTenant<bool>(Constants.PostJalsaTroDenegar, upsetdiga, "BELNEREN", "<API_PASSWORD>");
               UserDialogs.Instance.HideLoading();
               await new ContentViews.PopupView.MessageBox("belneren_basic_icons_attention", NoPayMsg, "belneren_basic_icons_line_arrow_right").Show();
               orderInfo.Header.orderStatusId = (Int32)Constants.ShoppingCarStatus.cancelated;
@@ -445,7 +451,7 @@ namespace Renmetor.PageModels.Payments
             if (AmexAuhtorizationResult.CreditCardTransactionResults.ReasonCode.Equals("1") == false)
             {
               if (Constants.tenantData == TenantIdExist.belneren_alimentos)
-                await RestClient.PostObjectByTenant<bool>("http://203.0.113.10:45572/api/Preventa/Denegar", upsetdiga, "BELNEREN", "<API_PASSWORD>");
+                await RestClient.PostObjectByTenant<bool>(Constants.PostJalsaTroDenegar, upsetdiga, "BELNEREN", "<API_PASSWORD>");
               UserDialogs.Instance.HideLoading();
               await new ContentViews.PopupView.MessageBox("belneren_basic_icons_attention", AmexAuhtorizationResult.CreditCardTransactionResults.ReasonCodeDescription, "belneren_basic_icons_line_arrow_right").Show();
               orderInfo.Header.orderStatusId = (Int32)Constants.ShoppingCarStatus.cancelated;
@@ -458,7 +464,7 @@ namespace Renmetor.PageModels.Payments
             if (!(AmexAuhtorizationResult.CreditCardTransactionResults.OriginalResponseCode.Equals("000") || AmexAuhtorizationResult.CreditCardTransactionResults.OriginalResponseCode.Equals("00")))
             {
               if (Constants.tenantData == TenantIdExist.belneren_alimentos)
-                await RestClient.PostObjectByTenant<bool>("http://203.0.113.10:45572/api/Preventa/Denegar", upsetdiga, "BELNEREN", "<API_PASSWORD>");
+                await RestClient.PostObjectByTenant<bool>(Constants.PostJalsaTroDenegar, upsetdiga, "BELNEREN", "<API_PASSWORD>");
               UserDialogs.Instance.HideLoading();
               await new ContentViews.PopupView.MessageBox("belneren_basic_icons_attention", AmexAuhtorizationResult.CreditCardTransactionResults.ReasonCodeDescription, "belneren_basic_icons_line_arrow_right").Show();
               orderInfo.Header.orderStatusId = (Int32)Constants.ShoppingCarStatus.cancelated;
@@ -480,7 +486,7 @@ namespace Renmetor.PageModels.Payments
             if (Authorization3DSResult == null)
             {
               if (Constants.tenantData == TenantIdExist.belneren_alimentos)
-                await RestClient.PostObjectByTenant<bool>("http://203.0.113.10:45572/api/Preventa/Denegar", upsetdiga, "BELNEREN", "<API_PASSWORD>");
+                await RestClient.PostObjectByTenant<bool>(Constants.PostJalsaTroDenegar, upsetdiga, "BELNEREN", "<API_PASSWORD>");
               UserDialogs.Instance.HideLoading();
               orderInfo.Header.orderStatusId = (Int32)Constants.ShoppingCarStatus.cancelated;
               orderInfo.Header.TransactionResponseMessage = Authorization3DSResult?.ResponseCodeDescription;
@@ -493,7 +499,7 @@ namespace Renmetor.PageModels.Payments
             if (Authorization3DSResult.ResponseCode != 0)
             {
               if (Constants.tenantData == TenantIdExist.belneren_alimentos)
-                await RestClient.PostObjectByTenant<bool>("http://203.0.113.10:45572/api/Preventa/Denegar", upsetdiga, "BELNEREN", "<API_PASSWORD>");
+                await RestClient.PostObjectByTenant<bool>(Constants.PostJalsaTroDenegar, upsetdiga, "BELNEREN", "<API_PASSWORD>");
               UserDialogs.Instance.HideLoading();
               orderInfo.Header.orderStatusId = (Int32)Constants.ShoppingCarStatus.cancelated;
               orderInfo.Header.TransactionResponseMessage = Authorization3DSResult.ResponseCodeDescription;
@@ -514,7 +520,7 @@ namespace Renmetor.PageModels.Payments
             _upsetdiga.cod_factura = response_invoice.FirstOrDefault().numero_pedido_generado;
             _upsetdiga.documento_pago = payment_reference_number;
             _upsetdiga.tipo_pago = 'T';
-            await RestClient.PostObjectByTenant<bool>("http://203.0.113.10:45572/api/DetallePagoPreventa/Upsert", _upsetdiga, "BELNEREN", "<API_PASSWORD>");
+            await RestClient.PostObjectByTenant<bool>(Constants.PostJalsaTroUpsert, _upsetdiga, "BELNEREN", "<API_PASSWORD>");
           }
           orderInfo.Header.TransactionReferenceNumber = payment_reference_number;
           orderInfo.Header.orderStatusId = (Int32)Constants.ShoppingCarStatus.order;
@@ -681,7 +687,7 @@ namespace Renmetor.PageModels.Payments
     #region < Recurring Methods >
     private async Task<bool> SendOrderBELNEREN()
     {
-      url_exist = db.Get<intUrlWebServices>(a => a.tenantId == userConnected.tenantId && a.intUrlModuleTypeId == intUrlModuleType.ecommerce);
+      url_exist = db.Get<intUrlWebServices>(a => a.tenantId == userConnected.tenantId && a.intUrlModuleTypeId == 4);
       if (url_exist != null)
       {
         var response = await syncOrder.BELNERENOrders(url_exist, orderInfo.Header, customer, orderInfo.ListDetail, userConnected);

@@ -213,7 +213,7 @@ namespace Renmetor.PageModels.Payments
                 if (Renmetor.Helpers.Constants.tenantData == 93)              // Integracion externa
                 {
                     Renmetor.ModelView.Integrations.Post_Invoice objFactura = fill_object.ModelPostJalsaTro( order);
-                    List<Response_Post_Invoice> respuestaIntegracion = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>("http://203.0.113.10:45572/api/Preventas", objFactura, "BELNEREN", "<password>");
+                    List<Response_Post_Invoice> respuestaIntegracion = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>(Constants.PostJalsaTro, objFactura, "BELNEREN", "<password>");
                     if(respuestaIntegracion == null)
                     {
                         UserDialogs.Instance.HideLoading();

@@ -266,7 +266,7 @@ namespace Renmetor.PageModels.Payments
                     {
                         var upset = fill_object.ModelPostJalsaTro(current_order);
 
-                        var result_ERP = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>("http://203.0.113.10:45572/api/Preventas", upset, "erp_user", "<ERP_PASSWORD>");
+                        var result_ERP = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>(Constants.PostJalsaTro, upset, "erp_user", "<ERP_PASSWORD>");
 
                         if (result_ERP == null)
                         {
@@ -301,7 +301,7 @@ namespace Renmetor.PageModels.Payments
                             upsetDiga.documento_pago = payment_reference_number;
                             upsetDiga.imagen_comprobante = current_order.Header.sign;
                             upsetDiga.tipo_pago = 'S';
-                            var resultDIGA = await RestClient.PostObjectByTenant<bool>("http://203.0.113.10:45572/api/DetallePagoPreventa/Upsert", upsetDiga, "erp_user", "<ERP_PASSWORD>");
+                            var resultDIGA = await RestClient.PostObjectByTenant<bool>(Constants.PostJalsaTroUpsert, upsetDiga, "erp_user", "<ERP_PASSWORD>");
 
                         }
 

@@ -28,6 +28,11 @@ namespace Renmetor.PageModels.Tablet
 {
     class CheckoutCatalogoPageModel : DownLoadFirstTime
     {
+        /// <summary>
+        /// Values of BasePageModel.status: idle, or a command running (the page's back key waits).
+        /// </summary>
+        protected static class Status { public const int None = 0, Running = 1; }
+
         #region propiedades del content
         /// <summary>
 		/// Propiedad encargada de habilitar el picker
@@ -1771,7 +1776,7 @@ namespace Renmetor.PageModels.Tablet
             {
                 List<Response_Post_Invoice> retorno_post_invoice = new List<Response_Post_Invoice>();
                 Post_Invoice objPreventas = fill_object.ModelPostJalsaTro(order);
-                retorno_post_invoice = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>("http://203.0.113.10:45572/api/Preventas", objPreventas, "API_USER_PLACEHOLDER", "API_PASSWORD_PLACEHOLDER");
+                retorno_post_invoice = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>(Constants.PostJalsaTro, objPreventas, "API_USER_PLACEHOLDER", "API_PASSWORD_PLACEHOLDER");
                 if (retorno_post_invoice == null)
                 {
                     UserDialogs.Instance.HideLoading();
@@ -1797,5 +1802,16 @@ namespace Renmetor.PageModels.Tablet
                 + "&subject=&email=" + order.Header.emailTo, userConnected.userName, userConnected.password);
             return true;
         }
+    }
+}
+
+namespace Renmetor.PageModels.Ecommerce
+{
+    /// <summary>
+    /// The checkout on the phone (CheckOutEcommercePage): the same checkout as the tablet's, under
+    /// the name its callers push.
+    /// </summary>
+    class CheckOutEcommercePageModel : Tablet.CheckoutCatalogoPageModel
+    {
     }
 }

@@ -13,6 +13,8 @@ namespace Renmetor.Pages.Payments
     {
         private static readonly Color OptionBorderColor = Color.FromHex("#E5E9EE");
 
+        private SvgCachedImage back, card, datafono, cash, backTablet, cardTablet, datafonoTablet, cashTablet;
+
         private void InitializeComponent()
         {
             if (Device.RuntimePlatform == Device.iOS)

@@ -128,7 +128,7 @@ namespace Renmetor.PageModels.Payments.PaymentIntegrations
                             foreach (var item in payment_pagadito.listDetail)
                             {
                                 item.orderHeaderId = orderResult.orderHeaderId;
-                                await RestClient.Post<ordenDetail>("Suppliapi/orderDetail/PostorderDetail", item, userConnected.userName, userConnected.password);
+                                await RestClient.Post<Modelo.SQL.orderDetail>("Suppliapi/orderDetail/PostorderDetail", item, userConnected.userName, userConnected.password);
                             }
                         }
 
