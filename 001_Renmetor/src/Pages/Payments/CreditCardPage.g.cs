@@ -3,11 +3,7 @@
 namespace Renmetor.Pages.Payments {
     
     
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Pages/Payments/CreditCardPage.xaml")]
     public partial class CreditCardPage : global::Xamarin.Forms.ContentPage {
-        
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::FFImageLoading.Svg.Forms.SvgCachedImage attetionclient;
         
         public CreditCardPage() {
             this.InitializeComponent();
