@@ -25,6 +25,8 @@ namespace Xamarin.Forms.GoogleMaps
 
         public ObservableCollection<Pin> Pins { get; } = new ObservableCollection<Pin>();
 
+        public MapType MapType { get; set; }
+
         public ObservableCollection<Polygon> Polygons { get; } = new ObservableCollection<Polygon>();
 
         public UiSettings UiSettings { get; } = new UiSettings();
@@ -88,5 +90,12 @@ namespace Xamarin.Forms.GoogleMaps
         public MapLongClickedEventArgs(Position point) => Point = point;
 
         public Position Point { get; }
+    }
+
+    public enum MapType
+    {
+        Street,
+        Satellite,
+        Hybrid
     }
 }

@@ -14,7 +14,7 @@ namespace Renmetor.Converters
     [ContentProperty(nameof(Bindings))]
     public class MultiBinding : IMarkupExtension<Binding>
     {
-        public IList<Binding> Bindings { get; } = new List<Binding>();
+        public IList<BindingBase> Bindings { get; set; } = new List<BindingBase>();
         public string StringFormat { get; set; }
         public IMultiValueConverter Converter { get; set; }
         public object ConverterParameter { get; set; }
