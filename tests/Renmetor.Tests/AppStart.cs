@@ -19,6 +19,7 @@ namespace Renmetor.Tests
             Environment.SetEnvironmentVariable("RENMETOR_DATA", DataFolder);
             Environment.SetEnvironmentVariable("RENMETOR_FIRST_LAUNCH_EVER", "false");
             Stubs.Platform.FormsStandIn.StoreFolder = Path.Combine(DataFolder, "Forms");
+            Stubs.Platform.FormsStandIn.Init(TargetIdiom.Phone);
         }
 
         /// <summary>The stored values the start reads: null removes the key.</summary>
@@ -41,11 +42,31 @@ namespace Renmetor.Tests
             return new DataAcces();
         }
 
+        /// <summary>Runs the program itself (a new process) and returns what it printed.</summary>
+        public static string RunProgram(bool firstLaunchEver)
+        {
+            var start = new System.Diagnostics.ProcessStartInfo("mono", "RenmetorDroidPagadito.exe")
+            {
+                WorkingDirectory = Path.GetDirectoryName(typeof(AppStart).Assembly.Location),
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            start.EnvironmentVariables["RENMETOR_DATA"] = DataFolder;
+            start.EnvironmentVariables["RENMETOR_FIRST_LAUNCH_EVER"] = firstLaunchEver ? "true" : "false";
+            using (var program = System.Diagnostics.Process.Start(start))
+            {
+                var output = program.StandardOutput.ReadToEnd();
+                program.WaitForExit();
+                return output;
+            }
+        }
+
         public static Page Start(string idiom = "phone")
         {
             Environment.SetEnvironmentVariable("RENMETOR_IDIOM", idiom);
-            var app = MainActivity.Start();
-            return MainActivity.CurrentPage(app);
+            // Off xunit's synchronization context, as on the device: xunit would wait for the
+            // app's async void handlers (e.g. a message waiting for a tap).
+            return System.Threading.Tasks.Task.Run(() => MainActivity.CurrentPage(MainActivity.Start())).Result;
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Diagnostics;
-using System.IO;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.PageModels;
@@ -72,21 +70,9 @@ namespace Renmetor.Tests
         public void S1_FirstLaunchEver_ClearsTheStoredLoginAndOpensWelcome()
         {
             AppStart.Store(isLogin: "0", idioma: "es");
-            var start = new ProcessStartInfo("mono", "RenmetorDroidPagadito.exe")
-            {
-                WorkingDirectory = Path.GetDirectoryName(typeof(StartTests).Assembly.Location),
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            };
-            start.EnvironmentVariables["RENMETOR_DATA"] = AppStart.DataFolder;
-            start.EnvironmentVariables["RENMETOR_FIRST_LAUNCH_EVER"] = "true";
-            using (var program = Process.Start(start))
-            {
-                var output = program.StandardOutput.ReadToEnd();
-                program.WaitForExit();
-                Assert.Contains("WelcomeEcommercePageModel", output);
-            }
-            Assert.Null(Plugin.SecureStorage.CrossSecureStorage.Current.GetValue("isLogin"));
+            Assert.Contains("LoginEcommercePageModel", AppStart.RunProgram(firstLaunchEver: false));
+            Assert.Contains("WelcomeEcommercePageModel", AppStart.RunProgram(firstLaunchEver: true));
+            Assert.Contains("WelcomeEcommercePageModel", AppStart.RunProgram(firstLaunchEver: false));
         }
     }
 }

@@ -672,9 +672,10 @@ namespace Renmetor.PageModels
         }
 
         #region Methods
+        // The company logo, also where no user has logged in yet.
         public ImageSource FillImage()
         {
-            return fill_object.FillLogoSplash(db, userConnected);
+            return fill_object.FillLogoSplash2(db.GetList<Modelo.SQL.vw_Config>(config => config.code.Equals("SM109")));
         }
         public ImageSource ConvertImage(string base64)
         {
