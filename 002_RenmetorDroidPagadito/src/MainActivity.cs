@@ -34,6 +34,11 @@ namespace Renmetor.Droid
             Constants.BaseUrl = root;
             Connectivity.ProbeHost = new Uri(root).Authority;
             PagaditoService.Url = root + "pagadito";
+            Constants.PostJalsaTro = root + "api/Preventas";
+            Constants.PostJalsaTroDenegar = root + "api/Preventa/Denegar";
+            Constants.PostJalsaTroUpsert = root + "api/DetallePagoPreventa/Upsert";
+            Constants.AuthorizeUrl = Constants.AuthorizeUrlSandBox = root + "PGServiceXML/Authorize";
+            Constants.AuthorizeUrl3DS = Constants.AuthorizeUrl3DSSandBox = root + "PGServiceXML/Authorize3DS";
         }
 
         /// <summary>The page the user sees: the top of the modal stack, else of the navigation stack.</summary>
