@@ -66,7 +66,27 @@ namespace Renmetor.Tests
             Environment.SetEnvironmentVariable("RENMETOR_IDIOM", idiom);
             // Off xunit's synchronization context, as on the device: xunit would wait for the
             // app's async void handlers (e.g. a message waiting for a tap).
-            return System.Threading.Tasks.Task.Run(() => MainActivity.CurrentPage(MainActivity.Start())).Result;
+            App = System.Threading.Tasks.Task.Run(() => MainActivity.Start()).Result;
+            return Current;
+        }
+
+        public static App App { get; private set; }
+
+        /// <summary>The page on top now.</summary>
+        public static Page Current => MainActivity.CurrentPage(App);
+
+        /// <summary>A user's tap: the command runs as the platform runs it, off the test's context.</summary>
+        public static void Tap(System.Windows.Input.ICommand command, object parameter = null)
+        {
+            System.Threading.Tasks.Task.Run(() => command.Execute(parameter)).Wait();
+        }
+
+        /// <summary>Waits (20 s at most) until the page on top has a page model of type T.</summary>
+        public static T WaitFor<T>() where T : class
+        {
+            for (int i = 0; i < 200 && !(Current.BindingContext is T); i++)
+                System.Threading.Thread.Sleep(100);
+            return Current.BindingContext as T;
         }
     }
 }
