@@ -1,0 +1,33 @@
+using Plugin.SecureStorage;
+using Renmetor.Modelo;
+using Renmetor.PageModels.Ecommerce;
+using Renmetor.PageModels.Login;
+using Xunit;
+
+namespace Renmetor.Tests
+{
+    // S7: log in with e-mail and password from the login screen, against the replacement server.
+    [Collection("App")]
+    public class LoginTests
+    {
+        [Fact]
+        public void S7_LogInWithEmail_StoresTheUserAndOpensTheMainScreen()
+        {
+            using (new ServerProcess())
+            {
+                AppStart.Store(isLogin: "0");
+                var login = (LoginEcommercePageModel)AppStart.Start().BindingContext;
+                AppStart.Tap(login.LoginCommand);
+                var form = AppStart.WaitFor<LoginForEmailPageModel>();
+                form.usuario = "cliente@example.com";
+                form.clave = "Cliente123";
+                AppStart.Tap(form.LoginCommand);
+
+                Assert.NotNull(AppStart.WaitFor<MainEcommercePageModel>());
+                Assert.Equal("2", CrossSecureStorage.Current.GetValue("isLogin"));
+                using (var db = AppStart.Database())
+                    Assert.Equal("cliente@example.com", db.GetLog().userName);
+            }
+        }
+    }
+}
