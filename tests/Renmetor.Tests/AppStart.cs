@@ -81,6 +81,18 @@ namespace Renmetor.Tests
             System.Threading.Tasks.Task.Run(() => command.Execute(parameter)).Wait();
         }
 
+        /// <summary>From the login screen: e-mail login of the server's seeded user, as the user taps and types.</summary>
+        public static void LogIn()
+        {
+            Store(isLogin: "0");
+            var login = (Renmetor.PageModels.Login.LoginEcommercePageModel)Start().BindingContext;
+            Tap(login.LoginCommand);
+            var form = WaitFor<Renmetor.PageModels.Login.LoginForEmailPageModel>();
+            form.usuario = "cliente@example.com";
+            form.clave = "Cliente123";
+            Tap(form.LoginCommand);
+        }
+
         /// <summary>Waits (20 s at most) until the page on top has a page model of type T.</summary>
         public static T WaitFor<T>() where T : class
         {

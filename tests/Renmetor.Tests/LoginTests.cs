@@ -1,7 +1,6 @@
 using Plugin.SecureStorage;
 using Renmetor.Modelo;
 using Renmetor.PageModels.Ecommerce;
-using Renmetor.PageModels.Login;
 using Xunit;
 
 namespace Renmetor.Tests
@@ -15,13 +14,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                AppStart.Store(isLogin: "0");
-                var login = (LoginEcommercePageModel)AppStart.Start().BindingContext;
-                AppStart.Tap(login.LoginCommand);
-                var form = AppStart.WaitFor<LoginForEmailPageModel>();
-                form.usuario = "cliente@example.com";
-                form.clave = "Cliente123";
-                AppStart.Tap(form.LoginCommand);
+                AppStart.LogIn();
 
                 Assert.NotNull(AppStart.WaitFor<MainEcommercePageModel>());
                 Assert.Equal("2", CrossSecureStorage.Current.GetValue("isLogin"));
