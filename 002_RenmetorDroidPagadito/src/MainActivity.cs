@@ -39,6 +39,8 @@ namespace Renmetor.Droid
             Constants.PostJalsaTroUpsert = root + "api/DetallePagoPreventa/Upsert";
             Constants.AuthorizeUrl = Constants.AuthorizeUrlSandBox = root + "PGServiceXML/Authorize";
             Constants.AuthorizeUrl3DS = Constants.AuthorizeUrl3DSSandBox = root + "PGServiceXML/Authorize3DS";
+            Constants.URLRESPONSEBAC = root + "SendTransaction/AuthorizacionConfirm?tenantId=";
+            Renmetor.PageModels.Order.TrackingStatusPageModel.url_get_status = root + "WC/Customer.svc/ProcessStatusTxn?key=";
         }
 
         /// <summary>The page the user sees: the top of the modal stack, else of the navigation stack.</summary>

@@ -146,7 +146,7 @@ namespace Renmetor.Helpers
 
         //URL Proceso de Compra 3DS
         //URL a la que el API Services va a redireccionar al cardholder cuando se deba autenticar para compras por Internet
-        public const string URLRESPONSEBAC = "https://api.store-backend.example/SendTransaction/AuthorizacionConfirm?tenantId=";
+        public static string URLRESPONSEBAC = "https://api.store-backend.example/SendTransaction/AuthorizacionConfirm?tenantId=";
 
         /// <summary>
         /// orderHeader.orderStatusId of a card payment (CreditCardPageModel): order = 1, what the

@@ -63,7 +63,7 @@ namespace Renmetor.Helpers.PaymentAccount
 			{
 				CardDetails = GetCardDetails(cardNumber, cardExpiryDate, cardCVV2),
 				TransactionDetails = GetTransactionDetails(MerchantId, Merchatpwd, orderNumber, amount),
-				MerchantResponseURL = "https://api.orders.example/SendTransaction/AuthorizacionConfirm?tenantId=" + Constants.tenantData.ToString()
+				MerchantResponseURL = Constants.URLRESPONSEBAC + Constants.tenantData.ToString()
 			};
 
 			return authorize3DSRequest;
