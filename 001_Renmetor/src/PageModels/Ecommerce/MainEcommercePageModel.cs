@@ -651,7 +651,7 @@ namespace Renmetor.PageModels.Ecommerce {
 
         #region Class
 
-        private Connectivity conexion;
+        private Connectivity conexion = new Connectivity();
         private ButtonImageControl imgItem;
         private DownLoadFirstTime downloadData;
 

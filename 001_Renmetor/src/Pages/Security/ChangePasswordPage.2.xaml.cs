@@ -13,6 +13,7 @@ namespace Renmetor.Pages.Security
 
         private void InitializeComponent()
         {
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
             this.BackgroundColor = Color.White;
 
             Padding = new Thickness(0, Device.RuntimePlatform == Device.iOS ? 25 : 0, 0, 0);

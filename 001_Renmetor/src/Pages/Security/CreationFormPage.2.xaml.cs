@@ -55,6 +55,7 @@ namespace Renmetor.Pages.Security
         #region [Layout]
         private void InitializeComponent()
         {
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
             BackgroundColor = Color.White;
             Padding = Device.RuntimePlatform == Device.iOS ? new Thickness(0, 25, 0, 0) : new Thickness(0);
 
