@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using Microsoft.AppCenter.Crashes;
 using Plugin.SecureStorage;
 using Renmetor.ModelView;
 using Renmetor.PageModels.Ecommerce;
@@ -35,11 +36,13 @@ namespace Renmetor.Tests
         {
             var model = AppStart.WaitFor<T>();
             if (model == null)
-                    Assert.Fail(typeof(T).Name + " not reached; on top: " + AppStart.Current.BindingContext?.GetType().Name + "\n"
-                        + string.Join("\n", Microsoft.AppCenter.Crashes.Crashes.Errors.Skip(Microsoft.AppCenter.Crashes.Crashes.Errors.Count - 3).Select(e => e.Exception.ToString())));
+                Assert.Fail(typeof(T).Name + " not reached; on top: " + AppStart.Current.BindingContext?.GetType().Name + "\n" + Errors());
             return model;
         }
 
+        static string Errors() => string.Join("\n", Crashes.Errors.Select(e => e.Exception.ToString()));
+
+        /// <summary>Popups a failed earlier test may have left on the shared stand-in stack.</summary>
         static void ClearPopups()
         {
             while (PopupNavigation.Instance.PopupStack.Count > 0)
@@ -80,7 +83,7 @@ namespace Renmetor.Tests
         static CreationFormPageModel FilledForm(string mail, string password, string confirm)
         {
             var form = On<CreationFormPageModel>();
-            Assert.True(WaitUntil(() => form.longitudPhone) != null, string.Join("\n", Microsoft.AppCenter.Crashes.Crashes.Errors.Select(e => e.Exception.ToString())));
+            Assert.True(WaitUntil(() => form.longitudPhone) != null, "the form's Init did not end\n" + Errors());
             form.firstname = "Ana";
             form.lastname = "Nueva";
             form.mail = mail;
@@ -145,7 +148,7 @@ namespace Renmetor.Tests
 
                 recovery.Email = "cliente@example.com";
                 AppStart.Tap(recovery.RecoveryAccountCommand, "email");
-                Assert.True(recovery.isUser);
+                Assert.NotNull(WaitUntil(() => recovery.isUser ? recovery.userName : null));
 
                 // The question "send the code to ...?" is answered yes, then the confirmation is closed.
                 var run = System.Threading.Tasks.Task.Run(() => recovery.RecoveryAccountCommand.Execute("recovery"));
@@ -188,6 +191,7 @@ namespace Renmetor.Tests
                 var recovery = On<RecoveryAccountPageModel>();
                 recovery.Email = "cliente@example.com";
                 AppStart.Tap(recovery.RecoveryAccountCommand, "email");
+                WaitUntil(() => recovery.isUser ? recovery.userName : null);
                 var run = System.Threading.Tasks.Task.Run(() => recovery.RecoveryAccountCommand.Execute("recovery"));
                 Message();
                 Message();
