@@ -43,7 +43,7 @@ namespace Renmetor
                 {
                     CrossSecureStorage.Current.DeleteKey("Idioma");
                     CrossSecureStorage.Current.DeleteKey("isLogin");
-                    CrossSecureStorage.Current.DeleteKey("token");
+                    CrossSecureStorage.Current.DeleteKey("AthorizationToken");
                 }
 
 

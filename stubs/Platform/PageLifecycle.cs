@@ -1,7 +1,8 @@
 // Stand-in for the Xamarin.Forms platform (what the Android head's activity and page renderers do once
 // the application is loaded): each page that joins the application is marked platform-enabled (so its
 // DisplayAlert/DisplayActionSheet reach FormsStandIn's answers), the page on top gets Appearing and the
-// page it covers or leaves gets Disappearing, and the application is started.
+// page it covers or leaves gets Disappearing, and the application is started. A social login page gets
+// the sign-in its renderer would start (OAuthPageRenderer).
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
@@ -34,7 +35,10 @@ namespace Stubs.Platform
                 if (!joined.Add(element))
                     return;
                 if (element is Page page)
+                {
                     page.IsPlatformEnabled = true;
+                    OAuthPageRenderer.Render(page);
+                }
                 if (element is NavigationPage nav)
                 {
                     nav.Pushed += (s, e) => Switch(nav);

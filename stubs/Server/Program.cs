@@ -462,7 +462,7 @@ app.MapGet("/Suppliapi/Login/GetInfoBySocialNetwork", (HttpRequest r) => store.W
     var id = Q(r, "id");
     var user = string.IsNullOrEmpty(id) ? null : ByTenant("users", Tenant(r))
         .FirstOrDefault(u => Str(u, "facebookClientId") == id || Str(u, "googleClientId") == id);
-    return J(user == null ? InfoSocial(false, "Usuario no encontrado", null, Tenant(r)) : InfoSocial(true, "OK", user, Tenant(r)));
+    return user == null ? J(null) : J(InfoSocial(true, "OK", user, Tenant(r)));   // null: unknown, the app then signs the user up
 }));
 
 app.MapPost("/Suppliapi/userLogin/CreateUserLoginEcommerce", async (HttpRequest r) =>

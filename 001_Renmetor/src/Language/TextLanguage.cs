@@ -735,7 +735,7 @@ namespace Renmetor.Language
             NoDownloadInfoSesion = changeLanguageString(AppResources.NoDownloadInfoSesion, AppResources_usa.NoDownloadInfoSesion);
             NoInfoToShow = changeLanguageString(AppResources.NoInfoToShow, AppResources_usa.NoInfoToShow);
             NoConexioToRegister = changeLanguageString(AppResources.NoConexioToRegister, AppResources_usa.NoConexioToRegister);
-            NoGenerateToke = changeLanguageString(AppResources.NoConexioToRegister, AppResources_usa.NoConexioToRegister);
+            NoGenerateToke = changeLanguageString(AppResources.NoGenerateToke, AppResources_usa.NoGenerateToke);
             NoIngresarAlRegistro = changeLanguageString(AppResources.NoIngresarAlRegistro, AppResources_usa.NoIngresarAlRegistro);
             ExecedNumberUserPermited = changeLanguageString(AppResources.ExecedNumberUserPermited, AppResources_usa.ExecedNumberUserPermited);
             QuestionIsNewUser = changeLanguageString(AppResources.QuestionIsNewUser, AppResources_usa.QuestionIsNewUser);

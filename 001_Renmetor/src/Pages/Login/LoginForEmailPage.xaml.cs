@@ -96,6 +96,8 @@ namespace Renmetor.Pages.Login
                 PageModels.Login.LoginForEmailPageModel.Password = pass;
                 PageModels.Login.LoginForEmailPageModel.GetRememberMe = "true";
             }
+            else
+                PageModels.Login.LoginForEmailPageModel.GetRememberMe = "false";
         }
 
         private void chkRememberTablet_CheckedChanged(System.Object sender, Xamarin.Forms.CheckedChangedEventArgs e)
@@ -118,6 +120,8 @@ namespace Renmetor.Pages.Login
                 PageModels.Login.LoginForEmailPageModel.Password = pass;
                 PageModels.Login.LoginForEmailPageModel.GetRememberMe = "true";
             }
+            else
+                PageModels.Login.LoginForEmailPageModel.GetRememberMe = "false";
         }
 
 
