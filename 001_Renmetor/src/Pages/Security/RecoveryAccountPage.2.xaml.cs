@@ -18,6 +18,7 @@ namespace Renmetor.Pages.Security
 
 		private void InitializeComponent()
 		{
+			Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
 			BackgroundColor = Color.White;
 			Padding = Device.RuntimePlatform == Device.iOS ? new Thickness(0, 25, 0, 0) : default(Thickness);
 
