@@ -162,18 +162,16 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
+                ClearPopups();
                 AppStart.LogIn();
                 var main = AppStart.WaitFor<MainEcommercePageModel>();
                 var menu = AppStart.Current.FindByName<ListView>("OptionMenuList")
                            ?? AppStart.Current.Descendants().OfType<ListView>().First(l => l.ItemsSource is IEnumerable<OptionMenu>);
                 var settingsOption = ((IEnumerable<OptionMenu>)menu.ItemsSource).First(o => o.codeOption == 2);
-                Wait(() =>
-                {
-                    Task.Run(() => menu.SelectedItem = settingsOption).Wait();
-                    Thread.Sleep(300);
-                    return AppStart.Current.BindingContext is SettingPageModel;
-                });
-                var settings = AppStart.WaitFor<SettingPageModel>();
+                // The main screen's catalogue doesn't load yet (C1): its "session information could not be
+                // downloaded" message stays up, and the slide menu under it is used.
+                Task.Run(() => menu.SelectedItem = settingsOption).Wait();
+                var settings = Opened<SettingPageModel>();
 
                 // "No" to the question: still logged in.
                 AppStart.Tap(settings.CloseSession);
@@ -183,6 +181,7 @@ namespace Renmetor.Tests
 
                 AppStart.Tap(settings.CloseSession);
                 Answer(true);
+                ClearPopups();
                 Assert.NotNull(AppStart.WaitFor<LoginEcommercePageModel>());
                 Assert.Equal("0", CrossSecureStorage.Current.GetValue("isLogin"));
                 using (var db = AppStart.Database())
@@ -305,7 +304,6 @@ namespace Renmetor.Tests
                     return;
                 Thread.Sleep(100);
             }
-            System.IO.File.AppendAllText("/tmp/social_dbg.txt", "WAIT FAIL: " + AppStart.Current + " / " + AppStart.Current.BindingContext + " status " + ((AppStart.Current.BindingContext as Renmetor.PageModels.BasePageModel)?.status) + " dialogs: " + string.Join(";", FreshMvvm.PageModelCoreMethods.Shown.Select(m => m.ToString())) + string.Join(";", Stubs.Platform.FormsStandIn.PageDialogs) + " errors: " + string.Join("\n", Microsoft.AppCenter.Crashes.Crashes.Errors.Select(e => e.Exception.ToString().Substring(0, Math.Min(1500, e.Exception.ToString().Length)))) + " popups: " + string.Join(",", PopupNavigation.Instance.PopupStack.Select(p => p.GetType().Name + ":" + string.Join("|", p.Descendants().OfType<Label>().Select(l => l.Text)))) + "\n" + Environment.StackTrace + "\n");
             Assert.True(condition(), "waited 20 s in vain");
         }
 

@@ -448,7 +448,8 @@ namespace Renmetor.Pages
 
         private static T Resource<T>(string key)
         {
-            return (T)Application.Current.Resources[key];
+            Application.Current.Resources.TryGetValue(key, out var value);   // also finds the styles of the merged Styles/*.xaml
+            return (T)value;
         }
 
         private static ImageSource SvgSource(string file)
