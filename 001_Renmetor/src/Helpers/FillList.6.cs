@@ -38,18 +38,17 @@ namespace Renmetor.Helpers
                userConnected.userName, userConnected.password);
 
             var listPrice = (allData.ResultPriceList != null)
-               ? allData.ResultPriceList.Where(a => a.branchId == customer.branch)
+               ? allData.ResultPriceList
                 .OrderBy(a => a.Priority).ToList()
                : new List<vw_PriceList>();
 
             var itemPromo = (allData.ResultPromotions != null)
                 ? allData.ResultPromotions
-                    .Where(a => a.branchId == customer.branch)
                     .OrderBy(a => a.prioridadPromo).ToList()
                     : new List<vw_itemPromotion>();
 
             var excludes = (allData.ResultExclude != null)
-                ? allData.ResultExclude.Where(a => a.account == customer.accountId)
+                ? allData.ResultExclude.Where(a => a.accountId == customer.accountId)
                 : new List<accountExcludeItemXref>();
 
             using (DataAcces dataBase = new DataAcces())
@@ -63,19 +62,18 @@ namespace Renmetor.Helpers
                 if (allData.ResultUM != null) dataBase.InsertListNew(allData.ResultUM);
                 List<WishList> wishList = dataBase.GetList<WishList>(a => a.tenantId == customer.tenantId && a.active == true && a.accountId == customer.accountId);
                 List<orderDetail> lastOrder = dataBase.GetList<orderDetail>(a => a.tenantId == customer.tenantId && a.accountId == customer.accountId);
-                var prceCustomer = listPrice.Where(a => a.itemId == 1 && a.priceListCustomer.HasValue);
-                var prceCategory = listPrice.Where(a => a.priceListCategoryId.HasValue &&
-                                                        a.genCategoryId == customer.accountCategoryId);
+                var prceCustomer = listPrice.Where(a => a.accountId == customer.accountId);
+                var prceCategory = listPrice.Where(a => a.accountCategoryId == customer.accountCategoryId);
                 var shoppingCar = dataBase.GetList<ShoppingCar>(a => a.tenantId == userConnected.tenantId
                 && a.accountId == customer.accountId && a.cantidad > 0);
-                var promotionPrioridad = itemPromo.Where(a => a.priceListCustomer.HasValue)
+                var promotionPrioridad = itemPromo.Where(a => a.accountId == customer.accountId)
                     .OrderBy(a=> a.prioridadPromo);
-                var promotionPrioridadCategory = itemPromo.Where(a => a.genCategoryId == customer.accountCategoryId)
+                var promotionPrioridadCategory = itemPromo.Where(a => a.accountCategoryId == customer.accountCategoryId)
                     .OrderBy(a=> a.prioridadPromo);
 
                 string nameCustomField = dataBase.GetNameCustomFieldSort();
                 var customfields = (!string.IsNullOrEmpty(nameCustomField))
-                    ? allData.ResultCustomFields.Where(a=> a.name.Equals(nameCustomField)).ToList()
+                    ? allData.ResultCustomFields.Where(a=> a.FielName.Equals(nameCustomField)).ToList()
                     : new List<CustomField>();
 
                 if (allData.ResultItems != null)
@@ -283,6 +281,45 @@ namespace Renmetor.Helpers
 
                                 calculate.offer(orden);
                                 ordenList.Add(orden);
+                                dataBase.UpdateItem(new ordenModel
+                                {
+                                    itemId = item.itemId,
+                                    code = item.code,
+                                    name = item.name,
+                                    listPrice = item.listPrice,
+                                    inStock = item.Existencia,
+                                    UMcode = item.UMcode,
+                                    notes = item.notes,
+                                    tenantId = item.tenantId,
+                                    active = item.active,
+                                    genCatalogoId = orden.genCatalogoId,
+                                    imageDefault = item.FotoProducto,
+                                    UrlImage = item.URLImagen,
+                                    defaultImageId = orden.defaultImageId,
+                                    upcCode = item.upcCode,
+                                    brand = item.Brand,
+                                    modelo = item.modelo,
+                                    baseUmName = item.baseUmName,
+                                    allowSale = item.allowSale,
+                                    baseItemUMId = item.baseItemUMId ?? 0,
+                                    Existencia = item.Existencia,
+                                    Reserva = item.Reserva,
+                                    baseUmSize = item.baseUmSize,
+                                    itemExternalId = item.itemExternalId,
+                                    minPrice = item.minPrice,
+                                    activeDepartamento = orden.activeDepartamento,
+                                    DepartamentoId = orden.DepartamentoId,
+                                    Departamento = orden.Departamento,
+                                    priority = orden.priority,
+                                    allowItemUM = item.allowItemUM,
+                                    AmountIva = item.AmountIva,
+                                    TariffCode = item.TariffCode,
+                                    TaxesCode = item.TaxesCode,
+                                    Familia = orden.Familia,
+                                    Linea = orden.Linea,
+                                    SubLinea = orden.SubLinea,
+                                    view_items = item.view_items
+                                });
                             }
                         }
 

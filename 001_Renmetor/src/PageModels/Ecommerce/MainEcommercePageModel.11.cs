@@ -153,25 +153,6 @@ namespace Renmetor.PageModels.Ecommerce
             }
         }
         
-        private async void OnTappedProduct(object sender, ItemTappedEventArgs  e)
-        {
-            var productSelected = (Orden)e.Item;
-            if (status == 0)
-            {
-                status = 1;
-
-                if (productSelected.cantidadProductPresentacionItem > 0)
-                {
-                    await CoreMethods.PushPageModel<ProductModel>(productSelected);
-                }
-                else
-                {
-                    await CoreMethods.PushPageModel<DetailProductModel>(productSelected);
-                }
-
-                status = 0;
-            }
-        }
         private async void OnClickAddShoppingCar(object sender, EventArgs e)
         {
             try

@@ -34,7 +34,6 @@ namespace Renmetor.PageModels.Ecommerce
                     ProductList = listCategoryOne.ToList(),
                     producto = orden
                 });
-                Task.Run(() => { onChangeCarStatus(); });
                 status = 0;
             }
             catch (Exception e)
@@ -166,11 +165,6 @@ namespace Renmetor.PageModels.Ecommerce
             status = 1;
             await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new CategoriesViewTablet(allcategories, SearchDepartment, DepartamentoCommand, db, userConnected, new List<bool>() { filterSpecial }, ChangeFilterStatusCommand));
             status = 0;
-        }
-
-        private async void ChangeCategoryFiltersAsync(string option)
-        {
-            await ChangeProductFilter(option);
         }
 
         private async void SearchItemBy(string val)

@@ -58,7 +58,7 @@ namespace Renmetor.PageModels.Ecommerce
                 else
                 {
                     genCategory = "Department";
-                    q = ArbolCatalogo.Where(a => a.desarrolloId == id).Select(a => a.genCatalogoId);
+                    q = ArbolCatalogo.Where(a => a.genDepartamentoId == id).Select(a => a.genCatalogoId);
                     var list = listCategoryOne.Where(c => q.Contains(c.genCatalogoId));
                     if (list.Count() > 0)
                     {
@@ -97,7 +97,7 @@ namespace Renmetor.PageModels.Ecommerce
             try
             {
                 genCategory = "Family";
-                q = ArbolCatalogo.Where(a => a.subfamiliaId == id).Select(a => a.genCatalogoId);
+                q = ArbolCatalogo.Where(a => a.genFamiliaId == id).Select(a => a.genCatalogoId);
                 var list = listCategoryOne.Where(c => q.Contains(c.genCatalogoId));
 
                 if (list.Count() > 0)
@@ -137,7 +137,7 @@ namespace Renmetor.PageModels.Ecommerce
             try
             {
                 genCategory = "Line";
-                q = ArbolCatalogo.Where(a => a.lineaId == id).Select(a => a.genCatalogoId);
+                q = ArbolCatalogo.Where(a => a.genLineaId == id).Select(a => a.genCatalogoId);
                 var list = listCategoryOne.Where(c => q.Contains(c.genCatalogoId));
 
                 if (list.Count() > 0)

@@ -250,6 +250,41 @@ namespace Renmetor.PageModels.Ecommerce
         #endregion
 
         #region Publics Methods
+        public MainEcommercePageModel()
+        {
+            conexion = new Connectivity();
+            downloadData = new DownLoadFirstTime();
+
+            RefreshCommand = new Command<string>(LoadDataDB);
+            SlideMenuCommand = new Command(() => menu = !menu);
+            ProfileCommand = new Command(() => OnClickCart(null, null));
+            PushCommand = new Command(() => OnClickNotification(null, null));
+            wishlistCommand = new Command<Orden>(GoProduct);
+            ShoopingCarCommand = new Command(() => OnClickAddShoppingCar(null, null));
+            GoToViewMain = new Command(BackReturned);
+            ViewCommand = new Command(MenuBy);
+            OrderListCommand = new Command(async () => await AsyncAlertOrderByDialog());
+            CategoryCommand = new Command(openAllCategories);
+            SearchMainCommand = new Command(IsBackCategories);
+            SearchCommand = new Command<string>(SearchItemBy);
+            SearchCategory = new Command(SearchCategoryItems);
+            SearchDepartment = new Command<int>(ViewMainListBy);
+            SearchFamily = new Command<int>(ViewByFamily);
+            SearchLine = new Command<int>(ViewByLine);
+            DepartamentoCommand = new Command<object>((button) => MainEcommercePageModel_BtnExpand(button, EventArgs.Empty));
+            ChangeFilterStatusCommand = new Command<string>(async (option) => await SerachSpecialItems(option));
+            FavoriteCommand = new Command<Orden>(GoProductOption);
+            PlusCommand = new Command<Orden>(FilterPlusProductList);
+            MinusCommand = new Command<Orden>(FilterMinusProductList);
+            CompletedCommand = new Command<Orden>(FilterCompleteProductList);
+            ImagenCommand = new Command<Orden>(ViewDetail);
+            InfoPromotionCommand = new Command<Orden>(OpenInfoProduct);
+            FullScreenCommand = new Command<Orden>(viewInformation);
+            CheckOutCommand = new Command(PayShoppingCart);
+            ChangeImageCommand = new Command(ShowMessageVerificationImage);
+            CloseSessionCommand = new Command(() => OnLogOutTapped(null, null));
+        }
+
         private List<Modelo.SQL.contactAddress> GetAddress() =>
           db.GetList<Modelo.SQL.contactAddress>(a => a.active == true && a.contactId == customer.contactId && a.tenantId == customer.tenantId);
 

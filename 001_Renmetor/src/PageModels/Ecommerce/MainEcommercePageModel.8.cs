@@ -96,7 +96,7 @@ namespace Renmetor.PageModels.Ecommerce
                     if ((shoppingCarItem != shoppicar_local && shoppingCarItem > 0))
                     {
                         var test = false;
-                        if (Constants.tenantData == TenantData.Renmetor)
+                        if (Constants.tenantData == 127)
                         {
                             var message_choice = new MessageBoxQuestion(question_shoppincar_confirm_message);
                             if (await message_choice.Show())
@@ -111,14 +111,14 @@ namespace Renmetor.PageModels.Ecommerce
                         if (test)
                             {
                             	if (type != "1")
-								Device.BeginInvokeOnMainThread(CancelRefresh);
+								Device.BeginInvokeOnMainThread(RefreshList);
                             else
                                     UserDialogs.Instance.HideLoading();
 
                             AddItemInShoppingCar();
                                 await CoreMethods.PushPageModel<ShoppingCarPageModel>(new CheckOut()
                                 {
-                                    ProductSelected = listCategoryOne.Where(x => x.inShoppingCar).ToList(),
+                                    ProductSelected = listCategoryOne.Where(x => x.cantidad > 0).ToList(),
                                     ProductList = listCategoryOne.ToList(),
                                     CustomerInfo = this.customer
                                 }, false, true);
@@ -132,14 +132,14 @@ namespace Renmetor.PageModels.Ecommerce
                     {
                         InfoItems result;
                         result = await listFill.FillItemFromRefresh(customer, userConnected, db, isShowItemCode);
-                        listCategoryOne = new ObservableCollection<Orden>(result.ListOrden.OrderBy(x => x.orderLine));
+                        listCategoryOne = result.orden;
 
-                        Task.Run(() => CreateObjectToSearch(listCategoryOne));
                         SearchText = "";
                         genCategory = null;
                         CategorySelected = TODOS_FILTRO;
                         listViewProduct.ItemsSource = listCategoryOne;
-                        categoryProducts = listCategoryOne.Where(x => x.isShow).OrderBy(x => x.generalOrder).GroupBy(x => x.generalDepartmentId).ToList();
+                        categoryProducts = listCategoryOne.Where(a => a.DepartamentoId != 0 && a.activeDepartamento == true && a.priority > 0).OrderBy(a => a.priority).GroupBy(a => a.DepartamentoId).ToList();
+                        categoryProducts.AddRange(listCategoryOne.Where(a => a.DepartamentoId != 0 && a.activeDepartamento == true && a.priority == 0).GroupBy(a => a.DepartamentoId).ToList());
 
                         if (result.ResultConfig != null)
                         {
@@ -148,9 +148,9 @@ namespace Renmetor.PageModels.Ecommerce
                             TitleHeader = fill_object.FillMainTitle(db, userConnected);
                             GetInfoUser();
                             SetTitle();
-                            body.Children.Clear();
                             CreateBanner();
                         }
+                        body.Children.Clear();
                         CreateGridForItems();
                         ArbolCatalogo = helper_product.CreateViewDeparment(departamento, stringAll, SearchDepartment, DepartamentoCommand, db, userConnected);
                         ValidarCategorias(body);
@@ -177,7 +177,7 @@ namespace Renmetor.PageModels.Ecommerce
                         if (type != "1")
                         {
                             IsDisconect = true;
-                            Device.BeginInvokeOnMainThread(ShowDisconnected);
+                            Device.BeginInvokeOnMainThread(Error);
 
                         }
                         else
