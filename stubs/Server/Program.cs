@@ -620,9 +620,6 @@ app.MapGet("/Suppliapi/vw_Catalogo/GetCatalogoWithoutImage", (HttpRequest r) => 
 app.MapGet("/Suppliapi/Delta/GetDeltaArbolCatalogo", (HttpRequest r) => store.Read(() => J(Delta("catalog", Tenant(r), Q(r, "lastSyncDate")))));
 app.MapGet("/Suppliapi/Delta/GetDeltaDepartamentos", (HttpRequest r) => store.Read(() => J(Delta("departments", Tenant(r), Q(r, "lastSyncDate")))));
 app.MapGet("/Suppliapi/item/GetProductsAttributes", (HttpRequest r) => store.Read(() => J(InfoItems(Tenant(r), QI(r, "accountId") ?? 0))));
-// The stock that the main screen asks for (FillList.GetItems): ItemExistence {ItemId, inStock} of each item.
-app.MapGet("/api/Itemstrackings/ExistenceItemRenmetor", (HttpRequest r) => store.Read(() => J(new JsonArray(ByTenant("items", QI(r, "pTenantId") ?? DefaultTenant)
-    .Select(i => (JsonNode?)new JsonObject { ["ItemId"] = Int(i, "itemId"), ["inStock"] = (Dec(i, "Existencia") ?? 0) - (Dec(i, "Reserva") ?? 0) }).ToArray()))));
 
 // ---------- accounts, addresses, devices, logs, e-mails ----------
 app.MapPost("/Suppliapi/account/PostAccount", async (HttpRequest r) =>

@@ -38,6 +38,9 @@ namespace Renmetor.Tests
                 // The server's products of its two departments, with the price list's prices.
                 Assert.Equal(new[] { 1, 2 }, main.listCategoryOne.Select(a => a.DepartamentoId).Distinct().OrderBy(a => a).ToArray());
                 Assert.Equal(1100m, main.listCategoryOne.Single(a => a.itemId == 101).precio);
+                // Stock as the server tells it: item 202 has none.
+                Assert.True(main.listCategoryOne.Single(a => a.itemId == 101).inStocklb);
+                Assert.True(main.listCategoryOne.Single(a => a.itemId == 202).outStocklb);
                 Assert.Equal(new[] { 1, 2 }, main.ArbolCatalogo.Select(a => a.genDepartamentoId).Distinct().OrderBy(a => a).ToArray());
                 Assert.Same(main, AppStart.Current.BindingContext);
                 Assert.True(main.IsMain);
