@@ -24,7 +24,7 @@ namespace Renmetor.Tests
             AppStart.LogIn();
             var main = AppStart.WaitFor<MainEcommercePageModel>();
             Assert.NotNull(main);
-            Assert.True(Until(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.ArbolCatalogo != null));
+            Assert.True(Until(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.ArbolCatalogo != null && (main.IsMain || main.IsError)));
             return main;
         }
 

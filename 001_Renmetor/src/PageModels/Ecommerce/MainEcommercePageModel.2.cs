@@ -252,7 +252,6 @@ namespace Renmetor.PageModels.Ecommerce
         #region Publics Methods
         public MainEcommercePageModel()
         {
-            conexion = new Connectivity();
             downloadData = new DownLoadFirstTime();
 
             RefreshCommand = new Command<string>(LoadDataDB);
