@@ -168,8 +168,6 @@ namespace Renmetor.Tests
                 var menu = AppStart.Current.FindByName<ListView>("OptionMenuList")
                            ?? AppStart.Current.Descendants().OfType<ListView>().First(l => l.ItemsSource is IEnumerable<OptionMenu>);
                 var settingsOption = ((IEnumerable<OptionMenu>)menu.ItemsSource).First(o => o.codeOption == 2);
-                // The main screen's catalogue doesn't load yet (C1): its "session information could not be
-                // downloaded" message stays up, and the slide menu under it is used.
                 Task.Run(() => menu.SelectedItem = settingsOption).Wait();
                 var settings = Opened<SettingPageModel>();
 
