@@ -64,6 +64,9 @@ namespace Renmetor.Tests
         public static Page Start(string idiom = "phone")
         {
             Environment.SetEnvironmentVariable("RENMETOR_IDIOM", idiom);
+            // A new start shows no popup of an earlier one.
+            while (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync().Wait();
             // Off xunit's synchronization context, as on the device: xunit would wait for the
             // app's async void handlers (e.g. a message waiting for a tap).
             App = System.Threading.Tasks.Task.Run(() => MainActivity.Start()).Result;
