@@ -17,6 +17,8 @@ namespace Renmetor.Pages.Payments
 
         private void InitializeComponent()
         {
+            // A namescope as a XAML page has, for the page model's FindByName.
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
             if (Device.RuntimePlatform == Device.iOS)
             {
                 Padding = new Thickness(0, 25, 0, 0);

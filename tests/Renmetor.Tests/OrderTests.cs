@@ -1,0 +1,222 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Plugin.SecureStorage;
+using Renmetor.Modelo;
+using Renmetor.PageModels.Ecommerce;
+using Renmetor.PageModels.Order;
+using Renmetor.PageModels.Payments;
+using Renmetor.Pages.ContentViews.PopupView;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Renmetor.Tests
+{
+    // P1, P2, P4, P5: cart, checkout and cash payment, from the main screen against the replacement server.
+    [Collection("App")]
+    public class OrderTests
+    {
+        [Fact]
+        public void P1_CartShowsTheChosenProductsChangesThemAndSavesItsStateOnLeaving()
+        {
+            using (var server = new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                var rice = main.listCategoryOne.Single(a => a.itemId == 101);
+                var other = main.listCategoryOne.Single(a => a.itemId == 201);
+                AppStart.Tap(main.PlusCommand, rice);
+                AppStart.Tap(main.PlusCommand, rice);
+                AppStart.Tap(main.PlusCommand, other);
+                var cart = OpenCart(main);
+
+                Assert.Equal(new[] { other.itemId, 101 }.OrderBy(a => a), cart.listCategoryOne.Select(a => a.itemId).OrderBy(a => a));
+                Assert.Equal(2 * 1100m + other.precio, cart.balance);
+
+                var line = cart.listCategoryOne.Single(a => a.itemId == 101);
+                AppStart.Tap(cart.PlusCommand, line);
+                Assert.True(Until(() => line.cantidad == 3 && cart.balance == 3 * 1100m + other.precio));
+                AppStart.Tap(cart.MinusCommand, line);
+                Assert.True(Until(() => line.cantidad == 2 && cart.balance == 2 * 1100m + other.precio));
+                AppStart.Tap(cart.DeleteCommand, cart.listCategoryOne.Single(a => a.itemId == other.itemId));
+                Answer(true);
+                Assert.True(Until(() => cart.listCategoryOne.Count == 1 && cart.balance == 2 * 1100m));
+                using (var db = AppStart.Database())
+                    Assert.True(Until(() => db.GetList<ShoppingCar>(a => a.itemId == 101 && a.cantidad == 2).Count == 1
+                                            && db.GetList<ShoppingCar>(a => a.itemId == other.itemId).Count == 0));
+
+                AppStart.Tap(cart.ExitCommand);
+                Assert.Same(main, AppStart.WaitFor<MainEcommercePageModel>());
+                Assert.True(Until(() => (bool?)ServerAccount(server, main)?["inShoppingCar"] == true));
+            }
+        }
+
+        [Fact]
+        public void P2_ContinueToCheckoutFromTheCartAfterTheEmptyCartMessage()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                var cart = OpenCart(main);
+                AppStart.Tap(cart.CheckOutCommand);
+                Assert.False(string.IsNullOrEmpty(CloseMessage()));
+                Assert.Same(cart, AppStart.Current.BindingContext);
+                AppStart.Tap(cart.ExitCommand);
+                Assert.Same(main, AppStart.WaitFor<MainEcommercePageModel>());
+
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
+                cart = OpenCart(main);
+                AppStart.Tap(cart.CheckOutCommand);
+                Assert.True(Until(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel"));
+            }
+        }
+
+        [Fact]
+        public void P4_CheckoutShowsTheCustomerAndTotalsAndLeadsToThePaymentChoice()
+        {
+            using (new ServerProcess())
+            {
+                var checkout = OpenCheckout();
+                Assert.Equal("cliente@example.com", Get<string>(checkout, "emailCustomer"));
+                Assert.False(string.IsNullOrEmpty(Get<string>(checkout, "nameCustomer")));
+                Assert.Equal(2 * 1100m, Get<decimal>(checkout, "totalAmount"));
+                Assert.True(Until(() => Get<System.Collections.IList>(checkout, "Sucursales").Count > 0));
+
+                // Pick-up at a branch.
+                Set(checkout, "SucursalSelected", Get<System.Collections.IList>(checkout, "Sucursales")[0]);
+                AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ProcessOrderCommand"));
+                Assert.NotNull(AppStart.WaitFor<SelectPaymentTypePageModel>());
+            }
+        }
+
+        [Fact]
+        public void P5_PayCashSendsTheOrderSavesItAndEmptiesTheCart()
+        {
+            using (var server = new ServerProcess())
+            {
+                var checkout = OpenCheckout();
+                Assert.True(Until(() => Get<System.Collections.IList>(checkout, "Sucursales").Count > 0));
+                Set(checkout, "SucursalSelected", Get<System.Collections.IList>(checkout, "Sucursales")[0]);
+                AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ProcessOrderCommand"));
+                var payment = AppStart.WaitFor<SelectPaymentTypePageModel>();
+                Assert.NotNull(payment);
+
+                AppStart.Tap(payment.CashCommand, "CASH");
+                Answer(true);
+                var message = CloseMessage();
+                var main = AppStart.WaitFor<MainEcommercePageModel>();
+                Assert.NotNull(main);
+
+                var orders = Call(server, "Suppliapi/Order/GetAllOrdersByAccount?accountId=" + AccountId() + "&tenantId=127");
+                var header = Assert.Single(orders["header"]);
+                Assert.EndsWith(" " + (string)header["orderNumber"], message);
+                Assert.Equal(101, (int)Assert.Single(orders["detail"])["itemId"]);
+                var number = (string)header["orderNumber"];
+                var accountId = AccountId();
+                using (var db = AppStart.Database())
+                {
+                    Assert.Single(db.GetList<orderHeader>(a => a.orderNumber == number));
+                    Assert.Empty(db.GetList<ShoppingCar>(a => a.accountId == accountId));
+                }
+            }
+        }
+
+        // ---------- helpers ----------
+
+        static MainEcommercePageModel OpenMainScreen()
+        {
+            AppStart.LogIn();
+            var main = AppStart.WaitFor<MainEcommercePageModel>();
+            Assert.NotNull(main);
+            Assert.True(Until(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.ArbolCatalogo != null && main.IsMain && main.status == 0));
+            return main;
+        }
+
+        /// <summary>The cart icon: the app asks to confirm, the user says yes.</summary>
+        static ShoppingCarPageModel OpenCart(MainEcommercePageModel main)
+        {
+            AppStart.Tap(main.ShoopingCarCommand);
+            Answer(true);
+            var cart = AppStart.WaitFor<ShoppingCarPageModel>();
+            Assert.NotNull(cart);
+            return cart;
+        }
+
+        /// <summary>Two of item 101 in the cart, on to the checkout.</summary>
+        static object OpenCheckout()
+        {
+            var main = OpenMainScreen();
+            var rice = main.listCategoryOne.Single(a => a.itemId == 101);
+            AppStart.Tap(main.PlusCommand, rice);
+            AppStart.Tap(main.PlusCommand, rice);
+            var cart = OpenCart(main);
+            AppStart.Tap(cart.CheckOutCommand);
+            Assert.True(Until(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel"));
+            return AppStart.Current.BindingContext;
+        }
+
+        /// <summary>The server's account row (read back through PostAccounts with nothing to change).</summary>
+        static JObject ServerAccount(ServerProcess server, MainEcommercePageModel main) => Call(server, "Suppliapi/account/PostAccounts",
+            new JObject { ["accountId"] = AccountId() }) as JObject;
+
+        static int AccountId()
+        {
+            using (var db = AppStart.Database())
+                return db.GetList<Renmetor.Modelo.SQL.vw_EcommerceUsers>(a => a.tenantId == 127).First().accountId;
+        }
+
+        static JToken Call(ServerProcess server, string path, JObject body = null)
+        {
+            using (var web = new WebClient())
+            {
+                web.Headers[HttpRequestHeader.Authorization] = "Bearer " + CrossSecureStorage.Current.GetValue("AthorizationToken");
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                try { return JToken.Parse(body == null ? web.DownloadString(server.Url + path) : web.UploadString(server.Url + path, body.ToString())); }
+                catch (WebException) { return null; }
+            }
+        }
+
+        // The phone's checkout page model is internal to the app: its bound properties by name.
+        static T Get<T>(object model, string name) => (T)model.GetType().GetProperty(name).GetValue(model);
+
+        static void Set(object model, string name, object value) => model.GetType().GetProperty(name).SetValue(model, value);
+
+        /// <summary>Waits for the app's message (MessageBox popup), taps its arrow and returns its text.</summary>
+        static string CloseMessage()
+        {
+            var box = WaitForPopup<MessageBox>();
+            var text = box.FindByName<Label>("lblTextBody").Text;
+            var image = box.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            Task.Run(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image)).Wait();
+            Assert.True(Until(() => !PopupNavigation.Instance.PopupStack.Contains(box)));
+            return text;
+        }
+
+        /// <summary>Waits for the app's question (MessageBoxQuestion popup) and taps Yes or No.</summary>
+        static void Answer(bool yes)
+        {
+            var question = WaitForPopup<MessageBoxQuestion>();
+            var buttons = question.Descendants().OfType<Button>().ToList();
+            Task.Run(() => buttons[yes ? 1 : 0].SendClicked()).Wait();
+            Assert.True(Until(() => !PopupNavigation.Instance.PopupStack.Contains(question)));
+        }
+
+        static T WaitForPopup<T>() where T : PopupPage
+        {
+            T popup = null;
+            Assert.True(Until(() => (popup = PopupNavigation.Instance.PopupStack.OfType<T>().LastOrDefault()) != null), "no " + typeof(T).Name);
+            return popup;
+        }
+
+        /// <summary>Waits (20 s at most) until the condition holds.</summary>
+        static bool Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+                System.Threading.Thread.Sleep(100);
+            return condition();
+        }
+    }
+}
