@@ -128,7 +128,7 @@ namespace Renmetor.PageModels.Ecommerce
                                         {
                                             if (db.GetList<WishList>(a => a.active == true &&
                                             a.tenantId == customer.tenantId &&
-                                            a.accountId == customer.accountId).Count > 0 && listCategoryOne.Where(a => a.catWishLish).ToList().Count > 0)
+                                            a.accountId == customer.accountId).Count > 0 && listCategoryOne.Where(a => a.isWishList).ToList().Count > 0)
                                             {
                                                 await CoreMethods.PushPageModel<WishListPageModel>(listCategoryOne, false, true);
                                                 menu = false;

@@ -1,0 +1,90 @@
+using System;
+using System.Linq;
+using System.Net;
+using Newtonsoft.Json.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Renmetor.ModelView;
+using Renmetor.PageModels.Ecommerce;
+using Renmetor.Pages.ContentViews.PopupView;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Renmetor.Tests
+{
+    // L1-L2: the user's lists from the main screen's slide menu, against the replacement server.
+    [Collection("App")]
+    public class ListsTests
+    {
+        [Fact]
+        public void L1_WishListOpenedWhileEmpty_GivesItsMessage()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                main.OptionMenuSelected = new OptionMenu { codeOption = 7 };
+                Assert.Equal(main.ValidateWishlist, CloseMessage());
+                Assert.Same(main, AppStart.Current.BindingContext);
+            }
+        }
+
+        [Fact]
+        public void L2_OrderHistoryWithoutOrders_GivesItsMessage()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                main.OptionMenuSelected = new OptionMenu { codeOption = 8 };
+                Assert.Equal(main.WithOutHistoryOrderMessage, CloseMessage());
+                Assert.Same(main, AppStart.Current.BindingContext);
+            }
+        }
+
+        static MainEcommercePageModel OpenMainScreen()
+        {
+            AppStart.LogIn();
+            var main = AppStart.WaitFor<MainEcommercePageModel>();
+            Assert.NotNull(main);
+            Wait(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.ArbolCatalogo != null && (main.IsMain || main.IsError) && main.status == 0);
+            return main;
+        }
+
+        static System.Collections.Generic.List<JObject> WishListRows(ServerProcess server)
+        {
+            using (var client = new WebClient())
+                return JArray.Parse(client.DownloadString(server.Url + "_stub/tables/wishList")).OfType<JObject>().Where(w => (int)w["itemId"] == 101).ToList();
+        }
+
+        static void Answer(bool yes)
+        {
+            MessageBoxQuestion question = null;
+            Wait(() => (question = PopupNavigation.Instance.PopupStack.OfType<MessageBoxQuestion>().LastOrDefault()) != null);
+            var buttons = question.Descendants().OfType<Button>().ToList();
+            Task.Run(() => buttons[yes ? 1 : 0].SendClicked()).Wait();
+            Wait(() => !PopupNavigation.Instance.PopupStack.Contains(question));
+        }
+
+        static string CloseMessage()
+        {
+            MessageBox box = null;
+            Wait(() => (box = PopupNavigation.Instance.PopupStack.OfType<MessageBox>().LastOrDefault()) != null);
+            var text = box.FindByName<Label>("lblTextBody").Text;
+            var image = box.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            Task.Run(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image)).Wait();
+            Wait(() => !PopupNavigation.Instance.PopupStack.Contains(box));
+            return text;
+        }
+
+        static void Wait(Func<bool> condition)
+        {
+            for (int i = 0; i < 200; i++)
+            {
+                if (condition())
+                    return;
+                Thread.Sleep(100);
+            }
+            Assert.True(condition(), "waited 20 s in vain");
+        }
+    }
+}
