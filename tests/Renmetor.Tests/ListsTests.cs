@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using Newtonsoft.Json.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Renmetor.ModelView;
@@ -30,6 +28,33 @@ namespace Renmetor.Tests
         }
 
         [Fact]
+        public void L1_WishList_FavouriteListedThenRemovedLocally()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                var product = main.listCategoryOne.Single(a => a.itemId == 101);
+                AppStart.Tap(main.FavoriteCommand, product);
+                Assert.Equal(main.AddItemInWishList, CloseMessage());
+                Wait(() => main.status == 0);
+                using (var db = AppStart.Database())
+                    Assert.NotEmpty(db.GetList<Renmetor.Modelo.WishList>(a => a.itemId == 101));
+
+                main.OptionMenuSelected = new OptionMenu { codeOption = 7 };
+                var wish = AppStart.WaitFor<WishListPageModel>();
+                Assert.NotNull(wish);
+                Assert.Equal(1, wish.quantityItem);
+
+                AppStart.Tap(wish.FavoriteCommand, product);
+                Answer(true);
+                Assert.Equal(wish.RemoveItemInWishList, CloseMessage());
+                Wait(() => AppStart.Current.BindingContext == main);
+                using (var db = AppStart.Database())
+                    Assert.Empty(db.GetList<Renmetor.Modelo.WishList>(a => a.itemId == 101));
+            }
+        }
+
+        [Fact]
         public void L2_OrderHistoryWithoutOrders_GivesItsMessage()
         {
             using (new ServerProcess())
@@ -48,12 +73,6 @@ namespace Renmetor.Tests
             Assert.NotNull(main);
             Wait(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.ArbolCatalogo != null && (main.IsMain || main.IsError) && main.status == 0);
             return main;
-        }
-
-        static System.Collections.Generic.List<JObject> WishListRows(ServerProcess server)
-        {
-            using (var client = new WebClient())
-                return JArray.Parse(client.DownloadString(server.Url + "_stub/tables/wishList")).OfType<JObject>().Where(w => (int)w["itemId"] == 101).ToList();
         }
 
         static void Answer(bool yes)
