@@ -87,6 +87,12 @@ namespace Renmetor.Tests
         /// <summary>From the login screen: e-mail login of the server's seeded user, as the user taps and types.</summary>
         public static void LogIn()
         {
+            // The tests share one local database: no cart or wish list of an earlier test.
+            using (var db = Database())
+            {
+                db.connection.DeleteAll<Renmetor.Modelo.ShoppingCar>();
+                db.connection.DeleteAll<Renmetor.Modelo.WishList>();
+            }
             Store(isLogin: "0");
             var login = (Renmetor.PageModels.Login.LoginEcommercePageModel)Start().BindingContext;
             Tap(login.LoginCommand);
