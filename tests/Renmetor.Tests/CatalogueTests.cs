@@ -1,13 +1,20 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Renmetor.Modelo;
+using Renmetor.ModelView;
+using Renmetor.PageModels;
+using Renmetor.Pages.ContentViews.PopupView;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
 using Renmetor.Modelo.SQL;
 using Renmetor.PageModels.Ecommerce;
 using Xunit;
 
 namespace Renmetor.Tests
 {
-    // C1-C2: the main screen after the e-mail login, against the replacement server.
+    // C1-C3, C11: the main screen after the e-mail login, against the replacement server.
     [Collection("App")]
     public class CatalogueTests
     {
@@ -80,6 +87,77 @@ namespace Renmetor.Tests
                 AppStart.Tap(main.RefreshCommand, "0");
                 Assert.True(Until(() => main.listCategoryOne != before && !main.IsRefresh));
                 Assert.Equal(count, main.listCategoryOne.Count);
+            }
+        }
+
+        /// <summary>Waits for the app's message (MessageBox popup), taps its arrow and gives its text.</summary>
+        static string CloseMessage()
+        {
+            var box = WaitForPopup<MessageBox>();
+            var text = box.FindByName<Label>("lblTextBody").Text;
+            var image = box.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            Task.Run(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image)).Wait();
+            Assert.True(Until(() => !PopupNavigation.Instance.PopupStack.Contains(box)));
+            return text;
+        }
+
+        static T WaitForPopup<T>() where T : PopupPage
+        {
+            T popup = null;
+            Assert.True(Until(() => (popup = PopupNavigation.Instance.PopupStack.OfType<T>().LastOrDefault()) != null));
+            return popup;
+        }
+
+        /// <summary>Back from a screen the main screen opened (the system's back).</summary>
+        static void Back(MainEcommercePageModel main)
+        {
+            var navigation = AppStart.App.MainPage.Navigation;
+            if (navigation.ModalStack.Count > 0)
+                Task.Run(() => navigation.PopModalAsync()).Wait();
+            else
+                Task.Run(() => navigation.PopAsync()).Wait();
+            Assert.True(Until(() => AppStart.Current.BindingContext == main));
+        }
+
+        static void Choose(MainEcommercePageModel main, int codeOption)
+        {
+            AppStart.Tap(main.SlideMenuCommand);
+            Assert.True(main.menu);
+            Task.Run(() => main.OptionMenuSelected = new OptionMenu { codeOption = codeOption }).Wait();
+        }
+
+        [Fact]
+        public void C3_SlideMenuOptionsOpenTheirScreens()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+
+                Choose(main, 2);
+                Assert.NotNull(AppStart.WaitFor<SettingPageModel>());
+                Back(main);
+                Assert.False(main.menu);
+
+                Choose(main, 3);
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Sucursales.ListaSucursalesPageModel>());
+                Back(main);
+            }
+        }
+
+        [Fact]
+        public void C11_CheckoutFromTheCartBar()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+
+                AppStart.Tap(main.CheckOutCommand);
+                Assert.Equal(main.MessageMinItemOrder, CloseMessage());
+
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
+                Assert.True(Until(() => main.balance > 0));
+                AppStart.Tap(main.CheckOutCommand);
+                Assert.True(Until(() => AppStart.Current.BindingContext?.GetType().Name == "CheckOutEcommercePageModel"));
             }
         }
     }
