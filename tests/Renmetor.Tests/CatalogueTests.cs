@@ -141,6 +141,16 @@ namespace Renmetor.Tests
                 Choose(main, 3);
                 Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Sucursales.ListaSucursalesPageModel>());
                 Back(main);
+
+                Choose(main, 5);
+                Assert.True(Until(() => AppStart.Current.BindingContext?.GetType().Name == "AboutPageModel"));
+                Back(main);
+
+                // Nothing in the wish list nor in the order history yet: the messages.
+                Choose(main, 7);
+                Assert.Equal(main.ValidateWishlist, CloseMessage());
+                Choose(main, 8);
+                Assert.Equal(main.WithOutHistoryOrderMessage, CloseMessage());
             }
         }
 

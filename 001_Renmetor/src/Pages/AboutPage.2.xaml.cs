@@ -15,6 +15,7 @@ namespace Renmetor.Pages
 
         private void InitializeComponent()
         {
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
             back = CreateBackButton("back");
             backTablet = CreateBackButton("backTablet");
 
