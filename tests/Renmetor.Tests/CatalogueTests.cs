@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Renmetor.Tests
 {
-    // C1-C3, C11: the main screen after the e-mail login, against the replacement server.
+    // C1-C3, C5, C11: the main screen after the e-mail login, against the replacement server.
     [Collection("App")]
     public class CatalogueTests
     {
@@ -151,6 +151,24 @@ namespace Renmetor.Tests
                 Assert.Equal(main.ValidateWishlist, CloseMessage());
                 Choose(main, 8);
                 Assert.Equal(main.WithOutHistoryOrderMessage, CloseMessage());
+            }
+        }
+
+        [Fact]
+        public void C5_SearchProductsByText()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                var product = main.listCategoryOne.Single(a => a.itemId == 101);
+
+                // Typed in the main screen's entry: the medium view opens with the search.
+                Task.Run(() => main.SearchMainText = product.name).Wait();
+                Assert.True(Until(() => main.IsMedium && main.listViewProduct?.ItemsSource is System.Collections.IEnumerable found
+                    && found.Cast<object>().Contains(product) && main.quantityItem < main.listCategoryOne.Count));
+
+                Task.Run(() => main.SearchText = "").Wait();
+                Assert.True(Until(() => main.quantityItem == main.listCategoryOne.Count));
             }
         }
 
