@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Renmetor.Tests
 {
-    // C1-C3, C5, C11: the main screen after the e-mail login, against the replacement server.
+    // C1-C5, C11: the main screen after the e-mail login, against the replacement server.
     [Collection("App")]
     public class CatalogueTests
     {
@@ -151,6 +151,22 @@ namespace Renmetor.Tests
                 Assert.Equal(main.ValidateWishlist, CloseMessage());
                 Choose(main, 8);
                 Assert.Equal(main.WithOutHistoryOrderMessage, CloseMessage());
+            }
+        }
+
+        [Fact]
+        public void C4_HeaderIcons()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+
+                AppStart.Tap(main.wishlistCommand);
+                Assert.Equal(main.ValidateWishlist, CloseMessage());
+
+                AppStart.Tap(main.ProfileCommand);
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Setting.ProfilePageModel>());
+                Back(main);
             }
         }
 
