@@ -15,6 +15,8 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 
+using static Renmetor.Tests.Popups;
+
 namespace Renmetor.Tests
 {
     // S8-S10: create an account, recover a password, change the password, against the replacement server.
@@ -42,12 +44,6 @@ namespace Renmetor.Tests
 
         static string Errors() => string.Join("\n", Crashes.Errors.Select(e => e.Exception.ToString()));
 
-        /// <summary>Popups a failed earlier test may have left on the shared stand-in stack.</summary>
-        static void ClearPopups()
-        {
-            while (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync().Wait();
-        }
 
         /// <summary>Waits for the app's popup (MessageBox / MessageBoxQuestion), returns its text and taps
         /// its button (the question: "yes").</summary>

@@ -12,19 +12,14 @@ using Renmetor.Modelo.SQL;
 using Renmetor.PageModels.Ecommerce;
 using Xunit;
 
+using static Renmetor.Tests.Popups;
+
 namespace Renmetor.Tests
 {
     // C1-C5, C11: the main screen after the e-mail login, against the replacement server.
     [Collection("App")]
     public class CatalogueTests
     {
-        /// <summary>Waits (20 s at most) until the condition holds.</summary>
-        static bool Until(Func<bool> condition)
-        {
-            for (int i = 0; i < 200 && !condition(); i++)
-                System.Threading.Thread.Sleep(100);
-            return condition();
-        }
 
         static MainEcommercePageModel OpenMainScreen()
         {
@@ -90,23 +85,7 @@ namespace Renmetor.Tests
             }
         }
 
-        /// <summary>Waits for the app's message (MessageBox popup), taps its arrow and gives its text.</summary>
-        static string CloseMessage()
-        {
-            var box = WaitForPopup<MessageBox>();
-            var text = box.FindByName<Label>("lblTextBody").Text;
-            var image = box.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            Task.Run(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image)).Wait();
-            Assert.True(Until(() => !PopupNavigation.Instance.PopupStack.Contains(box)));
-            return text;
-        }
 
-        static T WaitForPopup<T>() where T : PopupPage
-        {
-            T popup = null;
-            Assert.True(Until(() => (popup = PopupNavigation.Instance.PopupStack.OfType<T>().LastOrDefault()) != null));
-            return popup;
-        }
 
         /// <summary>Back from a screen the main screen opened (the system's back).</summary>
         static void Back(MainEcommercePageModel main)

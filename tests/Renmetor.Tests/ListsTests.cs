@@ -9,6 +9,8 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 
+using static Renmetor.Tests.Popups;
+
 namespace Renmetor.Tests
 {
     // L1-L2: the user's lists from the main screen's slide menu, against the replacement server.
@@ -75,35 +77,7 @@ namespace Renmetor.Tests
             return main;
         }
 
-        static void Answer(bool yes)
-        {
-            MessageBoxQuestion question = null;
-            Wait(() => (question = PopupNavigation.Instance.PopupStack.OfType<MessageBoxQuestion>().LastOrDefault()) != null);
-            var buttons = question.Descendants().OfType<Button>().ToList();
-            Task.Run(() => buttons[yes ? 1 : 0].SendClicked()).Wait();
-            Wait(() => !PopupNavigation.Instance.PopupStack.Contains(question));
-        }
 
-        static string CloseMessage()
-        {
-            MessageBox box = null;
-            Wait(() => (box = PopupNavigation.Instance.PopupStack.OfType<MessageBox>().LastOrDefault()) != null);
-            var text = box.FindByName<Label>("lblTextBody").Text;
-            var image = box.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            Task.Run(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image)).Wait();
-            Wait(() => !PopupNavigation.Instance.PopupStack.Contains(box));
-            return text;
-        }
 
-        static void Wait(Func<bool> condition)
-        {
-            for (int i = 0; i < 200; i++)
-            {
-                if (condition())
-                    return;
-                Thread.Sleep(100);
-            }
-            Assert.True(condition(), "waited 20 s in vain");
-        }
     }
 }

@@ -14,6 +14,8 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 
+using static Renmetor.Tests.Popups;
+
 namespace Renmetor.Tests
 {
     // P1, P2, P4, P5: cart, checkout and cash payment, from the main screen against the replacement server.
@@ -184,39 +186,8 @@ namespace Renmetor.Tests
 
         static void Set(object model, string name, object value) => model.GetType().GetProperty(name).SetValue(model, value);
 
-        /// <summary>Waits for the app's message (MessageBox popup), taps its arrow and returns its text.</summary>
-        static string CloseMessage()
-        {
-            var box = WaitForPopup<MessageBox>();
-            var text = box.FindByName<Label>("lblTextBody").Text;
-            var image = box.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            Task.Run(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image)).Wait();
-            Assert.True(Until(() => !PopupNavigation.Instance.PopupStack.Contains(box)));
-            return text;
-        }
 
-        /// <summary>Waits for the app's question (MessageBoxQuestion popup) and taps Yes or No.</summary>
-        static void Answer(bool yes)
-        {
-            var question = WaitForPopup<MessageBoxQuestion>();
-            var buttons = question.Descendants().OfType<Button>().ToList();
-            Task.Run(() => buttons[yes ? 1 : 0].SendClicked()).Wait();
-            Assert.True(Until(() => !PopupNavigation.Instance.PopupStack.Contains(question)));
-        }
 
-        static T WaitForPopup<T>() where T : PopupPage
-        {
-            T popup = null;
-            Assert.True(Until(() => (popup = PopupNavigation.Instance.PopupStack.OfType<T>().LastOrDefault()) != null), "no " + typeof(T).Name);
-            return popup;
-        }
 
-        /// <summary>Waits (20 s at most) until the condition holds.</summary>
-        static bool Until(Func<bool> condition)
-        {
-            for (int i = 0; i < 200 && !condition(); i++)
-                System.Threading.Thread.Sleep(100);
-            return condition();
-        }
     }
 }

@@ -21,6 +21,8 @@ using Xamarin.Auth;
 using Xamarin.Forms;
 using Xunit;
 
+using static Renmetor.Tests.Popups;
+
 namespace Renmetor.Tests
 {
     // S6, S7 (messages, show/hide password, remember me), S11, S12, S13: the login screen, social login,
@@ -260,50 +262,10 @@ namespace Renmetor.Tests
             Wait(() => Task.Run(() => Authenticator.CompleteSignIn(account)).Result);
         }
 
-        /// <summary>Waits for the app's message (MessageBox popup), taps its arrow and returns its text.</summary>
-        static string CloseMessage()
-        {
-            var box = WaitForPopup<MessageBox>();
-            var text = box.FindByName<Label>("lblTextBody").Text;
-            var image = box.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            Task.Run(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image)).Wait();
-            Wait(() => !PopupNavigation.Instance.PopupStack.Contains(box));
-            return text;
-        }
 
-        /// <summary>Waits for the app's question (MessageBoxQuestion popup) and taps Yes or No.</summary>
-        static void Answer(bool yes)
-        {
-            var question = WaitForPopup<MessageBoxQuestion>();
-            var buttons = question.Descendants().OfType<Button>().ToList();
-            Task.Run(() => buttons[yes ? 1 : 0].SendClicked()).Wait();
-            Wait(() => !PopupNavigation.Instance.PopupStack.Contains(question));
-        }
 
-        static T WaitForPopup<T>() where T : PopupPage
-        {
-            T popup = null;
-            Wait(() => (popup = PopupNavigation.Instance.PopupStack.OfType<T>().LastOrDefault()) != null);
-            return popup;
-        }
 
-        static void ClearPopups()
-        {
-            while (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync().Wait();
-        }
 
-        /// <summary>Waits (20 s at most) until the condition holds, else fails.</summary>
-        static void Wait(Func<bool> condition)
-        {
-            for (int i = 0; i < 200; i++)
-            {
-                if (condition())
-                    return;
-                Thread.Sleep(100);
-            }
-            Assert.True(condition(), "waited 20 s in vain");
-        }
 
         static string Send(ServerProcess server, string path, string body)
         {
