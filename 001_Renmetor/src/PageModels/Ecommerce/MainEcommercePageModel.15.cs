@@ -19,7 +19,11 @@ namespace Renmetor.PageModels.Ecommerce
         private void CreateBanner()
         {
             string Parameter(string code) => listConfig.FirstOrDefault(a => a.code.Equals(code))?.parameter;
-            int Count(string code, int byDefault) => Parameter(code) == null ? byDefault : string.IsNullOrEmpty(Parameter(code)) ? 0 : Convert.ToInt32(Parameter(code));
+            int Count(string code, int byDefault)
+            {
+                var parameter = Parameter(code);
+                return parameter == null ? byDefault : string.IsNullOrEmpty(parameter) ? 0 : Convert.ToInt32(parameter);
+            }
 
             numberItem = Count("SM101", 6);
             numberCategory = Count("SM107", 3);
