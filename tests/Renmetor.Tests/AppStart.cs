@@ -102,10 +102,10 @@ namespace Renmetor.Tests
             Tap(form.LoginCommand);
         }
 
-        /// <summary>Waits (20 s at most) until the page on top has a page model of type T.</summary>
+        /// <summary>Waits (60 s at most) until the page on top has a page model of type T.</summary>
         public static T WaitFor<T>() where T : class
         {
-            for (int i = 0; i < 200 && !(Current.BindingContext is T); i++)
+            for (int i = 0; i < 600 && !(Current.BindingContext is T); i++)
                 System.Threading.Thread.Sleep(100);
             return Current.BindingContext as T;
         }

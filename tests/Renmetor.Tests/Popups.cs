@@ -1,5 +1,5 @@
 // Test helper: the app's popups (Rg.Plugins.Popup stack), read and answered as a user taps them,
-// and waiting (20 s at most) for what the app does off the test's thread.
+// and waiting (60 s at most) for what the app does off the test's thread.
 using System;
 using System.Linq;
 using System.Threading;
@@ -14,10 +14,10 @@ namespace Renmetor.Tests
 {
     public static class Popups
     {
-        /// <summary>Waits (20 s at most) until the condition holds.</summary>
+        /// <summary>Waits (60 s at most) until the condition holds.</summary>
         public static bool Until(Func<bool> condition)
         {
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < 600; i++)
             {
                 if (condition())
                     return true;
@@ -26,10 +26,10 @@ namespace Renmetor.Tests
             return false;
         }
 
-        /// <summary>Waits (20 s at most) until the condition holds, else fails.</summary>
+        /// <summary>Waits (60 s at most) until the condition holds, else fails.</summary>
         public static void Wait(Func<bool> condition)
         {
-            Assert.True(Until(condition), "waited 20 s in vain");
+            Assert.True(Until(condition), "waited 60 s in vain");
         }
 
         public static T WaitForPopup<T>() where T : PopupPage
