@@ -114,7 +114,7 @@ namespace Renmetor.PageModels.Business
             barcode.BarcodeValue = URL;
             barcode.Margin = new Thickness(0);
             stackQR = CurrentPage.FindByName<StackLayout>("stackQR");
-            stackQR.Children.Insert(1, barcode);
+            stackQR.Children.Add(barcode);
 
         }
 

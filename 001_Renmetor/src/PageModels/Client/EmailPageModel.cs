@@ -173,6 +173,7 @@ namespace Renmetor.PageModels.Client
             // The async lambda awaits SendEmail, whose own catch handles failures, so errors do
             // not escape through the command.
             SendEmailCommand = new Command(async () => { await SendEmail(); });
+            BackCommand = new Command(async () => await CoreMethods.PopPageModel(false, true));
         }
         #endregion
         #region Methods

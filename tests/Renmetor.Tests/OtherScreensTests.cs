@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using FreshMvvm;
+using Renmetor.Modelo;
+using Renmetor.PageModels.Business;
+using Renmetor.PageModels.Client;
+using Renmetor.PageModels.Ecommerce;
+using Xamarin.Forms;
+using Xunit;
+using ZXing.Net.Mobile.Forms;
+
+using static Renmetor.Tests.Popups;
+
+namespace Renmetor.Tests
+{
+    // O1-O4: business screens, maps, notifications, settings, profile, about and the e-mail screen,
+    // from the start against the replacement server.
+    [Collection("App")]
+    public class OtherScreensTests
+    {
+        [Fact]
+        public void O1_BusinessMain_CouponQr_BusinessDetailCallMapEmail()
+        {
+            using (var server = new ServerProcess())
+            {
+                Send(server, "_stub/config?code=SEM3&parameter=BUSINESS", "");
+                AppStart.LogIn();
+                var main = AppStart.WaitFor<BusinessMainPageModel>();
+                var business = Items<accountBusiness>("listBusiness").Single();
+                main.SearchMainText = "nada";
+                Assert.Equal(0, main.quantityItem);
+                main.SearchMainText = "café";
+                Assert.Equal(1, main.quantityItem);
+
+                AppStart.Tap(main.SelectedCommand, business);
+                var coupons = AppStart.WaitFor<ListPromotionBusinessPageModel>();
+                Task.Run(() => coupons.SelectedPromotion = coupons.ListPromotions.Single()).Wait();
+                AppStart.Tap(AppStart.WaitFor<PromotionBusinessDetailPageModel>().GenerateQRCommand);
+                var qr = AppStart.WaitFor<QRPageModel>();
+                var code = AppStart.Current.FindByName<StackLayout>("stackQR").Children.OfType<ZXingBarcodeImageView>().Single();
+                Assert.Equal("1/CAFE2X1/" + qr.userConnected.userLoginId + "/" + qr.userConnected.contactId, code.BarcodeValue);
+                AppStart.Tap(qr.BackCommand);
+                Assert.NotSame(main, AppStart.WaitFor<BusinessMainPageModel>());
+
+                AppStart.Tap(AppStart.WaitFor<BusinessMainPageModel>().SelectedCommand, business);
+                AppStart.Tap(AppStart.WaitFor<ListPromotionBusinessPageModel>().ShowDetailBusinessCommand);
+                var detail = AppStart.WaitFor<BusinessDetailPageModel>();
+                AppStart.Tap(detail.CallCommand);
+                Assert.Equal("2222-1111", Plugin.Messaging.CrossMessaging.PhoneCalls.Last());
+                AppStart.Tap(detail.ShowLocationCommand);
+                var map = AppStart.Current.FindByName<Xamarin.Forms.GoogleMaps.Map>("map");
+                Assert.Equal("Café Central", map.Pins.Single().Address);
+                AppStart.Tap(AppStart.WaitFor<BusinessMapPageModel>().BackCommand);
+
+                AppStart.Tap(AppStart.WaitFor<BusinessDetailPageModel>().SendEmailCommand);
+                var email = AppStart.WaitFor<EmailPageModel>();
+                Assert.Equal("cafe@example.com", email.email);
+                email.email = "cafe.example.com";
+                AppStart.Tap(email.SendEmailCommand);
+                Assert.Equal("Formato de Correo Incorrecto", PageModelCoreMethods.Shown.Last().Text);
+                email.email = "cafe@example.com";
+                email.subject = "Reserva";
+                email.body = "Mesa";
+                AppStart.Tap(email.SendEmailCommand);
+                Assert.Same(detail, AppStart.WaitFor<BusinessDetailPageModel>());
+                Assert.Contains("Reserva", Send(server, "_stub/emails", null));
+                AppStart.Tap(detail.SendEmailCommand);
+                AppStart.Tap(AppStart.WaitFor<EmailPageModel>().BackCommand);
+                Assert.Same(detail, AppStart.WaitFor<BusinessDetailPageModel>());
+            }
+        }
+
+        static List<T> Items<T>(string listName) =>
+            ((IEnumerable<T>)AppStart.Current.FindByName<ListView>(listName).ItemsSource).ToList();
+
+        static string Send(ServerProcess server, string path, string body)
+        {
+            using (var client = new WebClient())
+                return body == null ? client.DownloadString(server.Url + path) : client.UploadString(server.Url + path, body);
+        }
+    }
+}
