@@ -4,9 +4,12 @@ using System.Net;
 using System.Threading.Tasks;
 using FreshMvvm;
 using Renmetor.Modelo;
+using Renmetor.Modelo.SQL;
+using Renmetor.ModelView;
 using Renmetor.PageModels.Business;
 using Renmetor.PageModels.Client;
 using Renmetor.PageModels.Ecommerce;
+using Renmetor.PageModels.Sucursales;
 using Xamarin.Forms;
 using Xunit;
 using ZXing.Net.Mobile.Forms;
@@ -70,6 +73,39 @@ namespace Renmetor.Tests
                 AppStart.Tap(AppStart.WaitFor<EmailPageModel>().BackCommand);
                 Assert.Same(detail, AppStart.WaitFor<BusinessDetailPageModel>());
             }
+        }
+
+        [Fact]
+        public void O2_BranchesFromTheServer_ListSearchDetailCall()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                main.OptionMenuSelected = new OptionMenu { codeOption = 3 };
+                var branches = AppStart.WaitFor<ListaSucursalesPageModel>();
+                Wait(() => branches.quantityItem == 1);
+                var branch = Items<genSucursal>("ListaSucursales").Single();
+                Assert.Equal("Sucursal Central", branch.genSucursalName);
+                branches.SearchText = "Norte";
+                Assert.Equal(0, branches.quantityItem);
+                branches.SearchText = "";
+
+                Task.Run(() => branches.SucursalSelected = branch).Wait();
+                var detail = AppStart.WaitFor<DetalleSucursalPageModel>();
+                Assert.Equal("Avenida Central, San José", detail.direccion_sucursal);
+                AppStart.Tap(detail.CallNumberCommand, detail.telefono_sucursal);
+                Assert.Equal("2222-0000", Plugin.Messaging.CrossMessaging.PhoneCalls.Last());
+                AppStart.Tap(detail.ExitCommand);
+                Assert.Same(branches, AppStart.WaitFor<ListaSucursalesPageModel>());
+            }
+        }
+
+        static MainEcommercePageModel OpenMainScreen()
+        {
+            AppStart.LogIn();
+            var main = AppStart.WaitFor<MainEcommercePageModel>();
+            Wait(() => main.listCategoryOne != null && main.ArbolCatalogo != null && (main.IsMain || main.IsError) && main.status == 0);
+            return main;
         }
 
         static List<T> Items<T>(string listName) =>

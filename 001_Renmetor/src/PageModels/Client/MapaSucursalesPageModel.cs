@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using Renmetor.ModelView;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
@@ -12,16 +13,24 @@ namespace Renmetor.PageModels.Client
     public class MapaSucursalesPageModel : BasePageModel
     {
         public Command ExitCommand { get; set; }
+        public Command RouteCommand { get; set; }
+        InfoMapaSucursales info;
 
         public MapaSucursalesPageModel()
         {
             ExitCommand = new Command(async () => await CoreMethods.PopPageModel(false, true));
+            // The route to the chosen branch, in the device's map application.
+            RouteCommand = new Command(() =>
+            {
+                var office = info.listOffice.FirstOrDefault(a => a.primary) ?? info.listOffice.First();
+                Device.OpenUri(new Uri("https://www.google.com/maps/dir/?api=1&destination=" + office.latitud + "," + office.longitud));
+            });
         }
 
         public override void Init(object initData)
         {
             base.Init(initData);
-            var info = (InfoMapaSucursales)initData;
+            info = (InfoMapaSucursales)initData;
             var map = CurrentPage.FindByName<Map>("customMap");
             foreach (var office in info.listOffice)
             {
