@@ -130,6 +130,9 @@ namespace Renmetor
 
 		protected override void OnStart()
 		{
+			// Notifications received are stored for the notifications list (once, however often the app starts).
+			Push.PushNotificationReceived -= PushReceived;
+			Push.PushNotificationReceived += PushReceived;
 			AppCenter.Start("android={android-app-secret};" +
 							"ios={ios-app-secret};",
 							typeof(Analytics),
@@ -138,6 +141,8 @@ namespace Renmetor
 
 
         }
+
+		static void PushReceived(object sender, PushNotificationReceivedEventArgs e) => new DownLoadFirstTime().PushNotificationReceived(sender, e);
 
 		protected override void OnSleep()
 		{

@@ -3,12 +3,15 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using FreshMvvm;
+using Microsoft.AppCenter.Push;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
 using Renmetor.PageModels.Business;
 using Renmetor.PageModels.Client;
 using Renmetor.PageModels.Ecommerce;
+using Renmetor.PageModels.Notifications;
+using Renmetor.PageModels.Setting;
 using Renmetor.PageModels.Sucursales;
 using Xamarin.Forms;
 using Xunit;
@@ -97,6 +100,35 @@ namespace Renmetor.Tests
                 Assert.Equal("2222-0000", Plugin.Messaging.CrossMessaging.PhoneCalls.Last());
                 AppStart.Tap(detail.ExitCommand);
                 Assert.Same(branches, AppStart.WaitFor<ListaSucursalesPageModel>());
+            }
+        }
+
+        [Fact]
+        public void O3_PushDelivered_ListedThenGeneralAndPromotionScreens()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                using (var db = AppStart.Database())
+                    db.connection.DeleteAll<PushNotifications>();
+                Push.Deliver("Aviso", "Hola", new Dictionary<string, string> { ["NOTIFICATION_ID"] = "1", ["TITLE"] = "Aviso", ["BODY"] = "Tienda abierta", ["TYPE"] = "GENPN" });
+                Push.Deliver("Promo", "Oferta", new Dictionary<string, string> { ["NOTIFICATION_ID"] = "2", ["TITLE"] = "Promo", ["BODY"] = "Oferta", ["TYPE"] = "PROMOPN", ["NOTIFICATION_PROMO_ID"] = "1" });
+                AppStart.Tap(main.PushCommand);
+                var list = AppStart.WaitFor<ListPushNotificationsPageModel>();
+                Wait(() => list.quantityItem == 2);
+                var pushes = list.ListNotifications.ToList();
+
+                Task.Run(() => list.NotificationSelected = pushes.Single(p => p.Type == "GENPN")).Wait();
+                var general = AppStart.WaitFor<GeneralPushPageModel>();
+                Assert.Equal("Tienda abierta", general.Message);
+                AppStart.Tap(general.ExitCommand);
+                Wait(() => list.quantityItem == 1);
+
+                Task.Run(() => list.NotificationSelected = pushes.Single(p => p.Type == "PROMOPN")).Wait();
+                var promotion = AppStart.WaitFor<PromotionPushPageModel>();
+                Wait(() => promotion.name_promotion == "10% en frijoles");
+                AppStart.Tap(promotion.ExitCommand);
+                Assert.Same(list, AppStart.WaitFor<ListPushNotificationsPageModel>());
             }
         }
 

@@ -14,7 +14,7 @@ namespace Renmetor.Helpers
 {
     public partial class DownLoadFirstTime : BasePageModel
     {
-        private async void PushNotificationReceived(object sender, PushNotificationReceivedEventArgs e)
+        internal async void PushNotificationReceived(object sender, PushNotificationReceivedEventArgs e)
         {
             PushNotifications push = new PushNotifications();
             push.Notification_Id = e.CustomData["NOTIFICATION_ID"].ToString();
