@@ -7,6 +7,8 @@ using Microsoft.AppCenter.Push;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
 using Renmetor.ModelView;
+using Plugin.SecureStorage;
+using Renmetor.PageModels;
 using Renmetor.PageModels.Business;
 using Renmetor.PageModels.Client;
 using Renmetor.PageModels.Ecommerce;
@@ -129,6 +131,56 @@ namespace Renmetor.Tests
                 Wait(() => promotion.name_promotion == "10% en frijoles");
                 AppStart.Tap(promotion.ExitCommand);
                 Assert.Same(list, AppStart.WaitFor<ListPushNotificationsPageModel>());
+            }
+        }
+
+        [Fact]
+        public void O4_Settings_AboutAgain_CurrencyAndLanguageShownByLaterPages()
+        {
+            var keys = new[] { "Idioma", "currency", "currency_code", "currency_name", "amountCurrency" };
+            var stored = keys.Select(k => CrossSecureStorage.Current.GetValue(k)).ToList();
+            try
+            {
+                using (new ServerProcess())
+                {
+                    var main = OpenMainScreen();
+                    main.OptionMenuSelected = new OptionMenu { codeOption = 2 };
+                    var settings = AppStart.WaitFor<SettingPageModel>();
+                    for (int i = 0; i < 2; i++)
+                    {
+                        AppStart.Tap(settings.CmAbout);
+                        Wait(() => AppStart.Current.BindingContext.GetType().Name == "AboutPageModel");
+                        var about = (BasePageModel)AppStart.Current.BindingContext;
+                        Assert.Equal("hola@sampleshop.example", about.GetType().GetProperty("emailCS").GetValue(about));
+                        AppStart.Tap(about.BackCommand);
+                        Assert.Same(settings, AppStart.WaitFor<SettingPageModel>());
+                    }
+
+                    Task.Run(() => settings.CurrencySelected = settings.ListCurrency.Single(c => c.code == "USD")).Wait();
+                    Answer(true);
+                    Assert.Equal(settings.COFIGHASACTIVED, CloseMessage());
+                    Wait(() => AppStart.Current.BindingContext is MainEcommercePageModel m && m != main);
+                    main = (MainEcommercePageModel)AppStart.Current.BindingContext;
+                    Assert.Equal("$", main.stringSymbol);
+
+                    main.OptionMenuSelected = new OptionMenu { codeOption = 2 };
+                    settings = AppStart.WaitFor<SettingPageModel>();
+                    lock (PageModelCoreMethods.Answers)
+                    {
+                        PageModelCoreMethods.Answers.Enqueue(settings.stringSpanish);
+                        PageModelCoreMethods.Answers.Enqueue(true);
+                    }
+                    AppStart.Tap(settings.ChangeLanguage);
+                    CloseMessage();
+                    Wait(() => AppStart.Current.BindingContext is MainEcommercePageModel m && m != main);
+                    Assert.Equal("inicio de sesión", ((BasePageModel)AppStart.Current.BindingContext).SESSIONSTART);
+                }
+            }
+            finally
+            {
+                for (int i = 0; i < keys.Length; i++)
+                    if (stored[i] == null) CrossSecureStorage.Current.DeleteKey(keys[i]);
+                    else CrossSecureStorage.Current.SetValue(keys[i], stored[i]);
             }
         }
 

@@ -273,6 +273,11 @@ namespace Renmetor.PageModels
             }
 
             BackCommand = new Command(async () => await Back());
+            // What the page shows: the contact data (kept under the lb* names) and the company logo.
+            phoneCS = lbTelefonos;
+            emailCS = lbCorreo;
+            websiteCS = lbWebsites;
+            MainImage = FillImage();
         }
 
         #endregion Constructores

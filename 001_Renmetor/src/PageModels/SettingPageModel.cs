@@ -523,6 +523,7 @@ namespace Renmetor.PageModels
                     {
                         estado = 1;
                         await CoreMethods.PushPageModel<AboutPageModel>(userConnected, false, true);
+                        estado = 0;
                     }
                 }
                 catch (Exception ex)
