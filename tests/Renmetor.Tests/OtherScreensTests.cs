@@ -184,6 +184,34 @@ namespace Renmetor.Tests
             }
         }
 
+        [Fact]
+        public void O4_Profile_PictureAndDataSavedOnTheServer()
+        {
+            using (var server = new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                main.OptionMenuSelected = new OptionMenu { codeOption = 6 };
+                var profile = AppStart.WaitFor<ProfilePageModel>();
+                Wait(() => profile.longitudPhone != null);
+                var picture = System.IO.Path.Combine(AppStart.DataFolder, "perfil.jpg");
+                System.IO.File.WriteAllBytes(picture, new byte[] { 1, 2, 3 });
+                Plugin.Media.CrossMedia.QueuePicture(picture);
+                lock (Stubs.Platform.FormsStandIn.PageAnswers)
+                    Stubs.Platform.FormsStandIn.PageAnswers.Enqueue("Galeria");
+                AppStart.Tap(profile.ProfileCommand, "image");
+                Wait(() => profile.status == 0);
+
+                profile.Name = "Carla";
+                AppStart.Tap(profile.ProfileCommand, "save");
+                Answer(true);
+                Assert.Equal(profile.stringMessageSaveConfirmation, CloseMessage());
+                Assert.Same(main, AppStart.WaitFor<MainEcommercePageModel>());
+                var accounts = Send(server, "_stub/tables/accounts", null);
+                Assert.Contains("\"Carla\"", accounts);
+                Assert.Contains("\"AQID\"", accounts);
+            }
+        }
+
         static MainEcommercePageModel OpenMainScreen()
         {
             AppStart.LogIn();
