@@ -82,6 +82,8 @@ namespace Renmetor.PageModels.Ecommerce
                         device.active = false;
                         await Services.RestClient.Post<AppDevice>(Constants.PostDevice, device, userConnected.userName, userConnected.password);
                     }
+                    variablesGlobal.ProviderName = null;
+                    variablesGlobal.objCheckout = null;
                     variablesGlobal.current_employee = null;
                     log.RegisterLogSession(userConnected, false, false);
                     db.CleanUserLog();
