@@ -21,7 +21,7 @@ namespace Renmetor.Tests
     public class CatalogueTests
     {
 
-        static MainEcommercePageModel OpenMainScreen()
+        internal static MainEcommercePageModel OpenMainScreen()
         {
             AppStart.LogIn();
             var main = AppStart.WaitFor<MainEcommercePageModel>();
@@ -59,6 +59,29 @@ namespace Renmetor.Tests
         }
 
         [Fact]
+        public void C1_SocialLoginDownloadsTheCatalogueToo()
+        {
+            using (new ServerProcess())
+            {
+                using (var db = AppStart.Database())
+                    db.connection.DeleteAll<ordenModel>();
+                AppStart.Store(isLogin: null);
+                AppStart.Tap(((Renmetor.PageModels.Wizard.WelcomeEcommercePageModel)AppStart.Start().BindingContext).ContinueCommand);
+                var login = AppStart.WaitFor<Renmetor.PageModels.Login.LoginEcommercePageModel>();
+                AppStart.Tap(login.LoginActionCommand, "gmail");
+                Wait(() => AppStart.Current.BindingContext is Renmetor.PageModels.Login.LoginEcommercePageModel other && other != login);
+                var account = new Xamarin.Auth.Account("social@example.com", new System.Collections.Generic.Dictionary<string, string>
+                {
+                    ["id"] = "google-1004", ["email"] = "social@example.com", ["first_name"] = "Sofía", ["last_name"] = "Vargas", ["name"] = "Sofía Vargas"
+                });
+                Wait(() => Task.Run(() => Xamarin.Auth.Authenticator.CompleteSignIn(account)).Result);
+
+                var main = AppStart.WaitFor<MainEcommercePageModel>();
+                Wait(() => main.listCategoryOne?.Count == 5 && main.IsMain);
+            }
+        }
+
+        [Fact]
         public void C2_RefreshReloadsTheCatalogueFromTheLocalTables()
         {
             using (new ServerProcess())
@@ -88,7 +111,7 @@ namespace Renmetor.Tests
 
 
         /// <summary>Back from a screen the main screen opened (the system's back).</summary>
-        static void Back(MainEcommercePageModel main)
+        internal static void Back(MainEcommercePageModel main)
         {
             var navigation = AppStart.App.MainPage.Navigation;
             if (navigation.ModalStack.Count > 0)
@@ -98,7 +121,7 @@ namespace Renmetor.Tests
             Assert.True(Until(() => AppStart.Current.BindingContext == main));
         }
 
-        static void Choose(MainEcommercePageModel main, int codeOption)
+        internal static void Choose(MainEcommercePageModel main, int codeOption)
         {
             AppStart.Tap(main.SlideMenuCommand);
             Assert.True(main.menu);

@@ -181,6 +181,9 @@ namespace Renmetor.Helpers
                     {
                         data.InsertListNew(orderAll.detail);
                     }    
+
+                    // Each login path downloads the user's orders here: the user's catalogue (FillList.6) too.
+                    await new FillList().GetList(customer, userConnected, new ValidateList().IsShowElement(data, "SEM2"));
                 }
 
                 return true;

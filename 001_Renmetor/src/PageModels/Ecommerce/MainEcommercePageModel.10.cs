@@ -43,8 +43,8 @@ namespace Renmetor.PageModels.Ecommerce
                 {
 #pragma warning disable IDE0060 // Remove unused parameter
                     var lineas = (IEnumerable<vw_Catalogo>) ArbolCatalogo.Where(
-                            x => x.genFamiliaId == id)
-                        .GroupBy(x => x.genLineaId)
+                            x => x.genDepartamentoId == id)
+                        .GroupBy(x => x.genFamiliaId)
                         .Select(x => x.First())
                     ; if (lineas == null) {  var message = new MessageBox("belneren_basic_icons_attention", NOT_SUBCATEGORY, "belneren_basic_icons_line_arrow_right");
                         await message.Show();

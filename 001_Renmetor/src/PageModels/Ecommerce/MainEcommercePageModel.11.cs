@@ -160,7 +160,7 @@ namespace Renmetor.PageModels.Ecommerce
                 if (status == 0)
                 {
                     status = 1;
-                    if (listCategoryOne.Where(a=>a.cantidad>0).ToList().Count >=0)
+                    if (listCategoryOne.Where(a=>a.cantidad>0).ToList().Count >0)
                     {
                         var question = await new MessageBoxQuestion(question_shoppincar_confirm_message).Show();
                         if (!question){

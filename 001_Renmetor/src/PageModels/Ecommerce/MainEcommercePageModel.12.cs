@@ -123,7 +123,7 @@ namespace Renmetor.PageModels.Ecommerce
                         if (await ValidateGuest())
                         {
                             if (db.GetList<WishList>(a => a.active == true && a.tenantId == customer.tenantId && a.accountId == customer.accountId).Count > 0
-                                && listCategoryOne.Where(a => a.qty > 0).ToList().Count > 0)
+                                && listCategoryOne.Where(a => a.isWishList).ToList().Count > 0)
                             {
                                 await CoreMethods.PushPageModel<WishListPageModel>(listCategoryOne, false, true);
 

@@ -35,6 +35,9 @@ namespace Renmetor.PageModels.Ecommerce
                 body = (StackLayout)CurrentPage.FindByName("body");
 
                 carouselBanners = (Xamarin.Forms.CarouselView)CurrentPage.FindByName("carousel");
+
+                // The list the handlers fill before a view turns visible (the page then hands over the visible view's list).
+                listViewProduct = ((Pages.ContentViews.ViewMediumEcommerce)CurrentPage.FindByName("viewMedium")).listProduct;
                 listCategoryOne = (ObservableCollection<Orden>)initData;
 
                 listConfig = new List<vw_Config>(db.GetList<vw_Config>((a) => a.active == true && a.tenantId == userConnected.tenantId));

@@ -402,7 +402,6 @@ namespace Renmetor.PageModels.Login
 										await fill_object.GetOrdersClient(c, userConnected);
 										await fill_object.DescargaAranceles(userConnected);
 										await fill_object.DownloadWhislist(userConnected, c.accountId);
-										await new FillList().GetList(c, userConnected, isShowItemCode);
 
 										userConnected.lastLoginDateTime = DateTime.Now;
 										db.Insert<UserLog>(userConnected);
