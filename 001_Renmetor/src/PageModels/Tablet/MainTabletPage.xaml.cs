@@ -153,14 +153,14 @@ namespace Renmetor.PageModels.Tablet
                         {
                             filterSpecial = !filterSpecial;
                             a = helper_product.SearchDepartmentItem(listCategoryOne, q, filterSpecial);
-                            quantityItem = listViewProduct.FlowItemsSource.Count;
+                            quantityItem = a.Count;
                         }
                         else
                         {
                             filterSpecial = !filterSpecial;
 
                             a = helper_product.SearchDepartmentItem(listCategoryOne, null, filterSpecial);
-                            quantityItem = listViewProduct.FlowItemsSource.Count;
+                            quantityItem = a.Count;
                         }
 
                         if (a.Count() > 0)

@@ -33,7 +33,7 @@ namespace Renmetor.PageModels.Tablet
                 }
                 else
                 {
-                    var list = ArbolCatalogo.Where(c => c.genFamiliaId == id)
+                    var list = ArbolCatalogo.Where(c => c.genDepartamentoId == id)
                         .GroupBy(c => c.genFamiliaId)
                         .Select(c => c.First());
 

@@ -135,7 +135,7 @@ namespace Renmetor.PageModels.Tablet
                 {
                     genCategory = "Department";
 
-                    q = ArbolCatalogo.Where(a => a.Id == id).Select(a => a.genCatalogoId);
+                    q = ArbolCatalogo.Where(a => a.genDepartamentoId == id).Select(a => a.genCatalogoId);
 
                     var r = listCategoryOne.Where(c => q.Contains(c.genCatalogoId));
                     CategorySelected = r.FirstOrDefault()?.Departamento;
@@ -172,7 +172,7 @@ namespace Renmetor.PageModels.Tablet
             try
             {
                 genCategory = "Family";
-                q = ArbolCatalogo.Where(a => a.Id == id).Select(a => a.genCatalogoId);
+                q = ArbolCatalogo.Where(a => a.genFamiliaId == id).Select(a => a.genCatalogoId);
 
                 var r = listCategoryOne.Where(c => q.Contains(c.genCatalogoId));
                 CategorySelected = r.FirstOrDefault()?.Familia;

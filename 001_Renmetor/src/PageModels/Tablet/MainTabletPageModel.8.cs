@@ -188,6 +188,38 @@ namespace Renmetor.PageModels.Tablet
 			return connect;
 		}
 
+		// Logout of the slide menu: as the phone's main screen (MainEcommercePageModel.OnLogOutTapped).
+		async void OnLogOutTapped()
+		{
+			try
+			{
+				if (await new MessageBoxQuestion(stringMessageCloseSession).Show())
+				{
+					if (await cn.CheckConnect())
+					{
+						var device = db.Get<AppDevice>(a => a.userLoginId == userConnected.userLoginId && a.tenantId == userConnected.tenantId);
+						if (device != null)
+						{
+							device.active = false;
+							await Services.RestClient.Post<AppDevice>(Constants.PostDevice, device, userConnected.userName, userConnected.password);
+						}
+					}
+					variablesGlobal.ProviderName = null;
+					variablesGlobal.objCheckout = null;
+					variablesGlobal.current_employee = null;
+					log.RegisterLogSession(userConnected, false, false);
+					db.CleanUserLog();
+					Plugin.SecureStorage.CrossSecureStorage.Current.SetValue("isLogin", "0");
+					await CoreMethods.PushPageModel<Login.LoginEcommercePageModel>(false, false, true);
+				}
+			}
+			catch (Exception ex)
+			{
+				await new MessageBox("belneren_basic_icons_attention", stringErrorCloseSession, "belneren_basic_icons_line_arrow_right").Show();
+				Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+			}
+		}
+
 		#endregion
 	}
 }

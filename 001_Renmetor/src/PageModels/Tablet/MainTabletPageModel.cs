@@ -978,7 +978,9 @@ namespace Renmetor.PageModels.Tablet
 
         public MainTabletPageModel()
         {
+            conexion = new Connectivity();
             RefreshCommand = new Command<string>(SelectProductsTablet);
+            SincronizarDatos = new Command(() => SelectProductsTablet("1"));
             SearchDepartment = new Command<int>(cleanFilters);
             SearchFamily = new Command<int>(cleanGroupFilter);
             SearchLine = new Command<int>(ValidarDescuentoAsync);
@@ -1005,6 +1007,7 @@ namespace Renmetor.PageModels.Tablet
             ChangeImageCommand = new Command(UserChangeImageProfile);
             SearchBarCommand = new Command(ChangeStatusSeachBar);
             SlideMenuCommand = new Command(() => menu = !menu);
+            CloseSessionCommand = new Command(OnLogOutTapped);
         }
     }
 }

@@ -1,0 +1,142 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using Renmetor.Controls;
+using Renmetor.Modelo;
+using Renmetor.ModelView;
+using Renmetor.PageModels;
+using Renmetor.PageModels.Login;
+using Renmetor.PageModels.Tablet;
+using Renmetor.Pages.ContentViews.PopupView;
+using Xamarin.Forms;
+using Xunit;
+
+using static Renmetor.Tests.Popups;
+
+namespace Renmetor.Tests
+{
+    // T1, T2: the tablet's main screen and checkout, after the e-mail login on a tablet.
+    [Collection("App")]
+    public class TabletTests
+    {
+        /// <summary>AppStart.LogIn, on a tablet: the login leads to the tablet's main screen.</summary>
+        static MainTabletPageModel OpenMainScreen()
+        {
+            using (var db = AppStart.Database())
+            {
+                db.connection.DeleteAll<ShoppingCar>();
+                db.connection.DeleteAll<WishList>();
+            }
+            AppStart.Store(isLogin: "0");
+            var login = (LoginEcommercePageModel)AppStart.Start("tablet").BindingContext;
+            AppStart.Tap(login.LoginCommand);
+            var form = AppStart.WaitFor<LoginForEmailPageModel>();
+            form.usuario = "cliente@example.com";
+            form.clave = "Cliente123";
+            AppStart.Tap(form.LoginCommand);
+            var main = AppStart.WaitFor<MainTabletPageModel>();
+            Assert.NotNull(main);
+            W(1, () => main.listCategoryOne?.Count > 0 && main.ArbolCatalogo?.Count > 0 && main.CurrentPage.FindByName<StackLayout>("body").Children.Count > 0);
+            return main;
+        }
+
+        static Orden[] Shown(MainTabletPageModel main) => main.listViewProduct.FlowItemsSource?.Cast<Orden>().ToArray();
+
+        static void Tap(View view) =>
+            Task.Run(() => { foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view); }).Wait();
+
+        /// <summary>Picks an option of the app's option popup (view, sort).</summary>
+        static void Choose(string option) =>
+            Tap(WaitForPopup<MenuOptionPoupView>().Descendants().OfType<StackLayout>().First(s => s.ClassId == option));
+
+        static void Back(object main)
+        {
+            Task.Run(() => AppStart.App.MainPage.Navigation.PopAsync()).Wait();
+            W(4, () => AppStart.Current.BindingContext == main);
+        }
+
+        static void W(int n, Func<bool> c) { if (!Until(c)) Assert.True(false, "wait " + n + " " + string.Join("\n", Microsoft.AppCenter.Crashes.Crashes.Errors.Select(e => e.Exception.ToString()))); }
+
+        [Fact]
+        public void T1_TabletMainScreen()
+        {
+            using (var server = new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                Assert.True(main.IsMain);
+                AppStart.Tap(main.CheckOutCommand);
+                Assert.Equal(main.MessageMinItemOrder, CloseMessage());
+
+                // Pull to refresh, then the catalogue: the server's products with their prices.
+                var before = main.listCategoryOne;
+                AppStart.Tap(main.RefreshCommand, "0");
+                W(5, () => main.listCategoryOne != before && !main.IsRefresh && main.status == 0);
+                var rice = main.listCategoryOne.Single(a => a.itemId == 101);
+                Assert.Equal(1100m, rice.precio);
+
+                Task.Run(() => main.SearchText = rice.name).Wait();
+                W(7, () => main.IsMedium && Shown(main).Contains(rice) && Shown(main).Length < main.listCategoryOne.Count);
+
+                AppStart.Tap(main.SearchDepartment, 2);
+                W(8, () => Shown(main).All(a => a.DepartamentoId == 2) && main.quantityItem == Shown(main).Length);
+
+                // The categories popup: "more" on a department lists its families; a family filters.
+                AppStart.Tap(main.CategoryCommand);
+                var categories = WaitForPopup<CategoriesViewTablet>();
+                var more = categories.Descendants().OfType<ButtonImageControl>().First(b => b.ClassId == "1");
+                Tap(more);
+                var department = (StackLayout)more.Parent.Parent.Parent;
+                W(20, () => department.Children.Count > 1);
+                Tap(department.Children[1]);
+                W(9, () => Shown(main).Length > 0 && Shown(main).All(a => a.DepartamentoId == 1) && main.genCategory == "Family");
+
+                AppStart.Tap(main.ViewCommand);
+                Choose(main.LargeTitle);
+                W(10, () => main.IsLarge && !main.IsMedium);
+                AppStart.Tap(main.OrderListCommand);
+                Choose(main.HIGHER_PRICE);
+                W(11, () => Shown(main)[0].precio == Shown(main).Max(a => a.precio));
+
+                // Specials of the family: the list and its count.
+                AppStart.Tap(main.CategoryCommand);
+                Task.Run(() => WaitForPopup<CategoriesViewTablet>().FindByName<Button>("btnSpecials").SendClicked()).Wait();
+                W(21, () => main.filterSpecial && Shown(main).Length > 0 && Shown(main).All(a => a.bulletPoint && a.DepartamentoId == 1));
+                Assert.Equal(Shown(main).Length, main.quantityItem);
+
+                AppStart.Tap(main.FavoriteCommand, rice);
+                Assert.Equal(main.AddItemInWishList, CloseMessage());
+                using (var db = AppStart.Database())
+                    Assert.NotNull(db.Get<WishList>(a => a.itemId == 101));
+                W(12, () => new WebClient().DownloadString(server.Url + "_stub/tables/wishList").Contains("\"itemId\":101"));
+
+                AppStart.Tap(main.PlusCommand, rice);
+                W(13, () => main.balance == 1100m && main.isPending);
+
+                AppStart.Tap(main.ImagenCommand, rice);
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Products.ProductDetailPageModel>());
+                Back(main);
+
+                // Slide menu: settings, the profile picture, logout.
+                AppStart.Tap(main.SlideMenuCommand);
+                Task.Run(() => main.OptionMenuSelected = new OptionMenu { codeOption = 2 }).Wait();
+                Assert.NotNull(AppStart.WaitFor<SettingPageModel>());
+                Back(main);
+
+                var picture = Path.Combine(AppStart.DataFolder, "profile.jpg");
+                File.WriteAllBytes(picture, new byte[] { 1, 2, 3 });
+                Plugin.Media.CrossMedia.QueuePicture(picture);
+                AppStart.Tap(main.ChangeImageCommand);
+                using (var db = AppStart.Database())
+                    W(15, () => db.Get<clienteModel>(a => a.contactId == main.userConnected.contactId).image == "AQID");
+
+                AppStart.Tap(main.CloseSessionCommand);
+                Answer(true);
+                Assert.NotNull(AppStart.WaitFor<LoginEcommercePageModel>());
+                Assert.Equal("0", Plugin.SecureStorage.CrossSecureStorage.Current.GetValue("isLogin"));
+            }
+        }
+    }
+}
