@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -39,7 +38,7 @@ namespace Renmetor.Tests
             AppStart.Tap(form.LoginCommand);
             var main = AppStart.WaitFor<MainTabletPageModel>();
             Assert.NotNull(main);
-            W(1, () => main.listCategoryOne?.Count > 0 && main.ArbolCatalogo?.Count > 0 && main.CurrentPage.FindByName<StackLayout>("body").Children.Count > 0);
+            Wait(() => main.listCategoryOne?.Count > 0 && main.ArbolCatalogo?.Count > 0 && main.CurrentPage.FindByName<StackLayout>("body").Children.Count > 0);
             return main;
         }
 
@@ -55,10 +54,8 @@ namespace Renmetor.Tests
         static void Back(object main)
         {
             Task.Run(() => AppStart.App.MainPage.Navigation.PopAsync()).Wait();
-            W(4, () => AppStart.Current.BindingContext == main);
+            Wait(() => AppStart.Current.BindingContext == main);
         }
-
-        static void W(int n, Func<bool> c) { if (!Until(c)) Assert.True(false, "wait " + n + " " + string.Join("\n", Microsoft.AppCenter.Crashes.Crashes.Errors.Select(e => e.Exception.ToString()))); }
 
         [Fact]
         public void T1_TabletMainScreen()
@@ -73,15 +70,15 @@ namespace Renmetor.Tests
                 // Pull to refresh, then the catalogue: the server's products with their prices.
                 var before = main.listCategoryOne;
                 AppStart.Tap(main.RefreshCommand, "0");
-                W(5, () => main.listCategoryOne != before && !main.IsRefresh && main.status == 0);
+                Wait(() => main.listCategoryOne != before && !main.IsRefresh && main.status == 0);
                 var rice = main.listCategoryOne.Single(a => a.itemId == 101);
                 Assert.Equal(1100m, rice.precio);
 
                 Task.Run(() => main.SearchText = rice.name).Wait();
-                W(7, () => main.IsMedium && Shown(main).Contains(rice) && Shown(main).Length < main.listCategoryOne.Count);
+                Wait(() => main.IsMedium && Shown(main).Contains(rice) && Shown(main).Length < main.listCategoryOne.Count);
 
                 AppStart.Tap(main.SearchDepartment, 2);
-                W(8, () => Shown(main).All(a => a.DepartamentoId == 2) && main.quantityItem == Shown(main).Length);
+                Wait(() => Shown(main).All(a => a.DepartamentoId == 2) && main.quantityItem == Shown(main).Length);
 
                 // The categories popup: "more" on a department lists its families; a family filters.
                 AppStart.Tap(main.CategoryCommand);
@@ -89,31 +86,41 @@ namespace Renmetor.Tests
                 var more = categories.Descendants().OfType<ButtonImageControl>().First(b => b.ClassId == "1");
                 Tap(more);
                 var department = (StackLayout)more.Parent.Parent.Parent;
-                W(20, () => department.Children.Count > 1);
+                Wait(() => department.Children.Count > 1);
                 Tap(department.Children[1]);
-                W(9, () => Shown(main).Length > 0 && Shown(main).All(a => a.DepartamentoId == 1) && main.genCategory == "Family");
+                Wait(() => Shown(main).Length > 0 && Shown(main).All(a => a.DepartamentoId == 1) && main.genCategory == "Family");
 
                 AppStart.Tap(main.ViewCommand);
                 Choose(main.LargeTitle);
-                W(10, () => main.IsLarge && !main.IsMedium);
+                Wait(() => main.IsLarge && !main.IsMedium);
                 AppStart.Tap(main.OrderListCommand);
                 Choose(main.HIGHER_PRICE);
-                W(11, () => Shown(main)[0].precio == Shown(main).Max(a => a.precio));
+                Wait(() => Shown(main)[0].precio == Shown(main).Max(a => a.precio));
 
                 // Specials of the family: the list and its count.
                 AppStart.Tap(main.CategoryCommand);
                 Task.Run(() => WaitForPopup<CategoriesViewTablet>().FindByName<Button>("btnSpecials").SendClicked()).Wait();
-                W(21, () => main.filterSpecial && Shown(main).Length > 0 && Shown(main).All(a => a.bulletPoint && a.DepartamentoId == 1));
+                Wait(() => main.filterSpecial && Shown(main).Length > 0 && Shown(main).All(a => a.bulletPoint && a.DepartamentoId == 1));
                 Assert.Equal(Shown(main).Length, main.quantityItem);
 
                 AppStart.Tap(main.FavoriteCommand, rice);
                 Assert.Equal(main.AddItemInWishList, CloseMessage());
                 using (var db = AppStart.Database())
                     Assert.NotNull(db.Get<WishList>(a => a.itemId == 101));
-                W(12, () => new WebClient().DownloadString(server.Url + "_stub/tables/wishList").Contains("\"itemId\":101"));
+                Wait(() => new WebClient().DownloadString(server.Url + "_stub/tables/wishList").Contains("\"itemId\":101"));
+                AppStart.Tap(main.wishlistCommand);
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Ecommerce.WishListPageModel>());
+                Back(main);
 
                 AppStart.Tap(main.PlusCommand, rice);
-                W(13, () => main.balance == 1100m && main.isPending);
+                Wait(() => main.balance == 1100m && main.isPending);
+                AppStart.Tap(main.ShoopingCarCommand);
+                Answer(true);
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Order.ShoppingCarPageModel>());
+                Back(main);
+                AppStart.Tap(main.ProfileCommand);
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Setting.ProfilePageModel>());
+                Back(main);
 
                 AppStart.Tap(main.ImagenCommand, rice);
                 Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Products.ProductDetailPageModel>());
@@ -130,12 +137,58 @@ namespace Renmetor.Tests
                 Plugin.Media.CrossMedia.QueuePicture(picture);
                 AppStart.Tap(main.ChangeImageCommand);
                 using (var db = AppStart.Database())
-                    W(15, () => db.Get<clienteModel>(a => a.contactId == main.userConnected.contactId).image == "AQID");
+                    Wait(() => db.Get<clienteModel>(a => a.contactId == main.userConnected.contactId).image == "AQID");
 
                 AppStart.Tap(main.CloseSessionCommand);
                 Answer(true);
                 Assert.NotNull(AppStart.WaitFor<LoginEcommercePageModel>());
                 Assert.Equal("0", Plugin.SecureStorage.CrossSecureStorage.Current.GetValue("isLogin"));
+            }
+        }
+
+        // The checkout page model is internal to the app: its bound properties by name.
+        static T Get<T>(object model, string name) => (T)model.GetType().GetProperty(name).GetValue(model);
+
+        /// <summary>A tap on an entry: it gets the focus.</summary>
+        static void Focus(Entry entry)
+        {
+            Task.Run(() => entry.SetValue(VisualElement.IsFocusedPropertyKey, true)).Wait();
+        }
+
+        [Fact]
+        public void T2_TabletCheckoutWithDeliveryToAPickedAddress()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                // The user's addresses, downloaded from the slide menu's favourite addresses.
+                Task.Run(() => main.OptionMenuSelected = new OptionMenu { codeOption = 4 }).Wait();
+                Answer(true);
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Ecommerce.FavoriteDirectionsPageModel>());
+                Back(main);
+
+                var rice = main.listCategoryOne.Single(a => a.itemId == 101);
+                AppStart.Tap(main.PlusCommand, rice);
+                AppStart.Tap(main.PlusCommand, rice);
+                AppStart.Tap(main.CheckOutCommand);
+                Wait(() => AppStart.Current.BindingContext?.GetType().Name == "CheckoutCatalogoPageModel");
+                var page = AppStart.Current;
+                var checkout = page.BindingContext;
+                Assert.Equal("cliente@example.com", Get<string>(checkout, "emailCustomer"));
+                Assert.Equal(2200m, Get<decimal>(checkout, "totalAmount"));
+
+                // Delivery: the address entry opens the user's addresses; the one picked adds its area's tariff.
+                checkout.GetType().GetProperty("IsDelivery").SetValue(checkout, true);
+                Focus(page.FindByName<Entry>("AddressDelivery"));
+                var addresses = AppStart.WaitFor<Renmetor.PageModels.Ecommerce.ListAddressPageModel>();
+                Task.Run(() => addresses.CurrentPage.FindByName<ListView>("ListAddress").NotifyRowTapped(0)).Wait();
+                Assert.Contains("1500", CloseMessage());
+                Assert.Same(page, AppStart.Current);
+                Assert.Equal(1500m, Get<decimal>(checkout, "tariffAmount"));
+                Assert.Equal(3700m, Get<decimal>(checkout, "totalAmount"));
+
+                AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ProcessOrderCommand"));
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Payments.SelectPaymentTypePageModel>());
             }
         }
     }

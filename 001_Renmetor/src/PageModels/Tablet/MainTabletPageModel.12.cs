@@ -32,7 +32,7 @@ namespace Renmetor.PageModels.Tablet
                             if (BasePageModel.db.GetList<WishList>(
                                 a => a.active == true &&
                                 a.tenantId == this.customerModel.tenantId &&
-                                a.accountId == this.customer.accountId).Count > 0 && this.listCategoryOne.Where(p => p.outStocklb).ToList().Count > 0)
+                                a.accountId == this.customer.accountId).Count > 0 && this.listCategoryOne.Where(p => p.isWishList).ToList().Count > 0)
                             {
                                 await CoreMethods.PushPageModel<WishListPageModel>(this.listCategoryOne, false, true);
                                 this.menu = false;
