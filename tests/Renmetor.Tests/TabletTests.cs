@@ -102,6 +102,9 @@ namespace Renmetor.Tests
                 Task.Run(() => WaitForPopup<CategoriesViewTablet>().FindByName<Button>("btnSpecials").SendClicked()).Wait();
                 Wait(() => main.filterSpecial && Shown(main).Length > 0 && Shown(main).All(a => a.bulletPoint && a.DepartamentoId == 1));
                 Assert.Equal(Shown(main).Length, main.quantityItem);
+                AppStart.Tap(main.InfoPromotionCommand, Shown(main)[0]);
+                Assert.NotNull(AppStart.WaitFor<InfoProductPageModel>());
+                Back(main);
 
                 AppStart.Tap(main.FavoriteCommand, rice);
                 Assert.Equal(main.AddItemInWishList, CloseMessage());
