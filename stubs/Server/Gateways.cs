@@ -5,7 +5,8 @@
 //    (AuthorizeRequest -> AuthorizeResponse) and POST /PGServiceXML/Authorize3DS (Authorize3DSRequest ->
 //    Authorize3DSResponse, whose HTMLFormData page leads to /PGServiceXML/finish_gateway.php?ReferenceNumber=R
 //    &authorized=1&settle=1&ResponseCode=00, the URL that ConfirmBACPage watches for). A card number that
-//    fails the Luhn check, one of DeclinedCards, or an expired MMYY date is declined.
+//    fails the Luhn check, one of DeclinedCards, or an expired MMYY date is declined (a DeclinedCards number
+//    on Authorize3DS passes 3-D Secure and its page finishes with authorized=0&settle=0&ResponseCode=05).
 //  - Pagadito SOAP web service (002_RenmetorDroidPagadito/src/PagaditoSoapClient.cs, RPC/encoded, request
 //    and response namespace urn:wspg, SOAPAction "urn:ws#<operation>", answer element "return" holding a
 //    JSON string): POST /pagadito with connect, exec_trans, get_status. exec_trans answers the URL of a
@@ -112,21 +113,22 @@ public static class Gateways
             var finish = $"{r.Scheme}://{r.Host}/PGServiceXML/finish_gateway.php";
             return store.Write(() =>
             {
-                bool ok = error == null;
-                var reference = ok ? Digits(12) : "";
-                t["kind"] = "Authorize3DS"; t["approved"] = false; t["pending3DS"] = ok; t["ReferenceNumber"] = reference;
-                t["ReasonCodeDescription"] = error ?? "Waiting for 3-D Secure";
+                // A declined card passes 3-D Secure and is then refused: the page finishes with authorized=0.
+                bool ok = error == null, declined = error == "Transaction is declined.";
+                var reference = ok || declined ? Digits(12) : "";
+                t["kind"] = "Authorize3DS"; t["approved"] = false; t["pending3DS"] = ok || declined; t["ReferenceNumber"] = reference;
+                t["ReasonCodeDescription"] = ok || declined ? "Waiting for 3-D Secure" : error;
                 store.Record("facTransactions", t);
                 // A GET form: the browser goes to finish_gateway.php?ReferenceNumber=R&authorized=1&settle=1&ResponseCode=00.
-                var html = ok ? $"<html><body onload=\"document.forms[0].submit()\"><p>3-D Secure (servidor de prueba): pago aprobado sin cargo.</p>"
+                var html = ok || declined ? $"<html><body onload=\"document.forms[0].submit()\"><p>3-D Secure (servidor de prueba): pago {(ok ? "aprobado" : "rechazado")} sin cargo.</p>"
                               + $"<form method=\"GET\" action=\"{finish}\"><input type=\"hidden\" name=\"ReferenceNumber\" value=\"{reference}\"/>"
-                              + "<input type=\"hidden\" name=\"authorized\" value=\"1\"/><input type=\"hidden\" name=\"settle\" value=\"1\"/>"
-                              + "<input type=\"hidden\" name=\"ResponseCode\" value=\"00\"/><button type=\"submit\">Continuar</button></form></body></html>"
+                              + $"<input type=\"hidden\" name=\"authorized\" value=\"{(ok ? 1 : 0)}\"/><input type=\"hidden\" name=\"settle\" value=\"{(ok ? 1 : 0)}\"/>"
+                              + $"<input type=\"hidden\" name=\"ResponseCode\" value=\"{(ok ? "00" : "05")}\"/><button type=\"submit\">Continuar</button></form></body></html>"
                           : "";
                 return Xml(new XElement(Fac + "Authorize3DSResponse", new XAttribute(XNamespace.Xmlns + "i", Xsi),
                     new XElement(Fac + "HTMLFormData", html),
-                    new XElement(Fac + "ResponseCode", ok ? 0 : 3),
-                    new XElement(Fac + "ResponseCodeDescription", ok ? "Success" : error)));
+                    new XElement(Fac + "ResponseCode", ok || declined ? 0 : 3),
+                    new XElement(Fac + "ResponseCodeDescription", ok || declined ? "Success" : error)));
             });
         });
 

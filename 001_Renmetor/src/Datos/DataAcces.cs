@@ -869,10 +869,8 @@ namespace Renmetor.Datos
             connection.Execute("DELETE FROM vw_itemPromotion");
             connection.Execute("DELETE FROM UserLog");
             connection.Execute("DELETE FROM genTalonario");
-            connection.Execute("DELETE FROM genTipoDocumento");
             connection.Execute("DELETE FROM AccountRep");
             connection.Execute("DELETE FROM WishList");
-            connection.Execute("DELETE FROM TokenTime");
             connection.Execute("DELETE FROM vw_PriceList");
             connection.Execute("DELETE FROM AppDevice");
             connection.Execute("DELETE FROM intUrlWebServices");
@@ -894,8 +892,8 @@ namespace Renmetor.Datos
             connection.Execute("DELETE FROM ResultInventory");
             connection.Execute("DELETE FROM ResultItemGroup");
             connection.Execute("DELETE FROM ResultItem");
-            connection.Execute("DELETE FROM ShoopingCar");
-            connection.Execute("DELETE FROM TamañoDeVentaPorItem");
+            connection.Execute("DELETE FROM ShoppingCar");
+            connection.Execute("DELETE FROM TamanoDeVentaPorItem");
             connection.Execute("DELETE FROM itemUM");
             connection.Execute("DELETE FROM genCountry");
             connection.Execute("DELETE FROM CreditCard");

@@ -49,6 +49,8 @@ namespace Renmetor.PageModels.Order
             ChangeFilterStatusCommand = new Command<string>(ChangeFilterStatus);
             SearchCommand = new Command<string>(NewSearchResult);
             SlideMenuCommand = new Command(() => menu = !menu);
+            ProfileCommand = new Command(ShowLayout);
+            wishlistCommand = new Command(() => GetMenu(new OptionMenu { codeOption = 7 }));
         }
 
         public override void Init(object initData)

@@ -28,7 +28,6 @@ namespace Renmetor.Pages.Payments
 
                     if (code_and_more_str.Length > 4)
                     {
-                        code_str = code_and_more_str[1];
                         string authorized = code_and_more_str[2];
 
                         if (authorized.Length > 1) {
