@@ -57,6 +57,19 @@ namespace Renmetor.Tests
         }
 
         [Fact]
+        public void P1_CartHeaderIcons_WishListAndProfile()
+        {
+            using (new ServerProcess())
+            {
+                var cart = OpenCart(OpenMainScreen());
+                AppStart.Tap(cart.wishlistCommand);
+                Assert.Equal(cart.ValidateWishlist, CloseMessage());
+                AppStart.Tap(cart.ProfileCommand);
+                Assert.True(Until(() => AppStart.Current.BindingContext?.GetType().Name == "ProfilePageModel"));
+            }
+        }
+
+        [Fact]
         public void P2_ContinueToCheckoutFromTheCartAfterTheEmptyCartMessage()
         {
             using (new ServerProcess())
@@ -99,12 +112,7 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                var checkout = OpenCheckout();
-                Assert.True(Until(() => Get<System.Collections.IList>(checkout, "Sucursales").Count > 0));
-                Set(checkout, "SucursalSelected", Get<System.Collections.IList>(checkout, "Sucursales")[0]);
-                AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ProcessOrderCommand"));
-                var payment = AppStart.WaitFor<SelectPaymentTypePageModel>();
-                Assert.NotNull(payment);
+                var payment = PaymentTests.OpenPayment(PaymentTests.PickUp(OpenCheckout()));
 
                 AppStart.Tap(payment.CashCommand, "CASH");
                 Answer(true);
@@ -128,7 +136,7 @@ namespace Renmetor.Tests
 
         // ---------- helpers ----------
 
-        static MainEcommercePageModel OpenMainScreen()
+        internal static MainEcommercePageModel OpenMainScreen()
         {
             AppStart.LogIn();
             var main = AppStart.WaitFor<MainEcommercePageModel>();
@@ -138,7 +146,7 @@ namespace Renmetor.Tests
         }
 
         /// <summary>The cart icon: the app asks to confirm, the user says yes.</summary>
-        static ShoppingCarPageModel OpenCart(MainEcommercePageModel main)
+        internal static ShoppingCarPageModel OpenCart(MainEcommercePageModel main)
         {
             AppStart.Tap(main.ShoopingCarCommand);
             Answer(true);
@@ -148,7 +156,7 @@ namespace Renmetor.Tests
         }
 
         /// <summary>Two of item 101 in the cart, on to the checkout.</summary>
-        static object OpenCheckout()
+        internal static object OpenCheckout()
         {
             var main = OpenMainScreen();
             var rice = main.listCategoryOne.Single(a => a.itemId == 101);
@@ -164,10 +172,10 @@ namespace Renmetor.Tests
         static JObject ServerAccount(ServerProcess server, MainEcommercePageModel main) => Call(server, "Suppliapi/account/PostAccounts",
             new JObject { ["accountId"] = AccountId() }) as JObject;
 
-        static int AccountId()
+        internal static int AccountId()
         {
             using (var db = AppStart.Database())
-                return db.GetList<Renmetor.Modelo.SQL.vw_EcommerceUsers>(a => a.tenantId == 127).First().accountId;
+                return db.GetList<Renmetor.Modelo.SQL.vw_EcommerceUsers>(a => a.tenantId == 127 && a.userName == "cliente@example.com").First().accountId;
         }
 
         static JToken Call(ServerProcess server, string path, JObject body = null)
@@ -182,9 +190,9 @@ namespace Renmetor.Tests
         }
 
         // The phone's checkout page model is internal to the app: its bound properties by name.
-        static T Get<T>(object model, string name) => (T)model.GetType().GetProperty(name).GetValue(model);
+        internal static T Get<T>(object model, string name) => (T)model.GetType().GetProperty(name).GetValue(model);
 
-        static void Set(object model, string name, object value) => model.GetType().GetProperty(name).SetValue(model, value);
+        internal static void Set(object model, string name, object value) => model.GetType().GetProperty(name).SetValue(model, value);
 
 
 

@@ -17,6 +17,7 @@ using Xamarin.Forms;
 using Xunit;
 
 using static Renmetor.Tests.Popups;
+using static Renmetor.Tests.OrderTests;
 
 namespace Renmetor.Tests
 {
@@ -29,6 +30,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
+                OpenMainScreen();   // the catalogue comes with an e-mail login only: the device was used before
                 AppStart.Store(isLogin: "0");
                 var login = (Renmetor.PageModels.Login.LoginEcommercePageModel)AppStart.Start().BindingContext;
                 AppStart.Tap(login.GuestCommand);
@@ -48,6 +50,7 @@ namespace Renmetor.Tests
 
                 AppStart.Tap(guest.GuestCommand);
                 Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
+                Renmetor.Datos.variablesGlobal.objCheckout = null;   // as a new run of the program: a later login goes to the main screen
             }
         }
 
@@ -242,39 +245,14 @@ namespace Renmetor.Tests
             return main;
         }
 
-        static MainEcommercePageModel OpenMainScreen()
-        {
-            AppStart.LogIn();
-            return WaitMain();
-        }
-
-        static ShoppingCarPageModel OpenCart(MainEcommercePageModel main)
-        {
-            AppStart.Tap(main.ShoopingCarCommand);
-            Answer(true);
-            return AppStart.WaitFor<ShoppingCarPageModel>();
-        }
-
-        /// <summary>Two of item 101 in the cart, on to the checkout.</summary>
-        static object OpenCheckout()
-        {
-            var main = OpenMainScreen();
-            var rice = main.listCategoryOne.Single(a => a.itemId == 101);
-            AppStart.Tap(main.PlusCommand, rice);
-            AppStart.Tap(main.PlusCommand, rice);
-            AppStart.Tap(OpenCart(main).CheckOutCommand);
-            Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
-            return AppStart.Current.BindingContext;
-        }
-
-        static object PickUp(object checkout)
+        internal static object PickUp(object checkout)
         {
             Wait(() => Get<System.Collections.IList>(checkout, "Sucursales").Count > 0);
             Set(checkout, "SucursalSelected", Get<System.Collections.IList>(checkout, "Sucursales")[0]);
             return checkout;
         }
 
-        static SelectPaymentTypePageModel OpenPayment(object checkout)
+        internal static SelectPaymentTypePageModel OpenPayment(object checkout)
         {
             AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ProcessOrderCommand"));
             var payment = AppStart.WaitFor<SelectPaymentTypePageModel>();
@@ -327,12 +305,6 @@ namespace Renmetor.Tests
             return tracking;
         }
 
-        static int AccountId()
-        {
-            using (var db = AppStart.Database())
-                return db.GetList<Renmetor.Modelo.SQL.vw_EcommerceUsers>(a => a.tenantId == 127).First().accountId;
-        }
-
         static JObject Orders(ServerProcess server) =>
             (JObject)JToken.Parse(Send(server, "Suppliapi/Order/GetAllOrdersByAccount?accountId=" + AccountId() + "&tenantId=127", null));
 
@@ -347,9 +319,5 @@ namespace Renmetor.Tests
             }
         }
 
-        // The phone's checkout page model is internal to the app: its bound properties by name.
-        static T Get<T>(object model, string name) => (T)model.GetType().GetProperty(name).GetValue(model);
-
-        static void Set(object model, string name, object value) => model.GetType().GetProperty(name).SetValue(model, value);
     }
 }
