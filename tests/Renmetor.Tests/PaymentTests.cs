@@ -30,16 +30,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                OpenMainScreen();   // the catalogue comes with an e-mail login only: the device was used before
-                AppStart.Store(isLogin: "0");
-                var login = (Renmetor.PageModels.Login.LoginEcommercePageModel)AppStart.Start().BindingContext;
-                AppStart.Tap(login.GuestCommand);
-                var main = WaitMain();
-                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
-                AppStart.Tap(OpenCart(main).CheckOutCommand);
-                var guest = AppStart.WaitFor<LoginGuestPageModel>();
-                Assert.NotNull(guest);
-
+                var guest = GuestScreen();
                 AppStart.Tap(guest.LoginCommand);
                 AppStart.Tap(AppStart.WaitFor<Renmetor.PageModels.Login.LoginForEmailPageModel>().BackCommand);
                 AppStart.Tap(AppStart.WaitFor<LoginGuestPageModel>().CreateUserCommand);
@@ -51,6 +42,23 @@ namespace Renmetor.Tests
                 AppStart.Tap(guest.GuestCommand);
                 Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
                 Renmetor.Datos.variablesGlobal.objCheckout = null;   // as a new run of the program: a later login goes to the main screen
+            }
+        }
+
+        [Fact]
+        public void P3_SocialLoginOnTheGuestScreenLeadsToCheckout()
+        {
+            using (new ServerProcess())
+            {
+                var guest = GuestScreen();
+                AppStart.Tap(guest.LoginActionCommand, "gmail");
+                Wait(() => AppStart.Current.BindingContext is LoginGuestPageModel other && other != guest);
+                var account = new Xamarin.Auth.Account("social@example.com", new System.Collections.Generic.Dictionary<string, string>
+                    { ["id"] = "google-1004", ["email"] = "social@example.com", ["first_name"] = "Sofía", ["last_name"] = "Vargas" });
+                Wait(() => Task.Run(() => Xamarin.Auth.Authenticator.CompleteSignIn(account)).Result);
+                Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
+                Assert.Equal("2", CrossSecureStorage.Current.GetValue("isLogin"));
+                Renmetor.Datos.variablesGlobal.objCheckout = null;
             }
         }
 
@@ -236,6 +244,20 @@ namespace Renmetor.Tests
         }
 
         // ---------- helpers ----------
+
+        /// <summary>The login screen's guest, with an item in the cart, at checkout: the guest screen.</summary>
+        static LoginGuestPageModel GuestScreen()
+        {
+            OpenMainScreen();   // the catalogue comes with an e-mail login only: the device was used before
+            AppStart.Store(isLogin: "0");
+            AppStart.Tap(((Renmetor.PageModels.Login.LoginEcommercePageModel)AppStart.Start().BindingContext).GuestCommand);
+            var main = WaitMain();
+            AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
+            AppStart.Tap(OpenCart(main).CheckOutCommand);
+            var guest = AppStart.WaitFor<LoginGuestPageModel>();
+            Assert.NotNull(guest);
+            return guest;
+        }
 
         static MainEcommercePageModel WaitMain()
         {
