@@ -46,16 +46,18 @@ namespace Renmetor.Tests
         }
 
         [Fact]
-        public void P3_SocialLoginOnTheGuestScreenLeadsToCheckout()
+        public void P3_SocialLoginOfANewUserOnTheGuestScreenCreatesTheAccountAndLeadsToCheckout()
         {
             using (new ServerProcess())
             {
                 var guest = GuestScreen();
                 AppStart.Tap(guest.LoginActionCommand, "gmail");
                 Wait(() => AppStart.Current.BindingContext is LoginGuestPageModel other && other != guest);
-                var account = new Xamarin.Auth.Account("social@example.com", new System.Collections.Generic.Dictionary<string, string>
-                    { ["id"] = "google-1004", ["email"] = "social@example.com", ["first_name"] = "Sofía", ["last_name"] = "Vargas" });
+                var account = new Xamarin.Auth.Account("nuevo.google@example.com", new System.Collections.Generic.Dictionary<string, string>
+                    { ["id"] = "google-9009", ["email"] = "nuevo.google@example.com", ["first_name"] = "Nuevo", ["last_name"] = "Cliente" });
                 Wait(() => Task.Run(() => Xamarin.Auth.Authenticator.CompleteSignIn(account)).Result);
+                Answer(true);   // a new user: create the account
+                Assert.Equal(guest.ACCOUNT_CREATED_SUCCESS, CloseMessage());
                 Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
                 Assert.Equal("2", CrossSecureStorage.Current.GetValue("isLogin"));
                 Renmetor.Datos.variablesGlobal.objCheckout = null;

@@ -546,7 +546,7 @@ namespace Renmetor.PageModels.Order
 
                             //if new user true
                             MessageBoxQuestion messageBox = new MessageBoxQuestion($"{QuestionIsNewUser}{variablesGlobal.ProviderName}?");
-                            await messageBox.Show();
+                            isCreateNew = await messageBox.Show();
                             if (isCreateNew)
                             {
                                 UserDialogs.Instance.ShowLoading("Creando usuario...", MaskType.Black);
