@@ -61,7 +61,9 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var cart = OpenCart(OpenMainScreen());
+                var main = OpenMainScreen();
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
+                var cart = OpenCart(main);
                 AppStart.Tap(cart.wishlistCommand);
                 Assert.Equal(cart.ValidateWishlist, CloseMessage());
                 AppStart.Tap(cart.ProfileCommand);
@@ -70,16 +72,15 @@ namespace Renmetor.Tests
         }
 
         [Fact]
-        public void P2_ContinueToCheckoutFromTheCartAfterTheEmptyCartMessage()
+        public void P2_CartEmptiedLeavesForTheMainScreen_ThenContinueToCheckout()
         {
             using (new ServerProcess())
             {
                 var main = OpenMainScreen();
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
                 var cart = OpenCart(main);
-                AppStart.Tap(cart.CheckOutCommand);
-                Assert.False(string.IsNullOrEmpty(CloseMessage()));
-                Assert.Same(cart, AppStart.Current.BindingContext);
-                AppStart.Tap(cart.ExitCommand);
+                AppStart.Tap(cart.DeleteCommand, cart.listCategoryOne.Single());
+                Answer(true);
                 Assert.Same(main, AppStart.WaitFor<MainEcommercePageModel>());
 
                 AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
@@ -145,7 +146,7 @@ namespace Renmetor.Tests
             return main;
         }
 
-        /// <summary>The cart icon: the app asks to confirm, the user says yes.</summary>
+        /// <summary>The cart icon (a product in the cart): the app asks to confirm, the user says yes.</summary>
         internal static ShoppingCarPageModel OpenCart(MainEcommercePageModel main)
         {
             AppStart.Tap(main.ShoopingCarCommand);
