@@ -354,6 +354,7 @@ JsonObject InfoItems(int tenant, int accountId)
         o["priority"] = Int(c, "priority") ?? 10000;
         o["UrlImage"] = o["URLImagen"]?.DeepClone();
         o["imageDefault"] = o["URLImagen"]?.DeepClone();
+        o["FotoProducto"] ??= "";  // the picture in base64 (vw_itemByTenant); the seed has pictures by URL only
         o["unitPrice"] = o["listPrice"]?.DeepClone();
         o["inStock"] = (Dec(i, "Existencia") ?? 0) - (Dec(i, "Reserva") ?? 0);
         o["attribute"] ??= new JsonArray();
@@ -814,6 +815,7 @@ MapPostRecord("/Suppliapi/cxcTransaccionesD/PostTrasaccionesD", "cxcDetails", "c
 // ---------- stand-ins outside the API host ----------
 Erp.Map(app, store, J);
 Gateways.Map(app, store);
+Lists.Map(app, store, J);
 
 // ---------- looking at what the server holds (not part of the app's API) ----------
 app.MapGet("/", () => Results.Text("Renmetor replacement server (not the real backend). See /_stub/emails, /_stub/tables, /_stub/tables/{name}.\n"));

@@ -1,5 +1,10 @@
 using System;
 using System.Linq;
+using System.Net;
+using Newtonsoft.Json.Linq;
+using Plugin.SecureStorage;
+using Renmetor.Modelo;
+using Renmetor.PageModels.Order;
 using System.Threading;
 using System.Threading.Tasks;
 using Renmetor.ModelView;
@@ -13,7 +18,7 @@ using static Renmetor.Tests.Popups;
 
 namespace Renmetor.Tests
 {
-    // L1-L2: the user's lists from the main screen's slide menu, against the replacement server.
+    // L1-L5: the user's lists from the main screen's slide menu, against the replacement server.
     [Collection("App")]
     public class ListsTests
     {
@@ -30,9 +35,9 @@ namespace Renmetor.Tests
         }
 
         [Fact]
-        public void L1_WishList_FavouriteListedThenRemovedLocally()
+        public void L1_WishList_FavouriteListedThenRemovedLocallyAndOnTheServer()
         {
-            using (new ServerProcess())
+            using (var server = new ServerProcess())
             {
                 var main = OpenMainScreen();
                 var product = main.listCategoryOne.Single(a => a.itemId == 101);
@@ -53,6 +58,7 @@ namespace Renmetor.Tests
                 Wait(() => AppStart.Current.BindingContext == main);
                 using (var db = AppStart.Database())
                     Assert.Empty(db.GetList<Renmetor.Modelo.WishList>(a => a.itemId == 101));
+                Wait(() => Rows(server, "wishList").Any(w => (int)w["itemId"] == 101 && (bool)w["active"] == false));
             }
         }
 
@@ -66,6 +72,210 @@ namespace Renmetor.Tests
                 Assert.Equal(main.WithOutHistoryOrderMessage, CloseMessage());
                 Assert.Same(main, AppStart.Current.BindingContext);
             }
+        }
+
+        [Fact]
+        public void L1_WishList_SearchSortQuantityCartAndCheckout()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                foreach (var id in new[] { 101, 201 })
+                {
+                    AppStart.Tap(main.FavoriteCommand, main.listCategoryOne.Single(a => a.itemId == id));
+                    CloseMessage();
+                    Wait(() => main.status == 0);
+                }
+                main.OptionMenuSelected = new OptionMenu { codeOption = 7 };
+                var wish = AppStart.WaitFor<WishListPageModel>();
+                var page = AppStart.Current;
+                Assert.Equal(2, wish.quantityItem);
+
+                wish.SearchText = "arroz";
+                Assert.Equal(1, wish.quantityItem);
+                wish.SearchText = "";
+                Assert.Equal(2, wish.quantityItem);
+
+                var sort = Task.Run(() => wish.OrderListCommand.Execute(null));
+                Tap(WaitForPopup<MenuOptionPoupView>(), wish.HIGHER_PRICE);
+                sort.Wait();
+                var prices = page.FindByName<ListView>("wishList").ItemsSource.Cast<Orden>().Select(a => a.precio).ToList();
+                Assert.Equal(prices.OrderByDescending(a => a), prices);
+                Assert.Equal(wish.HIGHER_PRICE, wish.CategorySelected);
+
+                var rice = page.FindByName<ListView>("wishList").ItemsSource.Cast<Orden>().Single(a => a.itemId == 101);
+                AppStart.Tap(wish.PlusCommand, rice);
+                Assert.Equal(1, wish.shoppingCarItem);
+                Assert.Equal(rice.precio, wish.balance);
+
+                AppStart.Tap(wish.ShoopingCarCommand);
+                var cart = AppStart.WaitFor<ShoppingCarPageModel>();
+                Assert.Equal(101, Assert.Single(cart.listCategoryOne).itemId);
+                AppStart.Tap(cart.ExitCommand);
+                Assert.Same(wish, AppStart.WaitFor<WishListPageModel>());
+                AppStart.Tap(wish.CheckOutCommand);
+                Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
+            }
+        }
+
+        [Fact]
+        public void L2_OrderHistory_ListFilterDeleteDownloadAgainAndTracking()
+        {
+            using (var server = new ServerProcess())
+            {
+                var history = OpenHistoryWithAnOrder(server, out var number);
+                var list = AppStart.Current.FindByName<ListView>("listOrders");
+                Assert.Equal(number, Assert.Single(list.ItemsSource.Cast<orderHeader>()).orderNumber);
+                history.SearchText = "X" + number;
+                Assert.Equal(0, history.quantityItem);
+                history.SearchText = number;
+                Assert.Equal(1, history.quantityItem);
+
+                history.OrderSelected = history.Orders.Single();
+                AppStart.Tap(history.DeleteOrderCommand);
+                Answer(true);
+                Wait(() => history.quantityItem == 0);
+                using (var db = AppStart.Database())
+                    Assert.Empty(db.GetList<orderHeader>(a => a.orderNumber == number));
+
+                AppStart.Tap(history.DownLoadCommand);
+                Answer(true);
+                Assert.Equal(history.MessageDownloadSuccess, CloseMessage());
+                Assert.Equal(number, Assert.Single(list.ItemsSource.Cast<orderHeader>()).orderNumber);
+
+                history.OrderSelected = history.Orders.Single();
+                AppStart.Tap(history.TrackingCommand);
+                Assert.NotNull(AppStart.WaitFor<TrackingStatusPageModel>());
+            }
+        }
+
+        [Fact]
+        public void L3_EditOrder_ChangeItemsGoToCheckoutOrCancelToTheCatalogue()
+        {
+            using (var server = new ServerProcess())
+            {
+                var history = OpenHistoryWithAnOrder(server, out _);
+                history.OrderSelected = history.Orders.Single();
+                AppStart.Tap(history.EditOrderCommand);
+                var edit = AppStart.WaitFor<EditOrderPageModel>();
+                var line = Assert.Single(edit.listCategoryOne);
+                Assert.Equal(1, line.cantidad);
+                AppStart.Tap(edit.PlusCommand, line);
+                Wait(() => line.cantidad == 2 && edit.balance == 2 * line.precio);
+
+                AppStart.Tap(edit.CheckOutCommand);
+                Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
+                Task.Run(() => AppStart.Current.Navigation.PopAsync()).Wait(); // the device's back button
+                Assert.Same(edit, AppStart.WaitFor<EditOrderPageModel>());
+                AppStart.Tap(edit.ExitCommand);
+                Assert.NotNull(AppStart.WaitFor<MainEcommercePageModel>());
+            }
+        }
+
+        [Fact]
+        public void L4_FavouriteAddresses_ListSearchAddOnTheMapSaveEditDelete()
+        {
+            using (var server = new ServerProcess())
+            {
+                // None kept on the phone yet: the cart's menu offers to download them.
+                var main = OpenMainScreen();
+                AppStart.Tap(main.ShoopingCarCommand);
+                Answer(true);
+                AppStart.WaitFor<ShoppingCarPageModel>().OptionMenuSelected = new OptionMenu { codeOption = 4 };
+                Answer(true);
+                var favourites = AppStart.WaitFor<FavoriteDirectionsPageModel>();
+                Assert.Equal(1, favourites.quantityItem);
+                favourites.SearchText = "parque";
+                Assert.Equal(1, favourites.quantityItem);
+                favourites.SearchText = "xyz";
+                Assert.Equal(0, favourites.quantityItem);
+                favourites.SearchText = "";
+
+                // Add: a long press on the map edit screen, inside the seeded tariff's area (San José).
+                Plugin.Geolocator.CrossGeolocator.DevicePosition = new Plugin.Geolocator.Abstractions.Position(9.93, -84.08);
+                AppStart.Tap(favourites.AddCommand);
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Client.MapaEditPageModel>());
+                LongPress("Oficina", 9.95, -84.05);
+                Assert.Same(favourites, AppStart.WaitFor<FavoriteDirectionsPageModel>());
+                Wait(() => favourites.quantityItem == 2);
+
+                favourites.AddressSelected = favourites.ListAddress.Single(a => a.name == "Oficina");
+                AppStart.Tap(favourites.SyncCommand);
+                Answer(true);
+                Assert.Equal(favourites.SyncInfoSuccess, CloseMessage());
+                Assert.Contains(Rows(server, "addresses"), a => (string)a["name"] == "Oficina" && (double)a["latitude"] == 9.95);
+
+                // Edit: a new point and name on the map screen.
+                favourites.AddressSelected = favourites.ListAddress.Single(a => a.name == "Oficina");
+                AppStart.Tap(favourites.EditCommand);
+                var map = AppStart.WaitFor<Renmetor.PageModels.MapaPageModel>();
+                Assert.NotNull(map);
+                LongPress("Oficina 2", 9.96, -84.06);
+                Assert.Equal(map.SUCCESS_REGISTER_ADDRESS, CloseMessage());
+                Assert.Same(favourites, AppStart.WaitFor<FavoriteDirectionsPageModel>());
+                Wait(() => favourites.ListAddress.Any(a => a.name == "Oficina 2" && a.latitude == 9.96));
+
+                favourites.AddressSelected = favourites.ListAddress.Single(a => a.contactAddressId == 1);
+                AppStart.Tap(favourites.DeleteCommand);
+                Answer(true);
+                Assert.Equal(favourites.DeleteSuccessMessage, CloseMessage());
+                Wait(() => favourites.quantityItem == 1 && Rows(server, "addresses").Single(a => (int)a["contactAddressId"] == 1)["active"].ToObject<bool>() == false);
+            }
+        }
+
+        /// <summary>A long press on the map on top; yes to the question, the name typed in the prompt.</summary>
+        static void LongPress(string name, double latitude, double longitude)
+        {
+            Acr.UserDialogs.UserDialogs.Answers.Enqueue(name);
+            var map = AppStart.Current.FindByName<Xamarin.Forms.GoogleMaps.Map>("map");
+            Task.Run(() => map.SendMapLongClicked(new Xamarin.Forms.GoogleMaps.Position(latitude, longitude)));
+            Answer(true);
+        }
+
+        /// <summary>An order of one item 101 placed on the server, then the history opened after a new login.</summary>
+        static HistoryOrdersPageModel OpenHistoryWithAnOrder(ServerProcess server, out string number)
+        {
+            OpenMainScreen();
+            int accountId;
+            using (var db = AppStart.Database())
+            {
+                db.connection.DeleteAll<orderHeader>();
+                accountId = db.GetList<Renmetor.Modelo.SQL.vw_EcommerceUsers>(a => a.tenantId == 127).First().accountId;
+            }
+            var header = JObject.Parse(Call(server, "Suppliapi/Order/SendOrder", new JObject
+            {
+                ["Header"] = new JObject { ["accountId"] = accountId, ["tenantId"] = 127, ["orderDate"] = DateTime.Now, ["orderStatusId"] = 1, ["totalAmount"] = 1100 },
+                ["ListDetail"] = new JArray(new JObject { ["itemId"] = 101, ["tenantId"] = 127, ["quantity"] = 1, ["price"] = 1100, ["totalAmount"] = 1100 }),
+                ["CustomerInfo"] = new JObject { ["accountId"] = accountId }
+            }.ToString()));
+            number = (string)header["orderNumber"];
+            var main = OpenMainScreen();
+            main.OptionMenuSelected = new OptionMenu { codeOption = 8 };
+            var history = AppStart.WaitFor<HistoryOrdersPageModel>();
+            Assert.NotNull(history);
+            return history;
+        }
+
+        static string Call(ServerProcess server, string path, string body)
+        {
+            using (var web = new WebClient())
+            {
+                web.Headers[HttpRequestHeader.Authorization] = "Bearer " + CrossSecureStorage.Current.GetValue("AthorizationToken");
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                return web.UploadString(server.Url + path, body);
+            }
+        }
+
+        static System.Collections.Generic.List<JObject> Rows(ServerProcess server, string table)
+        {
+            using (var web = new WebClient())
+                return JArray.Parse(web.DownloadString(server.Url + "_stub/tables/" + table)).OfType<JObject>().ToList();
+        }
+
+        static void Tap(Rg.Plugins.Popup.Pages.PopupPage menu, string option)
+        {
+            var choice = menu.Descendants().OfType<StackLayout>().First(a => a.ClassId == option);
+            Task.Run(() => choice.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(choice)).Wait();
         }
 
         static MainEcommercePageModel OpenMainScreen()

@@ -96,6 +96,7 @@ namespace Renmetor.Helpers
                     db.UpdateOrderDetail(detail);
                 }
             }
+            response = true;
 
             return response;
         }

@@ -482,9 +482,10 @@ namespace Renmetor.PageModels.Ecommerce
 
                                 if (_Address != null)
                                 {
+                                    _Address.Id = AddressSelected.Id;
                                     AddressSelected = _Address;
 
-                                    db.UpdateContactAddress(AddressSelected);
+                                    db.Update(AddressSelected);
 
                                     var successSyncMB = new MessageBox("belneren_basic_icons_ok", SyncInfoSuccess, "belneren_basic_icons_line_arrow_right");
                                     await successSyncMB.Show();

@@ -204,7 +204,7 @@ namespace Renmetor.PageModels.Ecommerce
             }
         }
 
-        ProgressBar _progressBar;
+        ProgressBar _progressBar = new ProgressBar();
         public ProgressBar progressBar
         {
             get
@@ -221,7 +221,7 @@ namespace Renmetor.PageModels.Ecommerce
             }
         }
 
-        Label _progresslb;
+        Label _progresslb = new Label();
         public Label progresslb
         {
             get

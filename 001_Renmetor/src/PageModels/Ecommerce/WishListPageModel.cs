@@ -995,7 +995,7 @@ namespace Renmetor.PageModels.Ecommerce
                 wishListTable.ItemsSource = new ObservableCollection<ModelView.Orden>(listProducts.OrderBy(a => a.precio).Where(a => a.isWishList));
                 status = 0;
             }
-
+            wishList.ItemsSource = wishListTable.ItemsSource;
         }
 
         async Task OrderByList()
