@@ -108,6 +108,10 @@ namespace Renmetor.Tests
                 Assert.Equal(1, wish.shoppingCarItem);
                 Assert.Equal(rice.precio, wish.balance);
 
+                AppStart.Tap(wish.ImagenCommand, rice);
+                AppStart.Tap(AppStart.WaitFor<Renmetor.PageModels.Products.ProductDetailPageModel>().ExitCommand);
+                Assert.Same(wish, AppStart.WaitFor<WishListPageModel>());
+
                 AppStart.Tap(wish.ShoopingCarCommand);
                 var cart = AppStart.WaitFor<ShoppingCarPageModel>();
                 Assert.Equal(101, Assert.Single(cart.listCategoryOne).itemId);
@@ -223,6 +227,35 @@ namespace Renmetor.Tests
             }
         }
 
+        [Fact]
+        public void L5_Checkout_PickAnAddressFromTheList()
+        {
+            using (new ServerProcess())
+            {
+                // The phone's checkout is the tablet's (CheckOutEcommercePageModel : CheckoutCatalogoPageModel).
+                var main = OpenMainScreen();
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
+                AppStart.Tap(main.ShoopingCarCommand);
+                Answer(true);
+                var cart = AppStart.WaitFor<ShoppingCarPageModel>();
+                cart.OptionMenuSelected = new OptionMenu { codeOption = 4 }; // favourite addresses, downloaded
+                Answer(true);
+                AppStart.Tap(AppStart.WaitFor<FavoriteDirectionsPageModel>().ExitCommand);
+                Assert.Same(cart, AppStart.WaitFor<ShoppingCarPageModel>());
+                AppStart.Tap(cart.CheckOutCommand);
+                Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
+                var checkout = AppStart.Current.BindingContext; // internal to the app: its bound members by name
+
+                AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address"); // the address entry gets the focus
+                var list = AppStart.WaitFor<ListAddressPageModel>();
+                Assert.Equal(1, list.quantityItem);
+                list.SearchText = "DEL PARQUE CENTRAL 200 M NORTE";
+                Assert.Equal(1, list.quantityItem);
+                Task.Run(() => list.AddressSelected = list.ListAddress.Single()).Wait(); // a tap on the row
+                Wait(() => AppStart.Current.BindingContext == checkout && Get<Renmetor.Modelo.SQL.contactAddress>(checkout, "AddressSelected")?.name == "Casa");
+            }
+        }
+
         /// <summary>A long press on the map on top; yes to the question, the name typed in the prompt.</summary>
         static void LongPress(string name, double latitude, double longitude)
         {
@@ -239,7 +272,6 @@ namespace Renmetor.Tests
             int accountId;
             using (var db = AppStart.Database())
             {
-                db.connection.DeleteAll<orderHeader>();
                 accountId = db.GetList<Renmetor.Modelo.SQL.vw_EcommerceUsers>(a => a.tenantId == 127).First().accountId;
             }
             var header = JObject.Parse(Call(server, "Suppliapi/Order/SendOrder", new JObject
@@ -272,6 +304,8 @@ namespace Renmetor.Tests
                 return JArray.Parse(web.DownloadString(server.Url + "_stub/tables/" + table)).OfType<JObject>().ToList();
         }
 
+        static T Get<T>(object model, string name) => (T)model.GetType().GetProperty(name).GetValue(model);
+
         static void Tap(Rg.Plugins.Popup.Pages.PopupPage menu, string option)
         {
             var choice = menu.Descendants().OfType<StackLayout>().First(a => a.ClassId == option);
@@ -280,6 +314,12 @@ namespace Renmetor.Tests
 
         static MainEcommercePageModel OpenMainScreen()
         {
+            // No addresses or orders of an earlier test on the phone.
+            using (var db = AppStart.Database())
+            {
+                db.connection.DeleteAll<Renmetor.Modelo.SQL.contactAddress>();
+                db.connection.DeleteAll<orderHeader>();
+            }
             AppStart.LogIn();
             var main = AppStart.WaitFor<MainEcommercePageModel>();
             Assert.NotNull(main);

@@ -31,7 +31,7 @@ namespace Renmetor.PageModels.Ecommerce
             {
                 if (status != 0) return;
                 status = 1;
-                await CoreMethods.PushPageModel<ProductDetailPageModel>(orden, false, true);
+                await CoreMethods.PushPageModel<ProductDetailPageModel>(new CheckOut { ProductList = list_all_item.ToList(), producto = orden }, false, true);
                 _ = Task.Run(() => {
                     this.OrderCategory();
                 });

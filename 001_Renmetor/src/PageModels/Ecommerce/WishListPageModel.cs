@@ -816,11 +816,11 @@ namespace Renmetor.PageModels.Ecommerce
 
                         if (Device.Idiom == TargetIdiom.Phone)
                         {
-                            await CoreMethods.PushPageModel<ProductDetailPageModel>(orden, false, true);
+                            await CoreMethods.PushPageModel<ProductDetailPageModel>(new ModelView.CheckOut { ProductList = listProducts.ToList(), producto = orden }, false, true);
                         }
                         else
                         {
-                            await CoreMethods.PushPageModel<ProductDetailPageModel>(orden, false, true);
+                            await CoreMethods.PushPageModel<ProductDetailPageModel>(new ModelView.CheckOut { ProductList = listProducts.ToList(), producto = orden }, false, true);
                         }
 
                         Task.Run(() =>

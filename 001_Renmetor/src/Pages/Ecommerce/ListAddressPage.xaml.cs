@@ -12,10 +12,6 @@ namespace Renmetor.Pages.Ecommerce
 
             NavigationPage.SetHasNavigationBar(this, false);
             BackgroundColor = Color.White;
-
-            ListAddress.ItemSelected += (sender, e) => {
-            ((ListView)sender).SelectedItem = null; // de-select the row
-            };
         }
     }
 }
