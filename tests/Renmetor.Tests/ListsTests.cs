@@ -127,27 +127,28 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                var history = OpenHistoryWithAnOrder(server, out var number);
+                var history = OpenHistoryWithTwoOrders(server, out var numbers);
                 var list = AppStart.Current.FindByName<ListView>("listOrders");
-                Assert.Equal(number, Assert.Single(list.ItemsSource.Cast<orderHeader>()).orderNumber);
-                history.SearchText = "X" + number;
+                Assert.Equal(new[] { numbers[1], numbers[0] }, list.ItemsSource.Cast<orderHeader>().Select(a => a.orderNumber));
+                history.SearchText = "X" + numbers[0];
                 Assert.Equal(0, history.quantityItem);
-                history.SearchText = number;
+                history.SearchText = numbers[0];
                 Assert.Equal(1, history.quantityItem);
 
-                history.OrderSelected = history.Orders.Single();
+                history.OrderSelected = history.Orders.Single(a => a.orderNumber == numbers[0]);
                 AppStart.Tap(history.DeleteOrderCommand);
                 Answer(true);
-                Wait(() => history.quantityItem == 0);
+                Wait(() => history.quantityItem == 1);
+                var deleted = numbers[0];
                 using (var db = AppStart.Database())
-                    Assert.Empty(db.GetList<orderHeader>(a => a.orderNumber == number));
+                    Assert.Empty(db.GetList<orderHeader>(a => a.orderNumber == deleted));
 
                 AppStart.Tap(history.DownLoadCommand);
                 Answer(true);
                 Assert.Equal(history.MessageDownloadSuccess, CloseMessage());
-                Assert.Equal(number, Assert.Single(list.ItemsSource.Cast<orderHeader>()).orderNumber);
+                Assert.Equal(new[] { numbers[1], numbers[0] }, list.ItemsSource.Cast<orderHeader>().Select(a => a.orderNumber));
 
-                history.OrderSelected = history.Orders.Single();
+                history.OrderSelected = history.Orders.Single(a => a.orderNumber == numbers[1]);
                 AppStart.Tap(history.TrackingCommand);
                 Assert.NotNull(AppStart.WaitFor<TrackingStatusPageModel>());
             }
@@ -158,14 +159,17 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                var history = OpenHistoryWithAnOrder(server, out _);
-                history.OrderSelected = history.Orders.Single();
+                var history = OpenHistoryWithTwoOrders(server, out var numbers);
+                AppStart.Tap(history.EditOrderCommand);
+                Assert.Equal(history.MessageValidateSelectOrder, CloseMessage());
+                history.OrderSelected = history.Orders.Single(a => a.orderNumber == numbers[1]);
                 AppStart.Tap(history.EditOrderCommand);
                 var edit = AppStart.WaitFor<EditOrderPageModel>();
-                var line = Assert.Single(edit.listCategoryOne);
-                Assert.Equal(1, line.cantidad);
+                Assert.Equal(new[] { 1m, 2m }, edit.listCategoryOne.OrderBy(a => a.itemId).Select(a => a.cantidad));
+                var line = edit.listCategoryOne.Single(a => a.itemId == 101);
+                var balance = edit.balance;
                 AppStart.Tap(edit.PlusCommand, line);
-                Wait(() => line.cantidad == 2 && edit.balance == 2 * line.precio);
+                Wait(() => line.cantidad == 2 && edit.balance == balance + line.precio);
 
                 AppStart.Tap(edit.CheckOutCommand);
                 Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
@@ -194,6 +198,8 @@ namespace Renmetor.Tests
                 favourites.SearchText = "xyz";
                 Assert.Equal(0, favourites.quantityItem);
                 favourites.SearchText = "";
+                AppStart.Tap(favourites.EditCommand);
+                Assert.Equal(favourites.VALIDATE_ADDRESS_SELECT, CloseMessage());
 
                 // Add: a long press on the map edit screen, inside the seeded tariff's area (San José).
                 Plugin.Geolocator.CrossGeolocator.DevicePosition = new Plugin.Geolocator.Abstractions.Position(9.93, -84.08);
@@ -230,10 +236,12 @@ namespace Renmetor.Tests
         [Fact]
         public void L5_Checkout_PickAnAddressFromTheList()
         {
-            using (new ServerProcess())
+            using (var server = new ServerProcess())
             {
                 // The phone's checkout is the tablet's (CheckOutEcommercePageModel : CheckoutCatalogoPageModel).
                 var main = OpenMainScreen();
+                Call(server, "Suppliapi/contactAddress/PostAddress", new JObject { ["contactId"] = 2, ["tenantId"] = 127, ["name"] = "Oficina",
+                    ["addressLine"] = "Avenida 2, calle 5", ["genTariffsId"] = 1, ["latitude"] = 9.93, ["longitude"] = -84.08 }.ToString());
                 AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
                 AppStart.Tap(main.ShoopingCarCommand);
                 Answer(true);
@@ -248,11 +256,13 @@ namespace Renmetor.Tests
 
                 AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address"); // the address entry gets the focus
                 var list = AppStart.WaitFor<ListAddressPageModel>();
+                Assert.Equal(2, list.quantityItem);
+                list.SearchText = "avenida 2"; // the whole line, any case
+                Assert.Equal(0, list.quantityItem);
+                list.SearchText = "AVENIDA 2, CALLE 5";
                 Assert.Equal(1, list.quantityItem);
-                list.SearchText = "DEL PARQUE CENTRAL 200 M NORTE";
-                Assert.Equal(1, list.quantityItem);
-                Task.Run(() => list.AddressSelected = list.ListAddress.Single()).Wait(); // a tap on the row
-                Wait(() => AppStart.Current.BindingContext == checkout && Get<Renmetor.Modelo.SQL.contactAddress>(checkout, "AddressSelected")?.name == "Casa");
+                Task.Run(() => list.AddressSelected = list.ListAddress.Single(a => a.name == "Oficina")).Wait(); // a tap on the row
+                Wait(() => AppStart.Current.BindingContext == checkout && Get<Renmetor.Modelo.SQL.contactAddress>(checkout, "AddressSelected")?.name == "Oficina");
             }
         }
 
@@ -265,22 +275,19 @@ namespace Renmetor.Tests
             Answer(true);
         }
 
-        /// <summary>An order of one item 101 placed on the server, then the history opened after a new login.</summary>
-        static HistoryOrdersPageModel OpenHistoryWithAnOrder(ServerProcess server, out string number)
+        /// <summary>Two orders placed on the server (item 101; items 101 and 201 x 2), then the history opened after a new login.</summary>
+        static HistoryOrdersPageModel OpenHistoryWithTwoOrders(ServerProcess server, out string[] numbers)
         {
-            OpenMainScreen();
+            var prices = OpenMainScreen().listCategoryOne.ToDictionary(a => a.itemId, a => a.precio);
             int accountId;
             using (var db = AppStart.Database())
-            {
                 accountId = db.GetList<Renmetor.Modelo.SQL.vw_EcommerceUsers>(a => a.tenantId == 127).First().accountId;
-            }
-            var header = JObject.Parse(Call(server, "Suppliapi/Order/SendOrder", new JObject
+            numbers = new[] { new[] { 101 }, new[] { 101, 201, 201 } }.Select(items => (string)JObject.Parse(Call(server, "Suppliapi/Order/SendOrder", new JObject
             {
-                ["Header"] = new JObject { ["accountId"] = accountId, ["tenantId"] = 127, ["orderDate"] = DateTime.Now, ["orderStatusId"] = 1, ["totalAmount"] = 1100 },
-                ["ListDetail"] = new JArray(new JObject { ["itemId"] = 101, ["tenantId"] = 127, ["quantity"] = 1, ["price"] = 1100, ["totalAmount"] = 1100 }),
+                ["Header"] = new JObject { ["accountId"] = accountId, ["tenantId"] = 127, ["orderDate"] = DateTime.Now, ["orderStatusId"] = 1 },
+                ["ListDetail"] = new JArray(items.GroupBy(a => a).Select(a => new JObject { ["itemId"] = a.Key, ["tenantId"] = 127, ["quantity"] = a.Count(), ["price"] = prices[a.Key], ["totalAmount"] = prices[a.Key] * a.Count() })),
                 ["CustomerInfo"] = new JObject { ["accountId"] = accountId }
-            }.ToString()));
-            number = (string)header["orderNumber"];
+            }.ToString()))["orderNumber"]).ToArray();
             var main = OpenMainScreen();
             main.OptionMenuSelected = new OptionMenu { codeOption = 8 };
             var history = AppStart.WaitFor<HistoryOrdersPageModel>();
