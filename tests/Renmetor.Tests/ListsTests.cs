@@ -97,11 +97,10 @@ namespace Renmetor.Tests
                 Assert.Equal(2, wish.quantityItem);
 
                 var sort = Task.Run(() => wish.OrderListCommand.Execute(null));
-                Tap(WaitForPopup<MenuOptionPoupView>(), wish.HIGHER_PRICE);
+                Tap(WaitForPopup<MenuOptionPoupView>(), wish.LOWER_PRICE);
                 sort.Wait();
-                var prices = page.FindByName<ListView>("wishList").ItemsSource.Cast<Orden>().Select(a => a.precio).ToList();
-                Assert.Equal(prices.OrderByDescending(a => a), prices);
-                Assert.Equal(wish.HIGHER_PRICE, wish.CategorySelected);
+                Assert.Equal(new[] { 201, 101 }, page.FindByName<ListView>("wishList").ItemsSource.Cast<Orden>().Select(a => a.itemId));
+                Assert.Equal(wish.LOWER_PRICE, wish.CategorySelected);
 
                 var rice = page.FindByName<ListView>("wishList").ItemsSource.Cast<Orden>().Single(a => a.itemId == 101);
                 AppStart.Tap(wish.PlusCommand, rice);
@@ -202,8 +201,9 @@ namespace Renmetor.Tests
                 Assert.Equal(favourites.VALIDATE_ADDRESS_SELECT, CloseMessage());
 
                 // Add: a long press on the map edit screen, inside the seeded tariff's area (San José).
+                var device = Plugin.Geolocator.CrossGeolocator.DevicePosition;
                 Plugin.Geolocator.CrossGeolocator.DevicePosition = new Plugin.Geolocator.Abstractions.Position(9.93, -84.08);
-                AppStart.Tap(favourites.AddCommand);
+                try { AppStart.Tap(favourites.AddCommand); } finally { Plugin.Geolocator.CrossGeolocator.DevicePosition = device; }
                 Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Client.MapaEditPageModel>());
                 LongPress("Oficina", 9.95, -84.05);
                 Assert.Same(favourites, AppStart.WaitFor<FavoriteDirectionsPageModel>());
