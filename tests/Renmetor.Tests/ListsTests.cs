@@ -170,6 +170,9 @@ namespace Renmetor.Tests
                 AppStart.Tap(edit.PlusCommand, line);
                 Wait(() => line.cantidad == 2 && edit.balance == balance + line.precio);
 
+                FreshMvvm.PageModelCoreMethods.Answers.Enqueue(edit.Alphabetical_order); // sort: a->Z
+                AppStart.Tap(edit.OrderListCommand);
+                Wait(() => edit.listViewProduct.ItemsSource is IOrderedEnumerable<Orden>);
                 AppStart.Tap(edit.CheckOutCommand);
                 Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
                 Task.Run(() => AppStart.Current.Navigation.PopAsync()).Wait(); // the device's back button

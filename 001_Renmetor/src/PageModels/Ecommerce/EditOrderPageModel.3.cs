@@ -90,11 +90,11 @@ namespace Renmetor.PageModels.Ecommerce
 
             if (ret != null)
             {
-                if (ret.Equals("Orden Alfabetico") || ret.Equals("Alphabetical order"))
+                if (ret.Equals(Alphabetical_order))
                 {
                     listViewProduct.ItemsSource = orderInfo.ProductList.Where(a => a.cantidad > 0).OrderBy(p => p.name);
                 }
-                else if (ret.Equals("Más vendidas") || ret.Equals("Most sold"))
+                else if (ret.Equals(Most_sold))
                 {
                     listViewProduct.ItemsSource = orderInfo.ProductList.Where(a => a.cantidad > 0).OrderBy(p => p.lastQuantity);
                 }

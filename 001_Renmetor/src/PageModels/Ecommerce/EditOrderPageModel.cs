@@ -95,6 +95,8 @@ private string _subTitle;
 public string SubTitle { get{ return _subTitle; } set { if (string.Equals(_subTitle, value, System.StringComparison.Ordinal)) {return;} _subTitle = value; RaisePropertyChanged("SubTitle"); } }
 private Xamarin.Forms.Command _orderCommand;
 public Xamarin.Forms.Command OrderCommand { get{ return _orderCommand; } set { if (object.Equals((object)_orderCommand, (object)value)) {return;} _orderCommand = value; RaisePropertyChanged("OrderCommand"); } }
+private Xamarin.Forms.Command _orderListCommand;
+public Xamarin.Forms.Command OrderListCommand { get{ return _orderListCommand; } set { if (object.Equals((object)_orderListCommand, (object)value)) {return;} _orderListCommand = value; RaisePropertyChanged("OrderListCommand"); } }
 private Xamarin.Forms.Command _plusCommand;
 public Xamarin.Forms.Command PlusCommand { get{ return _plusCommand; } set { if (object.Equals((object)_plusCommand, (object)value)) {return;} _plusCommand = value; RaisePropertyChanged("PlusCommand"); } }
 private Xamarin.Forms.Command _minusCommand;
@@ -146,7 +148,7 @@ public EditOrderPageModel()
     CompletedCommand = new Command<Orden>(OnCompletedListButtonClicked);
     SubLineaCommand = new Command<Renmetor.Controls.ButtonImageControl>(OnButtonMenuCategoryPressed);
     SearchItemCommand = new Command(SearchProductsWithOutItems);
-    OrderCommand = new Command(() => OnSortTapped(null, EventArgs.Empty));
+    OrderListCommand = new Command(() => OnSortTapped(null, EventArgs.Empty));
 }
 }
  //Termina la clase
