@@ -64,6 +64,9 @@ namespace Renmetor.Tests
         public static Page Start(string idiom = "phone")
         {
             Environment.SetEnvironmentVariable("RENMETOR_IDIOM", idiom);
+            // The test's own thread too runs the app as the platform does: xunit would wait, after the
+            // test, for an async void handler the test started (e.g. one waiting for a tap).
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             // A new start shows no popup of an earlier one.
             while (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
                 Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync().Wait();
@@ -87,11 +90,13 @@ namespace Renmetor.Tests
         /// <summary>From the login screen: e-mail login of the server's seeded user, as the user taps and types.</summary>
         public static void LogIn()
         {
-            // The tests share one local database: no cart or wish list of an earlier test.
+            // The tests share one local database: no cart, wish list, address or notification of an earlier test.
             using (var db = Database())
             {
                 db.connection.DeleteAll<Renmetor.Modelo.ShoppingCar>();
                 db.connection.DeleteAll<Renmetor.Modelo.WishList>();
+                db.connection.DeleteAll<Renmetor.Modelo.SQL.contactAddress>();
+                db.connection.DeleteAll<Renmetor.Modelo.PushNotifications>();
             }
             Store(isLogin: "0");
             var login = (Renmetor.PageModels.Login.LoginEcommercePageModel)Start().BindingContext;

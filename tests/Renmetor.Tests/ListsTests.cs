@@ -189,9 +189,8 @@ namespace Renmetor.Tests
             {
                 // None kept on the phone yet: the cart's menu offers to download them.
                 var main = OpenMainScreen();
-                AppStart.Tap(main.ShoopingCarCommand);
-                Answer(true);
-                AppStart.WaitFor<ShoppingCarPageModel>().OptionMenuSelected = new OptionMenu { codeOption = 4 };
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
+                OrderTests.OpenCart(main).OptionMenuSelected = new OptionMenu { codeOption = 4 };
                 Answer(true);
                 var favourites = AppStart.WaitFor<FavoriteDirectionsPageModel>();
                 Assert.Equal(1, favourites.quantityItem);
@@ -324,12 +323,9 @@ namespace Renmetor.Tests
 
         static MainEcommercePageModel OpenMainScreen()
         {
-            // No addresses or orders of an earlier test on the phone.
+            // No orders of an earlier test on the phone.
             using (var db = AppStart.Database())
-            {
-                db.connection.DeleteAll<Renmetor.Modelo.SQL.contactAddress>();
                 db.connection.DeleteAll<orderHeader>();
-            }
             AppStart.LogIn();
             var main = AppStart.WaitFor<MainEcommercePageModel>();
             Assert.NotNull(main);

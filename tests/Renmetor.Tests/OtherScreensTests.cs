@@ -111,8 +111,6 @@ namespace Renmetor.Tests
             using (new ServerProcess())
             {
                 var main = OpenMainScreen();
-                using (var db = AppStart.Database())
-                    db.connection.DeleteAll<PushNotifications>();
                 Push.Deliver("Aviso", "Hola", new Dictionary<string, string> { ["NOTIFICATION_ID"] = "1", ["TITLE"] = "Aviso", ["BODY"] = "Tienda abierta", ["TYPE"] = "GENPN" });
                 Push.Deliver("Promo", "Oferta", new Dictionary<string, string> { ["NOTIFICATION_ID"] = "2", ["TITLE"] = "Promo", ["BODY"] = "Oferta", ["TYPE"] = "PROMOPN", ["NOTIFICATION_PROMO_ID"] = "1" });
                 AppStart.Tap(main.PushCommand);

@@ -56,7 +56,7 @@ namespace Renmetor.PageModels.Products
             {
                 base.Init(initData);
                 CustomFields = CurrentPage.FindByName<StackLayout>("Attributes");
-                orderInfo = initData as CheckOut ?? new CheckOut { producto = (Orden)initData, ProductList = new List<Orden> { (Orden)initData } };
+                orderInfo = (CheckOut)initData;
                 product = orderInfo.producto;
                 TitleHeader = Details;
                 Icon = string.Empty;
