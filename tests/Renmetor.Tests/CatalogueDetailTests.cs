@@ -42,7 +42,7 @@ namespace Renmetor.Tests
         static Orden Product(MainEcommercePageModel main, int itemId) => main.listCategoryOne.Single(a => a.itemId == itemId);
 
         /// <summary>Picks an option of the app's option popup (view, sort).</summary>
-        static void Pick(string text)
+        internal static void Pick(string text)
         {
             var popup = WaitForPopup<MenuOptionPoupView>();
             TapView(popup.Descendants().OfType<StackLayout>().First(s => s.ClassId == text));

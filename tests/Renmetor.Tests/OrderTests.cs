@@ -57,6 +57,38 @@ namespace Renmetor.Tests
         }
 
         [Fact]
+        public void P1_CartSearchSortFavouriteAndDetail()
+        {
+            using (new ServerProcess())
+            {
+                var main = OpenMainScreen();
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 201));
+                var cart = OpenCart(main);
+
+                Task.Run(() => cart.SearchText = "Arroz").Wait();
+                Assert.Equal(1, cart.quantityItem);
+                Task.Run(() => cart.SearchText = "").Wait();
+                Assert.Equal(2, cart.quantityItem);
+                AppStart.Tap(cart.OrderListCommand);
+                CatalogueDetailTests.Pick(cart.LOWER_PRICE);
+                Wait(() => cart.listCategoryOne.First().itemId == 201);
+                AppStart.Tap(cart.OrderListCommand);
+                CatalogueDetailTests.Pick(cart.HIGHER_PRICE);
+                Wait(() => cart.listCategoryOne.First().itemId == 101);
+
+                var rice = cart.listCategoryOne.First();
+                AppStart.Tap(cart.FavoriteCommand, rice);
+                Assert.Equal(cart.AddItemInWishList, CloseMessage());
+                using (var db = AppStart.Database())
+                    Wait(() => db.GetList<WishList>(a => a.itemId == 101).Count == 1);
+                Wait(() => cart.status == 0);
+                AppStart.Tap(cart.ImagenCommand, rice);
+                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Products.ProductDetailPageModel>());
+            }
+        }
+
+        [Fact]
         public void P1_CartHeaderIcons_WishListAndProfile()
         {
             using (new ServerProcess())
