@@ -18,6 +18,7 @@ namespace Renmetor.Droid
             FormsStandIn.Init(idiom);
             DependencyService.Register<IConfig, Config>();
             DependencyService.Register<IPagadito, PagaditoService>();
+            DependencyService.Register<IScreenshotManager, ScreenshotManager>();
             PointAtServer(Environment.GetEnvironmentVariable("RENMETOR_SERVER"));
 
             var app = new App();

@@ -49,6 +49,8 @@ namespace Renmetor.Tests
                 var qr = AppStart.WaitFor<QRPageModel>();
                 var code = AppStart.Current.FindByName<StackLayout>("stackQR").Children.OfType<ZXingBarcodeImageView>().Single();
                 Assert.Equal("1/CAFE2X1/" + qr.userConnected.userLoginId + "/" + qr.userConnected.contactId, code.BarcodeValue);
+                AppStart.Tap(qr.DownloadQRCommand);
+                Wait(() => FreshMvvm.PageModelCoreMethods.Shown.Any(m => m.Text == qr.CODE_QR_DECARGAR_MENSAJE));
                 AppStart.Tap(qr.BackCommand);
                 Assert.NotSame(main, AppStart.WaitFor<BusinessMainPageModel>());
 
