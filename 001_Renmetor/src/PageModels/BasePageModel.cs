@@ -588,6 +588,27 @@ namespace Renmetor.PageModels
         public ValidateList validate = new ValidateList();
         public HelperProductView helper_product = new HelperProductView();
         public SyncFirstTime syncOrder = new SyncFirstTime();
+
+        /// <summary>Logout, once confirmed: device inactive on the server, session globals and user log cleared, flag "0", the login screen.</summary>
+        protected async System.Threading.Tasks.Task CloseSession()
+        {
+            if (await cn.CheckConnect())
+            {
+                var device = db.Get<Modelo.SQL.AppDevice>(a => a.userLoginId == userConnected.userLoginId && a.tenantId == userConnected.tenantId);
+                if (device != null)
+                {
+                    device.active = false;
+                    await Services.RestClient.Post<Modelo.SQL.AppDevice>(Constants.PostDevice, device, userConnected.userName, userConnected.password);
+                }
+            }
+            variablesGlobal.ProviderName = null;
+            variablesGlobal.objCheckout = null;
+            variablesGlobal.current_employee = null;
+            log.RegisterLogSession(userConnected, false, false);
+            db.CleanUserLog();
+            CrossSecureStorage.Current.SetValue("isLogin", "0");
+            await CoreMethods.PushPageModel<PageModels.Login.LoginEcommercePageModel>(false, false, true);
+        }
         //Constructor
         public BasePageModel()
         {

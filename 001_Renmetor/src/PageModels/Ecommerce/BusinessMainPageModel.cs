@@ -76,19 +76,7 @@ namespace Renmetor.PageModels.Ecommerce
             {
                 if (await new MessageBoxQuestion(stringMessageCloseSession).Show())
                 {
-                    var device = db.Get<AppDevice>(a => a.userLoginId == userConnected.userLoginId && a.tenantId == userConnected.tenantId);
-                    if (device != null && await cn.CheckConnect())
-                    {
-                        device.active = false;
-                        await Services.RestClient.Post<AppDevice>(Constants.PostDevice, device, userConnected.userName, userConnected.password);
-                    }
-                    variablesGlobal.ProviderName = null;
-                    variablesGlobal.objCheckout = null;
-                    variablesGlobal.current_employee = null;
-                    log.RegisterLogSession(userConnected, false, false);
-                    db.CleanUserLog();
-                    Plugin.SecureStorage.CrossSecureStorage.Current.SetValue("isLogin", "0");
-                    await CoreMethods.PushPageModel<LoginEcommercePageModel>(false, false, true);
+                    await CloseSession();
                 }
             });
         }

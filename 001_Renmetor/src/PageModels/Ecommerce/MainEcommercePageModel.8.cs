@@ -38,25 +38,7 @@ namespace Renmetor.PageModels.Ecommerce
                 if (await message_choice.Show())
                 {
 
-                    if (await cn.CheckConnect())
-                    {
-                        var device = db.Get<AppDevice>(a => a.userLoginId == userConnected.userLoginId && a.tenantId == userConnected.tenantId);
-                        if (device != null)
-                        {
-                            device.active = false;
-                            await RestClient.Post<AppDevice>(Constants.PostDevice, device, userConnected.userName,
-                                userConnected.password);
-                        }
-
-                    }
-
-                    variablesGlobal.ProviderName = null;
-                    variablesGlobal.objCheckout = null;
-                    variablesGlobal.current_employee = null;
-                    log.RegisterLogSession(userConnected, false, false);
-                    db.CleanUserLog();
-                    Plugin.SecureStorage.CrossSecureStorage.Current.SetValue("isLogin", "0");
-                    await CoreMethods.PushPageModel<LoginEcommercePageModel>(false, false, true);
+                    await CloseSession();
                 }
             }
             catch (Exception ex)

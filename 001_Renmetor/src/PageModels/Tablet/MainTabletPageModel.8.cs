@@ -195,22 +195,7 @@ namespace Renmetor.PageModels.Tablet
 			{
 				if (await new MessageBoxQuestion(stringMessageCloseSession).Show())
 				{
-					if (await cn.CheckConnect())
-					{
-						var device = db.Get<AppDevice>(a => a.userLoginId == userConnected.userLoginId && a.tenantId == userConnected.tenantId);
-						if (device != null)
-						{
-							device.active = false;
-							await Services.RestClient.Post<AppDevice>(Constants.PostDevice, device, userConnected.userName, userConnected.password);
-						}
-					}
-					variablesGlobal.ProviderName = null;
-					variablesGlobal.objCheckout = null;
-					variablesGlobal.current_employee = null;
-					log.RegisterLogSession(userConnected, false, false);
-					db.CleanUserLog();
-					Plugin.SecureStorage.CrossSecureStorage.Current.SetValue("isLogin", "0");
-					await CoreMethods.PushPageModel<Login.LoginEcommercePageModel>(false, false, true);
+					await CloseSession();
 				}
 			}
 			catch (Exception ex)
