@@ -159,7 +159,7 @@ namespace Renmetor.Tests
                 File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
                 Plugin.Media.CrossMedia.QueuePicture(photo);
                 AppStart.Tap(sinpe.UpDownImageCommand);
-                Wait(() => sinpe.imageOrder != null);
+                Wait(() => sinpe.imageOrder != null && sinpe.status == 0);   // the photo is set before the screen takes taps again
                 AppStart.Tap(sinpe.ProcessPayment);
                 CloseMessage();
                 Assert.NotNull(WaitMain());
