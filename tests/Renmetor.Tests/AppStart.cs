@@ -6,6 +6,7 @@ using Renmetor;
 using Renmetor.Datos;
 using Renmetor.Droid;
 using Xamarin.Forms;
+using Xunit;
 
 namespace Renmetor.Tests
 {
@@ -105,6 +106,22 @@ namespace Renmetor.Tests
             form.usuario = "cliente@example.com";
             form.clave = "Cliente123";
             Tap(form.LoginCommand);
+        }
+
+        /// <summary>The seeded user logs in (as in LogIn) and reaches the phone's main screen.</summary>
+        public static Renmetor.PageModels.Ecommerce.MainEcommercePageModel OpenMainScreen()
+        {
+            LogIn();
+            return WaitMain();
+        }
+
+        /// <summary>Waits (60 s at most) for the phone's main screen, ready: the catalogue shown, no handler running.</summary>
+        public static Renmetor.PageModels.Ecommerce.MainEcommercePageModel WaitMain()
+        {
+            var main = WaitFor<Renmetor.PageModels.Ecommerce.MainEcommercePageModel>();
+            Assert.NotNull(main);
+            Popups.Wait(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.ArbolCatalogo != null && main.IsMain && main.status == 0);
+            return main;
         }
 
         /// <summary>Waits (60 s at most) until the page on top has a page model of type T.</summary>

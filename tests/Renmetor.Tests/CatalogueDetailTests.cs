@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Threading.Tasks;
-using Newtonsoft.Json.Linq;
 using Renmetor.Controls;
 using Renmetor.Modelo;
 using Renmetor.Modelo.SQL;
@@ -49,24 +47,12 @@ namespace Renmetor.Tests
             Wait(() => !PopupNavigation.Instance.PopupStack.Contains(popup));
         }
 
-        static JArray Rows(ServerProcess server, string table)
-        {
-            using (var web = new WebClient())
-                return JArray.Parse(web.DownloadString(server.Url + "_stub/tables/" + table));
-        }
-
-        static void Config(ServerProcess server, string code, string parameter)
-        {
-            using (var web = new WebClient())
-                web.UploadString(server.Url + "_stub/config?code=" + code + "&parameter=" + parameter, "");
-        }
-
         [Fact]
         public void C3_MainAddressesProfileOptions_AndProfilePicture()
         {
             using (var server = new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 Task.Run(() => main.SearchMainText = "Arroz").Wait();
                 Wait(() => main.IsMedium);
@@ -98,7 +84,7 @@ namespace Renmetor.Tests
                 var image = Convert.ToBase64String(File.ReadAllBytes(picture));
                 using (var db = AppStart.Database())
                     Wait(() => db.GetList<clienteModel>(a => a.image == image).Count == 1);
-                Wait(() => Rows(server, "accounts").Any(a => (string)a["image"] == image));
+                Wait(() => server.Rows("accounts").Any(a => (string)a["image"] == image));
             }
         }
 
@@ -107,7 +93,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 AppStart.Tap(main.PushCommand);
                 Assert.Equal(main.VALIDATE_PUSH, CloseMessage());
@@ -139,7 +125,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 // Department "+" lists its families, a family "+" its lines, a line its products.
                 AppStart.Tap(main.CategoryCommand);
@@ -179,7 +165,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 // The one view shown.
                 Func<string> shown = () => new[] { main.IsLarge, main.IsDetail, main.IsMedium, main.IsMain }.Count(a => a) != 1 ? null
@@ -211,19 +197,19 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 var rice = Product(main, 101);
 
                 AppStart.Tap(main.FavoriteCommand, rice);
                 Assert.Equal(main.AddItemInWishList, CloseMessage());
                 Assert.True(rice.isWishList);
-                Wait(() => Rows(server, "wishList").Any(w => (int)w["itemId"] == 101 && (bool)w["active"]));
+                Wait(() => server.Rows("wishList").Any(w => (int)w["itemId"] == 101 && (bool)w["active"]));
                 AppStart.Tap(main.wishlistCommand);
                 Assert.NotNull(AppStart.WaitFor<WishListPageModel>());
                 Back(main);
                 AppStart.Tap(main.FavoriteCommand, rice);
                 Assert.Equal(main.RemoveItemInWishList, CloseMessage());
-                Wait(() => Rows(server, "wishList").All(w => !(bool)w["active"]));
+                Wait(() => server.Rows("wishList").All(w => !(bool)w["active"]));
                 using (var db = AppStart.Database())
                     Assert.Empty(db.GetList<WishList>(a => a.itemId == 101));
 
@@ -251,7 +237,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 // Oil is sold by the case of 12: the unit gives the price of one.
                 AppStart.Tap(main.ImagenCommand, Product(main, 203));
@@ -289,7 +275,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 AppStart.Tap(main.InfoPromotionCommand, Product(main, 102));
                 var info = AppStart.WaitFor<Renmetor.PageModels.InfoProductPageModel>();
@@ -313,8 +299,8 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                Config(server, "SM104", "1");
-                var main = OpenMainScreen();
+                server.Config("SM104", "1");
+                var main = AppStart.OpenMainScreen();
 
                 // Water is out of stock.
                 AppStart.Tap(main.PlusCommand, Product(main, 202));
@@ -323,7 +309,7 @@ namespace Renmetor.Tests
                 AppStart.Tap(main.MinusCommand, Product(main, 202));
 
                 // The account's minimum amount of an order, read at the start.
-                Config(server, "SM104", "0");
+                server.Config("SM104", "0");
                 using (var db = AppStart.Database())
                 {
                     var customer = db.Get<clienteModel>(a => a.contactId == 2);

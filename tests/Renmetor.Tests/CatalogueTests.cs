@@ -21,21 +21,12 @@ namespace Renmetor.Tests
     public class CatalogueTests
     {
 
-        internal static MainEcommercePageModel OpenMainScreen()
-        {
-            AppStart.LogIn();
-            var main = AppStart.WaitFor<MainEcommercePageModel>();
-            Assert.NotNull(main);
-            Assert.True(Until(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.ArbolCatalogo != null && (main.IsMain || main.IsError)));
-            return main;
-        }
-
         [Fact]
         public void C1_MainScreenShowsTheCatalogueDownloadedAtLogin()
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 // The server's products of its two departments, with the price list's prices.
                 Assert.Equal(new[] { 1, 2 }, main.listCategoryOne.Select(a => a.DepartamentoId).Distinct().OrderBy(a => a).ToArray());
@@ -86,7 +77,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 var count = main.listCategoryOne.Count;
                 using (var db = AppStart.Database())
                 {
@@ -133,7 +124,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 Choose(main, 2);
                 Assert.NotNull(AppStart.WaitFor<SettingPageModel>());
@@ -161,7 +152,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 AppStart.Tap(main.wishlistCommand);
                 Assert.Equal(main.ValidateWishlist, CloseMessage());
@@ -177,7 +168,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 var product = main.listCategoryOne.Single(a => a.itemId == 101);
 
                 // Typed in the main screen's entry: the medium view opens with the search.
@@ -195,7 +186,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
 
                 AppStart.Tap(main.CheckOutCommand);
                 Assert.Equal(main.MessageMinItemOrder, CloseMessage());

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using System.Net;
 using Newtonsoft.Json.Linq;
-using Plugin.SecureStorage;
 using Renmetor.Modelo;
 using Renmetor.PageModels.Order;
 using System.Threading;
@@ -58,7 +56,7 @@ namespace Renmetor.Tests
                 Wait(() => AppStart.Current.BindingContext == main);
                 using (var db = AppStart.Database())
                     Assert.Empty(db.GetList<Renmetor.Modelo.WishList>(a => a.itemId == 101));
-                Wait(() => Rows(server, "wishList").Any(w => (int)w["itemId"] == 101 && (bool)w["active"] == false));
+                Wait(() => server.Rows("wishList").Any(w => (int)w["itemId"] == 101 && (bool)w["active"] == false));
             }
         }
 
@@ -215,7 +213,7 @@ namespace Renmetor.Tests
                 AppStart.Tap(favourites.SyncCommand);
                 Answer(true);
                 Assert.Equal(favourites.SyncInfoSuccess, CloseMessage());
-                Assert.Contains(Rows(server, "addresses"), a => (string)a["name"] == "Oficina" && (double)a["latitude"] == 9.95);
+                Assert.Contains(server.Rows("addresses"), a => (string)a["name"] == "Oficina" && (double)a["latitude"] == 9.95);
 
                 // Edit: a new point and name on the map screen.
                 favourites.AddressSelected = favourites.ListAddress.Single(a => a.name == "Oficina");
@@ -231,7 +229,7 @@ namespace Renmetor.Tests
                 AppStart.Tap(favourites.DeleteCommand);
                 Answer(true);
                 Assert.Equal(favourites.DeleteSuccessMessage, CloseMessage());
-                Wait(() => favourites.quantityItem == 1 && Rows(server, "addresses").Single(a => (int)a["contactAddressId"] == 1)["active"].ToObject<bool>() == false);
+                Wait(() => favourites.quantityItem == 1 && server.Rows("addresses").Single(a => (int)a["contactAddressId"] == 1)["active"].ToObject<bool>() == false);
             }
         }
 
@@ -242,7 +240,7 @@ namespace Renmetor.Tests
             {
                 // The phone's checkout is the tablet's (CheckOutEcommercePageModel : CheckoutCatalogoPageModel).
                 var main = OpenMainScreen();
-                Call(server, "Suppliapi/contactAddress/PostAddress", new JObject { ["contactId"] = 2, ["tenantId"] = 127, ["name"] = "Oficina",
+                server.Send("Suppliapi/contactAddress/PostAddress", new JObject { ["contactId"] = 2, ["tenantId"] = 127, ["name"] = "Oficina",
                     ["addressLine"] = "Avenida 2, calle 5", ["genTariffsId"] = 1, ["latitude"] = 9.93, ["longitude"] = -84.08 }.ToString());
                 AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
                 AppStart.Tap(main.ShoopingCarCommand);
@@ -256,7 +254,7 @@ namespace Renmetor.Tests
                 Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
                 var checkout = AppStart.Current.BindingContext; // internal to the app: its bound members by name
 
-                AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address"); // the address entry gets the focus
+                AppStart.Tap(OrderTests.Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address"); // the address entry gets the focus
                 var list = AppStart.WaitFor<ListAddressPageModel>();
                 Assert.Equal(2, list.quantityItem);
                 list.SearchText = "avenida 2"; // the whole line, any case
@@ -264,7 +262,7 @@ namespace Renmetor.Tests
                 list.SearchText = "AVENIDA 2, CALLE 5";
                 Assert.Equal(1, list.quantityItem);
                 Task.Run(() => list.AddressSelected = list.ListAddress.Single(a => a.name == "Oficina")).Wait(); // a tap on the row
-                Wait(() => AppStart.Current.BindingContext == checkout && Get<Renmetor.Modelo.SQL.contactAddress>(checkout, "AddressSelected")?.name == "Oficina");
+                Wait(() => AppStart.Current.BindingContext == checkout && OrderTests.Get<Renmetor.Modelo.SQL.contactAddress>(checkout, "AddressSelected")?.name == "Oficina");
             }
         }
 
@@ -284,7 +282,7 @@ namespace Renmetor.Tests
             int accountId;
             using (var db = AppStart.Database())
                 accountId = db.GetList<Renmetor.Modelo.SQL.vw_EcommerceUsers>(a => a.tenantId == 127).First().accountId;
-            numbers = new[] { new[] { 101 }, new[] { 101, 201, 201 } }.Select(items => (string)JObject.Parse(Call(server, "Suppliapi/Order/SendOrder", new JObject
+            numbers = new[] { new[] { 101 }, new[] { 101, 201, 201 } }.Select(items => (string)JObject.Parse(server.Send("Suppliapi/Order/SendOrder", new JObject
             {
                 ["Header"] = new JObject { ["accountId"] = accountId, ["tenantId"] = 127, ["orderDate"] = DateTime.Now, ["orderStatusId"] = 1 },
                 ["ListDetail"] = new JArray(items.GroupBy(a => a).Select(a => new JObject { ["itemId"] = a.Key, ["tenantId"] = 127, ["quantity"] = a.Count(), ["price"] = prices[a.Key], ["totalAmount"] = prices[a.Key] * a.Count() })),
@@ -297,24 +295,6 @@ namespace Renmetor.Tests
             return history;
         }
 
-        static string Call(ServerProcess server, string path, string body)
-        {
-            using (var web = new WebClient())
-            {
-                web.Headers[HttpRequestHeader.Authorization] = "Bearer " + CrossSecureStorage.Current.GetValue("AthorizationToken");
-                web.Headers[HttpRequestHeader.ContentType] = "application/json";
-                return web.UploadString(server.Url + path, body);
-            }
-        }
-
-        static System.Collections.Generic.List<JObject> Rows(ServerProcess server, string table)
-        {
-            using (var web = new WebClient())
-                return JArray.Parse(web.DownloadString(server.Url + "_stub/tables/" + table)).OfType<JObject>().ToList();
-        }
-
-        static T Get<T>(object model, string name) => (T)model.GetType().GetProperty(name).GetValue(model);
-
         static void Tap(Rg.Plugins.Popup.Pages.PopupPage menu, string option)
         {
             var choice = menu.Descendants().OfType<StackLayout>().First(a => a.ClassId == option);
@@ -326,11 +306,7 @@ namespace Renmetor.Tests
             // No orders of an earlier test on the phone.
             using (var db = AppStart.Database())
                 db.connection.DeleteAll<orderHeader>();
-            AppStart.LogIn();
-            var main = AppStart.WaitFor<MainEcommercePageModel>();
-            Assert.NotNull(main);
-            Wait(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.ArbolCatalogo != null && (main.IsMain || main.IsError) && main.status == 0);
-            return main;
+            return AppStart.OpenMainScreen();
         }
 
 

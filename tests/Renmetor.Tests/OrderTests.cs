@@ -3,7 +3,6 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using Plugin.SecureStorage;
 using Renmetor.Modelo;
 using Renmetor.PageModels.Ecommerce;
 using Renmetor.PageModels.Order;
@@ -27,7 +26,7 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 var rice = main.listCategoryOne.Single(a => a.itemId == 101);
                 var other = main.listCategoryOne.Single(a => a.itemId == 201);
                 AppStart.Tap(main.PlusCommand, rice);
@@ -61,7 +60,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
                 AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 201));
                 var cart = OpenCart(main);
@@ -93,7 +92,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
                 var cart = OpenCart(main);
                 AppStart.Tap(cart.wishlistCommand);
@@ -108,7 +107,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
                 var cart = OpenCart(main);
                 AppStart.Tap(cart.DeleteCommand, cart.listCategoryOne.Single());
@@ -169,15 +168,6 @@ namespace Renmetor.Tests
 
         // ---------- helpers ----------
 
-        internal static MainEcommercePageModel OpenMainScreen()
-        {
-            AppStart.LogIn();
-            var main = AppStart.WaitFor<MainEcommercePageModel>();
-            Assert.NotNull(main);
-            Assert.True(Until(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.ArbolCatalogo != null && main.IsMain && main.status == 0));
-            return main;
-        }
-
         /// <summary>The cart icon (a product in the cart): the app asks to confirm, the user says yes.</summary>
         internal static ShoppingCarPageModel OpenCart(MainEcommercePageModel main)
         {
@@ -191,7 +181,7 @@ namespace Renmetor.Tests
         /// <summary>Two of item 101 in the cart, on to the checkout.</summary>
         internal static object OpenCheckout()
         {
-            var main = OpenMainScreen();
+            var main = AppStart.OpenMainScreen();
             var rice = main.listCategoryOne.Single(a => a.itemId == 101);
             AppStart.Tap(main.PlusCommand, rice);
             AppStart.Tap(main.PlusCommand, rice);
@@ -213,13 +203,8 @@ namespace Renmetor.Tests
 
         static JToken Call(ServerProcess server, string path, JObject body = null)
         {
-            using (var web = new WebClient())
-            {
-                web.Headers[HttpRequestHeader.Authorization] = "Bearer " + CrossSecureStorage.Current.GetValue("AthorizationToken");
-                web.Headers[HttpRequestHeader.ContentType] = "application/json";
-                try { return JToken.Parse(body == null ? web.DownloadString(server.Url + path) : web.UploadString(server.Url + path, body.ToString())); }
-                catch (WebException) { return null; }
-            }
+            try { return JToken.Parse(server.Send(path, body?.ToString())); }
+            catch (WebException) { return null; }
         }
 
         // The phone's checkout page model is internal to the app: its bound properties by name.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Threading.Tasks;
 using FreshMvvm;
 using Microsoft.AppCenter.Push;
@@ -33,7 +32,7 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                Send(server, "_stub/config?code=SEM3&parameter=BUSINESS", "");
+                server.Config("SEM3", "BUSINESS");
                 AppStart.LogIn();
                 var main = AppStart.WaitFor<BusinessMainPageModel>();
                 var business = Items<accountBusiness>("listBusiness").Single();
@@ -75,7 +74,7 @@ namespace Renmetor.Tests
                 email.body = "Mesa";
                 AppStart.Tap(email.SendEmailCommand);
                 Assert.Same(detail, AppStart.WaitFor<BusinessDetailPageModel>());
-                Assert.Contains("Reserva", Send(server, "_stub/emails", null));
+                Assert.Contains("Reserva", server.Send("_stub/emails"));
                 AppStart.Tap(detail.SendEmailCommand);
                 AppStart.Tap(AppStart.WaitFor<EmailPageModel>().BackCommand);
                 Assert.Same(detail, AppStart.WaitFor<BusinessDetailPageModel>());
@@ -87,7 +86,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 main.OptionMenuSelected = new OptionMenu { codeOption = 3 };
                 var branches = AppStart.WaitFor<ListaSucursalesPageModel>();
                 Wait(() => branches.quantityItem == 1);
@@ -112,7 +111,7 @@ namespace Renmetor.Tests
         {
             using (new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 Push.Deliver("Aviso", "Hola", new Dictionary<string, string> { ["NOTIFICATION_ID"] = "1", ["TITLE"] = "Aviso", ["BODY"] = "Tienda abierta", ["TYPE"] = "GENPN" });
                 Push.Deliver("Promo", "Oferta", new Dictionary<string, string> { ["NOTIFICATION_ID"] = "2", ["TITLE"] = "Promo", ["BODY"] = "Oferta", ["TYPE"] = "PROMOPN", ["NOTIFICATION_PROMO_ID"] = "1" });
                 AppStart.Tap(main.PushCommand);
@@ -143,7 +142,7 @@ namespace Renmetor.Tests
             {
                 using (new ServerProcess())
                 {
-                    var main = OpenMainScreen();
+                    var main = AppStart.OpenMainScreen();
                     main.OptionMenuSelected = new OptionMenu { codeOption = 2 };
                     var settings = AppStart.WaitFor<SettingPageModel>();
                     for (int i = 0; i < 2; i++)
@@ -189,7 +188,7 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 main.OptionMenuSelected = new OptionMenu { codeOption = 6 };
                 var profile = AppStart.WaitFor<ProfilePageModel>();
                 Wait(() => profile.longitudPhone != null);
@@ -206,27 +205,13 @@ namespace Renmetor.Tests
                 Answer(true);
                 Assert.Equal(profile.stringMessageSaveConfirmation, CloseMessage());
                 Assert.Same(main, AppStart.WaitFor<MainEcommercePageModel>());
-                var accounts = Send(server, "_stub/tables/accounts", null);
+                var accounts = server.Send("_stub/tables/accounts");
                 Assert.Contains("\"Carla\"", accounts);
                 Assert.Contains("\"AQID\"", accounts);
             }
         }
 
-        static MainEcommercePageModel OpenMainScreen()
-        {
-            AppStart.LogIn();
-            var main = AppStart.WaitFor<MainEcommercePageModel>();
-            Wait(() => main.listCategoryOne != null && main.ArbolCatalogo != null && (main.IsMain || main.IsError) && main.status == 0);
-            return main;
-        }
-
         static List<T> Items<T>(string listName) =>
             ((IEnumerable<T>)AppStart.Current.FindByName<ListView>(listName).ItemsSource).ToList();
-
-        static string Send(ServerProcess server, string path, string body)
-        {
-            using (var client = new WebClient())
-                return body == null ? client.DownloadString(server.Url + path) : client.UploadString(server.Url + path, body);
-        }
     }
 }

@@ -103,12 +103,12 @@ namespace Renmetor.Tests
                 AppStart.Tap(card.ProcessPayment);
                 FinishThreeDSecure();
                 var message = CloseMessage();
-                Assert.NotNull(WaitMain());
+                Assert.NotNull(AppStart.WaitMain());
 
                 var header = (JObject)Assert.Single(Orders(server)["header"]);
                 Assert.Contains((string)header["orderNumber"], message);
                 Assert.Equal(1500m, (decimal)header["shippingAmount"]);
-                Assert.True((bool)Table(server, "facTransactions").Last()["approved"]);
+                Assert.True((bool)server.Rows("facTransactions").Last()["approved"]);
                 using (var db = AppStart.Database())
                     Assert.Empty(db.GetList<ShoppingCar>(a => a.itemId == 101));
             }
@@ -134,9 +134,9 @@ namespace Renmetor.Tests
                 Fill(card, "378282246310005", "12/30", "1234");
                 AppStart.Tap(card.ProcessPayment);
                 CloseMessage();
-                Assert.NotNull(WaitMain());
+                Assert.NotNull(AppStart.WaitMain());
                 var paid = (JObject)Orders(server)["header"].Last();
-                var authorized = Table(server, "facTransactions").Last();
+                var authorized = server.Rows("facTransactions").Last();
                 Assert.Equal("Authorize", (string)authorized["kind"]);
                 Assert.Equal((string)authorized["ReferenceNumber"], (string)paid["TransactionReferenceNumber"]);
             }
@@ -162,7 +162,7 @@ namespace Renmetor.Tests
                 Wait(() => sinpe.imageOrder != null && sinpe.status == 0);   // the photo is set before the screen takes taps again
                 AppStart.Tap(sinpe.ProcessPayment);
                 CloseMessage();
-                Assert.NotNull(WaitMain());
+                Assert.NotNull(AppStart.WaitMain());
                 var header = (JObject)Assert.Single(Orders(server)["header"]);
                 Assert.Equal("SINPE", (string)header["paymentType"]);
                 Assert.Equal("SINPE778899", (string)header["payment_reference_number"]);
@@ -198,7 +198,7 @@ namespace Renmetor.Tests
                 AppStart.Tap(payment.CashCommand, "CASH");
                 Answer(true);
                 CloseMessage();
-                var main = WaitMain();
+                var main = AppStart.WaitMain();
                 int erpId = (int)Assert.Single(Orders(server)["header"])["impOrderId"];
 
                 var tracking = OpenTracking(main);
@@ -206,7 +206,7 @@ namespace Renmetor.Tests
                 Assert.Equal("enviado_pending", tracking.status_enviado.Image);
                 AppStart.Tap(tracking.BackCommand);
 
-                Send(server, "_stub/tracking?cOrderId=" + erpId + "&cProcessStatusId=3", "");
+                server.Send("_stub/tracking?cOrderId=" + erpId + "&cProcessStatusId=3", "");
                 tracking = OpenTracking(AppStart.WaitFor<HistoryOrdersPageModel>());
                 Assert.Equal("procesado_done", tracking.status_procesado.Image);
                 Assert.Equal("enviado_in_progress", tracking.status_enviado.Image);
@@ -218,7 +218,7 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                var main = OpenMainScreen();
+                var main = AppStart.OpenMainScreen();
                 main.OptionMenuSelected = new Renmetor.ModelView.OptionMenu { codeOption = 2 };
                 var settings = AppStart.WaitFor<Renmetor.PageModels.SettingPageModel>();
                 AppStart.Tap(settings.DeleteCommand);
@@ -235,7 +235,7 @@ namespace Renmetor.Tests
                 CloseMessage();
                 Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Wizard.WelcomeEcommercePageModel>());
                 Assert.Null(CrossSecureStorage.Current.GetValue("isLogin", null));
-                Assert.False((bool)Table(server, "devices").Last()["active"]);
+                Assert.False((bool)server.Rows("devices").Last()["active"]);
                 using (var db = AppStart.Database())
                 {
                     Assert.Empty(db.GetList<Renmetor.Modelo.SQL.vw_EcommerceUsers>(a => true));
@@ -250,23 +250,15 @@ namespace Renmetor.Tests
         /// <summary>The login screen's guest, with an item in the cart, at checkout: the guest screen.</summary>
         static LoginGuestPageModel GuestScreen()
         {
-            OpenMainScreen();   // the catalogue comes with an e-mail login only: the device was used before
+            AppStart.OpenMainScreen();   // the catalogue comes with an e-mail login only: the device was used before
             AppStart.Store(isLogin: "0");
             AppStart.Tap(((Renmetor.PageModels.Login.LoginEcommercePageModel)AppStart.Start().BindingContext).GuestCommand);
-            var main = WaitMain();
+            var main = AppStart.WaitMain();
             AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
             AppStart.Tap(OpenCart(main).CheckOutCommand);
             var guest = AppStart.WaitFor<LoginGuestPageModel>();
             Assert.NotNull(guest);
             return guest;
-        }
-
-        static MainEcommercePageModel WaitMain()
-        {
-            var main = AppStart.WaitFor<MainEcommercePageModel>();
-            Assert.NotNull(main);
-            Wait(() => main.listCategoryOne != null && main.listCategoryOne.Count > 0 && main.IsMain && main.status == 0);
-            return main;
         }
 
         internal static object PickUp(object checkout)
@@ -330,18 +322,7 @@ namespace Renmetor.Tests
         }
 
         static JObject Orders(ServerProcess server) =>
-            (JObject)JToken.Parse(Send(server, "Suppliapi/Order/GetAllOrdersByAccount?accountId=" + AccountId() + "&tenantId=127", null));
-
-        static JArray Table(ServerProcess server, string name) => JArray.Parse(Send(server, "_stub/tables/" + name, null));
-
-        static string Send(ServerProcess server, string path, string body)
-        {
-            using (var web = new WebClient())
-            {
-                web.Headers[HttpRequestHeader.Authorization] = "Bearer " + CrossSecureStorage.Current.GetValue("AthorizationToken");
-                return body == null ? web.DownloadString(server.Url + path) : web.UploadString(server.Url + path, body);
-            }
-        }
+            (JObject)JToken.Parse(server.Send("Suppliapi/Order/GetAllOrdersByAccount?accountId=" + AccountId() + "&tenantId=127"));
 
     }
 }

@@ -1,11 +1,15 @@
 // Test helper: the replacement server (stubs/Server, built by .ci/run) on a free port of 127.0.0.1,
 // with the app's settings pointed at it; stopped on Dispose.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using Newtonsoft.Json.Linq;
+using Plugin.SecureStorage;
 
 namespace Renmetor.Tests
 {
@@ -37,6 +41,25 @@ namespace Renmetor.Tests
             }
             Environment.SetEnvironmentVariable("RENMETOR_SERVER", Url);
         }
+
+        /// <summary>A request as the logged-in app makes it (its token; a body goes as JSON): a GET without a body.</summary>
+        public string Send(string path, string body = null)
+        {
+            using (var web = new WebClient())
+            {
+                web.Headers[HttpRequestHeader.Authorization] = "Bearer " + CrossSecureStorage.Current.GetValue("AthorizationToken");
+                if (body == null)
+                    return web.DownloadString(Url + path);
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                return web.UploadString(Url + path, body);
+            }
+        }
+
+        /// <summary>What the server holds in a table.</summary>
+        public List<JObject> Rows(string table) => JArray.Parse(Send("_stub/tables/" + table)).OfType<JObject>().ToList();
+
+        /// <summary>Changes a configuration value (vw_Config code), as the back office would.</summary>
+        public void Config(string code, string parameter) => Send("_stub/config?code=" + code + "&parameter=" + parameter, "");
 
         public void Dispose()
         {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using Newtonsoft.Json.Linq;
 using Plugin.SecureStorage;
 using Renmetor.Helpers;
 using Renmetor.ModelView;
@@ -59,7 +57,7 @@ namespace Renmetor.Tests
                     Assert.Equal(Constants.demoUser, db.GetLog().userName);
 
                 foreach (var code in new[] { "SM122", "SM133", "SM139", "SM141" })
-                    Send(server, "_stub/config?code=" + code + "&parameter=0", "");
+                    server.Config(code, "0");
                 login = LoginScreen();
                 Assert.False(login.IsGuestConfig || login.IsSocialConfig || login.IsActiveCreateUser || login.IsActiveChangePassword);
             }
@@ -154,7 +152,7 @@ namespace Renmetor.Tests
                 Assert.Equal("2", CrossSecureStorage.Current.GetValue("isLogin"));
                 using (var db = AppStart.Database())
                     Assert.Equal("nuevo.fb@example.com", db.GetLog().userName);
-                var user = Rows(server, "users").Single(u => (string)u["userName"] == "nuevo.fb@example.com");
+                var user = server.Rows("users").Single(u => (string)u["userName"] == "nuevo.fb@example.com");
                 Assert.Equal("fb-2001", (string)user["facebookClientId"]);
             }
         }
@@ -186,7 +184,7 @@ namespace Renmetor.Tests
                 Assert.Equal("0", CrossSecureStorage.Current.GetValue("isLogin"));
                 using (var db = AppStart.Database())
                     Assert.True(string.IsNullOrEmpty(db.GetLog()?.userName));
-                Assert.Contains(Rows(server, "devices"), d => (int?)d["userLoginId"] == 2 && (bool?)d["active"] == false);
+                Assert.Contains(server.Rows("devices"), d => (int?)d["userLoginId"] == 2 && (bool?)d["active"] == false);
             }
         }
 
@@ -197,7 +195,7 @@ namespace Renmetor.Tests
             {
                 AppStart.LogIn();
                 Assert.NotNull(AppStart.WaitFor<MainEcommercePageModel>());
-                Func<int, int> logs = id => Rows(server, "accountLogs").Count(l => (int?)l["accountLogId"] == id);
+                Func<int, int> logs = id => server.Rows("accountLogs").Count(l => (int?)l["accountLogId"] == id);
                 Wait(() => logs(10) == 1);   // the login's own session start
 
                 Task.Run(() => AppStart.App.SendSleep()).Wait();
@@ -267,14 +265,5 @@ namespace Renmetor.Tests
 
 
 
-        static string Send(ServerProcess server, string path, string body)
-        {
-            using (var client = new WebClient())
-                return body == null ? client.DownloadString(server.Url + path) : client.UploadString(server.Url + path, body);
-        }
-
-        /// <summary>What the replacement server holds in a table.</summary>
-        static List<JObject> Rows(ServerProcess server, string table) =>
-            JArray.Parse(Send(server, "_stub/tables/" + table, null)).OfType<JObject>().ToList();
     }
 }

@@ -149,9 +149,6 @@ namespace Renmetor.Tests
             }
         }
 
-        // The checkout page model is internal to the app: its bound properties by name.
-        static T Get<T>(object model, string name) => (T)model.GetType().GetProperty(name).GetValue(model);
-
         /// <summary>A tap on an entry: it gets the focus.</summary>
         static void Focus(Entry entry)
         {
@@ -177,8 +174,8 @@ namespace Renmetor.Tests
                 Wait(() => AppStart.Current.BindingContext?.GetType().Name == "CheckoutCatalogoPageModel");
                 var page = AppStart.Current;
                 var checkout = page.BindingContext;
-                Assert.Equal("cliente@example.com", Get<string>(checkout, "emailCustomer"));
-                Assert.Equal(2200m, Get<decimal>(checkout, "totalAmount"));
+                Assert.Equal("cliente@example.com", OrderTests.Get<string>(checkout, "emailCustomer"));
+                Assert.Equal(2200m, OrderTests.Get<decimal>(checkout, "totalAmount"));
 
                 // Delivery: the address entry opens the user's addresses; the one picked adds its area's tariff.
                 checkout.GetType().GetProperty("IsDelivery").SetValue(checkout, true);
@@ -187,10 +184,10 @@ namespace Renmetor.Tests
                 Task.Run(() => addresses.CurrentPage.FindByName<ListView>("ListAddress").NotifyRowTapped(0)).Wait();
                 Assert.Contains("1500", CloseMessage());
                 Assert.Same(page, AppStart.Current);
-                Assert.Equal(1500m, Get<decimal>(checkout, "tariffAmount"));
-                Assert.Equal(3700m, Get<decimal>(checkout, "totalAmount"));
+                Assert.Equal(1500m, OrderTests.Get<decimal>(checkout, "tariffAmount"));
+                Assert.Equal(3700m, OrderTests.Get<decimal>(checkout, "totalAmount"));
 
-                AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ProcessOrderCommand"));
+                AppStart.Tap(OrderTests.Get<System.Windows.Input.ICommand>(checkout, "ProcessOrderCommand"));
                 Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Payments.SelectPaymentTypePageModel>());
             }
         }
