@@ -76,11 +76,11 @@ namespace Renmetor.PageModels.Sucursales
 
         void Show()
         {
-            var shown = branches.Where(a => string.IsNullOrEmpty(SearchText) || (a.genSucursalName + " " + a.direccion).ToUpper().Contains(SearchText.ToUpper()));
-            shown = ascending ? shown.OrderBy(a => a.genSucursalName) : shown.OrderByDescending(a => a.genSucursalName);
+            var found = branches.Where(a => string.IsNullOrEmpty(SearchText) || (a.genSucursalName + " " + a.direccion).ToUpper().Contains(SearchText.ToUpper()));
+            var shown = (ascending ? found.OrderBy(a => a.genSucursalName) : found.OrderByDescending(a => a.genSucursalName)).ToList();
             if (listView != null)
-                Device.BeginInvokeOnMainThread(() => listView.ItemsSource = shown.ToList());
-            quantityItem = shown.Count();
+                Device.BeginInvokeOnMainThread(() => listView.ItemsSource = shown);
+            quantityItem = shown.Count;
         }
     }
 }
