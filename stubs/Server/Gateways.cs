@@ -114,21 +114,21 @@ public static class Gateways
             return store.Write(() =>
             {
                 // A declined card passes 3-D Secure and is then refused: the page finishes with authorized=0.
-                bool ok = error == null, declined = error == "Transaction is declined.";
-                var reference = ok || declined ? Digits(12) : "";
-                t["kind"] = "Authorize3DS"; t["approved"] = false; t["pending3DS"] = ok || declined; t["ReferenceNumber"] = reference;
-                t["ReasonCodeDescription"] = ok || declined ? "Waiting for 3-D Secure" : error;
+                bool ok = error == null, passes3DS = ok || error == "Transaction is declined.";
+                var reference = passes3DS ? Digits(12) : "";
+                t["kind"] = "Authorize3DS"; t["approved"] = false; t["pending3DS"] = passes3DS; t["ReferenceNumber"] = reference;
+                t["ReasonCodeDescription"] = passes3DS ? "Waiting for 3-D Secure" : error;
                 store.Record("facTransactions", t);
                 // A GET form: the browser goes to finish_gateway.php?ReferenceNumber=R&authorized=1&settle=1&ResponseCode=00.
-                var html = ok || declined ? $"<html><body onload=\"document.forms[0].submit()\"><p>3-D Secure (servidor de prueba): pago {(ok ? "aprobado" : "rechazado")} sin cargo.</p>"
+                var html = passes3DS ? $"<html><body onload=\"document.forms[0].submit()\"><p>3-D Secure (servidor de prueba): pago {(ok ? "aprobado" : "rechazado")} sin cargo.</p>"
                               + $"<form method=\"GET\" action=\"{finish}\"><input type=\"hidden\" name=\"ReferenceNumber\" value=\"{reference}\"/>"
                               + $"<input type=\"hidden\" name=\"authorized\" value=\"{(ok ? 1 : 0)}\"/><input type=\"hidden\" name=\"settle\" value=\"{(ok ? 1 : 0)}\"/>"
                               + $"<input type=\"hidden\" name=\"ResponseCode\" value=\"{(ok ? "00" : "05")}\"/><button type=\"submit\">Continuar</button></form></body></html>"
                           : "";
                 return Xml(new XElement(Fac + "Authorize3DSResponse", new XAttribute(XNamespace.Xmlns + "i", Xsi),
                     new XElement(Fac + "HTMLFormData", html),
-                    new XElement(Fac + "ResponseCode", ok || declined ? 0 : 3),
-                    new XElement(Fac + "ResponseCodeDescription", ok || declined ? "Success" : error)));
+                    new XElement(Fac + "ResponseCode", passes3DS ? 0 : 3),
+                    new XElement(Fac + "ResponseCodeDescription", passes3DS ? "Success" : error)));
             });
         });
 
