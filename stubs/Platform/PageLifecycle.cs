@@ -48,10 +48,11 @@ namespace Stubs.Platform
                 }
             }
 
-            // Within the shown stack, the new top of a NavigationPage appears and the one under it disappears.
+            // Within the shown stack, the new top of a NavigationPage appears and the one under it disappears
+            // (on a copy of the stack: a page may change the stack from its OnDisappearing, as on the device).
             void Switch(NavigationPage nav)
             {
-                foreach (var under in nav.Navigation.NavigationStack.Where(p => p != nav.CurrentPage))
+                foreach (var under in nav.Navigation.NavigationStack.Where(p => p != nav.CurrentPage).ToList())
                     under.SendDisappearing();
                 if (shown != null && (shown == nav || shown.Descendants().Contains(nav)))
                     nav.CurrentPage.SendAppearing();

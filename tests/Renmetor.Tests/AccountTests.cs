@@ -103,6 +103,10 @@ namespace Renmetor.Tests
                 Assert.Equal(form.ACCOUNT_CREATED_SUCCESS, TapForMessage(form.RegisterCommand));
 
                 Assert.NotNull(On<MainEcommercePageModel>());
+                // The main screen ready, on top, and no message left open over it.
+                AppStart.WaitMain();
+                Assert.Empty(PopupNavigation.Instance.PopupStack);
+                Assert.IsType<MainEcommercePageModel>(AppStart.Current.BindingContext);
                 Assert.Equal("2", CrossSecureStorage.Current.GetValue("isLogin"));
                 using (var db = AppStart.Database())
                     Assert.Equal("ana.nueva@example.com", db.GetLog().userName);

@@ -251,8 +251,7 @@ namespace Renmetor.Tests
                 AppStart.Tap(AppStart.WaitFor<FavoriteDirectionsPageModel>().ExitCommand);
                 Assert.Same(cart, AppStart.WaitFor<ShoppingCarPageModel>());
                 AppStart.Tap(cart.CheckOutCommand);
-                Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
-                var checkout = AppStart.Current.BindingContext; // internal to the app: its bound members by name
+                var checkout = OrderTests.WaitCheckout(); // internal to the app: its bound members by name
 
                 AppStart.Tap(OrderTests.Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address"); // the address entry gets the focus
                 var list = AppStart.WaitFor<ListAddressPageModel>();

@@ -187,8 +187,17 @@ namespace Renmetor.Tests
             AppStart.Tap(main.PlusCommand, rice);
             var cart = OpenCart(main);
             AppStart.Tap(cart.CheckOutCommand);
-            Assert.True(Until(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel"));
-            return AppStart.Current.BindingContext;
+            return WaitCheckout();
+        }
+
+        /// <summary>Waits for the checkout on top, its branches shown as the user sees them: the nearest one is then
+        /// chosen (SM125), which clears a delivery address picked before the branches arrived.</summary>
+        internal static object WaitCheckout(string name = "CheckOutEcommercePageModel")
+        {
+            Assert.True(Until(() => AppStart.Current.BindingContext?.GetType().Name == name));
+            var checkout = AppStart.Current.BindingContext;
+            Assert.True(Until(() => Get<object>(checkout, "SucursalSelected") != null));
+            return checkout;
         }
 
         /// <summary>The server's account row (read back through PostAccounts with nothing to change).</summary>

@@ -171,9 +171,8 @@ namespace Renmetor.Tests
                 AppStart.Tap(main.PlusCommand, rice);
                 AppStart.Tap(main.PlusCommand, rice);
                 AppStart.Tap(main.CheckOutCommand);
-                Wait(() => AppStart.Current.BindingContext?.GetType().Name == "CheckoutCatalogoPageModel");
+                var checkout = OrderTests.WaitCheckout("CheckoutCatalogoPageModel");
                 var page = AppStart.Current;
-                var checkout = page.BindingContext;
                 Assert.Equal("cliente@example.com", OrderTests.Get<string>(checkout, "emailCustomer"));
                 Assert.Equal(2200m, OrderTests.Get<decimal>(checkout, "totalAmount"));
 
