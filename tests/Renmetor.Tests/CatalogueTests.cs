@@ -175,9 +175,14 @@ namespace Renmetor.Tests
                 Task.Run(() => main.SearchMainText = product.name).Wait();
                 Assert.True(Until(() => main.IsMedium && main.listViewProduct?.ItemsSource is System.Collections.IEnumerable found
                     && found.Cast<object>().Contains(product) && main.quantityItem < main.listCategoryOne.Count));
+                // The product's row, as the list builds it, shows its name.
+                var row = (ViewCell)main.listViewProduct.ItemTemplate.CreateContent();
+                row.BindingContext = product;
+                Assert.Contains(row.View.Descendants().OfType<Label>(), l => l.Text == product.name);
 
                 Task.Run(() => main.SearchText = "").Wait();
                 Assert.True(Until(() => main.quantityItem == main.listCategoryOne.Count));
+                Assert.Empty(PopupNavigation.Instance.PopupStack);
             }
         }
 

@@ -96,6 +96,9 @@ namespace Renmetor.ModelView
 
         // Selection in the lists
         public bool IsSelected { get; set; }
-        public string lbName { get; set; }
+        public string lbName => name;
+
+        // The product card a row of the medium view shows (ViewMediumEcommerce binds it)
+        public View ContentCardEcommerce => new Pages.ContentViews.Template.CardTemplateList().View;
     }
 }

@@ -11,10 +11,8 @@ namespace Renmetor.Pages.ContentViews.Template
 {        
     public partial class ViewDetailItem : ContentView
     {        
-        public ViewDetailItem()
-        {
-            InitializeComponent();
-        }
+        private CustomEntry Buscar;
+        private ListView listViewProducts;
 
         private void InitializeComponent()
         {
@@ -146,10 +144,7 @@ namespace Renmetor.Pages.ContentViews.Template
             listViewProducts.SetBinding(ListView.ItemsSourceProperty, "listCategoryOne");
 
             var productTemplate = new DataTemplate();
-            var templateLoader = new dy();
-            templateLoader.parentValues = new object[] { productTemplate, listViewProducts, mainGrid, this };
-            templateLoader.root = this;
-            ((IDataTemplate)productTemplate).LoadTemplate = templateLoader.LoadDataTemplate;
+            ((IDataTemplate)productTemplate).LoadTemplate = LoadDataTemplate;
             listViewProducts.ItemTemplate = productTemplate;
             mainGrid.Children.Add(listViewProducts);
 

@@ -10,12 +10,7 @@ namespace Renmetor.Pages.ContentViews.Template
 {
     public partial class ViewDetailItem : ContentView
     {
-        public ViewDetailItem()
-        {
-
-			LoadDataTemplate();
-
-        }
+        ViewDetailItem MainEcommerce => this;
 
         internal object LoadDataTemplate()
         {

@@ -7,6 +7,9 @@ namespace Renmetor.Pages.ContentViews.Template {
     using Xamarin.Forms.Xaml;
 
     public partial class ViewLargeItem : ContentView {
+        private CustomEntry Buscar;
+        private ListView viewLargeList;
+
         private void InitializeComponent() {
             var mainGrid = new Grid();
             mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(0.16, GridUnitType.Star) });
@@ -113,10 +116,7 @@ namespace Renmetor.Pages.ContentViews.Template {
             itemsList.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "listCategoryOne");
             itemsList.SetValue(Xamarin.Forms.PlatformConfiguration.AndroidSpecific.ListView.IsFastScrollEnabledProperty, true);
 
-            var templateLoader = new ItemTemplateLoader();
-            var itemTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
-            templateLoader.parentValues = new object[] { itemTemplate, itemsList, mainGrid, this };
-            templateLoader.root = this;
+            var itemTemplate = new DataTemplate(LoadDataTemplate);
             itemsList.ItemTemplate = itemTemplate;
             mainGrid.Children.Add(itemsList);
 

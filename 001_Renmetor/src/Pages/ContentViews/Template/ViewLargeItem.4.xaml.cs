@@ -10,6 +10,8 @@ namespace Renmetor.Pages.ContentViews.Template
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewLargeItem : ContentView
     {
+        private ViewLargeItem MainEcommerce => this;
+
         private static readonly Color SecondaryTextColor = Color.FromHex("#959495");
 
         private static string IosFontFamily => Device.RuntimePlatform == Device.iOS ? "SFProText-Regular" : null;

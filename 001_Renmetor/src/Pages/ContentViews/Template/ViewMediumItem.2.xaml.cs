@@ -5,7 +5,6 @@ using FFImageLoading.Svg.Forms;
 using FFImageLoading.Forms;
 using FFImageLoading;
 using Xamarin.CustomControls;
-using static Renmetor.Model.EnumScreen;
 using Renmetor.Controls;
 using Xamarin.Forms.Xaml.Internals;
 

@@ -1,6 +1,10 @@
 namespace Renmetor.Pages.ContentViews.Template {
     [Xamarin.Forms.Xaml.XamlFilePathAttribute("Pages/ContentViews/Template/ViewMediumItem.xaml")]
     public partial class ViewMediumItem : Xamarin.Forms.ContentView {
+        private Xamarin.Forms.ContentView ViewMediumPage;
+        private Renmetor.Controls.CustomEntry Buscar;
+        private Xamarin.Forms.ListView viewMediumList;
+
         [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent() {
 #line 1 "Pages/ContentViews/Template/ViewMediumItem.xaml"
@@ -302,10 +306,7 @@ if (global::Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider != null && 
                 _viewMediumList_ListView.SetValue(Xamarin.Forms.PlatformConfiguration.AndroidSpecific.ListView.IsFastScrollEnabledProperty, true);
 #line 81 "Pages/ContentViews/Template/ViewMediumItem.xaml"
                 {
-                    var _itemTemplate_Loader = new ViewMediumItem.ItemTemplateLoader();
-                    _itemTemplate_Loader.parentValues = new object[] { _itemTemplate_DataTemplate, _viewMediumList_ListView, _MainLayout_Grid, __fnRoot, };
-                    _itemTemplate_Loader.root = __fnRoot;
-                    ((global::Xamarin.Forms.Internals.IDataTemplate)_itemTemplate_DataTemplate).LoadTemplate = new global::System.Func<object>(_itemTemplate_Loader.LoadDataTemplate);
+                    ((global::Xamarin.Forms.Internals.IDataTemplate)_itemTemplate_DataTemplate).LoadTemplate = new global::System.Func<object>(CreateItemCell);
                     _viewMediumList_ListView.SetValue(Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>.ItemTemplateProperty, _itemTemplate_DataTemplate);
 #line default
                     global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(_itemTemplate_DataTemplate, new global::System.Uri("Pages/ContentViews/Template/ViewMediumItem.xaml", global::System.UriKind.RelativeOrAbsolute), 81, 22);
