@@ -154,11 +154,13 @@ JsonObject EcommerceUser(JsonObject user)
     return o;
 }
 
-// vw_employees (Modelo/SQL/vw_employees.cs): what the app keeps as the connected person's profile.
+// vw_employees (Modelo/SQL/vw_employees.cs): what the app keeps as the connected person's profile; the
+// preferred address is the first of the person's own addresses that the server holds (the profile's map edit opens it).
 JsonObject Employee(JsonObject user)
 {
     var a = AccountOf(user) ?? new JsonObject();
     int gender = Int(a, "contactGenderId") ?? 0;
+    var address = store.Rows("addresses").FirstOrDefault(x => Int(x, "contactId") == Int(user, "contactId") && Bool(x, "active") != false);
     return new JsonObject
     {
         ["employeeNumber"] = "", ["employeeTypeId"] = 0, ["employeeTypeName"] = "Ecommerce",
@@ -166,7 +168,7 @@ JsonObject Employee(JsonObject user)
         ["email"] = a["email"]?.DeepClone() ?? user["email"]?.DeepClone(), ["emailAlt"] = a["emailAlt"]?.DeepClone(),
         ["contactGenderId"] = gender,
         ["contactGender"] = Str(store.Rows("genders").FirstOrDefault(g => Int(g, "contactGenderId") == gender), "name"),
-        ["contactPhoneTypeId"] = null, ["contactPhoneType"] = null, ["PreferredContactAddressId"] = null,
+        ["contactPhoneTypeId"] = null, ["contactPhoneType"] = null, ["PreferredContactAddressId"] = Int(address, "contactAddressId"),
         ["addressLine"] = a["addressLine"]?.DeepClone(), ["addressLine2"] = a["addressLine2"]?.DeepClone(), ["addressLine3"] = a["addressLine3"]?.DeepClone(),
         ["city"] = null, ["state"] = null, ["country"] = null, ["postalCode"] = a["postalCode"]?.DeepClone(),
         ["longitude"] = a["longitude"]?.DeepClone(), ["latitude"] = a["latitude"]?.DeepClone(),

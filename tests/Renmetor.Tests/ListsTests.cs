@@ -267,7 +267,7 @@ namespace Renmetor.Tests
         }
 
         /// <summary>A long press on the map on top; yes to the question, the name typed in the prompt.</summary>
-        static void LongPress(string name, double latitude, double longitude)
+        internal static void LongPress(string name, double latitude, double longitude)
         {
             Acr.UserDialogs.UserDialogs.Answers.Enqueue(name);
             var map = AppStart.Current.FindByName<Xamarin.Forms.GoogleMaps.Map>("map");

@@ -140,7 +140,7 @@ namespace Renmetor.Tests
             var stored = keys.Select(k => CrossSecureStorage.Current.GetValue(k)).ToList();
             try
             {
-                using (new ServerProcess())
+                using (var server = new ServerProcess())
                 {
                     var main = AppStart.OpenMainScreen();
                     main.OptionMenuSelected = new OptionMenu { codeOption = 2 };
@@ -159,8 +159,23 @@ namespace Renmetor.Tests
                     Answer(true);
                     Assert.Equal(settings.COFIGHASACTIVED, CloseMessage());
                     Wait(() => AppStart.Current.BindingContext is MainEcommercePageModel m && m != main);
-                    main = (MainEcommercePageModel)AppStart.Current.BindingContext;
+                    main = AppStart.WaitMain();
                     Assert.Equal("$", main.stringSymbol);
+
+                    // Prices and the checkout in dollars (rate 0.0019); the order sent comes back to colones.
+                    var rice = main.listCategoryOne.Single(a => a.itemId == 101);
+                    Assert.Equal(2.09m, rice.precio);
+                    AppStart.Tap(main.PlusCommand, rice);
+                    AppStart.Tap(OrderTests.OpenCart(main).CheckOutCommand);
+                    Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
+                    var checkout = AppStart.Current.BindingContext;
+                    Assert.Equal(2.09m, OrderTests.Get<decimal>(checkout, "totalAmount"));
+                    AppStart.Tap(PaymentTests.OpenPayment(PaymentTests.PickUp(checkout)).CashCommand, "CASH");
+                    Answer(true);
+                    CloseMessage();
+                    main = AppStart.WaitMain();
+                    Assert.Equal(1100m, (decimal)Assert.Single(server.Rows("orderHeaders"))["totalAmount"]);
+                    Assert.Equal(1100m, (decimal)Assert.Single(server.Rows("orderDetails"))["price"]);
 
                     main.OptionMenuSelected = new OptionMenu { codeOption = 2 };
                     settings = AppStart.WaitFor<SettingPageModel>();
@@ -208,6 +223,37 @@ namespace Renmetor.Tests
                 var accounts = server.Send("_stub/tables/accounts");
                 Assert.Contains("\"Carla\"", accounts);
                 Assert.Contains("\"AQID\"", accounts);
+            }
+        }
+
+        [Fact]
+        public void O4_Profile_TheAddressOpensOnTheMapIsMovedAndSaved()
+        {
+            using (var server = new ServerProcess())
+            {
+                // The user's addresses on the phone: downloaded from the cart's menu (favourite addresses).
+                var main = AppStart.OpenMainScreen();
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
+                var cart = OrderTests.OpenCart(main);
+                cart.OptionMenuSelected = new OptionMenu { codeOption = 4 };
+                Answer(true);
+                AppStart.Tap(AppStart.WaitFor<FavoriteDirectionsPageModel>().ExitCommand);
+                Assert.Same(cart, AppStart.WaitFor<Renmetor.PageModels.Order.ShoppingCarPageModel>());
+                AppStart.Tap(cart.ProfileCommand);
+                var profile = AppStart.WaitFor<ProfilePageModel>();
+                Wait(() => profile.longitudPhone != null);
+
+                TabletTests.Focus(AppStart.Current.Descendants().OfType<Entry>().Single(e => e.ClassId == "map"));
+                Assert.NotNull(AppStart.WaitFor<MapaEditPageModel>());
+                ListsTests.LongPress("Casa", 9.95, -84.05);
+                Assert.Same(profile, AppStart.WaitFor<ProfilePageModel>());
+                var save = AppStart.Current.Descendants().OfType<Button>().Single(b => (string)b.CommandParameter == "save");
+                AppStart.Tap(save.Command, save.CommandParameter);
+                Answer(true);
+                Assert.Equal(profile.stringMessageSaveConfirmation, CloseMessage());
+                Assert.Same(cart, AppStart.WaitFor<Renmetor.PageModels.Order.ShoppingCarPageModel>());
+                Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
+                Assert.Equal(9.95, (double)server.Rows("accounts").Single(a => (int)a["accountId"] == OrderTests.AccountId())["latitude"]);
             }
         }
 

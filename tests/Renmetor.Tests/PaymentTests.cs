@@ -221,7 +221,7 @@ namespace Renmetor.Tests
                 var main = AppStart.OpenMainScreen();
                 main.OptionMenuSelected = new Renmetor.ModelView.OptionMenu { codeOption = 2 };
                 var settings = AppStart.WaitFor<Renmetor.PageModels.SettingPageModel>();
-                AppStart.Tap(settings.DeleteCommand);
+                AppStart.Tap(AppStart.Current.Descendants().OfType<Button>().Single(b => b.Command == settings.DeleteCommand).Command);   // "delete data"
                 Answer(true);
                 var confirm = AppStart.WaitFor<ConfirmationPageModel>();
                 confirm.usuario = "cliente@example.com";

@@ -150,7 +150,7 @@ namespace Renmetor.Tests
         }
 
         /// <summary>A tap on an entry: it gets the focus.</summary>
-        static void Focus(Entry entry)
+        internal static void Focus(Entry entry)
         {
             Task.Run(() => entry.SetValue(VisualElement.IsFocusedPropertyKey, true)).Wait();
         }

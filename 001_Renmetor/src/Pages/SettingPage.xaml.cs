@@ -140,6 +140,7 @@ namespace Renmetor.Pages
             currency_down = CreateArrowDown(9);
             currency_down.SetBinding(VisualElement.IsVisibleProperty, "visibleChangeCurrency");
             settings.Children.Add(currency_down);
+            settings.Children.Add(CreateDeleteButton(Resource<Style>("btnLogin")));
 
             grid.Children.Add(Place(new ScrollView { Content = settings }, 1));
 
@@ -212,6 +213,7 @@ namespace Renmetor.Pages
             currency_downTablet = CreateArrowDown(9);
             currency_downTablet.SetBinding(VisualElement.IsVisibleProperty, "visibleChangeCurrency");
             settings.Children.Add(currency_downTablet);
+            settings.Children.Add(CreateDeleteButton(Resource<Style>("inactiveButtonTablet")));
 
             grid.Children.Add(Place(new ScrollView { Content = settings }, 1));
 
@@ -397,6 +399,15 @@ namespace Renmetor.Pages
                 CommandParameter = "save"
             };
             button.SetBinding(Button.CommandProperty, "CloseSession");
+            button.SetDynamicResource(Button.BorderColorProperty, "SecondAppColor");
+            return button;
+        }
+
+        // "Delete data": the question, then the confirmation screen (SettingPageModel.DeleteCommand).
+        private static Button CreateDeleteButton(Style style)
+        {
+            var button = Place(new Button { Text = Translate("Data"), Style = style }, 13, 0, 2);
+            button.SetBinding(Button.CommandProperty, "DeleteCommand");
             button.SetDynamicResource(Button.BorderColorProperty, "SecondAppColor");
             return button;
         }

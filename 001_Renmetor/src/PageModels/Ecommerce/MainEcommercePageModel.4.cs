@@ -188,7 +188,8 @@ namespace Renmetor.PageModels.Ecommerce
 			pullcontrol.IsRefreshing = false;
 		}
 
-		void ConvertCurrency()
+		// The list in the chosen currency (the rate Settings.SaveConvertCurrency stored); the tablet's main screen converts with it too.
+		internal static void ConvertCurrency(IEnumerable<Orden> listCategoryOne, CalculateAmount convert, string stringSymbol)
 		{
 			foreach (Orden productWs in listCategoryOne)
 			{

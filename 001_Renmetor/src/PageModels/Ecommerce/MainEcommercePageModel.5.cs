@@ -54,6 +54,7 @@ namespace Renmetor.PageModels.Ecommerce
                         stringSymbol = CrossSecureStorage.Current.GetValue("currency", null);
 
                         listCategoryOne = await listFill.GetItems(customer, userConnected, isShowItemCode, iva);
+                        ConvertCurrency(listCategoryOne, convert, stringSymbol);
                     }
                     else
                     {

@@ -115,6 +115,7 @@ namespace Renmetor.PageModels.Ecommerce
                         InfoItems result;
                         result = await listFill.FillItemFromRefresh(customer, userConnected, db, isShowItemCode);
                         listCategoryOne = result.orden;
+                        ConvertCurrency(listCategoryOne, convert, stringSymbol);
 
                         SearchText = "";
                         genCategory = null;

@@ -167,6 +167,7 @@ namespace Renmetor.PageModels.Tablet
                         InfoItems itemsInfo = await listFill.FillItemFromRefresh(customer, userConnected, db, isShowItemCode);
 
                         listCategoryOne = new ObservableCollection<Orden>(itemsInfo.orden.OrderBy(x => x.sortId));
+                        Ecommerce.MainEcommercePageModel.ConvertCurrency(listCategoryOne, convert, stringSymbol);
 
                         SearchText = "";
                         genCategory = null;

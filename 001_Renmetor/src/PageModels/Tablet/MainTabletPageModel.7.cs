@@ -71,6 +71,7 @@ namespace Renmetor.PageModels.Tablet
                         stringSymbol = CrossSecureStorage.Current.GetValue("currency");
 
                         listCategoryOne = await listFill.GetItems(customer, userConnected, isShowItemCode, iva);
+                        Ecommerce.MainEcommercePageModel.ConvertCurrency(listCategoryOne, convert, stringSymbol);
 
                     }
                     else
