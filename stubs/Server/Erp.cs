@@ -35,6 +35,18 @@ public static class Erp
         catch (FormatException) { return null; }
     }
 
+    /// <summary>One order (OrderContracts) into the ERP: its cTransactionId, or 0 when it has no customer or no articles.</summary>
+    public static int SaveOrder(Store store, JsonObject order)
+    {
+        bool ok = (order["OrderItemXrefContracts"] as JsonArray)?.Count > 0 && Int(order, "cAccountId") > 0;
+        int id = ok ? 60000 + store.Rows("erpOrders").Count() + 1 : 0;
+        if (ok) store.Record("erpOrders", new JsonObject
+        {
+            ["cTransactionId"] = id, ["ID"] = order["ID"]?.DeepClone(), ["cProcessStatusId"] = 0, ["order"] = order.DeepClone()
+        });
+        return id;
+    }
+
     public static void Map(WebApplication app, Store store, Func<object?, IResult> J)
     {
         JsonObject? Preventa(JsonObject? body) => Int(body, "cod_factura") is int n && n > 0
@@ -102,12 +114,8 @@ public static class Erp
                 var results = new JsonArray();
                 foreach (var order in (body?["OrderContracts"] as JsonArray)?.OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>())
                 {
-                    bool ok = (order["OrderItemXrefContracts"] as JsonArray)?.Count > 0 && Int(order, "cAccountId") > 0;
-                    int id = ok ? 60000 + store.Rows("erpOrders").Count() + 1 : 0;
-                    if (ok) store.Record("erpOrders", new JsonObject
-                    {
-                        ["cTransactionId"] = id, ["ID"] = order["ID"]?.DeepClone(), ["cProcessStatusId"] = 0, ["order"] = order.DeepClone()
-                    });
+                    int id = SaveOrder(store, order);
+                    bool ok = id > 0;
                     results.Add(new JsonObject
                     {
                         ["TransactionType"] = "Order", ["cTransactionId"] = id, ["message"] = ok ? "Orden registrada" : "Orden sin cliente o sin artículos",

@@ -3,10 +3,13 @@
 // anything and record each request (tables facTransactions, pagaditoTransactions).
 //  - First Atlantic Commerce XML API (CreditCardPageModel, BACHelper): POST /PGServiceXML/Authorize
 //    (AuthorizeRequest -> AuthorizeResponse) and POST /PGServiceXML/Authorize3DS (Authorize3DSRequest ->
-//    Authorize3DSResponse, whose HTMLFormData page leads to /PGServiceXML/finish_gateway.php?ReferenceNumber=R
-//    &authorized=1&settle=1&ResponseCode=00, the URL that ConfirmBACPage watches for). A card number that
-//    fails the Luhn check, one of DeclinedCards, or an expired MMYY date is declined (a DeclinedCards number
-//    on Authorize3DS passes 3-D Secure and its page finishes with authorized=0&settle=0&ResponseCode=05).
+//    Authorize3DSResponse, whose HTMLFormData page posts the result (MerID, AcqID, OrderID, ResponseCode,
+//    ReasonCode, ReasonCodeDesc, ReferenceNo, PaddedCardNo, AuthCode, OriginalResponseCode) to the request's
+//    MerchantResponseURL; the backend there (Program.cs, SendTransaction/AuthorizacionConfirm) records it and
+//    sends the browser on to /PGServiceXML/finish_gateway.php?ReferenceNumber=R&authorized=1&settle=1
+//    &ResponseCode=00, the URL that ConfirmBACPage watches for). A card number that fails the Luhn check, one
+//    of DeclinedCards, or an expired MMYY date is declined (a DeclinedCards number on Authorize3DS passes
+//    3-D Secure and its result is declined: ResponseCode=2, then authorized=0&settle=0&ResponseCode=05).
 //  - Pagadito SOAP web service (002_RenmetorDroidPagadito/src/PagaditoSoapClient.cs, RPC/encoded, request
 //    and response namespace urn:wspg, SOAPAction "urn:ws#<operation>", answer element "return" holding a
 //    JSON string): POST /pagadito with connect, exec_trans, get_status. exec_trans answers the URL of a
@@ -67,7 +70,7 @@ public static class Gateways
             var o = new JsonObject
             {
                 ["OrderNumber"] = V("OrderNumber"), ["Amount"] = V("Amount"), ["Currency"] = V("Currency"),
-                ["MerchantId"] = V("MerchantId"), ["AcquirerId"] = V("AcquirerId"),
+                ["MerchantId"] = V("MerchantId"), ["AcquirerId"] = V("AcquirerId"), ["MerchantResponseURL"] = V("MerchantResponseURL"),
                 ["CardLast4"] = number.Length >= 4 ? number[^4..] : number,
                 ["PaddedCardNumber"] = number.Length >= 4 ? new string('X', number.Length - 4) + number[^4..] : number
             };
@@ -110,7 +113,6 @@ public static class Gateways
         app.MapPost("/PGServiceXML/Authorize3DS", async (HttpRequest r) =>
         {
             var (error, t) = ReadFac(await ReadText(r));
-            var finish = $"{r.Scheme}://{r.Host}/PGServiceXML/finish_gateway.php";
             return store.Write(() =>
             {
                 // A declined card passes 3-D Secure and is then refused: the page finishes with authorized=0.
@@ -119,11 +121,14 @@ public static class Gateways
                 t["kind"] = "Authorize3DS"; t["approved"] = false; t["pending3DS"] = passes3DS; t["ReferenceNumber"] = reference;
                 t["ReasonCodeDescription"] = passes3DS ? "Waiting for 3-D Secure" : error;
                 store.Record("facTransactions", t);
-                // A GET form: the browser goes to finish_gateway.php?ReferenceNumber=R&authorized=1&settle=1&ResponseCode=00.
+                // A POST form: the browser takes the result to the request's MerchantResponseURL.
+                var fields = new[] { ("MerID", Str(t, "MerchantId")), ("AcqID", Str(t, "AcquirerId")), ("OrderID", Str(t, "OrderNumber")),
+                    ("ResponseCode", ok ? "1" : "2"), ("ReasonCode", ok ? "1" : "2"), ("ReasonCodeDesc", ok ? "Transaction is approved." : error),
+                    ("ReferenceNo", reference), ("PaddedCardNo", Str(t, "PaddedCardNumber")), ("AuthCode", ok ? Digits(6) : ""), ("OriginalResponseCode", ok ? "00" : "05") };
                 var html = passes3DS ? $"<html><body onload=\"document.forms[0].submit()\"><p>3-D Secure (servidor de prueba): pago {(ok ? "aprobado" : "rechazado")} sin cargo.</p>"
-                              + $"<form method=\"GET\" action=\"{finish}\"><input type=\"hidden\" name=\"ReferenceNumber\" value=\"{reference}\"/>"
-                              + $"<input type=\"hidden\" name=\"authorized\" value=\"{(ok ? 1 : 0)}\"/><input type=\"hidden\" name=\"settle\" value=\"{(ok ? 1 : 0)}\"/>"
-                              + $"<input type=\"hidden\" name=\"ResponseCode\" value=\"{(ok ? "00" : "05")}\"/><button type=\"submit\">Continuar</button></form></body></html>"
+                              + $"<form method=\"POST\" action=\"{Str(t, "MerchantResponseURL")}\">"
+                              + string.Concat(fields.Select(f => $"<input type=\"hidden\" name=\"{f.Item1}\" value=\"{f.Item2}\"/>"))
+                              + "<button type=\"submit\">Continuar</button></form></body></html>"
                           : "";
                 return Xml(new XElement(Fac + "Authorize3DSResponse", new XAttribute(XNamespace.Xmlns + "i", Xsi),
                     new XElement(Fac + "HTMLFormData", html),

@@ -3,7 +3,8 @@
 // through Services/RestClient.cs), written from the app's own calls and model classes. Basic auth on
 // Login/AuthenticateEcommerce answers a JSON string token; every other Suppliapi path wants that
 // token as Bearer. Data lives in Store (from seed.json). The ERP stand-ins are in Erp.cs, the payment
-// gateway stand-ins in Gateways.cs. The app's reachability probe only opens a TCP connection, so this
+// gateway stand-ins in Gateways.cs (the card gateway's 3-D Secure result comes back here, to
+// SendTransaction/AuthorizacionConfirm). The app's reachability probe only opens a TCP connection, so this
 // server's port answering is enough for it.
 //
 // Start: dotnet run --project stubs/Server -- --port 5080   (or --urls http://127.0.0.1:5080)
@@ -787,16 +788,59 @@ app.MapPost("/Suppliapi/orderDetail/PostorderDetail", async (HttpRequest r) =>
         return J(Copy(d));
     });
 });
+// The order's e-mail: its lines and total, to the address given or the order's own.
+void OrderEmail(JsonObject h, string? to, string? subject)
+{
+    var lines = store.Rows("orderDetails").Where(d => Int(d, "orderHeaderId") == Int(h, "orderHeaderId"))
+        .Select(d => $"{Str(d, "quantity")} x {Str(d, "itemName") ?? Str(d, "itemCode")} = {Str(d, "totalAmount")}");
+    Email(to ?? Str(h, "emailTo"), string.IsNullOrEmpty(subject) ? $"Orden #{Str(h, "orderNumber")}" : subject, string.Join("\n", lines.Append($"Total: {Str(h, "totalAmount")}")), "order");
+}
 app.MapGet("/Suppliapi/Order/SendEmail", (HttpRequest r) => store.Write(() =>
 {
     var h = store.Find("orderHeaders", "orderHeaderId", QI(r, "orderHeaderId") ?? 0);
     if (h == null) return J(0);
-    var lines = store.Rows("orderDetails").Where(d => Int(d, "orderHeaderId") == Int(h, "orderHeaderId"))
-        .Select(d => $"{Str(d, "quantity")} x {Str(d, "itemName") ?? Str(d, "itemCode")} = {Str(d, "totalAmount")}");
-    var subject = string.IsNullOrEmpty(Q(r, "subject")) ? $"Orden #{Str(h, "orderNumber")}" : Q(r, "subject")!;
-    Email(Q(r, "email") ?? Str(h, "emailTo"), subject, string.Join("\n", lines.Append($"Total: {Str(h, "totalAmount")}")), "order");
+    OrderEmail(h, Q(r, "email"), Q(r, "subject"));
     return J(1);
 }));
+// The order as the ERP's order service takes it (OrderContracts, the app's SyncFirstTime.BELNERENOrders), from what the server holds.
+JsonObject ErpOrder(JsonObject h) => new()
+{
+    ["ID"] = h["orderNumber"]?.DeepClone(), ["cAccountId"] = Int(AccountById(Int(h, "accountId")), "external_accountId") ?? 0,
+    ["email"] = h["emailTo"]?.DeepClone(), ["memo"] = h["memo"]?.DeepClone(),
+    ["OrderItemXrefContracts"] = new JsonArray(store.Rows("orderDetails").Where(d => Int(d, "orderHeaderId") == Int(h, "orderHeaderId"))
+        .Select((d, i) => (JsonNode?)new JsonObject
+        {
+            ["lineNumber"] = i + 1, ["cItemId"] = Int(d, "external_itemId") ?? 0, ["quantity"] = d["quantity"]?.DeepClone(),
+            ["unitPrice"] = d["price"]?.DeepClone(), ["misc1Txt"] = d["itemName"]?.DeepClone()
+        }).ToArray())
+};
+// The card gateway's 3-D Secure result, posted to the MerchantResponseURL the app names (BACHelper: URLRESPONSEBAC + tenant).
+// Approved, it is recorded on the order as the app records an approved Amex payment: reference, status, the ERP order
+// (when the tenant has the ERP's order service, module type 4) and the order's e-mail; declined, the order stays unpaid.
+// Then the browser goes on to finish_gateway.php, which the app's confirmation screen watches for.
+app.MapPost("/SendTransaction/AuthorizacionConfirm", async (HttpRequest r) =>
+{
+    var f = await r.ReadFormAsync();
+    return store.Write(() =>
+    {
+        var h = ByTenant("orderHeaders", Tenant(r)).LastOrDefault(o => Str(o, "orderNumber") == f["OrderID"].ToString());
+        bool ok = h != null && f["ResponseCode"] == "1" && f["ReasonCode"] == "1";
+        if (ok)
+        {
+            h!["TransactionReferenceNumber"] = f["ReferenceNo"].ToString();
+            h["TransactionResponseMessage"] = f["ReasonCodeDesc"].ToString();
+            h["orderStatusId"] = 1;
+            if (ByTenant("webServices", Tenant(r)).Any(w => Int(w, "intUrlModuleTypeId") == 4) && Erp.SaveOrder(store, ErpOrder(h)) is int erp and > 0)
+            {
+                h["impOrderId"] = erp;
+                h["externalOrderId"] = erp.ToString();
+            }
+            h["modifyDateTime"] = Now();
+            OrderEmail(h, null, null);
+        }
+        return Results.Redirect($"/PGServiceXML/finish_gateway.php?ReferenceNumber={f["ReferenceNo"]}&authorized={(ok ? 1 : 0)}&settle={(ok ? 1 : 0)}&ResponseCode={(ok ? "00" : f["OriginalResponseCode"])}");
+    });
+});
 // Invoices and receivables that the Pagadito screen posts after a paid order.
 void MapPostRecord(string path, string table, string idField, Action<JsonObject>? fill = null) =>
     app.MapPost(path, async (HttpRequest r) =>

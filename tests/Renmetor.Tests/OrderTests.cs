@@ -67,7 +67,7 @@ namespace Renmetor.Tests
 
                 Task.Run(() => cart.SearchText = "Arroz").Wait();
                 Assert.Equal(1, cart.quantityItem);
-                Task.Run(() => cart.SearchText = "").Wait();
+                AppStart.Tap(AppStart.Current.FindByName<View>("my_cart").GestureRecognizers.OfType<TapGestureRecognizer>().Single().Command);   // the cart icon: the cart's own products again
                 Assert.Equal(2, cart.quantityItem);
                 AppStart.Tap(cart.OrderListCommand);
                 CatalogueDetailTests.Pick(cart.LOWER_PRICE);

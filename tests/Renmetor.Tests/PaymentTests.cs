@@ -46,9 +46,9 @@ namespace Renmetor.Tests
         }
 
         [Fact]
-        public void P3_SocialLoginOfANewUserOnTheGuestScreenCreatesTheAccountAndLeadsToCheckout()
+        public void P3_SocialLoginOfANewUserOnTheGuestScreenCreatesTheAccountAndOrdersForIt()
         {
-            using (new ServerProcess())
+            using (var server = new ServerProcess())
             {
                 var guest = GuestScreen();
                 AppStart.Tap(guest.LoginActionCommand, "gmail");
@@ -61,6 +61,13 @@ namespace Renmetor.Tests
                 Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
                 Assert.Equal("2", CrossSecureStorage.Current.GetValue("isLogin"));
                 Renmetor.Datos.variablesGlobal.objCheckout = null;
+                Set(AppStart.Current.BindingContext, "phoneCustomer", "8888-7777");   // the new account has no phone yet: the user types it
+                AppStart.Tap(OpenPayment(PickUp(AppStart.Current.BindingContext)).CashCommand, "CASH");
+                Answer(true);
+                CloseMessage();
+                Assert.NotNull(AppStart.WaitMain());
+                var created = server.Rows("accounts").Single(a => (string)a["email"] == "nuevo.google@example.com");
+                Assert.Equal((int)created["accountId"], (int)Assert.Single(server.Rows("orderHeaders"))["accountId"]);
             }
         }
 
@@ -108,7 +115,14 @@ namespace Renmetor.Tests
                 var header = (JObject)Assert.Single(Orders(server)["header"]);
                 Assert.Contains((string)header["orderNumber"], message);
                 Assert.Equal(1500m, (decimal)header["shippingAmount"]);
-                Assert.True((bool)server.Rows("facTransactions").Last()["approved"]);
+                var payment = server.Rows("facTransactions").Last();
+                Assert.True((bool)payment["approved"]);
+                // The gateway's result, through the backend's AuthorizacionConfirm: the payment, the ERP order and the e-mail.
+                Assert.Equal((string)payment["ReferenceNumber"], (string)header["TransactionReferenceNumber"]);
+                Assert.Equal((int)Constants.ShoppingCarStatus.order, (int)header["orderStatusId"]);
+                Assert.Equal((string)header["orderNumber"], (string)server.Rows("erpOrders").Single(o => (int)o["cTransactionId"] == (int)header["impOrderId"])["ID"]);
+                Assert.Contains(server.Rows("emails"), e => (string)e["kind"] == "order" && ((string)e["subject"]).Contains((string)header["orderNumber"]));
+                Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
                 using (var db = AppStart.Database())
                     Assert.Empty(db.GetList<ShoppingCar>(a => a.itemId == 101));
             }
@@ -293,16 +307,20 @@ namespace Renmetor.Tests
             card.CardCvv = cvv;
         }
 
-        /// <summary>The confirmation screen's web view, as a browser: it sends the gateway's form and reports where it goes.</summary>
+        /// <summary>The confirmation screen's web view, as a browser: it posts the gateway's form, follows where the answer sends it and reports where it ends.</summary>
         static void FinishThreeDSecure()
         {
             var confirm = AppStart.WaitFor<ConfirmBACPageModel>();
             Assert.NotNull(confirm);
             var html = confirm.htmlSource.Html;
-            var url = Regex.Match(html, "action=\"([^\"]+)\"").Groups[1].Value + "?" + string.Join("&",
-                Regex.Matches(html, "name=\"([^\"]+)\" value=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value + "=" + m.Groups[2].Value));
-            using (var web = new WebClient())
-                web.DownloadString(url);
+            var request = WebRequest.Create(Regex.Match(html, "action=\"([^\"]+)\"").Groups[1].Value);
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+            using (var body = new StreamWriter(request.GetRequestStream()))
+                body.Write(string.Join("&", Regex.Matches(html, "name=\"([^\"]+)\" value=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value + "=" + Uri.EscapeDataString(m.Groups[2].Value))));
+            string url;
+            using (var answer = request.GetResponse())
+                url = answer.ResponseUri.ToString();
             var view = AppStart.Current.FindByName<WebView>("cwv");
             Task.Run(() => ((IWebViewController)view).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url))).Wait();
         }

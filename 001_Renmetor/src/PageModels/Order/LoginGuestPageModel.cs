@@ -502,6 +502,7 @@ namespace Renmetor.PageModels.Order
 
                                         log.RegisterLogSession(userConnected, true, false, variablesGlobal.ProviderName);
 
+                                        infoOrder.CustomerInfo = myClient;
                                         if (Device.Idiom == TargetIdiom.Phone)
                                             await CoreMethods.PushPageModel<CheckOutEcommercePageModel>(infoOrder, false, true);
                                         else
@@ -924,6 +925,7 @@ namespace Renmetor.PageModels.Order
                     }
 
 
+                    infoOrder.CustomerInfo = newClient;
                     if (Device.Idiom == TargetIdiom.Phone)
                         await CoreMethods.PushPageModel<CheckOutEcommercePageModel>(infoOrder, false, true);
                     else

@@ -14,7 +14,7 @@ namespace Renmetor.PageModels.Order
 {
     /// <summary>
     /// The cart's constructor, Init and the members its other pieces use (the piece that held them,
-    /// .2, belongs to another app and is left out of the build).
+    /// .2, belongs to another app and is left out of the build; its Init and its cart icon's command are taken here).
     /// </summary>
     public partial class ShoppingCarPageModel : BasePageModel
     {
@@ -51,6 +51,12 @@ namespace Renmetor.PageModels.Order
             SlideMenuCommand = new Command(() => menu = !menu);
             ProfileCommand = new Command(ShowLayout);
             wishlistCommand = new Command(() => GetMenu(new OptionMenu { codeOption = 7 }));
+            ShoopingCarCommand = new Command(() =>
+            {
+                listViewProduct.ItemsSource = orderInfo.ProductList.Where(a => a.cantidad > 0).OrderBy(p => p.name);
+                quantityItem = listCategoryOne.Count();
+                balance = promotion.calcularBalance(listCategoryOne);
+            });
         }
 
         public override void Init(object initData)
