@@ -132,22 +132,26 @@ namespace Renmetor.Tests
                 history.SearchText = numbers[0];
                 Assert.Equal(1, history.quantityItem);
 
-                history.OrderSelected = history.Orders.Single(a => a.orderNumber == numbers[0]);
-                AppStart.Tap(history.DeleteOrderCommand);
+                TapRow(list, "Orden : " + numbers[0]);
+                Click(history.DeleteOrderCommand);
                 Answer(true);
                 Wait(() => history.quantityItem == 1);
                 var deleted = numbers[0];
                 using (var db = AppStart.Database())
                     Assert.Empty(db.GetList<orderHeader>(a => a.orderNumber == deleted));
 
-                AppStart.Tap(history.DownLoadCommand);
+                Click(history.DownLoadCommand);
                 Answer(true);
                 Assert.Equal(history.MessageDownloadSuccess, CloseMessage());
+                Wait(() => history.status == 0 && list.ItemsSource.Cast<orderHeader>().Count() == 2); // the list shown again
                 Assert.Equal(new[] { numbers[1], numbers[0] }, list.ItemsSource.Cast<orderHeader>().Select(a => a.orderNumber));
+                Assert.Equal(2, server.Rows("orderHeaders").Count);
 
-                history.OrderSelected = history.Orders.Single(a => a.orderNumber == numbers[1]);
-                AppStart.Tap(history.TrackingCommand);
-                Assert.NotNull(AppStart.WaitFor<TrackingStatusPageModel>());
+                TapRow(list, "Orden : " + numbers[1]);
+                Click(history.TrackingCommand);
+                var tracking = AppStart.WaitFor<TrackingStatusPageModel>();
+                Assert.Equal(tracking.ErrorTrackingNotShow, CloseMessage()); // the server has not handled it yet
+                Assert.Empty(PopupNavigation.Instance.PopupStack);
             }
         }
 
@@ -191,13 +195,14 @@ namespace Renmetor.Tests
                 OrderTests.OpenCart(main).OptionMenuSelected = new OptionMenu { codeOption = 4 };
                 Answer(true);
                 var favourites = AppStart.WaitFor<FavoriteDirectionsPageModel>();
-                Assert.Equal(1, favourites.quantityItem);
+                var list = AppStart.Current.FindByName<ListView>("AddressLineList");
+                Assert.Equal(new[] { "Casa Del parque central 200 m norte" }, Rows(list));
                 favourites.SearchText = "parque";
                 Assert.Equal(1, favourites.quantityItem);
                 favourites.SearchText = "xyz";
                 Assert.Equal(0, favourites.quantityItem);
                 favourites.SearchText = "";
-                AppStart.Tap(favourites.EditCommand);
+                Click(favourites.EditCommand);
                 Assert.Equal(favourites.VALIDATE_ADDRESS_SELECT, CloseMessage());
 
                 // Add: a long press on the map edit screen, inside the seeded tariff's area (San José).
@@ -209,15 +214,15 @@ namespace Renmetor.Tests
                 Assert.Same(favourites, AppStart.WaitFor<FavoriteDirectionsPageModel>());
                 Wait(() => favourites.quantityItem == 2);
 
-                favourites.AddressSelected = favourites.ListAddress.Single(a => a.name == "Oficina");
-                AppStart.Tap(favourites.SyncCommand);
+                TapRow(list, "Oficina ");
+                Click(favourites.SyncCommand);
                 Answer(true);
                 Assert.Equal(favourites.SyncInfoSuccess, CloseMessage());
                 Assert.Contains(server.Rows("addresses"), a => (string)a["name"] == "Oficina" && (double)a["latitude"] == 9.95);
 
                 // Edit: a new point and name on the map screen.
-                favourites.AddressSelected = favourites.ListAddress.Single(a => a.name == "Oficina");
-                AppStart.Tap(favourites.EditCommand);
+                TapRow(list, "Oficina ");
+                Click(favourites.EditCommand);
                 var map = AppStart.WaitFor<Renmetor.PageModels.MapaPageModel>();
                 Assert.NotNull(map);
                 LongPress("Oficina 2", 9.96, -84.06);
@@ -225,11 +230,13 @@ namespace Renmetor.Tests
                 Assert.Same(favourites, AppStart.WaitFor<FavoriteDirectionsPageModel>());
                 Wait(() => favourites.ListAddress.Any(a => a.name == "Oficina 2" && a.latitude == 9.96));
 
-                favourites.AddressSelected = favourites.ListAddress.Single(a => a.contactAddressId == 1);
-                AppStart.Tap(favourites.DeleteCommand);
+                TapRow(list, "Casa ");
+                Click(favourites.DeleteCommand);
                 Answer(true);
                 Assert.Equal(favourites.DeleteSuccessMessage, CloseMessage());
                 Wait(() => favourites.quantityItem == 1 && server.Rows("addresses").Single(a => (int)a["contactAddressId"] == 1)["active"].ToObject<bool>() == false);
+                Assert.StartsWith("Oficina 2", Rows(list).Single());
+                Assert.Empty(PopupNavigation.Instance.PopupStack);
             }
         }
 
@@ -256,6 +263,11 @@ namespace Renmetor.Tests
 
                 AppStart.Tap(OrderTests.Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address"); // the address entry gets the focus
                 var list = AppStart.WaitFor<ListAddressPageModel>();
+                var back = AppStart.Current.Descendants().OfType<Renmetor.Controls.ButtonImageControl>().Single(); // the back arrow: nothing picked
+                Task.Run(() => back.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(back)).Wait();
+                Wait(() => AppStart.Current.BindingContext == checkout);
+                AppStart.Tap(OrderTests.Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address");
+                list = AppStart.WaitFor<ListAddressPageModel>();
                 Assert.Equal(2, list.quantityItem);
                 list.SearchText = "avenida 2"; // the whole line, any case
                 Assert.Equal(0, list.quantityItem);
@@ -264,6 +276,24 @@ namespace Renmetor.Tests
                 Task.Run(() => list.AddressSelected = list.ListAddress.Single(a => a.name == "Oficina")).Wait(); // a tap on the row
                 Wait(() => AppStart.Current.BindingContext == checkout && OrderTests.Get<Renmetor.Modelo.SQL.contactAddress>(checkout, "AddressSelected")?.name == "Oficina");
             }
+        }
+
+        /// <summary>What each row of the list shows: its labels' texts.</summary>
+        static string[] Rows(ListView list) =>
+            list.TemplatedItems.Select(c => string.Join(" ", ((ViewCell)c).View.Descendants().OfType<Label>().Select(l => l.Text))).ToArray();
+
+        /// <summary>A tap on the first row that shows the text.</summary>
+        static void TapRow(ListView list, string text)
+        {
+            var row = Array.FindIndex(Rows(list), r => r.Contains(text));
+            Task.Run(() => list.NotifyRowTapped(row)).Wait();
+        }
+
+        /// <summary>A tap on the button of the page on top that is bound to the command.</summary>
+        static void Click(System.Windows.Input.ICommand command)
+        {
+            var button = AppStart.Current.Descendants().OfType<Button>().Single(b => b.Command == command && b.IsVisible);
+            Task.Run(() => button.SendClicked()).Wait();
         }
 
         /// <summary>A long press on the map on top; yes to the question, the name typed in the prompt.</summary>

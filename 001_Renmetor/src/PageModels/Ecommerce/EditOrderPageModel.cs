@@ -111,6 +111,8 @@ private Xamarin.Forms.Command _searchCategory;
 public Xamarin.Forms.Command SearchCategory { get{ return _searchCategory; } set { if (object.Equals((object)_searchCategory, (object)value)) {return;} _searchCategory = value; RaisePropertyChanged("SearchCategory"); } }
 private Xamarin.Forms.Command _fullScreenCommand;
 public Xamarin.Forms.Command FullScreenCommand { get{ return _fullScreenCommand; } set { if (object.Equals((object)_fullScreenCommand, (object)value)) {return;} _fullScreenCommand = value; RaisePropertyChanged("FullScreenCommand"); } }
+private Xamarin.Forms.Command _refreshCommand;
+public Xamarin.Forms.Command RefreshCommand { get{ return _refreshCommand; } set { if (object.Equals((object)_refreshCommand, (object)value)) {return;} _refreshCommand = value; RaisePropertyChanged("RefreshCommand"); } }
 private System.Collections.ObjectModel.ObservableCollection<Renmetor.ModelView.Orden> _listCategoryOne;
 public System.Collections.ObjectModel.ObservableCollection<Renmetor.ModelView.Orden> listCategoryOne { get{ return _listCategoryOne; } set { if (object.Equals((object)_listCategoryOne, (object)value)) {return;} _listCategoryOne = value; RaisePropertyChanged("listCategoryOne"); } }
 private System.Collections.ObjectModel.ObservableCollection<Renmetor.ModelView.Orden> _listAllItem;
@@ -149,6 +151,7 @@ public EditOrderPageModel()
     SubLineaCommand = new Command<Renmetor.Controls.ButtonImageControl>(OnButtonMenuCategoryPressed);
     SearchItemCommand = new Command(SearchProductsWithOutItems);
     OrderListCommand = new Command(() => OnSortTapped(null, EventArgs.Empty));
+    RefreshCommand = new Command(RefreshOrderCategory);
 }
 }
  //Termina la clase

@@ -14,6 +14,8 @@ namespace Renmetor.PageModels.Ecommerce
         {
             try
             {
+                OrderSelected = Orders.Where(a => a.IsSelected).FirstOrDefault();
+
                 if (OrderSelected != null)
                 {
                     if (OrderSelected.sincro)

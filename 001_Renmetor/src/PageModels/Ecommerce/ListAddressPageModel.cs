@@ -129,6 +129,8 @@ namespace Renmetor.PageModels.Ecommerce
                 await CoreMethods.PopPageModel(AddressSelected);
             });
 
+            BackCommand = new Command(async () => await CoreMethods.PopPageModel());
+
 
             SearchCommand = new Command(async () =>
             {

@@ -53,6 +53,8 @@ namespace Renmetor.Pages.Ecommerce
 			};
 
 
+			AddressLineList.ItemTemplate = AddressLineListTablet.ItemTemplate = CreateAddressTemplate ();
+
 			AddressLineList.ItemSelected += (sender, e) => {
 				((ListView)sender).SelectedItem = null;
 			};
