@@ -289,7 +289,7 @@ namespace Renmetor.Tests
         }
 
         /// <summary>A tap on the button of the page on top that is bound to the command.</summary>
-        static void Click(System.Windows.Input.ICommand command)
+        internal static void Click(System.Windows.Input.ICommand command)
         {
             var button = AppStart.Current.Descendants().OfType<Button>().Single(b => b.Command == command && b.IsVisible);
             Task.Run(() => button.SendClicked()).Wait();

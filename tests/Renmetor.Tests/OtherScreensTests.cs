@@ -167,8 +167,7 @@ namespace Renmetor.Tests
                     Assert.Equal(2.09m, rice.precio);
                     AppStart.Tap(main.PlusCommand, rice);
                     AppStart.Tap(OrderTests.OpenCart(main).CheckOutCommand);
-                    Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
-                    var checkout = AppStart.Current.BindingContext;
+                    var checkout = OrderTests.WaitCheckout();
                     Assert.Equal(2.09m, OrderTests.Get<decimal>(checkout, "totalAmount"));
                     AppStart.Tap(PaymentTests.OpenPayment(PaymentTests.PickUp(checkout)).CashCommand, "CASH");
                     Answer(true);

@@ -58,11 +58,11 @@ namespace Renmetor.Tests
                 Wait(() => Task.Run(() => Xamarin.Auth.Authenticator.CompleteSignIn(account)).Result);
                 Answer(true);   // a new user: create the account
                 Assert.Equal(guest.ACCOUNT_CREATED_SUCCESS, CloseMessage());
-                Wait(() => AppStart.Current.BindingContext.GetType().Name == "CheckOutEcommercePageModel");
+                var checkout = OrderTests.WaitCheckout();
                 Assert.Equal("2", CrossSecureStorage.Current.GetValue("isLogin"));
                 Renmetor.Datos.variablesGlobal.objCheckout = null;
-                Set(AppStart.Current.BindingContext, "phoneCustomer", "8888-7777");   // the new account has no phone yet: the user types it
-                AppStart.Tap(OpenPayment(PickUp(AppStart.Current.BindingContext)).CashCommand, "CASH");
+                Set(checkout, "phoneCustomer", "8888-7777");   // the new account has no phone yet: the user types it
+                AppStart.Tap(OpenPayment(PickUp(checkout)).CashCommand, "CASH");
                 Answer(true);
                 CloseMessage();
                 Assert.NotNull(AppStart.WaitMain());
@@ -235,7 +235,7 @@ namespace Renmetor.Tests
                 var main = AppStart.OpenMainScreen();
                 main.OptionMenuSelected = new Renmetor.ModelView.OptionMenu { codeOption = 2 };
                 var settings = AppStart.WaitFor<Renmetor.PageModels.SettingPageModel>();
-                AppStart.Tap(AppStart.Current.Descendants().OfType<Button>().Single(b => b.Command == settings.DeleteCommand).Command);   // "delete data"
+                ListsTests.Click(settings.DeleteCommand);   // "delete data"
                 Answer(true);
                 var confirm = AppStart.WaitFor<ConfirmationPageModel>();
                 confirm.usuario = "cliente@example.com";

@@ -384,13 +384,14 @@ namespace Renmetor.Pages.Ecommerce
 			statusButton.SetBinding (VisualElement.IsVisibleProperty, "ShowTrackingOrders");
 			buttons.Children.Add (statusButton);
 
-			var deleteButton = new Button { Text = Translate ("Delete"), TextColor = Color.White, BackgroundColor = Color.FromHex ("#232323"), Style = (Style)Application.Current.Resources["btnLogin"] };
-			deleteButton.SetBinding (Button.CommandProperty, "DeleteOrderCommand");
-			buttons.Children.Add (deleteButton);
-
-			var downloadButton = new Button { Text = Translate ("REFRESH"), TextColor = Color.White, BackgroundColor = Color.FromHex ("#232323"), Style = (Style)Application.Current.Resources["btnLogin"] };
-			downloadButton.SetBinding (Button.CommandProperty, "DownLoadCommand");
-			buttons.Children.Add (downloadButton);
+			void AddButton (string text, string command)
+			{
+				var button = new Button { Text = Translate (text), TextColor = Color.White, BackgroundColor = Color.FromHex ("#232323"), Style = (Style)Application.Current.Resources["btnLogin"] };
+				button.SetBinding (Button.CommandProperty, command);
+				buttons.Children.Add (button);
+			}
+			AddButton ("Delete", "DeleteOrderCommand");
+			AddButton ("REFRESH", "DownLoadCommand");
 
 			return buttons;
 		}
