@@ -124,6 +124,21 @@ namespace Renmetor.Tests
             return main;
         }
 
+        /// <summary>Waits until the login's download has put the user's addresses on the phone.</summary>
+        public static void WaitAddresses()
+        {
+            using (var db = Database())
+                Popups.Wait(() => db.GetList<Renmetor.Modelo.SQL.contactAddress>().Count > 0);
+        }
+
+        /// <summary>After that download, none kept on the phone (as for a user who had none at the login).</summary>
+        public static void ForgetAddresses()
+        {
+            WaitAddresses();
+            using (var db = Database())
+                db.connection.DeleteAll<Renmetor.Modelo.SQL.contactAddress>();
+        }
+
         /// <summary>Waits (60 s at most) until the page on top has a page model of type T.</summary>
         public static T WaitFor<T>() where T : class
         {

@@ -59,19 +59,18 @@ namespace Renmetor.Tests
                 Choose(main, 1);
                 Wait(() => main.IsMain && !main.IsMedium && main.listViewProduct.ItemsSource == main.listCategoryOne);
 
+                // The login downloaded the user's addresses: the menu lists them; none on the phone gives the message.
+                AppStart.WaitAddresses();
+                Choose(main, 4);
+                Assert.NotNull(AppStart.WaitFor<FavoriteDirectionsPageModel>());
+                Assert.Equal(new[] { "Casa Del parque central 200 m norte" }, ListsTests.Rows(AppStart.Current.FindByName<ListView>("AddressLineList")));
+                Back(main);
+                AppStart.ForgetAddresses();
                 Choose(main, 4);
                 Assert.Equal(main.VALIDATE_CHECK_ADDRESS, CloseMessage());
                 Assert.True(main.menu);
-                var address = new contactAddress { contactId = 2, tenantId = 127, active = true, addressLine = "Avenida 2" };
-                using (var db = AppStart.Database())
-                    db.Insert(address);
-                Task.Run(() => main.OptionMenuSelected = new OptionMenu { codeOption = 4 }).Wait();
-                Assert.NotNull(AppStart.WaitFor<FavoriteDirectionsPageModel>());
-                Back(main);
-                using (var db = AppStart.Database())
-                    db.Delete(address);
 
-                Choose(main, 6);
+                Task.Run(() => main.OptionMenuSelected = new OptionMenu { codeOption = 6 }).Wait();
                 Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Setting.ProfilePageModel>());
                 Back(main);
 
@@ -189,6 +188,21 @@ namespace Renmetor.Tests
                 AppStart.Tap(main.ViewCommand);
                 Pick(main.Main);
                 Wait(() => shown() == main.Main);
+
+                // A department, then Main, then Large: all products again, no message.
+                AppStart.Tap(main.CategoryCommand);
+                var tree = WaitForPopup<CategoriesViewTablet>();
+                TapView((View)tree.Descendants().OfType<Label>().First(l => l.Text == "BEBIDAS").Parent.Parent.Parent);
+                Wait(() => Shown(main).Length == 2 && main.IsMedium);
+                foreach (var view in new[] { main.Main, main.LargeTitle })
+                {
+                    AppStart.Tap(main.ViewCommand);
+                    Pick(view);
+                    Wait(() => shown() == view);
+                }
+                Assert.Equal(main.listCategoryOne.Count, Shown(main).Length);
+                Assert.Equal(Shown(main).Length, main.quantityItem);
+                Assert.Empty(PopupNavigation.Instance.PopupStack);
             }
         }
 
@@ -249,15 +263,30 @@ namespace Renmetor.Tests
                 Wait(() => detail.priceList == 2000m);
                 using (var db = AppStart.Database())
                     Assert.NotNull(db.Get<TamanoDeVentaPorItem>(a => a.itemId == 203));
-                Task.Run(() => picker.SelectedItem = detail.ListUM.Single(u => u.Name == detail.CASE)).Wait();
-                Wait(() => detail.priceList == 24000m);
-
                 AppStart.Tap(detail.CheckOutCommand);
                 Assert.Equal(detail.MessageMinItemOrder, CloseMessage());
-                AppStart.Tap(detail.PlusCommand);
-                Wait(() => detail.balance == 24000m);
+
+                // Six units chosen, then the case again: the Sub Total follows the unit.
+                for (int i = 0; i < 6; i++)
+                    AppStart.Tap(detail.PlusCommand);
+                Wait(() => detail.balance == 6 * 2000m);
+                Task.Run(() => picker.SelectedItem = detail.ListUM.Single(u => u.Name == detail.CASE)).Wait();
+                Wait(() => detail.priceList == 24000m && detail.balance == 6 * 24000m);
                 AppStart.Tap(detail.CheckOutCommand);
                 Wait(() => AppStart.Current.BindingContext?.GetType().Name == "CheckOutEcommercePageModel");
+                BackTo(main);
+
+                // A quantity typed for a product not chosen yet: the Sub Total and the checkout count it.
+                var drink = Product(main, 201);
+                AppStart.Tap(main.ImagenCommand, drink);
+                detail = AppStart.WaitFor<ProductDetailPageModel>();
+                Wait(() => detail.nameProduct == drink.name);
+                var quantity = AppStart.Current.Descendants().OfType<CustomEntry>().Single();
+                TabletTests.Focus(quantity);
+                Task.Run(() => { quantity.Text = "3"; quantity.SetValue(VisualElement.IsFocusedPropertyKey, false); }).Wait();
+                Wait(() => detail.balance == 6 * 24000m + 3 * drink.precio);
+                AppStart.Tap(detail.CheckOutCommand);
+                Assert.Equal(6 * 24000m + 3 * drink.precio, OrderTests.Get<decimal>(OrderTests.WaitCheckout(), "totalAmount"));
                 BackTo(main);
 
                 // From the wish list (it hands the product alone).

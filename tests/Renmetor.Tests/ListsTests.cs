@@ -191,6 +191,7 @@ namespace Renmetor.Tests
             {
                 // None kept on the phone yet: the cart's menu offers to download them.
                 var main = OpenMainScreen();
+                AppStart.ForgetAddresses();
                 AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
                 OrderTests.OpenCart(main).OptionMenuSelected = new OptionMenu { codeOption = 4 };
                 Answer(true);
@@ -249,6 +250,7 @@ namespace Renmetor.Tests
                 var main = OpenMainScreen();
                 server.Send("Suppliapi/contactAddress/PostAddress", new JObject { ["contactId"] = 2, ["tenantId"] = 127, ["name"] = "Oficina",
                     ["addressLine"] = "Avenida 2, calle 5", ["genTariffsId"] = 1, ["latitude"] = 9.93, ["longitude"] = -84.08 }.ToString());
+                AppStart.ForgetAddresses();
                 AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
                 AppStart.Tap(main.ShoopingCarCommand);
                 Answer(true);
@@ -278,7 +280,7 @@ namespace Renmetor.Tests
         }
 
         /// <summary>What each row of the list shows: its labels' texts.</summary>
-        static string[] Rows(ListView list) =>
+        internal static string[] Rows(ListView list) =>
             list.TemplatedItems.Select(c => string.Join(" ", ((ViewCell)c).View.Descendants().OfType<Label>().Select(l => l.Text))).ToArray();
 
         /// <summary>A tap on the first row that shows the text.</summary>

@@ -178,10 +178,11 @@ namespace Renmetor.Tests
             return cart;
         }
 
-        /// <summary>Two of item 101 in the cart, on to the checkout.</summary>
-        internal static object OpenCheckout()
+        /// <summary>Two of item 101 in the cart, on to the checkout; the login's addresses on the phone, or none.</summary>
+        internal static object OpenCheckout(bool addresses = true)
         {
             var main = AppStart.OpenMainScreen();
+            if (addresses) AppStart.WaitAddresses(); else AppStart.ForgetAddresses();
             var rice = main.listCategoryOne.Single(a => a.itemId == 101);
             AppStart.Tap(main.PlusCommand, rice);
             AppStart.Tap(main.PlusCommand, rice);

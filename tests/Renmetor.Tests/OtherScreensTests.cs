@@ -230,15 +230,10 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                // The user's addresses on the phone: downloaded from the cart's menu (favourite addresses).
+                // The user's addresses: downloaded by the e-mail login; the slide menu's profile.
                 var main = AppStart.OpenMainScreen();
-                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
-                var cart = OrderTests.OpenCart(main);
-                cart.OptionMenuSelected = new OptionMenu { codeOption = 4 };
-                Answer(true);
-                AppStart.Tap(AppStart.WaitFor<FavoriteDirectionsPageModel>().ExitCommand);
-                Assert.Same(cart, AppStart.WaitFor<Renmetor.PageModels.Order.ShoppingCarPageModel>());
-                AppStart.Tap(cart.ProfileCommand);
+                AppStart.WaitAddresses();
+                CatalogueTests.Choose(main, 6);
                 var profile = AppStart.WaitFor<ProfilePageModel>();
                 Wait(() => profile.longitudPhone != null);
 
@@ -250,7 +245,7 @@ namespace Renmetor.Tests
                 AppStart.Tap(save.Command, save.CommandParameter);
                 Answer(true);
                 Assert.Equal(profile.stringMessageSaveConfirmation, CloseMessage());
-                Assert.Same(cart, AppStart.WaitFor<Renmetor.PageModels.Order.ShoppingCarPageModel>());
+                Assert.Same(main, AppStart.WaitFor<MainEcommercePageModel>());
                 Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
                 Assert.Equal(9.95, (double)server.Rows("accounts").Single(a => (int)a["accountId"] == OrderTests.AccountId())["latitude"]);
             }

@@ -76,10 +76,10 @@ namespace Renmetor.Tests
         {
             using (var server = new ServerProcess())
             {
-                var checkout = OpenCheckout();
+                var checkout = OpenCheckout(addresses: false);
                 Set(checkout, "IsDelivery", true);
                 AppStart.Tap(Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address");
-                Assert.Equal(((BasePageModel)checkout).VALIDATE_ADDRESS, CloseMessage());   // no address yet
+                Assert.Equal(((BasePageModel)checkout).VALIDATE_ADDRESS, CloseMessage());   // none on the phone
 
                 // A new address: a long press on the map, inside the San José delivery area, named "Casa" (the device is there too).
                 var device = Plugin.Geolocator.CrossGeolocator.DevicePosition;

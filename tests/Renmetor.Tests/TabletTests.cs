@@ -161,9 +161,9 @@ namespace Renmetor.Tests
             using (new ServerProcess())
             {
                 var main = OpenMainScreen();
-                // The user's addresses, downloaded from the slide menu's favourite addresses.
+                // The user's addresses, downloaded by the e-mail login: the slide menu's favourite addresses.
+                AppStart.WaitAddresses();
                 Task.Run(() => main.OptionMenuSelected = new OptionMenu { codeOption = 4 }).Wait();
-                Answer(true);
                 Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Ecommerce.FavoriteDirectionsPageModel>());
                 Back(main);
 

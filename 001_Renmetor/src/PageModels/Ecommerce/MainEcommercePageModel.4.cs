@@ -164,6 +164,7 @@ namespace Renmetor.PageModels.Ecommerce
 					SearchText = "";
 					CategorySelected = TODOS_FILTRO;
 					q = null;
+					genCategory = null;
 
 					IsLarge = false;
 					IsMedium = false;

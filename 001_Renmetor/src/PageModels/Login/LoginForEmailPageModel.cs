@@ -476,6 +476,10 @@ namespace Renmetor.PageModels.Login
 		{
 			#region Integration config
 			List<intParameterUrlWebService> valueParameter;
+			var addresses = await new SyncServerModel().GetAddress(userConnected, userConnected.contactId);
+			if (addresses != null)
+				foreach (var a in addresses)
+					db.UpdateContactAddress(a);
 			var apiKey = await new SyncServerModel().GetPaymentGateway(userConnected);
 			if (apiKey != null)
 				foreach (var a in apiKey)

@@ -1122,6 +1122,7 @@ namespace Renmetor.PageModels.Products
                 product.cantidad = cantidad;
                 cantidad = cantidad < 0 ? 0 : cantidad;
                 validate.CompleteList(product);
+                listCategoryOne = new ObservableCollection<Orden>(orderInfo.ProductList.Where(a => a.cantidad > 0));
                 balance = promotion.calcularBalance(listCategoryOne);
                 if (cantidad == 0)
                 {
@@ -1202,6 +1203,7 @@ namespace Renmetor.PageModels.Products
                     product.totalAmount = product.precio * product.cantidad;
                     priceList = product.precio;
                     baseUmName = product.baseUmSize.ToString();
+                    balance = promotion.calcularBalance(listCategoryOne);
                 }
                 status = FAIL;
             }

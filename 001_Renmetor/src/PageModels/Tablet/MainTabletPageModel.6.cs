@@ -303,6 +303,7 @@ namespace Renmetor.PageModels.Tablet
                     TitleHeaderMain = stringItems;
                     SearchText = "";
                     q = null;
+                    genCategory = null;
 
                     IsLarge = false;
                     IsMedium = false;
