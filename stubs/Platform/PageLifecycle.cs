@@ -2,10 +2,13 @@
 // the application is loaded): each page that joins the application is marked platform-enabled (so its
 // DisplayAlert/DisplayActionSheet reach FormsStandIn's answers), the page on top gets Appearing and the
 // page it covers or leaves gets Disappearing, and the application is started. A social login page gets
-// the sign-in its renderer would start (OAuthPageRenderer).
+// the sign-in its renderer would start (OAuthPageRenderer). As the device's navigation renderer, a
+// NavigationPage's animated push or pop completes after its animation (250 ms), after the call has returned.
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace Stubs.Platform
 {
@@ -41,11 +44,19 @@ namespace Stubs.Platform
                 }
                 if (element is NavigationPage nav)
                 {
+                    var renderer = (INavigationPageController)nav;
+                    renderer.PushRequested += Animate; renderer.PopRequested += Animate; renderer.PopToRootRequested += Animate;
                     nav.Pushed += (s, e) => Switch(nav);
                     nav.Popped += (s, e) => { e.Page.SendDisappearing(); Switch(nav); };
                     nav.PoppedToRoot += (s, e) => Switch(nav);
                     nav.DescendantAdded += (s, e) => Join(e.Element);
                 }
+            }
+
+            void Animate(object sender, NavigationRequestedEventArgs e)
+            {
+                if (e.Animated)
+                    e.Task = Task.Delay(250).ContinueWith(t => true);
             }
 
             // Within the shown stack, the new top of a NavigationPage appears and the one under it disappears

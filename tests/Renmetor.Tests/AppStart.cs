@@ -124,12 +124,15 @@ namespace Renmetor.Tests
             return main;
         }
 
-        /// <summary>Waits (60 s at most) until the page on top has a page model of type T.</summary>
+        /// <summary>Waits (60 s at most) until the page on top has a page model of type T and is shown.</summary>
         public static T WaitFor<T>() where T : class
         {
-            for (int i = 0; i < 600 && !(Current.BindingContext is T); i++)
+            for (int i = 0; i < 600 && !(Current.BindingContext is T && Shown(Current)); i++)
                 System.Threading.Thread.Sleep(100);
             return Current.BindingContext as T;
         }
+
+        /// <summary>The page has appeared (Forms' private Page._hasAppeared): on the device, once its push's animation is over.</summary>
+        static bool Shown(Page page) => (bool)typeof(Page).GetField("_hasAppeared", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
     }
 }

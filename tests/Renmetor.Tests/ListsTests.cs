@@ -169,7 +169,7 @@ namespace Renmetor.Tests
                 Assert.Equal(new[] { 1m, 2m }, edit.listCategoryOne.OrderBy(a => a.itemId).Select(a => a.cantidad));
                 var line = edit.listCategoryOne.Single(a => a.itemId == 101);
                 var balance = edit.balance;
-                AppStart.Tap(edit.PlusCommand, line);
+                TapInRow(edit.listViewProduct, edit.PlusCommand, line);
                 Wait(() => line.cantidad == 2 && edit.balance == balance + line.precio);
 
                 FreshMvvm.PageModelCoreMethods.Answers.Enqueue(edit.Alphabetical_order); // sort: a->Z
@@ -282,10 +282,18 @@ namespace Renmetor.Tests
             list.TemplatedItems.Select(c => string.Join(" ", ((ViewCell)c).View.Descendants().OfType<Label>().Select(l => l.Text))).ToArray();
 
         /// <summary>A tap on the first row that shows the text.</summary>
-        static void TapRow(ListView list, string text)
+        internal static void TapRow(ListView list, string text)
         {
             var row = Array.FindIndex(Rows(list), r => r.Contains(text));
             Task.Run(() => list.NotifyRowTapped(row)).Wait();
+        }
+
+        /// <summary>A tap on the image of the list's row bound to the command for the row (the product card's - or +).</summary>
+        internal static void TapInRow(ListView list, System.Windows.Input.ICommand command, object row)
+        {
+            var tap = list.TemplatedItems.Cast<ViewCell>().SelectMany(c => c.View.Descendants()).OfType<View>().SelectMany(v => v.GestureRecognizers
+                .OfType<TapGestureRecognizer>().Select(t => (view: v, tap: t))).Single(a => a.tap.Command == command && a.tap.CommandParameter == row);
+            Task.Run(() => tap.tap.SendTapped(tap.view)).Wait();
         }
 
         /// <summary>A tap on the button of the page on top that is bound to the command.</summary>

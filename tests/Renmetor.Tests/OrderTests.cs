@@ -37,12 +37,15 @@ namespace Renmetor.Tests
                 Assert.Equal(new[] { other.itemId, 101 }.OrderBy(a => a), cart.listCategoryOne.Select(a => a.itemId).OrderBy(a => a));
                 Assert.Equal(2 * 1100m + other.precio, cart.balance);
 
+                // The card's + and - on the lines; the other line taken down to zero leaves the cart.
                 var line = cart.listCategoryOne.Single(a => a.itemId == 101);
-                AppStart.Tap(cart.PlusCommand, line);
+                ListsTests.TapInRow(cart.listViewProduct, cart.PlusCommand, line);
                 Assert.True(Until(() => line.cantidad == 3 && cart.balance == 3 * 1100m + other.precio));
-                AppStart.Tap(cart.MinusCommand, line);
+                using (var db = AppStart.Database())
+                    Wait(() => db.GetList<ShoppingCar>(a => a.itemId == 101 && a.cantidad == 3).Count == 1);
+                ListsTests.TapInRow(cart.listViewProduct, cart.MinusCommand, line);
                 Assert.True(Until(() => line.cantidad == 2 && cart.balance == 2 * 1100m + other.precio));
-                AppStart.Tap(cart.DeleteCommand, cart.listCategoryOne.Single(a => a.itemId == other.itemId));
+                ListsTests.TapInRow(cart.listViewProduct, cart.MinusCommand, cart.listCategoryOne.Single(a => a.itemId == other.itemId));
                 Answer(true);
                 Assert.True(Until(() => cart.listCategoryOne.Count == 1 && cart.balance == 2 * 1100m));
                 using (var db = AppStart.Database())
@@ -82,8 +85,10 @@ namespace Renmetor.Tests
                 using (var db = AppStart.Database())
                     Wait(() => db.GetList<WishList>(a => a.itemId == 101).Count == 1);
                 Wait(() => cart.status == 0);
-                AppStart.Tap(cart.ImagenCommand, rice);
-                Assert.NotNull(AppStart.WaitFor<Renmetor.PageModels.Products.ProductDetailPageModel>());
+                ListsTests.TapRow(cart.listViewProduct, rice.name); // a tap on the line: one detail screen, the product's
+                Assert.Same(rice, AppStart.WaitFor<Renmetor.PageModels.Products.ProductDetailPageModel>().product);
+                Assert.Single(AppStart.Current.Navigation.NavigationStack, p => p.BindingContext is Renmetor.PageModels.Products.ProductDetailPageModel);
+                Assert.Empty(PopupNavigation.Instance.PopupStack);
             }
         }
 
