@@ -24,9 +24,6 @@ namespace Renmetor.Tests
     public class CatalogueDetailTests
     {
         /// <summary>A tap on a view: each of its tap recognizers.</summary>
-        static void TapView(View view) =>
-            Task.Run(() => { foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view); }).Wait();
-
         /// <summary>Back (the system's back) until the main screen is on top.</summary>
         static void BackTo(MainEcommercePageModel main)
         {

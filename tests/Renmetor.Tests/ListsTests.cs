@@ -95,7 +95,7 @@ namespace Renmetor.Tests
                 Assert.Equal(2, wish.quantityItem);
 
                 var sort = Task.Run(() => wish.OrderListCommand.Execute(null));
-                Tap(WaitForPopup<MenuOptionPoupView>(), wish.LOWER_PRICE);
+                CatalogueDetailTests.Pick(wish.LOWER_PRICE);
                 sort.Wait();
                 Assert.Equal(new[] { 201, 101 }, page.FindByName<ListView>("wishList").ItemsSource.Cast<Orden>().Select(a => a.itemId));
                 Assert.Equal(wish.LOWER_PRICE, wish.CategorySelected);
@@ -265,7 +265,7 @@ namespace Renmetor.Tests
                 AppStart.Tap(OrderTests.Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address"); // the address entry gets the focus
                 var list = AppStart.WaitFor<ListAddressPageModel>();
                 var back = AppStart.Current.Descendants().OfType<Renmetor.Controls.ButtonImageControl>().Single(); // the back arrow: nothing picked
-                Task.Run(() => back.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(back)).Wait();
+                TapView(back);
                 Wait(() => AppStart.Current.BindingContext == checkout);
                 AppStart.Tap(OrderTests.Get<System.Windows.Input.ICommand>(checkout, "ValitePickerCommand"), "Address");
                 list = AppStart.WaitFor<ListAddressPageModel>();
@@ -293,9 +293,8 @@ namespace Renmetor.Tests
         /// <summary>A tap on the image of the list's row bound to the command for the row (the product card's - or +).</summary>
         internal static void TapInRow(ListView list, System.Windows.Input.ICommand command, object row)
         {
-            var tap = list.TemplatedItems.Cast<ViewCell>().SelectMany(c => c.View.Descendants()).OfType<View>().SelectMany(v => v.GestureRecognizers
-                .OfType<TapGestureRecognizer>().Select(t => (view: v, tap: t))).Single(a => a.tap.Command == command && a.tap.CommandParameter == row);
-            Task.Run(() => tap.tap.SendTapped(tap.view)).Wait();
+            TapView(list.TemplatedItems.Cast<ViewCell>().SelectMany(c => c.View.Descendants()).OfType<View>()
+                .Single(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.Command == command && t.CommandParameter == row)));
         }
 
         /// <summary>A tap on the button of the page on top that is bound to the command.</summary>
@@ -332,12 +331,6 @@ namespace Renmetor.Tests
             var history = AppStart.WaitFor<HistoryOrdersPageModel>();
             Assert.NotNull(history);
             return history;
-        }
-
-        static void Tap(Rg.Plugins.Popup.Pages.PopupPage menu, string option)
-        {
-            var choice = menu.Descendants().OfType<StackLayout>().First(a => a.ClassId == option);
-            Task.Run(() => choice.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(choice)).Wait();
         }
 
         static MainEcommercePageModel OpenMainScreen()

@@ -45,10 +45,14 @@ namespace Renmetor.Tests
             var box = WaitForPopup<MessageBox>();
             var text = box.FindByName<Label>("lblTextBody").Text;
             var image = box.Descendants().OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            Task.Run(() => image.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(image)).Wait();
+            TapView(image);
             Wait(() => !PopupNavigation.Instance.PopupStack.Contains(box));
             return text;
         }
+
+        /// <summary>A user's tap on a view: its tap gestures, off the test's context.</summary>
+        public static void TapView(View view) =>
+            Task.Run(() => { foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view); }).Wait();
 
         /// <summary>Waits for the app's question (MessageBoxQuestion popup) and taps Yes or No.</summary>
         public static void Answer(bool yes)

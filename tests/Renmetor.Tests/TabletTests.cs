@@ -44,13 +44,6 @@ namespace Renmetor.Tests
 
         static Orden[] Shown(MainTabletPageModel main) => main.listViewProduct.FlowItemsSource?.Cast<Orden>().ToArray();
 
-        static void Tap(View view) =>
-            Task.Run(() => { foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view); }).Wait();
-
-        /// <summary>Picks an option of the app's option popup (view, sort).</summary>
-        static void Choose(string option) =>
-            Tap(WaitForPopup<MenuOptionPoupView>().Descendants().OfType<StackLayout>().First(s => s.ClassId == option));
-
         static void Back(object main)
         {
             Task.Run(() => AppStart.App.MainPage.Navigation.PopAsync()).Wait();
@@ -84,17 +77,17 @@ namespace Renmetor.Tests
                 AppStart.Tap(main.CategoryCommand);
                 var categories = WaitForPopup<CategoriesViewTablet>();
                 var more = categories.Descendants().OfType<ButtonImageControl>().First(b => b.ClassId == "1");
-                Tap(more);
+                TapView(more);
                 var department = (StackLayout)more.Parent.Parent.Parent;
                 Wait(() => department.Children.Count > 1);
-                Tap(department.Children[1]);
+                TapView(department.Children[1]);
                 Wait(() => Shown(main).Length > 0 && Shown(main).All(a => a.DepartamentoId == 1) && main.genCategory == "Family");
 
                 AppStart.Tap(main.ViewCommand);
-                Choose(main.LargeTitle);
+                CatalogueDetailTests.Pick(main.LargeTitle);
                 Wait(() => main.IsLarge && !main.IsMedium);
                 AppStart.Tap(main.OrderListCommand);
-                Choose(main.HIGHER_PRICE);
+                CatalogueDetailTests.Pick(main.HIGHER_PRICE);
                 Wait(() => Shown(main)[0].precio == Shown(main).Max(a => a.precio));
 
                 // Specials of the family: the list and its count.
