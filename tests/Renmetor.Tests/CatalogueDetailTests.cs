@@ -186,12 +186,12 @@ namespace Renmetor.Tests
                 Pick(main.Main);
                 Wait(() => shown() == main.Main);
 
-                // A department, then Main, then Large: all products again, no message.
+                // A department in Large and Medium, then Main, then Large: all products again, no message.
                 AppStart.Tap(main.CategoryCommand);
                 var tree = WaitForPopup<CategoriesViewTablet>();
                 TapView((View)tree.Descendants().OfType<Label>().First(l => l.Text == "BEBIDAS").Parent.Parent.Parent);
                 Wait(() => Shown(main).Length == 2 && main.IsMedium);
-                foreach (var view in new[] { main.Main, main.LargeTitle })
+                foreach (var view in new[] { main.LargeTitle, main.MediumTitle, main.Main, main.LargeTitle })
                 {
                     AppStart.Tap(main.ViewCommand);
                     Pick(view);

@@ -60,6 +60,21 @@ namespace Renmetor.Tests
                 AppStart.Tap(main.CheckOutCommand);
                 Assert.Equal(main.MessageMinItemOrder, CloseMessage());
 
+                // The home section's "see all" of a department, then Main, Medium, Main and Details: every product listed, and its count.
+                Action<string> show = view =>
+                {
+                    AppStart.Tap(main.ViewCommand);
+                    CatalogueDetailTests.Pick(view);
+                    Wait(() => view == main.Main ? main.IsMain : view == main.MediumTitle ? main.IsMedium && !main.IsMain : main.IsDetail && !main.IsMain);
+                };
+                TapView(main.CurrentPage.FindByName<StackLayout>("body").Descendants().OfType<ButtonImageControl>().First(b => (int)b.EventCommandParameter == 2));
+                Wait(() => main.IsMedium && Shown(main)?.Length > 0 && Shown(main).All(a => a.DepartamentoId == 2));
+                foreach (var view in new[] { main.Main, main.MediumTitle, main.Main, main.Details })
+                    show(view);
+                Assert.Equal(main.listCategoryOne.Count, Shown(main).Length);
+                Assert.Equal(Shown(main).Length, main.quantityItem);
+                show(main.Main);
+
                 // Pull to refresh, then the catalogue: the server's products with their prices.
                 var before = main.listCategoryOne;
                 AppStart.Tap(main.RefreshCommand, "0");

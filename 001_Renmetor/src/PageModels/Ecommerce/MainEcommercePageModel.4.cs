@@ -125,8 +125,6 @@ namespace Renmetor.PageModels.Ecommerce
 			{
 				if (option.Equals(LargeTitle))
 				{
-					listViewProduct.ItemsSource = list;
-					quantityItem = list.Count;
 					SearchText = "";
 
 					IsMain = false;
@@ -134,11 +132,11 @@ namespace Renmetor.PageModels.Ecommerce
 					IsDetail = false;
 					IsLarge = true;
 					IsError = false;
+					listViewProduct.ItemsSource = list;
+					quantityItem = list.Count;
 				}
 				else if (option.Equals(MediumTitle))
 				{
-					listViewProduct.ItemsSource = list;
-					quantityItem = list.Count;
 					SearchText = "";
 
 					IsMain = false;
@@ -146,11 +144,11 @@ namespace Renmetor.PageModels.Ecommerce
 					IsDetail = false;
 					IsMedium = true;
 					IsError = false;
+					listViewProduct.ItemsSource = list;
+					quantityItem = list.Count;
 				}
 				else if (option.Equals(Details))
 				{
-					listViewProduct.ItemsSource = list;
-					quantityItem = list.Count;
 					SearchText = "";
 
 					IsMain = false;
@@ -158,6 +156,8 @@ namespace Renmetor.PageModels.Ecommerce
 					IsMedium = false;
 					IsDetail = true;
 					IsError = false;
+					listViewProduct.ItemsSource = list;
+					quantityItem = list.Count;
 				}
 				else if (option.Equals(Main))
 				{

@@ -248,8 +248,6 @@ namespace Renmetor.PageModels.Tablet
                 if (option.Equals(LargeTitle))
                 {
 
-                    listViewProduct.FlowItemsSource = mulist;
-                    quantityItem = mulist.Count;
 
                     TitleHeaderMain = stringItems;
                     SearchText = "";
@@ -259,6 +257,8 @@ namespace Renmetor.PageModels.Tablet
                     IsDetail = false;
                     IsLarge = true;
                     IsError = false;
+                    listViewProduct.FlowItemsSource = mulist;
+                    quantityItem = mulist.Count;
                     return;
                 }
 
@@ -266,8 +266,6 @@ namespace Renmetor.PageModels.Tablet
                 {
 
 
-                    listViewProduct.FlowItemsSource = mulist;
-                    quantityItem = mulist.Count;
 
                     TitleHeaderMain = stringItems;
                     SearchText = "";
@@ -277,14 +275,14 @@ namespace Renmetor.PageModels.Tablet
                     IsDetail = false;
                     IsMedium = true;
                     IsError = false;
+                    listViewProduct.FlowItemsSource = mulist;
+                    quantityItem = mulist.Count;
                     return;
                 }
 
                 else if (option.Equals(Details))
                 {
 
-                    listViewProduct.FlowItemsSource = mulist;
-                    quantityItem = mulist.Count;
 
                     TitleHeaderMain = stringItems;
                     SearchText = "";
@@ -294,6 +292,8 @@ namespace Renmetor.PageModels.Tablet
                     IsMedium = false;
                     IsDetail = true;
                     IsError = false;
+                    listViewProduct.FlowItemsSource = mulist;
+                    quantityItem = mulist.Count;
                     return;
                 }
 
