@@ -23,7 +23,6 @@ namespace Renmetor.Tests
     [Collection("App")]
     public class CatalogueDetailTests
     {
-        /// <summary>A tap on a view: each of its tap recognizers.</summary>
         /// <summary>Back (the system's back) until the main screen is on top.</summary>
         static void BackTo(MainEcommercePageModel main)
         {
@@ -163,15 +162,17 @@ namespace Renmetor.Tests
             {
                 var main = AppStart.OpenMainScreen();
 
-                // The one view shown.
+                // The one view shown; a view picked from the view menu becomes it.
                 Func<string> shown = () => new[] { main.IsLarge, main.IsDetail, main.IsMedium, main.IsMain }.Count(a => a) != 1 ? null
                     : main.IsLarge ? main.LargeTitle : main.IsDetail ? main.Details : main.IsMedium ? main.MediumTitle : main.Main;
-                foreach (var view in new[] { main.LargeTitle, main.Details, main.MediumTitle })
+                Action<string> show = view =>
                 {
                     AppStart.Tap(main.ViewCommand);
                     Pick(view);
                     Wait(() => shown() == view);
-                }
+                };
+                foreach (var view in new[] { main.LargeTitle, main.Details, main.MediumTitle })
+                    show(view);
 
                 AppStart.Tap(main.OrderListCommand);
                 Pick(main.HIGHER_PRICE);
@@ -182,9 +183,7 @@ namespace Renmetor.Tests
                 var names = main.listCategoryOne.OrderBy(a => a.name).Select(a => a.itemId).ToArray();
                 Wait(() => Shown(main).SequenceEqual(names));
 
-                AppStart.Tap(main.ViewCommand);
-                Pick(main.Main);
-                Wait(() => shown() == main.Main);
+                show(main.Main);
 
                 // A department in Large and Medium, then Main, then Large: all products again, no message.
                 AppStart.Tap(main.CategoryCommand);
@@ -192,11 +191,7 @@ namespace Renmetor.Tests
                 TapView((View)tree.Descendants().OfType<Label>().First(l => l.Text == "BEBIDAS").Parent.Parent.Parent);
                 Wait(() => Shown(main).Length == 2 && main.IsMedium);
                 foreach (var view in new[] { main.LargeTitle, main.MediumTitle, main.Main, main.LargeTitle })
-                {
-                    AppStart.Tap(main.ViewCommand);
-                    Pick(view);
-                    Wait(() => shown() == view);
-                }
+                    show(view);
                 Assert.Equal(main.listCategoryOne.Count, Shown(main).Length);
                 Assert.Equal(Shown(main).Length, main.quantityItem);
                 Assert.Empty(PopupNavigation.Instance.PopupStack);

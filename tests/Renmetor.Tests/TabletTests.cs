@@ -60,13 +60,15 @@ namespace Renmetor.Tests
                 AppStart.Tap(main.CheckOutCommand);
                 Assert.Equal(main.MessageMinItemOrder, CloseMessage());
 
-                // The home section's "see all" of a department, then Main, Medium, Main and Details: every product listed, and its count.
+                // A view picked from the view menu: it is the one view shown.
                 Action<string> show = view =>
                 {
                     AppStart.Tap(main.ViewCommand);
                     CatalogueDetailTests.Pick(view);
-                    Wait(() => view == main.Main ? main.IsMain : view == main.MediumTitle ? main.IsMedium && !main.IsMain : main.IsDetail && !main.IsMain);
+                    Wait(() => new[] { main.IsMain, main.IsMedium, main.IsLarge, main.IsDetail }.SequenceEqual(new[] { main.Main, main.MediumTitle, main.LargeTitle, main.Details }.Select(v => v == view)));
                 };
+
+                // The home section's "see all" of a department, then Main, Medium, Main and Details: every product listed, and its count.
                 TapView(main.CurrentPage.FindByName<StackLayout>("body").Descendants().OfType<ButtonImageControl>().First(b => (int)b.EventCommandParameter == 2));
                 Wait(() => main.IsMedium && Shown(main)?.Length > 0 && Shown(main).All(a => a.DepartamentoId == 2));
                 foreach (var view in new[] { main.Main, main.MediumTitle, main.Main, main.Details })
@@ -98,9 +100,7 @@ namespace Renmetor.Tests
                 TapView(department.Children[1]);
                 Wait(() => Shown(main).Length > 0 && Shown(main).All(a => a.DepartamentoId == 1) && main.genCategory == "Family");
 
-                AppStart.Tap(main.ViewCommand);
-                CatalogueDetailTests.Pick(main.LargeTitle);
-                Wait(() => main.IsLarge && !main.IsMedium);
+                show(main.LargeTitle);
                 AppStart.Tap(main.OrderListCommand);
                 CatalogueDetailTests.Pick(main.HIGHER_PRICE);
                 Wait(() => Shown(main)[0].precio == Shown(main).Max(a => a.precio));
