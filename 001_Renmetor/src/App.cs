@@ -12,7 +12,7 @@ using Renmetor.Pages;
 
 namespace Renmetor
 {
-    public class App : Application
+    public partial class App : Application
     {
         public static double screenWidth { get; set; }
         public static double screenHeight { get; set; }
