@@ -30,7 +30,7 @@ namespace Renmetor.Controls
             if (messageVm == null)
                 return null;
 
-            return messageVm.IsIncoming ? outgoingDataTemplate : incomingDataTemplate;
+            return messageVm.IsIncoming ? incomingDataTemplate : outgoingDataTemplate;
         }
     }
 }
