@@ -32,7 +32,7 @@ namespace Renmetor.Converters
 
             if(inverseChecker == true)
             {
-                x_color = Color.FromHex(Application.Current.Resources["SecondAppColor"].ToString());
+                x_color = secondAppColor;
             }
             else
             {
