@@ -626,7 +626,7 @@ namespace Renmetor.Datos
         }
         public decimal GetMountTransact(int cxcTransaccionesHId)
         {
-            return connection.Table<cxcTransaccionesD>().Where(a => a.cxcTransaccionesHId == cxcTransaccionesHId).FirstOrDefault().Monto;
+            return connection.Table<cxcTransaccionesD>().Where(a => a.cxcTransaccionesHId == cxcTransaccionesHId).FirstOrDefault()?.Monto ?? 0;
         }
         public int InsertTransacctionTemp(TempTransaccion transact)
         {
@@ -643,9 +643,10 @@ namespace Renmetor.Datos
             {
                 var head = Get<invoicesHeader>(a => a.invoicesHeaderId == transact.invoicesHeaderId);
                 int id = t.Id;
+                var iHeader = t.iHeader;
                 t = transact;
                 t.Id = id;
-                t.iHeader = head.Id;
+                t.iHeader = head != null ? head.Id : iHeader;
                 Update(t);
             }
         }
@@ -736,8 +737,8 @@ namespace Renmetor.Datos
                                 invoic.orderNumber = factu.orderNumber;
                                 invoic.pendingAmount = Convert.ToDecimal(trans.SaldoActual);
                                 invoic.invoicesId = factu.invoicesHeaderId;
-                                invoic.invoicesDueDate = factu.orderDate.AddDays(term.nDays);
-                                invoic.nDays = term.nDays;
+                                invoic.invoicesDueDate = factu.orderDate.AddDays(term != null ? term.nDays : 0);
+                                invoic.nDays = term != null ? term.nDays : 0;
                                 list.Add(invoic);
                             }
 
@@ -750,8 +751,8 @@ namespace Renmetor.Datos
                             invoic.orderNumber = factu.orderNumber;
                             invoic.pendingAmount = Convert.ToDecimal(factu.totalAmount);
                             invoic.invoicesId = factu.invoicesHeaderId;
-                            invoic.invoicesDueDate = factu.orderDate.AddDays(term.nDays);
-                            invoic.nDays = term.nDays;
+                            invoic.invoicesDueDate = factu.orderDate.AddDays(term != null ? term.nDays : 0);
+                            invoic.nDays = term != null ? term.nDays : 0;
                             list.Add(invoic);
                         }
                     }
@@ -1079,7 +1080,7 @@ namespace Renmetor.Datos
         }
         public int GetLastCliente()
         {
-            return connection.Table<clienteModel>().Select(c => c.Id).Max();
+            return connection.Table<clienteModel>().Select(c => c.Id).DefaultIfEmpty(0).Max();
         }
         public int UpdateClienteModelo(clienteModel modeloCliente)
         {
