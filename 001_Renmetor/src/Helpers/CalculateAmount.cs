@@ -205,6 +205,7 @@ namespace Renmetor.Helpers
                         orden.isPromotion = true;
                         orden.isDiscountPromo = true;
                         orden.isBonificationPromo = false;
+                        break;
                     }
                     else
                     {
@@ -254,6 +255,7 @@ namespace Renmetor.Helpers
                             orden.isBonificationPromo = true;
                             orden.isPromotion = true;
                             orden.isDiscountPromo = false;
+                            break;
                         }
                         else
                         {
@@ -266,6 +268,17 @@ namespace Renmetor.Helpers
                             orden.isBonificationPromo = false;
                             orden.isDiscountPromo = false;
                         }
+                    }
+                    else
+                    {
+                        orden.prom = default(decimal);
+                        orden.totalProm = default(decimal);
+                        orden.promString = "";
+                        orden.totalPromString = "";
+                        orden.promDescription = "";
+                        orden.isPromotion = false;
+                        orden.isBonificationPromo = false;
+                        orden.isDiscountPromo = false;
                     }
                 }
             }
