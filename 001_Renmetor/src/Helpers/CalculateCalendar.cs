@@ -62,17 +62,23 @@ namespace Renmetor.Helpers
                 }
                 else
                 {
-                    result = GetWeekOfYear(time) - GetWeekOfYear(first);
+                    result = GetWeekOfYear(time) - FirstWeekOfMonth(first, time);
                 }
             }
             else
             {
-                result = GetWeekOfYear(time) - GetWeekOfYear(first) + 1;
+                result = GetWeekOfYear(time) - FirstWeekOfMonth(first, time) + 1;
             }
             
             return result;
         }
 
+
+        private static int FirstWeekOfMonth(DateTime first, DateTime time)
+        {
+            int firstWeek = GetWeekOfYear(first);
+            return firstWeek > GetWeekOfYear(time) ? 0 : firstWeek;
+        }
 
         private static int GetWeekOfYear(this DateTime time)
         {
