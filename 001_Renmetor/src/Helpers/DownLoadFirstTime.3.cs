@@ -9,6 +9,7 @@ using Renmetor.Modelo.SQL;
 using Renmetor.Services;
 using Renmetor.Datos;
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -30,9 +31,10 @@ namespace Renmetor.Helpers
             foreach (clienteModel listCustomer in listCustomers)
             {
                 customer_count++;
+                int sentCount = customer_count;
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    progresslb.Text = $"Enviando {customer_count} / {listCustomers.Count} Clientes.";
+                    progresslb.Text = $"Enviando {sentCount} / {listCustomers.Count} Clientes.";
                 });
                 listCustomer.insertDateTime = listCustomer.insertDateTime;
                 var ReponseTask = await RestClient.Post<Renmetor.Modelo.clienteModel>("Suppliapi/account/PostAccount", listCustomer, userConnected.userName, userConnected.password);
@@ -53,9 +55,9 @@ namespace Renmetor.Helpers
             IList<vw_AccountsByTenant> account = new List<vw_AccountsByTenant>();
             if (userConnected.userLoginRole.Equals(Constants.sales))
             {
-                if (variablesGlobal.firstTime_customerSales == 1)
+                if (variablesGlobal.firstTime_customerSales == 1 && userConnected.lastLoginDateTime.HasValue)
                 {
-                    account = await RestClient.GetListado<vw_AccountsByTenant>(Constants.DeltaClient + param + "&userLoginRoleId=" + userConnected.userLoginRoleId + "&userLoginId=" + userConnected.userLoginId + "&contactId=" + userConnected.contactId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy"), userConnected.userName, userConnected.password);
+                    account = await RestClient.GetListado<vw_AccountsByTenant>(Constants.DeltaClient + param + "&userLoginRoleId=" + userConnected.userLoginRoleId + "&userLoginId=" + userConnected.userLoginId + "&contactId=" + userConnected.contactId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), userConnected.userName, userConnected.password);
                 }
                 else
                 {
@@ -65,6 +67,7 @@ namespace Renmetor.Helpers
 
                 for (int i = 0; i < account.Count; i++)
                 {
+                    c = new clienteModel();
                     if (account[i].accountRepId == null)
                     {
                         c.accountRepId = 0;
@@ -160,9 +163,9 @@ namespace Renmetor.Helpers
             }
             else if (userConnected.userLoginRole.Equals(Constants.salesManager))
             {
-                if (variablesGlobal.firsTime_customerManager == 1)
+                if (variablesGlobal.firsTime_customerManager == 1 && userConnected.lastLoginDateTime.HasValue)
                 {
-                    account = await RestClient.GetListado<vw_AccountsByTenant>(Constants.DeltaClient + param + "&userLoginRoleId=" + userConnected.userLoginRoleId + "&userLoginId=" + userConnected.userLoginId + "&contactId=" + userConnected.contactId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy"), userConnected.userName, userConnected.password);
+                    account = await RestClient.GetListado<vw_AccountsByTenant>(Constants.DeltaClient + param + "&userLoginRoleId=" + userConnected.userLoginRoleId + "&userLoginId=" + userConnected.userLoginId + "&contactId=" + userConnected.contactId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), userConnected.userName, userConnected.password);
                 }
                 else
                 {
@@ -173,6 +176,7 @@ namespace Renmetor.Helpers
 
                 for (int i = 0; i < account.Count; i++)
                 {
+                    c = new clienteModel();
                     if (account[i].accountRepId == null)
                     {
                         c.accountRepId = 0;
