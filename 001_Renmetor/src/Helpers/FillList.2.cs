@@ -19,24 +19,24 @@ namespace Renmetor.Helpers
         
         var sort = from item in products
         join customerPrice in listPrice_customer on item.itemId equals customerPrice.itemId into cus_p
-        from csp in cus_p.DefaultIfEmpty()
+        let csp = cus_p.FirstOrDefault()
             join customerPriceCategory in listPriceAcountCategory_customer on item.itemId equals customerPriceCategory.itemId into cusCate_p
-        from cspCate in cusCate_p.DefaultIfEmpty()
+        let cspCate = cusCate_p.FirstOrDefault()
         join prom in listpromtion on item.itemId equals prom.itemId into prom_p
-        from pr in prom_p.DefaultIfEmpty()
+        let pr = prom_p.FirstOrDefault()
             join prom in listPromotionCategory on item.itemId equals prom.itemId into promCat_p
-        from prCat in promCat_p.DefaultIfEmpty()
+        let prCat = promCat_p.FirstOrDefault()
             join exclude_item in excludeItem on item.itemId equals exclude_item.itemId into exclude_p
-        from excl in exclude_p.DefaultIfEmpty()
+        let excl = exclude_p.FirstOrDefault()
             join wishItem in wishLists on item.itemId equals wishItem.itemId into wish_p
-        from wishI in wish_p.DefaultIfEmpty()
+        let wishI = wish_p.FirstOrDefault()
             join detailOrden in detailOrdenlist on item.itemId equals detailOrden.itemId into detailOrden_p
-        from dorden in detailOrden_p.DefaultIfEmpty()
+        let dorden = detailOrden_p.FirstOrDefault()
             join shoppingItem in shoppingCarsList on item.itemId equals shoppingItem.itemId into shoppingItem_p
-        from sItem in shoppingItem_p.DefaultIfEmpty()
+        let sItem = shoppingItem_p.FirstOrDefault()
             join itemCustomfield in listcustomfield
         on item.itemId equals itemCustomfield.regId into sort_p
-        from sortField in sort_p.DefaultIfEmpty()
+        let sortField = sort_p.FirstOrDefault()
             select new ItemList
             {
                 product = item,
