@@ -56,6 +56,7 @@ namespace Renmetor.Helpers
                 new NodeResolver("Quote_Valid_Until_Date", typeof(string)),
             };
 
+            using (httpClient)
             using (var response = await httpClient.GetAsync(RequestUri(oDATARequest, httpClient)))
             {
 
