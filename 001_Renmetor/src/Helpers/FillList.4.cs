@@ -89,7 +89,8 @@ namespace Renmetor.Helpers
                 .Union(promItemExceptCat);
             itemPromotion = itemPromotion.Where(ip =>
                     !itemsAccountCategory.Any(ia =>
-                        ia.genCatalogoId == ip.genCatalogoId && ia.active == true))
+                        ia.genCatalogoId == ip.genCatalogoId && ia.active == true &&
+                        ia.accountCategoryId == customer.accountCategoryId))
                 .OrderBy(ip => ip.prioridadPromo);
 
             //cargar los item que no se encuentran ligado a una promcion y reciben precio sugerido
