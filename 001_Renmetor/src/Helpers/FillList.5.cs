@@ -106,7 +106,7 @@ namespace Renmetor.Helpers
                     var itemPromotionBanner = itemsOrBannerPromotions.Where(z => z.tenantId == userConnected.tenantId
                                                                                  && z.active == true && (z.itemId == items.itemId ||
                                                                                  (z.genCatalogoId != null && z.genCatalogoId == items.genCatalogoId) ||
-                                                                                 (z.genProductId != null && z.genProductId == items.genProductId && z.itemId == items.itemId)));
+                                                                                 (z.genProductId != null && z.genProductId == items.genProductId)));
 
                     if (itemPromotionBanner != null)
                         foreach (var itempromotion in itemPromotionBanner)
@@ -209,11 +209,13 @@ namespace Renmetor.Helpers
                                 if (manipulationNumber.GetValueBySale(newItem.price, userConnected.tenantId).ToString("c2") != manipulationNumber.GetValueSale(Convert.ToDouble(itempromotion.value), userConnected.tenantId).ToString("c2"))
                                 {
                                     if (newItem.price == 0)
+                                    {
                                         Xamarin.Forms.Device.BeginInvokeOnMainThread(() => DisplayAlert("Aten??o", "O Item "
                                                                                                                    + newItem.name +
                                                                                                                    " Tem promo??o porem n??o existe pre??o cadastrado favor contactar o suporte",
                                             "OK"));
-                                    newItem.price = 0;
+                                        newItem.price = 0;
+                                    }
                                 }
                                 newItem.promotionName = itempromotion.promotionName;
                                 newItem.promotionId = itempromotion.promotionId;
@@ -232,11 +234,13 @@ namespace Renmetor.Helpers
                                 if (manipulationNumber.GetValueBySale(newItem.price, userConnected.tenantId).ToString("c2") != manipulationNumber.GetValueSale(Convert.ToDouble(itempromotion.value), userConnected.tenantId).ToString("C2"))
                                 {
                                     if (newItem.price == 0)
+                                    {
                                         Xamarin.Forms.Device.BeginInvokeOnMainThread(() => DisplayAlert("Aten??o", "O Item "
                                                                                                                    + newItem.name +
                                                                                                                    " Tem promo??o porem n??o existe pre??o cadastrado favor contactar o suporte",
                                             "OK"));
-                                    newItem.price = 0;
+                                        newItem.price = 0;
+                                    }
                                 }
 
                                 newItem.priceWithDiscount =
@@ -331,7 +335,7 @@ namespace Renmetor.Helpers
                                          z.FielName.Contains("FL_CATALOGO_SIMPLIFICADO"))
                                      .FirstOrDefault();
 
-                if (custom != null && customer.applyCartKanban == null)
+                if (custom != null && customer.applyCartKanban == false)
                 {
                     var nameCustomfieldSimplified = "FL_CATALOGO_SIMPLIFICADO";
                     var nameCustomfieldSortd = "FL_CATALOGO_ORDENAR_ITEM";
