@@ -17,7 +17,10 @@ namespace Renmetor.Helpers
             using (DataAcces data = new DataAcces())
             {
                 if (objListOrders.header != null)
-                data.InsertListNew(objListOrders.header);
+                {
+                    data.InsertListNew(objListOrders.header);
+                    result.AddRange(objListOrders.header);
+                }
 
                 if (objListOrders.detail != null)
                 data.InsertListNew(objListOrders.detail);
