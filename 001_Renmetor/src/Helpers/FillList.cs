@@ -367,11 +367,15 @@ namespace Renmetor.Helpers
             try
             {
                 var uri = $"{Services.AllUrls.GetUrlEcommerce()}/api/Itemstrackings/ExistenceItemRenmetor?pTenantId={userConnected.tenantId}&pitemId=0";
-                HttpClient client = new HttpClient();
-                client.Timeout = TimeSpan.FromSeconds(30);
-                var uriEx = new Uri(uri);
-                var response = await client.GetAsync(uriEx);
-                var content = response.Content.ReadAsStringAsync().Result;
+                HttpResponseMessage response;
+                string content;
+                using (HttpClient client = new HttpClient())
+                {
+                    client.Timeout = TimeSpan.FromSeconds(30);
+                    var uriEx = new Uri(uri);
+                    response = await client.GetAsync(uriEx);
+                    content = response.Content.ReadAsStringAsync().Result;
+                }
 
                 List<ItemExistence> items = null;
                 if (response.IsSuccessStatusCode)
@@ -439,8 +443,8 @@ namespace Renmetor.Helpers
                             var stock = existencias.Where(a => a.ItemId == product.itemId).FirstOrDefault();
                             if (stock != null)
                             {
-                                db.StockItem(product.itemId, stock.inStock);
                                 db.Update(product);
+                                db.StockItem(product.itemId, stock.inStock);
                                 stocklb = (stock.inStock <= 0) ? false : true;
                             }
                             else
