@@ -166,7 +166,7 @@ namespace Renmetor.Helpers
         {
 
             return listProduct.Where(c => c.name.ToUpper().Contains(producto.ToUpper()) ||
-                                (c.code != null && c.code.Contains(producto.ToUpper())) ||
+                                (c.code != null && c.code.ToUpper().Contains(producto.ToUpper())) ||
                                 (c.brand != null && c.brand.ToUpper().Contains(producto.ToUpper())) ||
                                 (c.listPrice != null && c.listPrice.Contains(producto.ToUpper()))
                                 || (c.Departamento != null && c.Departamento.ToUpper().Contains(producto.ToUpper())) ||
@@ -177,7 +177,7 @@ namespace Renmetor.Helpers
         public IEnumerable<Orden> SearchItemWhishList(ObservableCollection<Orden> listProduct, string producto)
         {
             return listProduct.Where(c => (c.name.ToUpper().Contains(producto.ToUpper()) ||
-                               (c.code != null && c.code.Contains(producto.ToUpper())) ||
+                               (c.code != null && c.code.ToUpper().Contains(producto.ToUpper())) ||
                                (c.brand != null && c.brand.ToUpper().Contains(producto.ToUpper())) ||
                                (c.listPrice != null && c.listPrice.Contains(producto.ToUpper()))
                                || (c.Departamento != null && c.Departamento.ToUpper().Contains(producto.ToUpper())) ||
