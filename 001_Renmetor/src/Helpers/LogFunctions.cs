@@ -46,6 +46,7 @@ namespace Renmetor.Helpers
             catch (Exception e)
             {
                 Crashes.TrackError(e);
+                throw;
             }
             return nlog;
         }
@@ -149,10 +150,10 @@ namespace Renmetor.Helpers
         {
             try
             {
-                var gpsData = await SaveLogGPS(user, action, 14);
+                var log = SaveLogAccount(user, 14, 6, accountId, quantity, null);
+                var gpsData = await SaveLogGPS(user, action, log.Id);
                 var gpsDataServer = await SyncLogGPS(gpsData, user);
 
-                var log = SaveLogAccount(user, 14, 6, accountId, quantity, null);
                 log.genGPSDataId = gpsDataServer.genGPSDataId;
                 log.registerId = itemId;
 
@@ -169,10 +170,10 @@ namespace Renmetor.Helpers
         {
             try
             {
-                var gpsData = await SaveLogGPS(user, action, 16);
+                var log = SaveLogAccount(user, 16, 3, accountId, quantity, null);
+                var gpsData = await SaveLogGPS(user, action, log.Id);
                 var gpsDataServer = await SyncLogGPS(gpsData, user);
 
-                var log = SaveLogAccount(user, 16, 3, accountId, quantity, null);
                 log.genGPSDataId = gpsDataServer.genGPSDataId;
                 log.registerId = itemId;
 
@@ -189,10 +190,10 @@ namespace Renmetor.Helpers
         {
             try
             {
-                var gpsData = await SaveLogGPS(user, action, 17);
+                var log = SaveLogAccount(user, 17, 4, accountId, quantity, null);
+                var gpsData = await SaveLogGPS(user, action, log.Id);
                 var gpsDataServer = await SyncLogGPS(gpsData, user);
 
-                var log = SaveLogAccount(user, 17, 4, accountId, quantity, null);
                 log.genGPSDataId = gpsDataServer.genGPSDataId;
                 log.registerId = itemId;
 
@@ -211,10 +212,10 @@ namespace Renmetor.Helpers
             {
                 int logId = isNew ? 18 : 19;
                 int actionId = isNew ? 6 : 3;
-                var gpsData = await SaveLogGPS(user, action, logId);
+                var log = SaveLogAccount(user, logId, actionId, accountId, quantity, null);
+                var gpsData = await SaveLogGPS(user, action, log.Id);
                 var gpsDataServer = await SyncLogGPS(gpsData, user);
 
-                var log = SaveLogAccount(user, logId, actionId, accountId, quantity, null);
                 log.genGPSDataId = gpsDataServer.genGPSDataId;
                 log.registerId = itemId;
 
@@ -231,10 +232,10 @@ namespace Renmetor.Helpers
         {
             try
             {
-                var gpsData = await SaveLogGPS(user, action, 20);
+                var log = SaveLogAccount(user, 20, 5, accountId, null, null);
+                var gpsData = await SaveLogGPS(user, action, log.Id);
                 var gpsDataServer = await SyncLogGPS(gpsData, user);
 
-                var log = SaveLogAccount(user, 20, 5, accountId, null, null);
                 log.genGPSDataId = gpsDataServer.genGPSDataId;
                 log.registerId = itemId;
 
