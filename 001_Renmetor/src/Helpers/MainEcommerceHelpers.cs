@@ -95,6 +95,7 @@ namespace Renmetor.Helpers
                         // to int.MaxValue bytes.
                         byte[] bytes = new byte[stream.Length];
                         await stream.ReadAsync(bytes, 0, (int)stream.Length);
+                        stream.Dispose();
 
                         string imgBase64ToString = Convert.ToBase64String(bytes);
 
@@ -116,8 +117,7 @@ namespace Renmetor.Helpers
                         variablesGlobal.current_employee.image = imgBase64ToString;
                         image = ImageSource.FromStream(() =>
                         {
-                            file.GetStream();
-                            return stream;
+                            return file.GetStream();
                         });
                         bytes = null;
                     }
@@ -131,8 +131,8 @@ namespace Renmetor.Helpers
             catch (Exception ex)
             {
                 Crashes.TrackError(ex);
-                // Failures are reported to App Center, and the result is true here too.
-                return true;
+                // Failures are reported to App Center, and the result is false.
+                return false;
             }
         }
         
@@ -203,6 +203,7 @@ namespace Renmetor.Helpers
                     bytes = new byte[stream.Length];
                     await stream.ReadAsync(bytes, 0, (int)stream.Length);                    
 
+                    stream.Dispose();
                     // Each time the image source asks for data, the file is reopened, so the
                     // stream that was already read is not reused.
                     image = ImageSource.FromStream(() =>
