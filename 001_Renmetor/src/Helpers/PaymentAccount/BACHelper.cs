@@ -128,7 +128,7 @@ namespace Renmetor.Helpers.PaymentAccount
 			{
 				BillToFirstName = order_header.contactName,
 				BillToLastName = "",
-				BillToAddress = order_header.addressLine.Length > 50 ? order_header.addressLine.Substring(0, 49) : order_header.addressLine,
+				BillToAddress = order_header.addressLine != null && order_header.addressLine.Length > 50 ? order_header.addressLine.Substring(0, 50) : order_header.addressLine,
 				BillToAddress2 = null,
 				BillToCity = null,
 				BillToZipPostCode = null,
