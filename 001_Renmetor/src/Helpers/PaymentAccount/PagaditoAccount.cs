@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using Newtonsoft.Json;
 using Renmetor.Datos;
@@ -23,10 +24,10 @@ namespace Renmetor.Helpers.PaymentAccount
             try
             {
 
-                if (connectModel.code.Equals("PG1001"))
+                if ("PG1001".Equals(connectModel.code))
                 {
-                    // amount.ToString() uses the current culture, so 12.50 may be sent as "12,50".
-                    return JsonConvert.DeserializeObject<ResultPagadito>(wspg.Exec_TransPagadito(connectModel.value, "1", amount.ToString(), detail, "json", "CRC"));
+                    // The amount is formatted with the invariant culture, so 12.50 is sent as "12.50".
+                    return JsonConvert.DeserializeObject<ResultPagadito>(wspg.Exec_TransPagadito(connectModel.value, "1", amount.ToString(CultureInfo.InvariantCulture), detail, "json", "CRC"));
                 }
                 return connectModel;
 
@@ -54,7 +55,7 @@ namespace Renmetor.Helpers.PaymentAccount
             {
                 // Each status query opens a fresh connection first.
                 var connectModel = getConnection();
-                if (connectModel.code.Equals("PG1001"))
+                if ("PG1001".Equals(connectModel.code))
                 {
                     return JsonConvert.DeserializeObject<ResultStatusPagadito>(wspg.Get_StatusPagadito(connectModel.value, token_trans, "json"));
                 }
