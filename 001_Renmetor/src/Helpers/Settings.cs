@@ -63,6 +63,10 @@ namespace Renmetor.Helpers
                 {
                     Plugin.SecureStorage.CrossSecureStorage.Current.SetValue("amountCurrency", cr.rateValue.ToString());
                 }
+                else
+                {
+                    Plugin.SecureStorage.CrossSecureStorage.Current.DeleteKey("amountCurrency");
+                }
             }
         }
     }
