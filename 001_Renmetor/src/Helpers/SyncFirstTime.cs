@@ -5,6 +5,7 @@ using Renmetor.Modelo.SQL;
 using Renmetor.Services;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -39,8 +40,8 @@ namespace Renmetor.Helpers
                     //busqueda de Codigo del Customer "cAccountId"
                     var accountId = CustomFields.Where(a => a.FielName.Equals(equivalenciaAccountId.supliField) && a.keyCodeTableName.Equals("CUSTBL")).FirstOrDefault();
 
-                    var ValorterritorioId = territorioId.value;
-                    var ValorcontactId = contactId.value;
+                    var ValorterritorioId = territorioId?.value;
+                    var ValorcontactId = contactId?.value;
                     var ValoraccountId = accountId != null ? accountId.value : Client.external_accountId;
 
                     int cont = 1;
@@ -77,7 +78,7 @@ namespace Renmetor.Helpers
                         BELNEREN_DetailHeader.cWarehouseId = OrderSelected.warehouseId;
                         BELNEREN_DetailHeader.discount = detail.decuentosUnitario;
                         BELNEREN_DetailHeader.lineNumber = cont;
-                        BELNEREN_DetailHeader.quantity = tamanoExist == null ? detail.quantity : Convert.ToDecimal(detail.quantity / itemUM.umsize);
+                        BELNEREN_DetailHeader.quantity = (tamanoExist == null || itemUM == null) ? detail.quantity : Convert.ToDecimal(detail.quantity / itemUM.umsize);
                         BELNEREN_DetailHeader.unitPrice = detail.price;
                         BELNEREN_DetailHeader.userId = Convert.ToInt32(userConnected.external_userId);
 
@@ -132,15 +133,15 @@ namespace Renmetor.Helpers
                     BELNEREN_Header.email = Client.email;
                     BELNEREN_Header.fax = "";
                     BELNEREN_Header.memo = OrderSelected.memo;
-                    BELNEREN_Header.orderReqDate = DateTime.Now.ToString("MM/dd/yyyy");
-                    BELNEREN_Header.shipDate = DateTime.Now.ToString("MM/dd/yyyy");
+                    BELNEREN_Header.orderReqDate = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                    BELNEREN_Header.shipDate = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                     BELNEREN_Header.miscH1 = OrderSelected.shippingAmount != null && OrderSelected.shippingAmount != 0 ? OrderSelected.shippingAmount.ToString() : null;
                     BELNEREN_Header.miscH2 = OrderSelected.CardType;
                     BELNEREN_Header.miscH3 = OrderSelected.id_customer;
                     BELNEREN_Header.miscH4 = OrderSelected.contactName;
                     BELNEREN_Header.miscH5 = OrderSelected.refNumber;
                     BELNEREN_Header.miscH6 = OrderSelected.customerPO;
-                    BELNEREN_Header.miscH7 = OrderSelected.itemPromotionId != null && OrderSelected.itemPromotionTypecode == "DESCTFAC" ? OrderSelected.discountAmount.Value.ToString() : "0.00";
+                    BELNEREN_Header.miscH7 = OrderSelected.itemPromotionId != null && OrderSelected.itemPromotionTypecode == "DESCTFAC" && OrderSelected.discountAmount.HasValue ? OrderSelected.discountAmount.Value.ToString() : "0.00";
                     //confi entidades pedido
                     ValidateList validateList = new ValidateList();
                     //Se evalua si esta el boolean entonces envia 21 a order
@@ -171,7 +172,7 @@ namespace Renmetor.Helpers
         public async Task<List<vw_Config>> RefreshDataMain(UserLog userConnected)
         {
 
-            var lastLoginDate = userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy"); ;
+            var lastLoginDate = userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture); ;
          
 
             var url = Constants.DeltaGeneralConfig + "?tenantIdAdmin=1&tenantId=" + userConnected.tenantId +
