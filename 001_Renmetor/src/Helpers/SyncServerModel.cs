@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renmetor.Modelo;
@@ -23,7 +24,7 @@ namespace Renmetor.Helpers
         public async Task<List<vw_Catalogo>> GetDeltaCatalogo(UserLog userConnected)
         {
             var result = await RestClient.GetListado<vw_Catalogo>(Constants.DeltaCatalogo +
-                "?tenantId=" + userConnected.tenantId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy"),
+                "?tenantId=" + userConnected.tenantId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture),
                 userConnected.userName, userConnected.password);
 
             return result;
@@ -50,7 +51,7 @@ namespace Renmetor.Helpers
         public async Task<List<genDepartamento>> GetDeltaDepartamento(UserLog userConnected)
         {
             var result = await RestClient.GetListado<genDepartamento>(Constants.GetDeltaDepartamentos +
-                "?tenantId=" + userConnected.tenantId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy"),
+                "?tenantId=" + userConnected.tenantId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture),
                 userConnected.userName, userConnected.password);
 
             return result;
@@ -77,7 +78,7 @@ namespace Renmetor.Helpers
         public async Task<List<vw_currencyRates>> GetDeltaCurrency(UserLog userConnected)
         {
             var result = await RestClient.GetListado<vw_currencyRates>("Suppliapi/Delta/GetDeltaCurrency" +
-                "?tenantId=" + userConnected.tenantId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy"),
+                "?tenantId=" + userConnected.tenantId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture),
                 userConnected.userName, userConnected.password);
 
             return result;
@@ -103,8 +104,8 @@ namespace Renmetor.Helpers
         /// <returns></returns>
         public async Task<List<genCurrency>> GetDeltaGenCurrency(UserLog userConnected)
         {
-            var result = await RestClient.GetListado<genCurrency>("Suppliapi/Delta/GetDeltaCurrency" +
-                "?tenantId=" + userConnected.tenantId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy"),
+            var result = await RestClient.GetListado<genCurrency>("Suppliapi/Delta/GetDeltaGenCurrency" +
+                "?tenantId=" + userConnected.tenantId + "&lastSyncDate=" + userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture),
                 userConnected.userName, userConnected.password);
 
             return result;
