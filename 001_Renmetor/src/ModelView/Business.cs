@@ -30,7 +30,7 @@ namespace Renmetor.ModelView
 
     public class BusinessPromotion : accountBusiness
     {
-        List<vw_itemPromotion> Promotion { get; set; }
+        public List<vw_itemPromotion> Promotion { get; set; }
     }
 
     /// <summary>
