@@ -261,8 +261,8 @@ namespace Renmetor.PageModels
                 }
                 else
                 {
-                    TextSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
-                    TextSize2 = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+                    TextSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+                    TextSize2 = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
                 }
 
             }
