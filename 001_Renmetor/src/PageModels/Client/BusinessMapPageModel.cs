@@ -72,7 +72,7 @@ namespace Renmetor.PageModels.Client
 
 			map = CurrentPage.FindByName<Xamarin.Forms.GoogleMaps.Map>("map");
 
-			GetLocation().Wait();
+			_ = GetLocation();
 		}
 
 		async Task GetLocation()
