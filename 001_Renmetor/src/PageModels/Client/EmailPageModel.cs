@@ -201,7 +201,7 @@ namespace Renmetor.PageModels.Client
                     status = true;
                     try
                     {
-                        if (!email.Equals("") && email.Contains("@") && email.Contains(".com"))
+                        if (!email.Equals("") && email.Contains("@") && email.Contains("."))
                         {
                             // The loading overlay appears only after the format check passes, so
                             // the format-error branch has no overlay to hide.
@@ -212,7 +212,7 @@ namespace Renmetor.PageModels.Client
                                 // The recipient, body and subject go as query parameters, and the
                                 // connected user's name and password are passed along with the
                                 // request.
-                                var result = await RestClient.Get<string>(Constants.SendEmail + "?tenantId=" + userConnected.tenantId + "&email=" + email + "&body=" + body + "&subject=" + subject, userConnected.userName, userConnected.password);
+                                var result = await RestClient.Get<string>(Constants.SendEmail + "?tenantId=" + userConnected.tenantId + "&email=" + Uri.EscapeDataString(email) + "&body=" + Uri.EscapeDataString(body ?? "") + "&subject=" + Uri.EscapeDataString(subject ?? ""), userConnected.userName, userConnected.password);
                                 // Any non-null reply counts as sent. Both outcomes close the
                                 // screen after the alert.
                                 if (result != null)
@@ -251,6 +251,7 @@ namespace Renmetor.PageModels.Client
             catch (Exception ex)
             {
                 status = false;
+                UserDialogs.Instance.HideLoading();
                 // Any exception ends with a generic alert and closes the screen. The error is then
                 // reported to App Center.
                 await CoreMethods.DisplayAlert(stringTitleMessage, "No se pudo enviar el correo electronico", stringAccept);
