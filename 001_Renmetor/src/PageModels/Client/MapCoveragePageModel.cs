@@ -11,6 +11,7 @@ using Renmetor.Pages.Client;
 using Renmetor.Pages.ContentViews.PopupView;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -216,7 +217,7 @@ namespace Renmetor.PageModels.Client
                     {
                         try
                         {
-                            area.Positions.Add(new Position(Convert.ToDouble(coords[1]), Convert.ToDouble(coords[0])));
+                            area.Positions.Add(new Position(Convert.ToDouble(coords[1], CultureInfo.InvariantCulture), Convert.ToDouble(coords[0], CultureInfo.InvariantCulture)));
                         }
                         catch (Exception ex)
                         {
