@@ -7,6 +7,7 @@ using Renmetor.Modelo.SQL;
 using Renmetor.Pages.ContentViews.PopupView;
 using Renmetor.ModelView;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -84,7 +85,7 @@ namespace Renmetor.PageModels.Client
 
                                     int genTariffsId = 0;
 
-                                    Task.Run(async () =>
+                                    await Task.Run(async () =>
                                     {
                                         if (lista_tafiras != null)
                                         {
@@ -100,7 +101,7 @@ namespace Renmetor.PageModels.Client
                                                 }
                                             }
                                         }
-                                    }).Wait();
+                                    });
 
                                     if (genTariffsId == 0)
                                     {
@@ -229,7 +230,8 @@ namespace Renmetor.PageModels.Client
 
             map = CurrentPage.FindByName<Map>("map");
             entryAddress = CurrentPage.FindByName<Entry>("entryAddress");
-            FirstPosition = CameraUpdateFactory.NewPositionZoom(new Position(_contactAddress.latitude.Value, _contactAddress.longitude.Value), 10);
+            if (_contactAddress.latitude != null && _contactAddress.longitude != null)
+                FirstPosition = CameraUpdateFactory.NewPositionZoom(new Position(_contactAddress.latitude.Value, _contactAddress.longitude.Value), 10);
 
             GetLocation();
             map.MapLongClicked += async (object sender, MapLongClickedEventArgs e) =>
@@ -268,7 +270,15 @@ namespace Renmetor.PageModels.Client
             catch (Exception ex)
             {
                 Crashes.TrackError(ex);
-                var position = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(5));
+                Plugin.Geolocator.Abstractions.Position position = null;
+                try
+                {
+                    position = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(5));
+                }
+                catch (Exception exGps)
+                {
+                    Crashes.TrackError(exGps);
+                }
                 if (position == null)
                 {
                     var msg = new MessageBox("belneren_basic_icons_attention", ErrorGPSMessage, "belneren_basic_icons_line_arrow_right");
@@ -326,7 +336,7 @@ namespace Renmetor.PageModels.Client
                     {
                         try
                         {
-                            area.Positions.Add(new Position(Convert.ToDouble(newSet[1]), Convert.ToDouble(newSet[0])));
+                            area.Positions.Add(new Position(Convert.ToDouble(newSet[1], CultureInfo.InvariantCulture), Convert.ToDouble(newSet[0], CultureInfo.InvariantCulture)));
                         }
                         catch (Exception ex)
                         {
