@@ -96,7 +96,7 @@ namespace Renmetor.PageModels.Ecommerce
                 }
                 else if (ret.Equals(Most_sold))
                 {
-                    listViewProduct.ItemsSource = orderInfo.ProductList.Where(a => a.cantidad > 0).OrderBy(p => p.lastQuantity);
+                    listViewProduct.ItemsSource = orderInfo.ProductList.Where(a => a.cantidad > 0).OrderByDescending(p => p.lastQuantity);
                 }
                 else if (ret.Equals("Imagenes") || ret.Equals("Images"))
                 {
