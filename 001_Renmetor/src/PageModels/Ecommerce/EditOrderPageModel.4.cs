@@ -36,7 +36,9 @@ namespace Renmetor.PageModels.Ecommerce
 
                 foreach (var item in resulProductImages)
                 {
-                    var source = ImageSource.FromUri(new Uri(item.URLImagen));
+                    if (!Uri.TryCreate(item.URLImagen, UriKind.Absolute, out var imageUri))
+                        continue;
+                    var source = ImageSource.FromUri(imageUri);
                     imagesCarousel.Add(new Carrete { source = source });
                 }
             }
@@ -160,7 +162,10 @@ namespace Renmetor.PageModels.Ecommerce
                                 });
                             }
                         }
-                        catch (Exception) { }
+                        catch (Exception ex)
+                        {
+                            Crashes.TrackError(ex);
+                        }
                     });
 
                     productSelected.isWishList = true;
