@@ -126,6 +126,7 @@ namespace Renmetor.PageModels.Ecommerce
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 await
                     new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout, "belneren_basic_icons_line_arrow_right")
                         .Show();
@@ -191,6 +192,7 @@ namespace Renmetor.PageModels.Ecommerce
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 await
                         new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout, "belneren_basic_icons_line_arrow_right")
                             .Show();
