@@ -60,7 +60,7 @@ namespace Renmetor.PageModels.Ecommerce
                         {
                             FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                             FontAttributes = FontAttributes.Bold,
-                            Text = f.Familia.ToUpper(),
+                            Text = f.Familia?.ToUpper(),
                             Margin = new Thickness(0, 0, 0, 0),
                             VerticalOptions = LayoutOptions.Center
                         };
@@ -159,7 +159,7 @@ namespace Renmetor.PageModels.Ecommerce
                         var labelw = new Label
                         {
                             FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
-                            Text = f.Linea.ToUpper(),
+                            Text = f.Linea?.ToUpper(),
                             Margin = new Thickness(60,0,0,0),
                             VerticalOptions = LayoutOptions.Center
                         };
@@ -207,7 +207,7 @@ namespace Renmetor.PageModels.Ecommerce
                        
 
                         stackFramew.GestureRecognizers.Add(tapGestureRecognizerFramew);
-                        stackFramew.Children.Add(stackInner);
+                        stackFramew.Children.Add(frame);
 
                         container.Children.Add(stackFramew);
                     }
