@@ -200,7 +200,9 @@ namespace Renmetor.PageModels.Ecommerce
 
                 foreach (var image in viewImages)
                 {
-                    var uriImage = ImageSource.FromUri(new Uri(image.URLImagen));
+                    if (!Uri.TryCreate(image.URLImagen, UriKind.Absolute, out var imageUri))
+                        continue;
+                    var uriImage = ImageSource.FromUri(imageUri);
                     ItemsSource.Add(new Carrete()
                     {
                         source = uriImage
