@@ -241,7 +241,7 @@ namespace Renmetor.PageModels.Ecommerce
                 Binding bindTotalProm = new Binding
                 {
                     Path = "totalProm",
-                    StringFormat = "Total: {0:#,##0.00}"
+                    StringFormat = "Total: " + stringSymbol + "{0:#,##0.00}"
                 };
                 totalAmountProm.SetBinding(Label.TextProperty, bindTotalProm);
                 totalAmountProm.SetBinding(Label.FontSizeProperty, "BodySize");
