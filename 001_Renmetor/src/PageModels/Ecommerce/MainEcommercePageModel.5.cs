@@ -59,6 +59,8 @@ namespace Renmetor.PageModels.Ecommerce
                     else
                     {
                         stringSymbol = CrossSecureStorage.Current.GetValue("currency", null);
+
+                        listCategoryOne = new ObservableCollection<Orden>();
                     }
 
                 }
