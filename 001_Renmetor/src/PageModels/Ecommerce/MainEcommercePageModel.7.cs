@@ -46,7 +46,7 @@ namespace Renmetor.PageModels.Ecommerce
                     //Validation for internet connection
                     //If you not logged, you can make it if you connected to internet and you choose the option for register.
                     //If not is connected to the internet, a message will inform there is not conection
-                    if (await ValidateConnection())
+                    if (await cn.CheckConnect())
                     {
                         //Opcion 1 of connected to internet, will show the formulary for filled.
                         await CoreMethods.PushPageModel<PageModels.Security.CreationFormPageModel>(isModal:true);
