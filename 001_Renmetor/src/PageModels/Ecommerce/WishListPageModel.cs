@@ -463,18 +463,28 @@ namespace Renmetor.PageModels.Ecommerce
                                     {
                                         foreach (var item in listProducts)
                                         {
-                                            var imageBytes = Convert.FromBase64String(item.FotoProducto64);
-                                            ImageSource image = ImageSource.FromStream(() => new System.IO.MemoryStream(imageBytes));
-                                            item.source = image;
+                                            if (item.source != null)
+                                                continue;
+
+                                            if (String.IsNullOrEmpty(item.UrlImage))
+                                            {
+                                                var imageBytes = Convert.FromBase64String(item.FotoProducto64);
+                                                ImageSource image = ImageSource.FromStream(() => new System.IO.MemoryStream(imageBytes));
+                                                item.source = image;
+                                            }
+                                            else
+                                            {
+                                                item.source = ImageSource.FromUri(new System.Uri(item.UrlImage));
+                                            }
                                         }
                                     }
                                     await RestClient.Get<string>($"{Constants.DeleteWishList}?itemId={productSelected.itemId}&accountId={Client.accountId}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
 
                                     log.FavoriteAction(userConnected, 2, variablesGlobal.current_employee.accountId.Value, 0, productSelected.itemId, false);
                                 }
-                                catch (Exception)
+                                catch (Exception ex)
                                 {
-
+                                    Crashes.Crashes.TrackError(ex);
                                 }
                             });
 
