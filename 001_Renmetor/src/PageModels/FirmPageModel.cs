@@ -80,10 +80,11 @@ namespace Renmetor.PageModels
                                                "Aceptar", "Cancelar");
                     if (aux)
                     {
-                        Stream fileStream = await CurrentPage.FindByName<SignaturePadView>("padView").GetImageStreamAsync
+                        using (Stream fileStream = await CurrentPage.FindByName<SignaturePadView>("padView").GetImageStreamAsync
                             (SignatureImageFormat.Png,
                                                    true,
-                                                   true);
+                                                   true))
+                        {
 
                         if (fileStream != null)
                         {
@@ -115,6 +116,7 @@ namespace Renmetor.PageModels
                             await CoreMethods.DisplayAlert("Aviso",
                                                            "Por favor, dibuje una firma",
                                                            "Aceptar");
+                        }
                         }
                     }
                 }
