@@ -172,6 +172,8 @@ namespace Renmetor.PageModels
             TitleHeader = PromotionsTitle;
 
             vw_itemPromotion itemPromotion = GetPromActive(orden);
+            if (itemPromotion == null)
+                return;
 
             name_promotion = itemPromotion.itemPromotion.ToString();
             code_promotion = itemPromotion.Codigo.ToString();
@@ -181,7 +183,7 @@ namespace Renmetor.PageModels
             fecha_final = (Convert.ToDateTime(itemPromotion.deadline)).ToString();
 
             if (itemPromotion.CuponCode != null)
-                active_code = orden.promotions.Select(a => a.CuponCode).FirstOrDefault().ToString();
+                active_code = itemPromotion.CuponCode.ToString();
             else
                 active_code = "";
         }
