@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Globalization;
 using FreshMvvm;
 using Renmetor.Modelo.SQL;
 using Xamarin.Forms;
@@ -26,7 +27,7 @@ namespace Renmetor.PageModels.Login
             {
                 var token = await RestClient.GetAuthenticationToken("Suppliapi/Login/AuthenticateEcommerce?tenantId=" + Constants.tenantData.ToString(), Constants.demoUser, Constants.demoPass);
                 CrossSecureStorage.Current.SetValue("AthorizationToken", token);                  
-                var CheckInfo = await RestClient.Get<InfoSocial>("Suppliapi/Login/CheckMailUserSocial?email=" + SocialAuth.User.Email + "&tenantId=" + Constants.tenantData.ToString()+"&providerName="+variablesGlobal.ProviderName, Constants.demoUser, Constants.demoPass);
+                var CheckInfo = await RestClient.Get<InfoSocial>("Suppliapi/Login/CheckMailUserSocial?email=" + Uri.EscapeDataString(SocialAuth.User.Email ?? "") + "&tenantId=" + Constants.tenantData.ToString()+"&providerName="+variablesGlobal.ProviderName, Constants.demoUser, Constants.demoPass);
                 var InfoUser = CheckInfo ?? new InfoSocial() { isValidate = true };
                 if (!InfoUser.isValidate)
                 {
@@ -96,7 +97,7 @@ namespace Renmetor.PageModels.Login
                         if (string.IsNullOrEmpty( SocialAuth.User.Birthday))
                             newCustomer.datebirthday = DateTime.Now;
                         else
-                            newCustomer.datebirthday = Convert.ToDateTime(SocialAuth.User.Birthday);
+                            newCustomer.datebirthday = DateTime.TryParse(SocialAuth.User.Birthday, CultureInfo.InvariantCulture, DateTimeStyles.None, out var birthday) ? birthday : DateTime.Now;
                         var postCustomer = await RestClient.Post<clienteModel>("Suppliapi/account/PostAccount", newCustomer, Constants.demoUser, Constants.demoPass);
 
                         if (postCustomer != null)
@@ -143,10 +144,18 @@ namespace Renmetor.PageModels.Login
                                 db.UpdateCustomer(newCustomer);
 
                                 ///userLogin
-                                var loginQuery = "?username=" + user1.userName + "&pass=" + user1.password;
+                                var loginQuery = "?username=" + Uri.EscapeDataString(user1.userName) + "&pass=" + Uri.EscapeDataString(user1.password);
                                 var userResult = await RestClient.GetListado<userLogin>("Suppliapi/Login/GetExistEcommerceUserLogin" + loginQuery + "&tenantId=" + user1.tenantId + "&providerName="+variablesGlobal.ProviderName, user1.userName, user1.password);
 
-                                var user3 = userResult.Where(u => u.tenantId == Constants.tenantData && u.useractive).FirstOrDefault();
+                                var user3 = userResult?.Where(u => u.tenantId == Constants.tenantData && u.useractive).FirstOrDefault();
+                                if (user3 == null)
+                                {
+                                    await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + Uri.EscapeDataString(SocialAuth.User.Email) + "&tenantId=" + Constants.tenantData, Constants.demoUser, Constants.demoPass);
+                                    UserDialogs.Instance.HideLoading();
+                                    await new MessageBox("belneren_basic_icons_attention", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right").Show();
+                                    status = 0;
+                                    return true;
+                                }
 
                                 var local_user = new userLogin();
 
@@ -228,7 +237,7 @@ namespace Renmetor.PageModels.Login
                                 userConnected.lastLoginDateTime = DateTime.Now;
                                 db.Insert(userConnected);
 
-                                var result = await RestClient.Get<string>("Suppliapi/account/SendEmailNewAccount?tenantId=" +userConnected.tenantId + "&email=" + SocialAuth.User.Email, userConnected.userName, userConnected.password);
+                                var result = await RestClient.Get<string>("Suppliapi/account/SendEmailNewAccount?tenantId=" +userConnected.tenantId + "&email=" + Uri.EscapeDataString(SocialAuth.User.Email), userConnected.userName, userConnected.password);
 
                                 var updateUser = await RestClient.Post<userLogin>("Suppliapi/userLogin/UpdateLogin", local_user, userConnected.userName, userConnected.password);
 
@@ -248,8 +257,8 @@ namespace Renmetor.PageModels.Login
                                     password = local_user.password
                                 }, ConcatInfo, false);
 
-                                var vw_ecommerceTemp = await RestClient.Get<vw_EcommerceUsers>("Suppliapi/EcommerceUsers/GetEcommerceLogin?userName=" +SocialAuth.User.Email + 
-                                    "&password=" + userConnected.password + "&tenantId="+ Constants.tenantData + "&providerName=" + variablesGlobal.ProviderName, userConnected.userName, userConnected.password);
+                                var vw_ecommerceTemp = await RestClient.Get<vw_EcommerceUsers>("Suppliapi/EcommerceUsers/GetEcommerceLogin?userName=" + Uri.EscapeDataString(SocialAuth.User.Email) + 
+                                    "&password=" + Uri.EscapeDataString(userConnected.password) + "&tenantId="+ Constants.tenantData + "&providerName=" + variablesGlobal.ProviderName, userConnected.userName, userConnected.password);
 
                                 var vw_ecommerce = vw_ecommerceTemp;
                                 await fill_object.GetOrdersClient(newCustomer, userConnected);
@@ -259,7 +268,7 @@ namespace Renmetor.PageModels.Login
                                 #region employee
                                 var ResultEmployee = await RestClient.Get<ConfigMobile>("Suppliapi/Login/GetEmployeeInfo?tenantIdAdmin=1&tenantId=" + Constants.tenantData.ToString()+"&userLoginId="+userConnected.userLoginId.ToString(), userConnected.userName, userConnected.password);
 
-                                if (ResultEmployee.ResultConfig != null)
+                                if (ResultEmployee?.ResultConfig != null)
                                 {
                                     foreach (var item in ResultEmployee.ResultConfig)
                                     {
@@ -269,32 +278,32 @@ namespace Renmetor.PageModels.Login
                                 }
 
                                 #region employee
-                                if (ResultEmployee.ResultEmployee != null)
+                                if (ResultEmployee?.ResultEmployee != null)
                                 {
                                     db.UpdateEmployeeInfo(ResultEmployee.ResultEmployee);
                                     variablesGlobal.current_employee = new vw_employees();
                                     variablesGlobal.current_employee = ResultEmployee.ResultEmployee;                            
                                 }
                                 #endregion
-                                if (ResultEmployee.ResultGender != null)
+                                if (ResultEmployee?.ResultGender != null)
                                 {
                                     // Agregar Genders
                                     db.InsertListNew<contactGender>(ResultEmployee.ResultGender);
                                     variablesGlobal.genders = ResultEmployee.ResultGender;
                                 }
-                                if (ResultEmployee.ResultBusiness != null)
+                                if (ResultEmployee?.ResultBusiness != null)
                                 {
                                     //Agregar business
                                     db.InsertListNew<accountBusiness>(ResultEmployee.ResultBusiness);
                                 }
 
-                                if (ResultEmployee.BusinessPromotionResult != null)
+                                if (ResultEmployee?.BusinessPromotionResult != null)
                                 {
                                     // agregar BusinessPromo
                                     db.InsertListNew<vw_itemPromotionBusiness>(ResultEmployee.BusinessPromotionResult);
                                 }
 
-                                if (ResultEmployee.ResultCategories != null)
+                                if (ResultEmployee?.ResultCategories != null)
                                 {
                                     db.InsertListNew<accountCategory>(ResultEmployee.ResultCategories);
                                 }
@@ -328,7 +337,7 @@ namespace Renmetor.PageModels.Login
                             {
                                 if (userLoginId == 0)
                                 {
-                                    await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + SocialAuth.User.Email + "&tenantId="+userConnected.tenantId, userConnected.userName, userConnected.password);
+                                    await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + Uri.EscapeDataString(SocialAuth.User.Email) + "&tenantId="+Constants.tenantData, Constants.demoUser, Constants.demoPass);
 
                                     UserDialogs.Instance.HideLoading();
                                     var popupAttention1 = new MessageBox("belneren_basic_icons_attention", ExecedNumberUserPermited, "belneren_basic_icons_line_arrow_right");
@@ -337,7 +346,7 @@ namespace Renmetor.PageModels.Login
                                 }
                                 else
                                 {
-                                    await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + SocialAuth.User.Email + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
+                                    await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + Uri.EscapeDataString(SocialAuth.User.Email) + "&tenantId=" + Constants.tenantData, Constants.demoUser, Constants.demoPass);
 
                                     UserDialogs.Instance.HideLoading();
                                     var popupAttention1 = new MessageBox("belneren_basic_icons_attention", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right");
@@ -351,7 +360,7 @@ namespace Renmetor.PageModels.Login
                         }
                         else
                         {
-                            await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + SocialAuth.User.Email + "&tenantId=1", Constants.demoUser, Constants.demoPass);
+                            await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + Uri.EscapeDataString(SocialAuth.User.Email) + "&tenantId=" + Constants.tenantData, Constants.demoUser, Constants.demoPass);
 
                             UserDialogs.Instance.HideLoading();
                             var popupAttention = new MessageBox("belneren_basic_icons_attention", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right");
@@ -371,7 +380,8 @@ namespace Renmetor.PageModels.Login
             catch
             {
                 UserDialogs.Instance.HideLoading();
-                return true;
+                await new MessageBox("belneren_basic_icons_attention", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right").Show();
+                return false;
             }                        
         }
 
