@@ -18,6 +18,8 @@ namespace Renmetor.PageModels.Login
     {
         public async void VALIDATE_USER_TASK(InfoSocial infoSocial, bool isLink)
         {
+            try
+            {
             UserDialogs.Instance.ShowLoading("Inciando sesión...", MaskType.Black);
 
             Plugin.SecureStorage.CrossSecureStorage.Current.SetValue("AthorizationToken", infoSocial.Token);
@@ -244,6 +246,13 @@ namespace Renmetor.PageModels.Login
                 {
                     await CoreMethods.PushPageModel<Tablet.MainTabletPageModel>(true);
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                Crashes.TrackError(ex);
+                status = 0;
             }
         }
         #region Command
