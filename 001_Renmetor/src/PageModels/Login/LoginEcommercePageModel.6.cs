@@ -84,6 +84,7 @@ namespace Renmetor.PageModels.Login
                     {
                         Crashes.TrackError(exc);
                         UserDialogs.Instance.HideLoading();
+                        await CoreMethods.DisplayAlert(stringTitleMessage, VALIDATE_CONEXION, stringCancel);
                     }
                 }
             } // END IF VALIDATE USER
