@@ -474,6 +474,8 @@ namespace Renmetor.PageModels.Login
 
 		async void GetIntegrationConfig()
 		{
+			try
+			{
 			#region Integration config
 			List<intParameterUrlWebService> valueParameter;
 			var addresses = await new SyncServerModel().GetAddress(userConnected, userConnected.contactId);
@@ -503,10 +505,10 @@ namespace Renmetor.PageModels.Login
 				foreach (var a in urlParameter)
 				{
 					a.urlComplete = a.urlBase + a.urlController + "?";
-					var parameter = valueParameter.Where(x => x.intUrlWebServicesId == a.intUrlWebServicesId && x.tenantId == a.tenantId);
+					var parameter = (valueParameter ?? new List<intParameterUrlWebService>()).Where(x => x.intUrlWebServicesId == a.intUrlWebServicesId && x.tenantId == a.tenantId);
 					foreach (var b in parameter)
 					{
-						a.urlComplete += b.parameterKey + "=" + System.Net.WebUtility.UrlEncode(b.parameterValue);
+						a.urlComplete += (a.urlComplete.EndsWith("?") ? "" : "&") + b.parameterKey + "=" + System.Net.WebUtility.UrlEncode(b.parameterValue);
 					}
 					db.UpdateUrlWebServices(a);
 				}
@@ -517,10 +519,17 @@ namespace Renmetor.PageModels.Login
 					db.Insert(a);
 
 			#endregion
+			}
+			catch (Exception ex)
+			{
+				Crashes.TrackError(ex);
+			}
 		}
 
 		async void GetConfigCurrency()
 		{
+			try
+			{
 			var currencyRates = await RestClient.GetListado<vw_currencyRates>("Suppliapi/Currency/GetCurrency?tenantId=" + userConnected.tenantId.ToString(), userConnected.userName, userConnected.password);
 			var currencyGen = await RestClient.GetListado<genCurrency>("Suppliapi/Currency/GetGenCurrency?tenantId=" + userConnected.tenantId.ToString(), userConnected.userName, userConnected.password);
 
@@ -539,6 +548,11 @@ namespace Renmetor.PageModels.Login
 			vw_Config config = db.Get<vw_Config>(a => a.code.Equals("ADC06") && a.tenantId == userConnected.tenantId);
 			if (config != null)
 				new Settings().SaveCurrencyCurrent(config.parameter, "code");
+			}
+			catch (Exception ex)
+			{
+				Crashes.TrackError(ex);
+			}
 		}
 
 		async Task RegisterUser()
@@ -565,8 +579,10 @@ namespace Renmetor.PageModels.Login
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				UserDialogs.Instance.HideLoading();
+				Crashes.TrackError(ex);
 				MessageBox alert = new MessageBox("belneren_basic_icons_attention", NoIngresarAlRegistro, "belneren_basic_icons_line_arrow_right");
 				await alert.Show();
 				status = 0;
