@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -262,8 +263,10 @@ namespace Renmetor.PageModels
                                         Address = ""
                                     });
 
-                                    Task.Run(async () =>
+                                    await Task.Run(async () =>
                                     {
+                                        if (lista_tafiras == null || lista_tafiras.Count == 0)
+                                            lista_tafiras = db.GetList<vw_Tariffs>(t => t.tenantId == ubicacion_actual.tenantId && t.active == true).OrderBy(a => a.priority).ToList();
                                         if (lista_tafiras != null)
                                         {
                                             foreach (var item in lista_tafiras)
@@ -275,7 +278,7 @@ namespace Renmetor.PageModels
                                                 }
                                             }
                                         }
-                                    }).Wait();
+                                    });
 
                                     if (genTariffsId == 0)
                                     {
@@ -536,7 +539,7 @@ namespace Renmetor.PageModels
                     {
                         try
                         {
-                            area.Positions.Add(new Position(Convert.ToDouble(pointsArray[1]), Convert.ToDouble(pointsArray[0])));
+                            area.Positions.Add(new Position(Convert.ToDouble(pointsArray[1], CultureInfo.InvariantCulture), Convert.ToDouble(pointsArray[0], CultureInfo.InvariantCulture)));
                         }
                         catch (Exception ex)
                         {
