@@ -214,6 +214,7 @@ namespace Renmetor.PageModels.Order
                 }
                 catch (Exception ex)
                 {
+                    UserDialogs.Instance.HideLoading();
                     var MessageError = new MessageBox("belneren_basic_icons_attention", MessageErrorShowLayout, "belneren_basic_icons_line_arrow_right");
                     await MessageError.Show();
                     status = 0;
@@ -442,14 +443,14 @@ namespace Renmetor.PageModels.Order
 
                                         ConfigMobile newEmp = await RestClient.Get<ConfigMobile>($"Suppliapi/Login/GetEmployeeInfo?tenantIdAdmin=1&tenantId={Constants.tenantData.ToString()}&userLoginId={userConnected.userLoginId.ToString()}", userConnected.userName, userConnected.password);
 
-                                        if (newEmp.ResultEmployee != null)
+                                        if (newEmp?.ResultEmployee != null)
                                         {
                                             db.UpdateEmployeeInfo(newEmp.ResultEmployee);
                                             variablesGlobal.current_employee = new vw_employees();
                                             variablesGlobal.current_employee = newEmp.ResultEmployee;
                                         }
 
-                                        if (newEmp.ResultGender != null)
+                                        if (newEmp?.ResultGender != null)
                                         {
                                             db.InsertListNew<contactGender>(newEmp.ResultGender);
                                             variablesGlobal.genders = newEmp.ResultGender;
@@ -603,6 +604,8 @@ namespace Renmetor.PageModels.Order
 
         async void GetIntegrationConfig()
         {
+            try
+            {
             SyncServerModel sync = new SyncServerModel();
 
 
@@ -624,7 +627,7 @@ namespace Renmetor.PageModels.Order
                 }
             }
 
-            List<intEquivalencia> Equi = await RestClient.GetListado<intEquivalencia>($"Suppliapi/intUrlWebServices/GetEquivalencia?username={userConnected.userName}&pass={userConnected.password}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
+            List<intEquivalencia> Equi = await RestClient.GetListado<intEquivalencia>($"Suppliapi/intUrlWebServices/GetEquivalencia?username={WebUtility.UrlEncode(userConnected.userName)}&pass={WebUtility.UrlEncode(userConnected.password)}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
 
             if (Equi != null)
             {
@@ -649,7 +652,7 @@ namespace Renmetor.PageModels.Order
                 }
             }
 
-            List<intUrlWebServices> ws = await RestClient.GetListado<intUrlWebServices>($"Suppliapi/intUrlWebServices/GetUrl?username={userConnected.userName}&pass={userConnected.password}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
+            List<intUrlWebServices> ws = await RestClient.GetListado<intUrlWebServices>($"Suppliapi/intUrlWebServices/GetUrl?username={WebUtility.UrlEncode(userConnected.userName)}&pass={WebUtility.UrlEncode(userConnected.password)}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
 
             if (ws != null)
             {
@@ -657,9 +660,9 @@ namespace Renmetor.PageModels.Order
                 {
                     u.urlComplete = $"{u.urlBase}{u.urlController}?";
 
-                    foreach (var parame in allParametersUrl.Where(a => a.intUrlWebServicesId == u.intUrlWebServicesId && a.tenantId == u.tenantId))
+                    foreach (var parame in (allParametersUrl ?? new List<intParameterUrlWebService>()).Where(a => a.intUrlWebServicesId == u.intUrlWebServicesId && a.tenantId == u.tenantId))
                     {
-                        u.urlComplete += $"{parame.parameterKey}={WebUtility.UrlEncode(parame.parameterValue)}";
+                        u.urlComplete += $"{(u.urlComplete.EndsWith("?") ? "" : "&")}{parame.parameterKey}={WebUtility.UrlEncode(parame.parameterValue)}";
                     }
                     db.UpdateUrlWebServices(u);
                 }
@@ -675,11 +678,16 @@ namespace Renmetor.PageModels.Order
                     db.Insert(item);
                 }
             }
+            }
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+            }
         }
 
         async Task<bool> CreateUserFacebook()
         {
-            bool mailExists = await RestClient.Get<bool>($"Suppliapi/Login/CheckMailUser?email={SocialAuth.User.Email}&tenantId={Constants.tenantData.ToString()}&providerName={variablesGlobal.ProviderName}", Constants.demoUser, Constants.demoPass);
+            bool mailExists = await RestClient.Get<bool>($"Suppliapi/Login/CheckMailUser?email={WebUtility.UrlEncode(SocialAuth.User.Email)}&tenantId={Constants.tenantData.ToString()}&providerName={variablesGlobal.ProviderName}", Constants.demoUser, Constants.demoPass);
 
             if (mailExists)
             {
@@ -731,7 +739,7 @@ namespace Renmetor.PageModels.Order
             newClient.countryCode = "";
             newClient.postalCode = "";
             newClient.sincronizado = true;
-            newClient.datebirthday = string.IsNullOrEmpty(SocialAuth.User.Birthday) ? DateTime.Now : Convert.ToDateTime(SocialAuth.User.Birthday);
+            newClient.datebirthday = DateTime.TryParse(SocialAuth.User.Birthday, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime birthday) ? birthday : DateTime.Now;
 
 
 
@@ -786,11 +794,19 @@ namespace Renmetor.PageModels.Order
 
                     db.UpdateCustomer(newClient);
 
-                    string param_user = "?username=" + newLoginClient.userName + "&pass=" + newLoginClient.password;
+                    string param_user = "?username=" + WebUtility.UrlEncode(newLoginClient.userName) + "&pass=" + WebUtility.UrlEncode(newLoginClient.password);
 
                     List<userLogin> resultEcommerce = await RestClient.GetListado<userLogin>($"Suppliapi/Login/ValidateExistSocialUserLogin{param_user}&tenantId={newLoginClient.tenantId}&providerName={variablesGlobal.ProviderName}", newLoginClient.userName, newLoginClient.password);
 
-                    userLogin result = resultEcommerce.FirstOrDefault();
+                    userLogin result = resultEcommerce?.FirstOrDefault();
+                    if (result == null)
+                    {
+                        UserDialogs.Instance.HideLoading();
+                        var MessageValidate = new MessageBox("belneren_basic_icons_attention", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right");
+                        await MessageValidate.Show();
+                        status = 0;
+                        return true;
+                    }
                     userLogin newUser2 = new userLogin();
                     newUser2.accountRepId = 0;
                     newUser2.useractive = result.useractive;
@@ -875,7 +891,7 @@ namespace Renmetor.PageModels.Order
 
 
                     //SEND EMAIL CONFIRM
-                    RestClient.Get<string>($"Suppliapi/account/SendEmailNewAccount?tenantId={userConnected.tenantId}&email={SocialAuth.User.Email}", userConnected.userName, userConnected.password);
+                    RestClient.Get<string>($"Suppliapi/account/SendEmailNewAccount?tenantId={userConnected.tenantId}&email={WebUtility.UrlEncode(SocialAuth.User.Email)}", userConnected.userName, userConnected.password);
 
                     RestClient.Post<userLogin>("Suppliapi/userLogin/UpdateLogin", newUser2, userConnected.userName, userConnected.password);
 
@@ -899,26 +915,26 @@ namespace Renmetor.PageModels.Order
                     string token = string.Concat(result.tenantId.ToString(), result.userLoginId.ToString(), "-", CrossDeviceInfo.Current.Model, CrossDeviceInfo.Current.Platform.ToString(), CrossDeviceInfo.Current.Version).ToString();
                     fill_object.CreateTokenDevice(new vw_EcommerceUsers { userLoginId = result.userLoginId, tenantId = result.tenantId, userName = newUser2.userName, password = newUser2.password }, token, false);
 
-                    vw_EcommerceUsers ecommerceUser = await RestClient.Get<vw_EcommerceUsers>($"Suppliapi/EcommerceUsers/GetSocialEcommerceLogin?userName={SocialAuth.User.Email}&password={userConnected.password}&tenantId={Constants.tenantData.ToString()}&providerName={variablesGlobal.ProviderName}", userConnected.userName, userConnected.password);
+                    vw_EcommerceUsers ecommerceUser = await RestClient.Get<vw_EcommerceUsers>($"Suppliapi/EcommerceUsers/GetSocialEcommerceLogin?userName={WebUtility.UrlEncode(SocialAuth.User.Email)}&password={WebUtility.UrlEncode(userConnected.password)}&tenantId={Constants.tenantData.ToString()}&providerName={variablesGlobal.ProviderName}", userConnected.userName, userConnected.password);
                     db.UpdateEcommerceUsers(ecommerceUser);
 
                     ConfigMobile resultConfig = await RestClient.Get<ConfigMobile>($"Suppliapi/Login/GetEmployeeInfo?tenantIdAdmin=1&tenantId={Constants.tenantData.ToString()}&userLoginId={userConnected.userLoginId.ToString()}", userConnected.userName, userConnected.password);
 
-                    if (resultConfig.ResultConfig != null)
+                    if (resultConfig?.ResultConfig != null)
                     {
                         foreach (var item in resultConfig.ResultConfig)
                         {
                             db.UpdateConfig(item);
                         }
                     }
-                    if (resultConfig.ResultEmployee != null)
+                    if (resultConfig?.ResultEmployee != null)
                     {
                         db.UpdateEmployeeInfo(resultConfig.ResultEmployee);
                         variablesGlobal.current_employee = new vw_employees();
                         variablesGlobal.current_employee = resultConfig.ResultEmployee;
                     }
 
-                    if (resultConfig.ResultGender != null)
+                    if (resultConfig?.ResultGender != null)
                     {
                         db.InsertListNew<contactGender>(resultConfig.ResultGender);
                         variablesGlobal.genders = resultConfig.ResultGender;
@@ -939,14 +955,14 @@ namespace Renmetor.PageModels.Order
                 }
                 else if (newUserLoginID == 0)
                 {
-                    await RestClient.Get<int>($"Suppliapi/userLogin/DeleteUserLoginEcommerce?email={SocialAuth.User.Email}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
+                    await RestClient.Get<int>($"Suppliapi/userLogin/DeleteUserLoginEcommerce?email={WebUtility.UrlEncode(SocialAuth.User.Email)}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
                     var MessageError = new MessageBox("belneren_basic_icons_attention", ExecedNumberUserPermited, "belneren_basic_icons_line_arrow_right");
                     await MessageError.Show();
                     status = 0;
                 }
                 else
                 {
-                    await RestClient.Get<int>($"Suppliapi/userLogin/DeleteUserLoginEcommerce?email={SocialAuth.User.Email}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
+                    await RestClient.Get<int>($"Suppliapi/userLogin/DeleteUserLoginEcommerce?email={WebUtility.UrlEncode(SocialAuth.User.Email)}&tenantId={userConnected.tenantId}", userConnected.userName, userConnected.password);
                     var MessageError = new MessageBox("belneren_basic_icons_attention", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right");
                     await MessageError.Show();
                     status = 0;
@@ -956,7 +972,7 @@ namespace Renmetor.PageModels.Order
             }
             else
             {
-                await RestClient.Get<int>($"Suppliapi/userLogin/DeleteUserLoginEcommerce?email={SocialAuth.User.Email}&tenantId={Constants.tenantData.ToString()}", Constants.demoUser, Constants.demoPass);
+                await RestClient.Get<int>($"Suppliapi/userLogin/DeleteUserLoginEcommerce?email={WebUtility.UrlEncode(SocialAuth.User.Email)}&tenantId={Constants.tenantData.ToString()}", Constants.demoUser, Constants.demoPass);
 
 
                 var MessageError = new MessageBox("belneren_basic_icons_attention", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right");
