@@ -42,6 +42,7 @@ namespace Renmetor.PageModels.Order
                             MessageBox alert = new MessageBox("belneren_basic_icons_attention", this.MessageErrorShowLayout, "belneren_basic_icons_line_arrow_right");
                             await alert.Show();
                             Crashes.TrackError(ex);
+                            status = 0;
                         }
                     }
                     break;
@@ -244,7 +245,7 @@ namespace Renmetor.PageModels.Order
                                         product.minus = "minus";
                                         Task.Run(() => CompleteInfo(product));
 
-                                        if (promotions.Count() > 0)
+                                        if (promotions.Where(a => a.active == true && DateTime.Now >= a.startdate && DateTime.Now <= a.deadline).ToList().Count > 0)
                                         {
                                             product.bulletPoint = true;
                                             promotion.offer(product);
