@@ -51,7 +51,6 @@ namespace Renmetor.PageModels.Order
                         return;
                     }else if(config.parameter == "0" && available.Count() > 0){
                         await (new MessageBox("belneren_basic_icons_attention", MessageValidateInventoryOrder2, "belneren_basic_icons_line_arrow_right")).Show();
-                        status = 0;
                     }
 
                     
