@@ -510,11 +510,7 @@ namespace Renmetor.PageModels.Order
                     }
                     else
                     {
-                        int count = 1;
-                        while (o.cantidad % (o.multiplo * count) != 0)
-                        {
-                            count++;
-                        }
+                        decimal count = Math.Max(1, Math.Floor(o.cantidad / o.multiplo));
                         o.cantidad = o.multiplo * count;
                     }
 
@@ -741,17 +737,13 @@ namespace Renmetor.PageModels.Order
 
 
                 int status = 400;
-                await Task.Run(async () =>
+                status = await ShoppingCarItem();
+
+                if (status == 200)
                 {
-                    status = await ShoppingCarItem();
-
-                    if (status != 200)
-                        return;
-
                     calculoTotal();
                     BasePageModel.orderInfo = orderInfo;
-
-                });
+                }
 
                 if (status != 200)
                     return;
@@ -795,7 +787,8 @@ namespace Renmetor.PageModels.Order
                 {
                     var Id = r[0].Id;
                     await BasePageModel.db.DeleteAsync<Ordenes>(Id);
-                    await BasePageModel.db.DeleteAsync<Data.Models.Service>(service.Id);
+                    if (service != null)
+                        await BasePageModel.db.DeleteAsync<Data.Models.Service>(service.Id);
                     return true;
                 }
 
