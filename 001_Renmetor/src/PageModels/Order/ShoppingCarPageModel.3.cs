@@ -267,6 +267,7 @@ namespace Renmetor.PageModels.Order
                                         ShoppingCarlocal.priceWithoutTax = productSelected.priceWithoutTax;
                                         ShoppingCarlocal.priceWithTax = productSelected.priceWithTax;
                                         ShoppingCarlocal.quantity = cantidad;
+                                        db.Update(ShoppingCarlocal);
                                     }
                                     else
                                     {
@@ -309,12 +310,12 @@ namespace Renmetor.PageModels.Order
                     switch (DataReturn)
                     {
                         case var s when s == accept_menssage:
-                            continue_ = await ShowMessageAddItem(productSelected, addItem, cantidad);
+                            continue_ = true;
                             break;
                         case var s when s == cancel_menssage.Replace("x", "1"):
                             continue_ = await ShowMessageAddItem(productSelected, addItem, 10);
                             break;
-                        case "10":
+                        case var s when s == Convert.ToString(10 * addItem.qty):
                             continue_ = await ShowMessageAddItem(productSelected, addItem, 10);
                             break;
                     }
@@ -385,12 +386,12 @@ namespace Renmetor.PageModels.Order
                     switch (DataReturn)
                     {
                         case var s when s == accept_menssage:
-                            continue_ = await ShowMessageAddItem(item, cantidad);
+                            continue_ = true;
                             break;
                         case var s when s == cancel_menssage.Replace("x", "1"):
                             continue_ = await ShowMessageAddItem(item, product1.quantity + 10 / item.qty);
                             break;
-                        case "10":
+                        case var s when s == Convert.ToString(product1.quantity + 10 * item.qty):
                             continue_ = await ShowMessageAddItem(item, product1.quantity + 10 * item.qty);
                             break;
                     }
@@ -441,6 +442,7 @@ namespace Renmetor.PageModels.Order
                                         ShoppingCarlocal.priceWithoutTax = item.priceWithoutTax;
                                         ShoppingCarlocal.priceWithTax = item.priceWithTax;
                                         ShoppingCarlocal.quantity = cantidad;
+                                        db.Update(ShoppingCarlocal);
                                     }
                                     else
                                     {
@@ -482,8 +484,7 @@ namespace Renmetor.PageModels.Order
                     switch (DataReturn)
                     {
                         case var s when s == accept_menssage:
-                            db.Delete(ShoppingCarlocal);
-                            continue_ = await ShowMessageAddItem(item, cantidad);
+                            continue_ = true;
                             
                             break;
                         case var s when s == cancel_menssage.Replace("x", "1"):
