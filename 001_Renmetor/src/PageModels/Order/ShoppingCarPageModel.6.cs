@@ -188,6 +188,7 @@ namespace Renmetor.PageModels.Order
             }
             catch (Exception ex)
             {
+                Crashes.TrackError(ex);
                 filterSpecial = false;
             }
         }
