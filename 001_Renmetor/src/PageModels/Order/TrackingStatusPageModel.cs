@@ -187,14 +187,11 @@ namespace Renmetor.PageModels.Order
         {
             base.Init(initData);
 
-            using (UserDialogs.Instance.Loading(WaitInfo))
-            {
-                order = (orderHeader)initData;
-                TitleHeader = StatusOrden;
-                IsOneTitle = true;
-                IsTwoTitles = false;
-                GetStatusCommand.Execute(null);
-            }
+            order = (orderHeader)initData;
+            TitleHeader = StatusOrden;
+            IsOneTitle = true;
+            IsTwoTitles = false;
+            GetStatusCommand.Execute(null);
         }
         #endregion
 
@@ -216,7 +213,8 @@ namespace Renmetor.PageModels.Order
                     };
                     if (order.impOrderId != null && order.impOrderId != 0)
                     {
-                        response_status_order_info = await RestClient.PostObjectByTenant<SaveOrderStatusResult>($"{url_get_status}{req_url}", request, userConnected.userName, userConnected.password);
+                        using (UserDialogs.Instance.Loading(WaitInfo))
+                            response_status_order_info = await RestClient.PostObjectByTenant<SaveOrderStatusResult>($"{url_get_status}{req_url}", request, userConnected.userName, userConnected.password);
                         if (response_status_order_info != null)
                         {
                             if (response_status_order_info.Result.Count > 0)
