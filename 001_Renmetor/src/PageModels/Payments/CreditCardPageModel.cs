@@ -298,6 +298,18 @@ namespace Renmetor.PageModels.Payments
       payment_reference_number = (string)returnedData;
       if (!String.IsNullOrEmpty(payment_reference_number))
       {
+        if (Constants.tenantData == TenantIdExist.belneren_alimentos && response_invoice.FirstOrDefault().exito)
+        {
+          UpsetDiga _upsetdiga = new UpsetDiga();
+          _upsetdiga.cod_factura = response_invoice.FirstOrDefault().numero_pedido_generado;
+          _upsetdiga.documento_pago = payment_reference_number;
+          _upsetdiga.tipo_pago = 'T';
+          await RestClient.PostObjectByTenant<bool>(Constants.PostJalsaTroUpsert, _upsetdiga, "BELNEREN", "<API_PASSWORD>");
+        }
+        orderInfo.Header.TransactionReferenceNumber = payment_reference_number;
+        orderInfo.Header.orderStatusId = (Int32)Constants.ShoppingCarStatus.order;
+        await SendOrderBELNEREN();
+        var resultPost = RestClient.Post<orderHeader>(Constants.UpdateOrderHeader, orderInfo.Header, userConnected.userName, userConnected.password);
         SaveCreditCard();
         SaveOrderToDB(orderInfo.Header, orderInfo);
         VoidShoppingCar(orderInfo);
@@ -529,7 +541,7 @@ namespace Renmetor.PageModels.Payments
           if (result)
           {
             var resultPost = RestClient.Post<orderHeader>(Constants.UpdateOrderHeader, orderInfo.Header, userConnected.userName, userConnected.password);
-            RestClient.Get<Int32>("Suppliapi/Order/SendEmail?orderHeaderId=" + orderInfo.Header.orderHeaderId + "&subject=&email=" + orderInfo.Header.emailTo, userConnected.userName, userConnected.password);
+            RestClient.Get<Int32>("Suppliapi/Order/SendEmail?orderHeaderId=" + orderInfo.Header.orderHeaderId + "&subject=&email=" + Uri.EscapeDataString(orderInfo.Header.emailTo ?? ""), userConnected.userName, userConnected.password);
             SaveCreditCard();
             SaveOrderToDB(orderInfo.Header, orderInfo);
             VoidShoppingCar(orderInfo);
@@ -540,6 +552,11 @@ namespace Renmetor.PageModels.Payments
               await CoreMethods.PushPageModel<Ecommerce.MainEcommercePageModel>(true);
             else
               await CoreMethods.PushPageModel<Tablet.MainTabletPageModel>(true);
+          }
+          else
+          {
+            var resultPost = RestClient.Post<orderHeader>(Constants.UpdateOrderHeader, orderInfo.Header, userConnected.userName, userConnected.password);
+            SaveOrderToDB(orderInfo.Header, orderInfo);
           }
           status = 0;
           upsetdiga = null;
@@ -698,7 +715,7 @@ namespace Renmetor.PageModels.Payments
           status = 0;
           return false;
         }
-        if (response.SaveOrderResult.GetResultSetTransaction.FirstOrDefault().cTransactionId == 0)
+        if ((response.SaveOrderResult.GetResultSetTransaction.FirstOrDefault()?.cTransactionId ?? 0) == 0)
         {
           UserDialogs.Instance.HideLoading();
           await new ContentViews.PopupView.MessageBox("belneren_basic_icons_attention", SyncError, "belneren_basic_icons_line_arrow_right").Show();
