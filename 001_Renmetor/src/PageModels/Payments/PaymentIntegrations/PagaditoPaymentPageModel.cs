@@ -232,7 +232,8 @@ namespace Renmetor.PageModels.Payments.PaymentIntegrations
                                 detail.invoicesHeaderId = invoiceResult.invoicesHeaderId;
 
                                 invoicesDetail detailResult = await RestClient.Post<invoicesDetail>("Suppliapi/InvoicesDetail/PostInvoiceDetail", detail, userConnected.userName, userConnected.password);
-                                detail.invoicesDetailId = detailResult.invoicesDetailId;
+                                if (detailResult != null)
+                                    detail.invoicesDetailId = detailResult.invoicesDetailId;
                                 BasePageModel.db.Insert(detail);
                             }
                         }
@@ -263,7 +264,8 @@ namespace Renmetor.PageModels.Payments.PaymentIntegrations
                         transaction.iHeader = invoice.Id;
                         transaction.sincronizado = false;
                         transaction.SaldoActual = decimal.Zero;
-                        transaction.invoicesHeaderId = invoiceResult.invoicesHeaderId;
+                        if (invoiceResult != null)
+                            transaction.invoicesHeaderId = invoiceResult.invoicesHeaderId;
 
                         cxcTransaccionesH transactionResult = await RestClient.Post<cxcTransaccionesH>("Suppliapi/cxcTransaccionesH/PostTrasaccionesH", transaction, userConnected.userName, userConnected.password);
                         if (transactionResult != null)
@@ -295,7 +297,7 @@ namespace Renmetor.PageModels.Payments.PaymentIntegrations
                         }
 
                         await CoreMethods.DisplayAlert("Aviso", "Transacción Finalizada.", "Aceptar");
-                        await CoreMethods.DisplayAlert("Números de referencia", "Orden # " + orderResult.orderNumber + " - Factura # " + invoiceResult.invoicesNumber + " - Transacción # " + transactionResult.CodigoCXC + ".", "Aceptar");
+                        await CoreMethods.DisplayAlert("Números de referencia", "Orden # " + orderResult?.orderNumber + " - Factura # " + invoiceResult?.invoicesNumber + " - Transacción # " + transactionResult?.CodigoCXC + ".", "Aceptar");
                         await CoreMethods.PushPageModel<MainEcommercePageModel>(true);
                     }
                     else
