@@ -191,7 +191,7 @@ namespace Renmetor.PageModels.Payments
                     else
                     {
                         //Actualizmaos externalOrderId
-                        if (BELNERENOrderResult.SaveOrderResult.GetResultSetTransaction.FirstOrDefault().cTransactionId == 0)
+                        if ((BELNERENOrderResult.SaveOrderResult.GetResultSetTransaction.FirstOrDefault()?.cTransactionId ?? 0) == 0)
                         {
                             UserDialogs.Instance.HideLoading();
                             var myPopupMax = new MessageBox("belneren_basic_icons_attention", SyncError, "belneren_basic_icons_line_arrow_right");
@@ -214,7 +214,7 @@ namespace Renmetor.PageModels.Payments
                 {
                     Renmetor.ModelView.Integrations.Post_Invoice objFactura = fill_object.ModelPostJalsaTro( order);
                     List<Response_Post_Invoice> respuestaIntegracion = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>(Constants.PostJalsaTro, objFactura, "BELNEREN", "<password>");
-                    if(respuestaIntegracion == null)
+                    if(respuestaIntegracion == null || respuestaIntegracion.Count == 0)
                     {
                         UserDialogs.Instance.HideLoading();
                         await CoreMethods.DisplayAlert(stringTitleMessage, SyncOrderWhitOutConexionMessage, stringAccept);
@@ -245,7 +245,7 @@ namespace Renmetor.PageModels.Payments
                 UpdateShoppingCarServer(order);
 
                 //email, se puede abstraer en la restapi.
-                String routeapi = "Suppliapi/Order/SendEmail?orderHeaderId="+orderResponseGockets.Header.orderHeaderId+"&subject=&email="+order.Header.emailTo;
+                String routeapi = "Suppliapi/Order/SendEmail?orderHeaderId="+orderResponseGockets.Header.orderHeaderId+"&subject=&email="+Uri.EscapeDataString(order.Header.emailTo ?? "");
                 RestClient.Get<int>(routeapi, userConnected.userName, userConnected.password);
 
                 UserDialogs.Instance.HideLoading();
