@@ -247,11 +247,12 @@ namespace Renmetor.PageModels.Payments
                             return;
                         }
 
-                        if (result_BELNEREN.SaveOrderResult.GetResultSetTransaction.FirstOrDefault().cTransactionId == 0)
+                        if ((result_BELNEREN.SaveOrderResult.GetResultSetTransaction.FirstOrDefault()?.cTransactionId ?? 0) == 0)
                         {
                             UserDialogs.Instance.HideLoading();
                             var popup = new MessageBox("belneren_basic_icons_attention", SyncError, "belneren_basic_icons_line_arrow_right");
                             await popup.Show();
+                            RestClient.Post<orderHeader>(Constants.SendTransaction + "?pay_order=" + false.ToString(), current_order, userConnected.userName, userConnected.password);
                             status = 0;
                             return;
                         }
@@ -310,7 +311,7 @@ namespace Renmetor.PageModels.Payments
                     SaveOrderToDB(current_order.Header, current_order);
                     VoidShoppingCar(current_order);
                     UpdateShoppingCarServer(current_order);
-                    RestClient.Get<int>($"Suppliapi/Order/SendEmail?orderHeaderId={result.Header.orderHeaderId}&subject=&email={current_order.Header.emailTo}", userConnected.userName, userConnected.password);
+                    RestClient.Get<int>($"Suppliapi/Order/SendEmail?orderHeaderId={result.Header.orderHeaderId}&subject=&email={Uri.EscapeDataString(current_order.Header.emailTo ?? "")}", userConnected.userName, userConnected.password);
                     UserDialogs.Instance.HideLoading();
 
                     var popupOK = new MessageBox("belneren_basic_icons_ok", $"{PaySusefullPart}. Orden #{result.Header.orderNumber} .{PaySusefull}", "belneren_basic_icons_line_arrow_right");
