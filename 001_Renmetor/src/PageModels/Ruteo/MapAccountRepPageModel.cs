@@ -208,21 +208,21 @@ namespace Renmetor.PageModels.Ruteo
                 // Icons are numbered from one by log position, so the first entry uses blue_1.png,
                 // the second blue_2.png, and so on.
                 var imagen = (i + 1);
-                // Entries whose latitude and longitude sum to zero, such as 0,0, get no pin.
-                if (Logs.ListLog[i].latitude + Logs.ListLog[i].longitude != 0)
+                // Entries at 0,0 get no pin.
+                if (Logs.ListLog[i].latitude != 0 || Logs.ListLog[i].longitude != 0)
                 {
                     // The rep name is matched on accountRepId and the first match wins; an entry
                     // with no matching rep gets no pin.
                     var Name = sales.Where(a => a.accountRepId == Logs.ListLog[i].accountRepId).Select(a => a.name).FirstOrDefault();
-                    // Requires gpsDate to have a value, because .Value throws
-                    // InvalidOperationException when it is null.
-                    string Labeltext = "Hace " + (DateTime.Now - Logs.ListLog[i].gpsDate).Value.TotalMinutes + " minutos";
+                    // Left empty when gpsDate has no value.
+                    string Labeltext = Logs.ListLog[i].gpsDate.HasValue ? "Hace " + (DateTime.Now - Logs.ListLog[i].gpsDate).Value.TotalMinutes + " minutos" : "";
                     if (Name != null)
                     {
                         map.Pins.Add(new Pin()
                         {
                             Position = new Position(Logs.ListLog[i].latitude, Logs.ListLog[i].longitude),
                             Label = Name,
+                            Address = Labeltext,
                             Icon =
                           BitmapDescriptorFactory.FromBundle("blue_" + imagen + ".png"),
                         });
@@ -232,9 +232,16 @@ namespace Renmetor.PageModels.Ruteo
 
             }
 
-            // Centres a 5-mile radius on the first log entry even if it got no pin; an empty
-            // ListLog throws ArgumentOutOfRangeException here.
-            map.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(Logs.ListLog[0].latitude, Logs.ListLog[0].longitude), Distance.FromMiles(5)), true);
+            // Centres a 5-mile radius on the first log entry that has a position; the map is not
+            // moved when there is none.
+            for (int j = 0; j < Logs.ListLog.Count; j++)
+            {
+                if (Logs.ListLog[j].latitude != 0 || Logs.ListLog[j].longitude != 0)
+                {
+                    map.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(Logs.ListLog[j].latitude, Logs.ListLog[j].longitude), Distance.FromMiles(5)), true);
+                    break;
+                }
+            }
 
         }
 
