@@ -348,6 +348,7 @@ namespace Renmetor.PageModels.Security
 			}
 			catch (Exception error)
 			{
+				UserDialogs.Instance.HideLoading();
 				Crashes.TrackError(error);
 			}
 		}
