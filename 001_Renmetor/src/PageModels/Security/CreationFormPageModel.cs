@@ -282,7 +282,7 @@ namespace Renmetor.PageModels.Security
             get { return _password; }
             set
             {
-                if (string.Equals(_password, value, StringComparison.CurrentCultureIgnoreCase))
+                if (string.Equals(_password, value, StringComparison.Ordinal))
                     return;
 
                 _password = value;
@@ -296,7 +296,7 @@ namespace Renmetor.PageModels.Security
             get { return _passwordConfirm; }
             set
             {
-                if (string.Equals(_passwordConfirm, value, StringComparison.CurrentCultureIgnoreCase))
+                if (string.Equals(_passwordConfirm, value, StringComparison.Ordinal))
                     return;
 
                 _passwordConfirm = value;
@@ -558,7 +558,7 @@ namespace Renmetor.PageModels.Security
                                                     customer.accountTypeId = response.accountTypeId;
                                                     db.UpdateCustomer(customer);
 
-                                                    nametouse = string.Concat("?username=", user.userName, "&pass=", user.password);
+                                                    nametouse = string.Concat("?username=", WebUtility.UrlEncode(user.userName), "&pass=", WebUtility.UrlEncode(user.password));
 
                                                     ExisInDB = await RestClient.GetListado<userLogin>("Suppliapi/Login/ValidateExistSocialUserLogin" + nametouse + "&tenantId=" + Constants.tenantData + "&providerName=", user.userName, user.password);
                                                     validaUser = ExisInDB.FirstOrDefault();
@@ -628,16 +628,16 @@ namespace Renmetor.PageModels.Security
                                                         }
                                                     }
 
-                                                    List<intUrlWebServices> urlall = await RestClient.GetListado<intUrlWebServices>("Suppliapi/intUrlWebServices/GetUrl?username=" + userConnected.userName + "&pass=" + userConnected.password + "&tenantId=" + validaUser.tenantId, userConnected.userName, userConnected.password);
+                                                    List<intUrlWebServices> urlall = await RestClient.GetListado<intUrlWebServices>("Suppliapi/intUrlWebServices/GetUrl?username=" + WebUtility.UrlEncode(userConnected.userName) + "&pass=" + WebUtility.UrlEncode(userConnected.password) + "&tenantId=" + validaUser.tenantId, userConnected.userName, userConnected.password);
                                                     if (urlall != null)
                                                     {
                                                         foreach (intUrlWebServices currentwebservice in urlall)
                                                         {
                                                             currentwebservice.urlComplete = currentwebservice.urlBase + currentwebservice.urlController + "?";
 
-                                                            foreach (intParameterUrlWebService currentparameterforwebservice in urlParameters.Where(a => a.intUrlWebServicesId == currentwebservice.intUrlWebServicesId && a.tenantId == currentwebservice.tenantId))
+                                                            foreach (intParameterUrlWebService currentparameterforwebservice in (urlParameters ?? new List<intParameterUrlWebService>()).Where(a => a.intUrlWebServicesId == currentwebservice.intUrlWebServicesId && a.tenantId == currentwebservice.tenantId))
                                                             {
-                                                                currentwebservice.urlComplete = currentwebservice.urlComplete + currentparameterforwebservice.parameterKey + "=" + WebUtility.UrlEncode(currentparameterforwebservice.parameterValue);
+                                                                currentwebservice.urlComplete = currentwebservice.urlComplete + (currentwebservice.urlComplete.EndsWith("?") ? "" : "&") + currentparameterforwebservice.parameterKey + "=" + WebUtility.UrlEncode(currentparameterforwebservice.parameterValue);
                                                             }
 
                                                             db.UpdateUrlWebServices(currentwebservice);
@@ -655,7 +655,7 @@ namespace Renmetor.PageModels.Security
 
                                                     //Maneja usuario empleado                                               
                                                     ConfigMobile UpdateConfig = await RestClient.Get<ConfigMobile>(string.Concat("Suppliapi/Login/GetEmployeeInfo?tenantIdAdmin=1", "&tenantId=", Renmetor.Helpers.Constants.tenantData.ToString(), "&userLoginId=", userConnected.userLoginId.ToString()), userConnected.userName, userConnected.password);
-                                                    if (UpdateConfig.ResultConfig != null)
+                                                    if (UpdateConfig?.ResultConfig != null)
                                                     {
                                                         foreach (vw_Config currentconfig in UpdateConfig.ResultConfig)
                                                         {
@@ -663,7 +663,7 @@ namespace Renmetor.PageModels.Security
                                                         }
                                                     }
 
-                                                    if (UpdateConfig.ResultEmployee != null)
+                                                    if (UpdateConfig?.ResultEmployee != null)
                                                     {
                                                         db.UpdateEmployeeInfo(UpdateConfig.ResultEmployee);
                                                         Renmetor.Datos.variablesGlobal.current_employee = new vw_employees();
@@ -671,7 +671,7 @@ namespace Renmetor.PageModels.Security
                                                     }
 
                                                     //Genders
-                                                    if (UpdateConfig.ResultGender != null)
+                                                    if (UpdateConfig?.ResultGender != null)
                                                     {
                                                         db.InsertListNew(UpdateConfig.ResultGender);
                                                         Renmetor.Datos.variablesGlobal.genders = UpdateConfig.ResultGender;
@@ -695,7 +695,7 @@ namespace Renmetor.PageModels.Security
                                                     db.CleanUserLog();
 
                                                     //Envia correo
-                                                    string sendCorreo_result = await RestClient.Get<string>("Suppliapi/account/SendEmailNewAccount?tenantId=" + userConnected.tenantId + "&email=" + mail, userConnected.userName, userConnected.password);
+                                                    string sendCorreo_result = await RestClient.Get<string>("Suppliapi/account/SendEmailNewAccount?tenantId=" + userConnected.tenantId + "&email=" + WebUtility.UrlEncode(mail), userConnected.userName, userConnected.password);
 
                                                     var result_update_login = await RestClient.Post<userLogin>("Suppliapi/userLogin/UpdateLogin", respUserlogin, userConnected.userName, userConnected.password);
 
@@ -710,7 +710,7 @@ namespace Renmetor.PageModels.Security
 
                                                     isLogin = 1;
 
-                                                    var result = await RestClient.Get<vw_EcommerceUsers>(string.Concat("Suppliapi/EcommerceUsers/GetSocialEcommerceLogin?userName=", mail, "&password=", password, "&tenantId=", Constants.tenantData, "&providerName=", variablesGlobal.ProviderName), userConnected.userName, userConnected.password);
+                                                    var result = await RestClient.Get<vw_EcommerceUsers>(string.Concat("Suppliapi/EcommerceUsers/GetSocialEcommerceLogin?userName=", WebUtility.UrlEncode(mail), "&password=", WebUtility.UrlEncode(password), "&tenantId=", Constants.tenantData, "&providerName=", variablesGlobal.ProviderName), userConnected.userName, userConnected.password);
 
                                                     userConnected.IsB2B = (result.accountTypeId == 3 ? true : false);
                                                                                                         
@@ -752,7 +752,7 @@ namespace Renmetor.PageModels.Security
                                                 }
                                                 else if (saveUpdateResult == 0)
                                                 {
-                                                    int resultDeleteUser = await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + mail + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
+                                                    int resultDeleteUser = await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + WebUtility.UrlEncode(mail) + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
 
                                                     UserDialogs.Instance.HideLoading();
                                                     var over_box = new MessageBox("belneren_basic_icons_ok", "Se ha excedido el número de usuarios permitidos.", "belneren_basic_icons_line_arrow_right");
@@ -763,7 +763,7 @@ namespace Renmetor.PageModels.Security
                                                 }
                                                 else
                                                 {
-                                                    int resultDeleteUser = await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + mail + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
+                                                    int resultDeleteUser = await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + WebUtility.UrlEncode(mail) + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
 
                                                     UserDialogs.Instance.HideLoading();
                                                     var over_box = new MessageBox("belneren_basic_icons_ok", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right");
@@ -774,7 +774,7 @@ namespace Renmetor.PageModels.Security
                                             }
                                             else
                                             {
-                                                int resultDeleteUser = await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + mail + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
+                                                int resultDeleteUser = await RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + WebUtility.UrlEncode(mail) + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
 
                                                 UserDialogs.Instance.HideLoading();
                                                 var over_box = new MessageBox("belneren_basic_icons_ok", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right");
@@ -802,6 +802,14 @@ namespace Renmetor.PageModels.Security
                                     }
                                     validaUser = null;
                                 }
+                                else
+                                {
+                                    UserDialogs.Instance.HideLoading();
+                                    var over_box = new MessageBox("belneren_basic_icons_ok", ERROR_CREATE_ACCOUNT, "belneren_basic_icons_line_arrow_right");
+                                    await over_box.Show();
+
+                                    status = 0;
+                                }
                             }
                             else
                             {
@@ -828,7 +836,7 @@ namespace Renmetor.PageModels.Security
                     var over_box = new MessageBox("belneren_basic_icons_ok", "No se pudo finalizar el proceso, por favor verifique si su conexion a internet es estable y vuelva a internarlo.", "belneren_basic_icons_line_arrow_right");
                     await over_box.Show();
 
-                    RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + mail + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
+                    RestClient.Get<int>("Suppliapi/userLogin/DeleteUserLoginEcommerce?email=" + WebUtility.UrlEncode(mail) + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
 
                     status = 0;
                     Crashes.TrackError(ex);
@@ -962,7 +970,7 @@ namespace Renmetor.PageModels.Security
 
                 return false;
             }
-            else if ((!mail.Contains("@") || !mail.Contains(".com")) && (!mail.Contains("@") || !mail.Contains(".net")))
+            else if (!mail.Contains("@") || !mail.Substring(mail.IndexOf("@")).Contains("."))
             {
                 UserDialogs.Instance.HideLoading();
                 var over_box = new MessageBox("belneren_basic_icons_attention", ValidateFormatEmail, "belneren_basic_icons_line_arrow_right");
