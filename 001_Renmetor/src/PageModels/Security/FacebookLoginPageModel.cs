@@ -48,7 +48,7 @@ namespace Renmetor.PageModels.Security
 
                 if (SocialAuth.isValidUser)
                 {
-                    if (await RestClient.Get<bool>(@"Suppliapi/Login/CheckMailUser?email=" + SocialAuth.User.Email + "&tenantId=" + Constants.tenantData.ToString() + "&providerName=" + variablesGlobal.ProviderName, Constants.demoUser, Constants.demoPass))
+                    if (await RestClient.Get<bool>(@"Suppliapi/Login/CheckMailUser?email=" + Uri.EscapeDataString(SocialAuth.User.Email ?? "") + "&tenantId=" + Constants.tenantData.ToString() + "&providerName=" + variablesGlobal.ProviderName, Constants.demoUser, Constants.demoPass))
                     {
                         SocialAuth.User = null;
                         await new MessageBox("belneren_basic_icons_attention", "La cuenta ingresada ya esta asignada a un usuario existente", "belneren_basic_icons_line_arrow_right").Show();
