@@ -255,7 +255,18 @@ namespace Renmetor.PageModels.Security
 							{
 								if (NewPassword.Cast<char>().Any(char.IsUpper) && NewPassword.Cast<char>().Any(char.IsDigit) && NewPassword.Length >= 8)
 								{
-									var resultUpdatePass = await Renmetor.Services.RestClient.Post<string>("Suppliapi/userLogin/UpdatePassword?tenantId=" + infoEmployee.ResultUser.tenantId.ToString() + "&userLoginId=" + infoEmployee.ResultUser.userLoginId.ToString() + "&password=" + System.Uri.EscapeDataString(NewPassword), null, Renmetor.Helpers.Constants.demoUser, Renmetor.Helpers.Constants.demoPass);
+									string resultUpdatePass;
+									try
+									{
+										resultUpdatePass = await Renmetor.Services.RestClient.Post<string>("Suppliapi/userLogin/UpdatePassword?tenantId=" + infoEmployee.ResultUser.tenantId.ToString() + "&userLoginId=" + infoEmployee.ResultUser.userLoginId.ToString() + "&password=" + System.Uri.EscapeDataString(NewPassword), null, Renmetor.Helpers.Constants.demoUser, Renmetor.Helpers.Constants.demoPass);
+									}
+									catch (System.Exception ex)
+									{
+										UserDialogs.Instance.HideLoading();
+										Crashes.TrackError(ex);
+										await new MessageBox("belneren_basic_icons_attention", ERROR_UPDATE_PASSWORD, "belneren_basic_icons_line_arrow_right").Show();
+										return;
+									}
 									UserDialogs.Instance.HideLoading();
 									if (string.IsNullOrEmpty(resultUpdatePass))
 									{
@@ -302,7 +313,7 @@ namespace Renmetor.PageModels.Security
 							await new MessageBox("belneren_basic_icons_attention", VALIDATE_EMAIL_FOR_SEARCH, "belneren_basic_icons_line_arrow_right").Show();
 							return;
 						}
-						if (!(Email.Contains("@") && (Email.Contains(".com") || Email.Contains(".net"))))
+						if (!(Email.IndexOf('@') > 0 && Email.LastIndexOf('.') > Email.IndexOf('@') + 1 && !Email.EndsWith(".")))
 						{
 							UserDialogs.Instance.HideLoading();
 							await new MessageBox("belneren_basic_icons_attention", ValidateFormatEmail, "belneren_basic_icons_line_arrow_right").Show();
