@@ -145,7 +145,7 @@ namespace Renmetor.PageModels.Setting
                                 break;
                             case "CARPN":
                                 UserDialogs.Instance.ShowLoading(WaitInfo, MaskType.Black);
-                                Task.Run(async () =>
+                                await Task.Run(async () =>
                                 {                                    
                                     var customer = db.Get<clienteModel>(a => a.contactId == userConnected.contactId);
                                     if (db.Get<ShoppingCar>(a => a.accountId == customer.accountId) != null)
@@ -184,6 +184,7 @@ namespace Renmetor.PageModels.Setting
                 }
                 catch (Exception ex)
                 {
+                    UserDialogs.Instance.HideLoading();
                     await CoreMethods.DisplayAlert(stringTitleMessage, MessageErrorShowLayout, stringAccept);
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                     status = 0;
@@ -269,7 +270,7 @@ namespace Renmetor.PageModels.Setting
             SearchItem = Notifications;
             listViewNotifications = CurrentPage.FindByName<ListView>("ListNotifications");
             SearchItem = DO_NOT_READ;
-            Task.Run(() =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 FillNotifications();
             });
