@@ -406,7 +406,7 @@ namespace Renmetor.PageModels
                 {
                     var hasActived = db.ConfiScreenMain(userConnected);
                     string returnvalue = await CoreMethods.DisplayActionSheet(titleQuestion, stringCancel, null, stringSpanish, stringEnglish);
-                    if (returnvalue != "Cancel" && returnvalue != "Cancelar")
+                    if (returnvalue != null && returnvalue != stringCancel && returnvalue != "Cancel" && returnvalue != "Cancelar")
                     {
                         var answer = await CoreMethods.DisplayAlert(stringTitleMessage, stringMessageLanguage, stringAccept, stringCancel);
                         if (answer)
@@ -623,7 +623,7 @@ namespace Renmetor.PageModels
 
             MainCurrency = CrossSecureStorage.Current.GetValue("currency_name");
 
-            Language = CrossSecureStorage.Current.GetValue("Idioma").ToString().Equals("en") ? stringEnglish : stringSpanish;
+            Language = string.Equals(CrossSecureStorage.Current.GetValue("Idioma"), "en") ? stringEnglish : stringSpanish;
             CurrentLanguage = Language != null ? Language : "Español";
 
             visibleChangeCurrency = db.CheckChangeCurrency();
