@@ -1002,7 +1002,7 @@ namespace Renmetor.PageModels.Tablet
                 RaisePropertyChanged("SelectedUnit");
                 if (_selectedUnit != null)
                 {
-                    UnitCommand?.Execute(value);
+                    UnitCommand?.Execute(value.Name);
                 }
             }
         }
@@ -1074,6 +1074,7 @@ namespace Renmetor.PageModels.Tablet
                 try
                 {
                     Orden temp = ListProducts.Where(p => p.itemId == info_product.position).FirstOrDefault();
+                    if (temp == null) return;
                     product = temp;
                     List<int> catalogo = ListProducts.Where(p => p.active == true && p.DepartamentoId == product.DepartamentoId).Select(p => p.genCatalogoId).ToList();
 
@@ -1083,7 +1084,7 @@ namespace Renmetor.PageModels.Tablet
                 }
                 catch (Exception e)
                 {
-                    await CoreMethods.DisplayActionSheet(stringTitleMessage, e.Message, stringAccept);
+                    await CoreMethods.DisplayAlert(stringTitleMessage, e.Message, stringAccept);
                     Crashes.TrackError(e);
                 }
             });
@@ -1095,7 +1096,7 @@ namespace Renmetor.PageModels.Tablet
                     if (SearchText.Length > 0)
                     {
                         string producto = SearchText;
-                        Orden temp = ListProducts.Where(c => c.name.ToUpper().Contains(producto.ToUpper()) || c.code.Contains(producto.ToUpper()) || c.listPrice.Contains(producto.ToUpper()) || c.Departamento.ToUpper().Contains(producto.ToUpper()) || c.Familia.ToUpper().Contains(producto.ToUpper()) || c.Linea.ToUpper().Contains(producto.ToUpper()) || c.SubLinea.ToUpper().Contains(producto.ToUpper())).FirstOrDefault();
+                        Orden temp = ListProducts.Where(c => c.name.ToUpper().Contains(producto.ToUpper()) || c.code.ToUpper().Contains(producto.ToUpper()) || c.listPrice.Contains(producto.ToUpper()) || c.Departamento.ToUpper().Contains(producto.ToUpper()) || c.Familia.ToUpper().Contains(producto.ToUpper()) || c.Linea.ToUpper().Contains(producto.ToUpper()) || c.SubLinea.ToUpper().Contains(producto.ToUpper())).FirstOrDefault();
 
                         if (temp != null)
                         {
@@ -1400,6 +1401,8 @@ namespace Renmetor.PageModels.Tablet
                 }
                 catch (Exception ex)
                 {
+                    UserDialogs.Instance.HideLoading();
+                    await CoreMethods.DisplayAlert(stringTitleMessage, MessageErrorSearchDepartment, stringAccept);
                     Crashes.TrackError(ex);
                 }
             });
@@ -1428,6 +1431,8 @@ namespace Renmetor.PageModels.Tablet
                 }
                 catch (Exception ex)
                 {
+                    UserDialogs.Instance.HideLoading();
+                    await CoreMethods.DisplayAlert(stringTitleMessage, MessageErrorSearchDepartment, stringAccept);
                     Crashes.TrackError(ex);
                 }
             });
@@ -1456,6 +1461,8 @@ namespace Renmetor.PageModels.Tablet
                 }
                 catch (Exception ex)
                 {
+                    UserDialogs.Instance.HideLoading();
+                    await CoreMethods.DisplayAlert(stringTitleMessage, MessageErrorSearchDepartment, stringAccept);
                     Crashes.TrackError(ex);
                 }
             });
@@ -1484,6 +1491,8 @@ namespace Renmetor.PageModels.Tablet
                 }
                 catch (Exception ex)
                 {
+                    UserDialogs.Instance.HideLoading();
+                    await CoreMethods.DisplayAlert(stringTitleMessage, MessageErrorSearchDepartment, stringAccept);
                     Crashes.TrackError(ex);
                 }
             });
@@ -1559,8 +1568,8 @@ namespace Renmetor.PageModels.Tablet
             {
                 try
                 {
-                    product.cantidad = cantidad;
                     cantidad = cantidad < 0 ? 0 : cantidad;
+                    product.cantidad = cantidad;
                     validate.CompleteList(product);
                     if (cantidad == 0)
                     {
@@ -1978,6 +1987,16 @@ namespace Renmetor.PageModels.Tablet
             bool isTablet = validate.IsShowElement(db, "SM130");
             validateSize = isTablet == true ? 10 : 20;
 
+            name_department = "";
+            departmentVisible = false;
+            categoriesProduct = "";
+            name_family = "";
+            familyVisible = false;
+            name_line = "";
+            lineVisible = false;
+            name_subline = "";
+            sublineVisible = false;
+
             if (!string.IsNullOrEmpty(product.Departamento))
             {
                 name_department = product.Departamento;
@@ -2020,7 +2039,9 @@ namespace Renmetor.PageModels.Tablet
                 CarruselImage.Add(new Carrete() { source = product.source });
                 foreach (var image in listImage)
                 {
-                    var imageSource = ImageSource.FromUri(new Uri(image.URLImagen));
+                    if (!Uri.TryCreate(image.URLImagen, UriKind.Absolute, out var imageUri))
+                        continue;
+                    var imageSource = ImageSource.FromUri(imageUri);
 
                     CarruselImage.Add(new Carrete() { source = imageSource });
                 }
@@ -2148,8 +2169,8 @@ namespace Renmetor.PageModels.Tablet
                 FontFamily = "SF-Pro-Display-Bold.otf#SF Pro Display Bold"
             };
             c_option.ItemDisplayBinding = new Binding("genCusComboboxvalue");
-            c_option.SelectedIndexChanged += new EventHandler(SetValue);
             c_option.SelectedIndex = position;
+            c_option.SelectedIndexChanged += new EventHandler(SetValue);
 
 
             Label title = new Label()
