@@ -1015,8 +1015,9 @@ namespace Renmetor.PageModels.Tablet
                                                 {
                                                     await CoreMethods.DisplayAlert(stringTitleMessage,
                                                      ActivePromocionMessage, stringAccept);
-                                                    totalDiscount = ((totalAmount - tariffAmount) * Convert.ToDecimal(info_promotion.descuentoMontoTotal)) / 100;
-                                                    totalAmount = Convert.ToDecimal(totalAmount - totalDiscount);
+                                                    decimal descuentoFactura = ((totalAmount - tariffAmount) * Convert.ToDecimal(info_promotion.descuentoMontoTotal)) / 100;
+                                                    totalDiscount += descuentoFactura;
+                                                    totalAmount = Convert.ToDecimal(totalAmount - descuentoFactura);
                                                     ActivatePromFacure = true;
                                                 }
                                             }
@@ -1239,9 +1240,10 @@ namespace Renmetor.PageModels.Tablet
                 }
                 UserDialogs.Instance.HideLoading();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                Crashes.TrackError(ex);
             }
         }
         string country_name = "";
@@ -1254,12 +1256,12 @@ namespace Renmetor.PageModels.Tablet
             try
             {
                 base.ReverseInit(returnedData);
-                ActivatePromFacure = false;
                 System.Type type = returnedData.GetType();
 
                 if (type.Equals(typeof(CheckOut)))
                 {
                     checkOut = (CheckOut)returnedData;
+                    ActivatePromFacure = false;
                     itemQuantity = 0;
                     totalWhithoutProm = 0;
                     ListAddress = new ObservableCollection<contactAddress>(db.GetList<contactAddress>(a => a.active == true && a.contactId == checkOut.CustomerInfo.contactId
@@ -1354,7 +1356,7 @@ namespace Renmetor.PageModels.Tablet
                 await new MessageBox("belneren_basic_icons_attention", ValidateEmail, "belneren_basic_icons_line_arrow_right").Show();
                 return false;
             }
-            else if (!emailCustomer.Contains("@") || !(emailCustomer.Contains(".com") || emailCustomer.Contains(".net")))
+            else if (!emailCustomer.Contains("@") || !emailCustomer.Substring(emailCustomer.IndexOf('@')).Contains("."))
             {
                 UserDialogs.Instance.HideLoading();
                 await new MessageBox("belneren_basic_icons_attention", ValidateFormatEmail, "belneren_basic_icons_line_arrow_right").Show();
@@ -1533,8 +1535,8 @@ namespace Renmetor.PageModels.Tablet
                         postalCode = AddressSelected != null ? AddressSelected.postalCode : "0",
                         latitude = AddressSelected != null ? Convert.ToDouble(AddressSelected.latitude) : checkOut.CustomerInfo.latitude,
                         longitude = AddressSelected != null ? Convert.ToDouble(AddressSelected.longitude) : checkOut.CustomerInfo.longitude,
-                        latitude2 = SucursalSelected != null ? Convert.ToDouble(SucursalSelected.longitud) : 0,
-                        longitude2 = SucursalSelected != null ? Convert.ToDouble(SucursalSelected.latitud) : 0,
+                        latitude2 = SucursalSelected != null ? Convert.ToDouble(SucursalSelected.latitud) : 0,
+                        longitude2 = SucursalSelected != null ? Convert.ToDouble(SucursalSelected.longitud) : 0,
                         NombreSucursal = SucursalSelected != null ? SucursalSelected.genSucursalName : "",
                         shippingAmount = tariffAmount,
                         freightAmount = 0,
@@ -1579,6 +1581,7 @@ namespace Renmetor.PageModels.Tablet
                     }
 
                     listDetail = new List<orderDetail>();
+                    int lineNumber = 0;
                     foreach (var item in checkOut.ProductList.Where(a => a.cantidad > 0))
                     {
                         detail_order = new orderDetail();
@@ -1591,7 +1594,7 @@ namespace Renmetor.PageModels.Tablet
                         detail_order.upcCode = item.upcCode;
                         detail_order.lotNo = "";
                         detail_order.serialNo = "";
-                        detail_order.lineNumber = totalLine;
+                        detail_order.lineNumber = ++lineNumber;
                         detail_order.quantity = item.cantidad;
                         detail_order.qtySent = 0;
                         detail_order.price = Math.Round(promotion.convertBaseCurrency(item.precio), 4);
@@ -1752,12 +1755,13 @@ namespace Renmetor.PageModels.Tablet
                 BELNERENResponsePostOrder BELNERENResult = await syncOrder.BELNERENOrders(URL_BELNEREN, order.Header, cliente, order.ListDetail, userConnected);
                 if (BELNERENResult == null)
                 {
+                    UserDialogs.Instance.HideLoading();
                     await new MessageBox("belneren_basic_icons_attention", ErrorBELNERENSyncOrderMessage, "belneren_basic_icons_line_arrow_right").Show();
-                    RestClient.Post<orderHeader>(Constants.SendTransaction + "?pay_order=" + false, order, userConnected.userName, userConnected.password);
+                    await RestClient.Post<orderHeader>(Constants.SendTransaction + "?pay_order=" + false, order, userConnected.userName, userConnected.password);
                     status = Status.None;
                     return false;
                 }
-                else if (BELNERENResult.SaveOrderResult.GetResultSetTransaction.FirstOrDefault().cTransactionId == 0)
+                else if ((BELNERENResult.SaveOrderResult.GetResultSetTransaction.FirstOrDefault()?.cTransactionId ?? 0) == 0)
                 {
                     UserDialogs.Instance.HideLoading();
                     await new MessageBox("belneren_basic_icons_attention", SyncError, "belneren_basic_icons_line_arrow_right").Show();
@@ -1777,7 +1781,7 @@ namespace Renmetor.PageModels.Tablet
                 List<Response_Post_Invoice> retorno_post_invoice = new List<Response_Post_Invoice>();
                 Post_Invoice objPreventas = fill_object.ModelPostJalsaTro(order);
                 retorno_post_invoice = await RestClient.PostObjectByTenant<List<Response_Post_Invoice>>(Constants.PostJalsaTro, objPreventas, "API_USER_PLACEHOLDER", "API_PASSWORD_PLACEHOLDER");
-                if (retorno_post_invoice == null)
+                if (retorno_post_invoice == null || retorno_post_invoice.Count == 0)
                 {
                     UserDialogs.Instance.HideLoading();
                     await CoreMethods.DisplayAlert(stringTitleMessage, SyncOrderWhitOutConexionMessage, stringAccept);
@@ -1799,7 +1803,7 @@ namespace Renmetor.PageModels.Tablet
             UserDialogs.Instance.HideLoading();
             await new MessageBox("belneren_basic_icons_ok", SyncOrderSuccess + " " + retornoServer.Header.orderNumber, "belneren_basic_icons_line_arrow_right").Show();
             RestClient.Get<int>("Suppliapi/Order/SendEmail?orderHeaderId=" + retornoServer.Header.orderHeaderId
-                + "&subject=&email=" + order.Header.emailTo, userConnected.userName, userConnected.password);
+                + "&subject=&email=" + Uri.EscapeDataString(order.Header.emailTo), userConnected.userName, userConnected.password);
             return true;
         }
     }
