@@ -192,6 +192,7 @@ namespace Renmetor.PageModels.Tablet
             }
             catch(Exception ex)
             {
+                Crashes.TrackError(ex);
                 filterSpecial = false;
             }
         }
