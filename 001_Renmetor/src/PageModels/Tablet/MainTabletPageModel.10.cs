@@ -33,7 +33,7 @@ namespace Renmetor.PageModels.Tablet
                 }
                 else
                 {
-                    var list = ArbolCatalogo.Where(c => c.genDepartamentoId == id)
+                    var list = ArbolCatalogo.Where(c => c.genDepartamentoId == id && c.Familia != null)
                         .GroupBy(c => c.genFamiliaId)
                         .Select(c => c.First());
 
@@ -144,7 +144,7 @@ namespace Renmetor.PageModels.Tablet
                 }
                 else
                 {
-                    var list = ArbolCatalogo.Where(c => c.genFamiliaId == id)
+                    var list = ArbolCatalogo.Where(c => c.genFamiliaId == id && c.Linea != null)
                         .GroupBy(c => c.genLineaId)
                         .Select(c => c.First());
 
