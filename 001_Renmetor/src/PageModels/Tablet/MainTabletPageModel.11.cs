@@ -41,7 +41,7 @@ namespace Renmetor.PageModels.Tablet
                 }
                 else
                 {
-                     var vwCataloes = ArbolCatalogo.Where(a => a.genSubLineaId == genSubLineaId).GroupBy(a => a.genLineaId).Select(a => new vw_Catalogo() { SubLinea = a.FirstOrDefault().SubLinea, genSubLineaId = a.FirstOrDefault().genSubLineaId });
+                     var vwCataloes = ArbolCatalogo.Where(a => a.genLineaId == genSubLineaId && a.SubLinea != null).GroupBy(a => a.genSubLineaId).Select(a => new vw_Catalogo() { SubLinea = a.FirstOrDefault().SubLinea, genSubLineaId = a.FirstOrDefault().genSubLineaId });
 
                      if (vwCataloes.Count() != 0)
                      {
