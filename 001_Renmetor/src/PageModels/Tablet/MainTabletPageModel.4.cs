@@ -194,7 +194,7 @@ namespace Renmetor.PageModels.Tablet
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     TextColor = Color.FromHex("#94A6AF")
                 };
-                promotionsString2.SetBinding(Label.TextProperty, new Binding { Path = "totalProm", StringFormat = "Total: {0:#,##0.00}" });
+                promotionsString2.SetBinding(Label.TextProperty, new Binding { Path = "totalProm", StringFormat = "Total: " + stringSymbol + "{0:#,##0.00}" });
                 promotionsString2.SetBinding(Label.FontSizeProperty, "BodySize");
                 promotionsString2.SetBinding(VisualElement.IsVisibleProperty, "isDiscountPromo");
 
