@@ -77,12 +77,15 @@ namespace Renmetor.PageModels.Tablet
                     else
                     {
                         stringSymbol = CrossSecureStorage.Current.GetValue("currency");
+                        listCategoryOne = new ObservableCollection<Orden>();
                     }
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Crashes.TrackError(ex);
+                listCategoryOne = listCategoryOne ?? new ObservableCollection<Orden>();
             }
 
 
