@@ -36,6 +36,8 @@ namespace Renmetor.Pages.Client
 
                     Device.BeginInvokeOnMainThread(async () =>
                    {
+                     try
+                     {
                        var positions = await geocoder.GetPositionsForAddressAsync(entryAddress.Text);
                        if (positions.Count() > 0)
                        {
@@ -47,6 +49,11 @@ namespace Renmetor.Pages.Client
                        {
                            await DisplayAlert("Aviso", "No se encontro la ubicación ingresada.", "Aceptar");
                        }
+                     }
+                     catch (Exception ex)
+                     {
+                         Crashes.TrackError(ex);
+                     }
                    });
                 }
                 else
