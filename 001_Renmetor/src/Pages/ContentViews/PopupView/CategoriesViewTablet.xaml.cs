@@ -40,6 +40,8 @@ namespace Renmetor.Pages.ContentViews.PopupView
         void Tap_Clear(System.Object sender, System.EventArgs e)
         {
             btnSpecials.BackgroundColor = Color.White;
+            lblSpecials.TextColor = Color.Black;
+            current_filter[0] = false;
 
             ChangeStatusCommand.Execute("all");
 
