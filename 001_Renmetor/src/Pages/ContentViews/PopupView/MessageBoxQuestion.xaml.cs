@@ -9,6 +9,7 @@ namespace Renmetor.Pages.ContentViews.PopupView
     public partial class MessageBoxQuestion : PopupPage
     {
         TaskCompletionSource<bool> _tcs;
+        bool _closing;
         public MessageBoxQuestion(string textMessage)
         {
             InitializeComponent();
@@ -18,6 +19,7 @@ namespace Renmetor.Pages.ContentViews.PopupView
         public async Task<bool> Show()
         {
             _tcs = new TaskCompletionSource<bool>();
+            _closing = false;
             await Task.Delay(5);
             await PopupNavigation.Instance.PushAsync(this);
             return await _tcs.Task;
@@ -25,6 +27,8 @@ namespace Renmetor.Pages.ContentViews.PopupView
 
         async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+            if (_closing) return;
+            _closing = true;
             await PopupNavigation.Instance.PopAsync();
             _tcs?.SetResult(false);
           
@@ -32,6 +36,8 @@ namespace Renmetor.Pages.ContentViews.PopupView
 
         async void TapConfirm(object sender, EventArgs e)
         {
+            if (_closing) return;
+            _closing = true;
             await PopupNavigation.Instance.PopAsync();
             _tcs?.SetResult(true);
         }
