@@ -29,12 +29,23 @@ namespace Renmetor.Pages.ContentViews.Template
 				{
 						InitializeComponent ();
 
-								// Each tap builds a fresh MainTabletPageModel and passes it a new,
-								// separate Orden.
+								// Each tap looks up the MainTabletPageModel of the list this cell
+								// belongs to and passes it the cell's own Orden.
 								FavoriteCommand = new Command (() => {
-										var m = new MainTabletPageModel();
-										m.FavoriteCommand?.Execute(new ModelView.Orden());
+										var m = FindPageModel ();
+										m?.FavoriteCommand?.Execute(BindingContext);
 								});
+				}
+
+				MainTabletPageModel FindPageModel ()
+				{
+						for (Element e = Parent; e != null; e = e.Parent) {
+								var pm = e.BindingContext as MainTabletPageModel;
+								if (pm != null) {
+										return pm;
+								}
+						}
+						return null;
 				}
 		}
 }
