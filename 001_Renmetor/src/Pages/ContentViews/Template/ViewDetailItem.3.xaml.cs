@@ -11,7 +11,7 @@ namespace Renmetor.Pages.ContentViews.Template
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewDetailItem : ContentView
     {
-        public object ParentContext { get; set; }
+        public object ParentContext { get { return GetValue(ParentContextProperty); } set { SetValue(ParentContextProperty, value); } }
         public static readonly BindableProperty ParentContextProperty =
                 BindableProperty.Create(
                                         nameof(ParentContext),
