@@ -34,8 +34,8 @@ namespace Renmetor.Pages.ContentViews
                     Command = new Command(() =>
                     {
                         URLImage.Source = (BindingContext as PortalViewModel).EcommerceUrl;
-                        ((Grid)Parent).ColumnDefinitions[1].Width = 20;
-                        ((Grid)Parent).ColumnDefinitions[0].Width = GridLength.Star;
+                        ((Grid)((StackLayout)Parent).Parent).ColumnDefinitions[1].Width = 20;
+                        ((Grid)((StackLayout)Parent).Parent).ColumnDefinitions[0].Width = GridLength.Star;
 
                         ((StackLayout)Parent).RaiseChild(((Grid)((StackLayout)Parent).Parent).Children[0]);
 
