@@ -97,7 +97,11 @@ namespace Renmetor.Pages.Login
                 PageModels.Login.LoginForEmailPageModel.GetRememberMe = "true";
             }
             else
+            {
+                PageModels.Login.LoginForEmailPageModel.Username = string.Empty;
+                PageModels.Login.LoginForEmailPageModel.Password = string.Empty;
                 PageModels.Login.LoginForEmailPageModel.GetRememberMe = "false";
+            }
         }
 
         private void chkRememberTablet_CheckedChanged(System.Object sender, Xamarin.Forms.CheckedChangedEventArgs e)
@@ -121,7 +125,11 @@ namespace Renmetor.Pages.Login
                 PageModels.Login.LoginForEmailPageModel.GetRememberMe = "true";
             }
             else
+            {
+                PageModels.Login.LoginForEmailPageModel.Username = string.Empty;
+                PageModels.Login.LoginForEmailPageModel.Password = string.Empty;
                 PageModels.Login.LoginForEmailPageModel.GetRememberMe = "false";
+            }
         }
 
 
