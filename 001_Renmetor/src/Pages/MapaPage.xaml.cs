@@ -74,6 +74,8 @@ namespace Renmetor.Pages
                     {
                         System.Action addressItem = async () =>
                        {
+                           try
+                           {
                            var pos = await geocoder.GetPositionsForAddressAsync(this.entryAddress.Text);
                            if (pos.Count() > 0)
                            {
@@ -89,6 +91,11 @@ namespace Renmetor.Pages
                            {
 
                                await DisplayAlert("Aviso", "No se encontro la ubicación ingresada.", "Aceptar");
+                           }
+                           }
+                           catch (Exception ex)
+                           {
+                               Crashes.TrackError(ex);
                            }
 
                        };
@@ -123,6 +130,8 @@ namespace Renmetor.Pages
                     {
                         System.Action addressItem = async () =>
                         {
+                            try
+                            {
                             var pos = await geocoder.GetPositionsForAddressAsync(this.Buscar.Text);
                             if (pos.Count() > 0)
                             {
@@ -138,6 +147,11 @@ namespace Renmetor.Pages
                             {
 
                                 await DisplayAlert("Aviso", "No se encontro la ubicación ingresada.", "Aceptar");
+                            }
+                            }
+                            catch (Exception ex)
+                            {
+                                Crashes.TrackError(ex);
                             }
 
                         };
