@@ -61,9 +61,10 @@ namespace Renmetor.Pages.Order
                     modelComplete.ExitPhoneCommand.Execute(null);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                System.Diagnostics.Debug.WriteLine(ex);
+                return base.OnBackButtonPressed();
             }
 
 
