@@ -34,14 +34,15 @@ namespace Renmetor.Pages.Payments
             int year_now = DateTime.Now.Year;
             int month_now = DateTime.Now.Month;
 
-            if (!entryName.Text.Equals("")
+            if (!string.IsNullOrEmpty(entryName.Text)
                 && App.RegexAlpha(entryName.Text)
                 && monthPicker.SelectedIndex > -1 && monthPicker.SelectedIndex <= year_now - month_now
                 && yearPicker.SelectedIndex >= 0 && yearPicker.SelectedIndex < 16
                 && (
-                     (entryCreditNumber.Text.Length > 14 && entryCreditNumber.Text.Length < 19)
+                     entryCreditNumber.Text != null && ((entryCreditNumber.Text.Length > 14 && entryCreditNumber.Text.Length < 19)
                       &&
                       ( (entryCreditNumber.Text[0].Equals('5')) || ( entryCreditNumber.Text[0].Equals('6')) || ( entryCreditNumber.Text[0].Equals('4')))
+                      || (entryCreditNumber.Text.Length == 14 && entryCreditNumber.Text[0].Equals('3')))
                       && (Sistem.LuhnValidator(entryCreditNumber.Text))
                     ) 
                 )
