@@ -394,13 +394,13 @@ namespace Renmetor.Pages.Security
         {
             var picker = new CustomDatePicker
             {
-                MinimumDate = new DateTime(1960, 1, 1),
+                MinimumDate = (DateTime)DatePicker.MinimumDateProperty.DefaultValue,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 TextColor = (Color)Application.Current.Resources["AppColor"]
             };
             picker.SetBinding(DatePicker.DateProperty, "Age");
-            picker.MaximumDate = new DateTime(2030, 1, 1);
+            picker.MaximumDate = DateTime.Today;
             picker.DateSelected += DatePicker_DateSelected;
             return picker;
         }
