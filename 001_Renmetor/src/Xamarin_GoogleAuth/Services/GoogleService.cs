@@ -9,15 +9,17 @@ namespace Xamarin_GoogleAuth.Services
     {
         public async System.Threading.Tasks.Task<GoogleEmail> GetEmailAsync(string tokenType, string accessToken)
         {
-            HttpClient client = new HttpClient();
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(tokenType, accessToken);
+            using (HttpClient client = new HttpClient())
+            {
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(tokenType, accessToken);
 
-            var uri = new Uri("https://www.googleapis.com/userinfo/v2/me");
+                var uri = new Uri("https://www.googleapis.com/userinfo/v2/me");
 
-            var response = await client.GetStringAsync(uri);
-            var userInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<GoogleEmail>(response);
+                var response = await client.GetStringAsync(uri);
+                var userInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<GoogleEmail>(response);
 
-            return userInfo;
+                return userInfo;
+            }
         }
     }
 }
