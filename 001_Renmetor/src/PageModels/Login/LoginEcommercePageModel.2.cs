@@ -166,7 +166,7 @@ namespace Renmetor.PageModels.Login {
                     }
                 }
 
-                var resultEquivalencias = await RestClient.GetListado<intEquivalencia>("Suppliapi/intUrlWebServices/GetEquivalencia?username=" + userConnected.userName + "&pass=" + userConnected.password + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password); ;
+                var resultEquivalencias = await RestClient.GetListado<intEquivalencia>("Suppliapi/intUrlWebServices/GetEquivalencia?username=" + WebUtility.UrlEncode(userConnected.userName) + "&pass=" + WebUtility.UrlEncode(userConnected.password) + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password); ;
                 if (resultEquivalencias != null) {
                     foreach (var item in resultEquivalencias) {
                         db.UpdateEquivalencia(item);
@@ -180,12 +180,12 @@ namespace Renmetor.PageModels.Login {
                     }
                 }
 
-                var resultUrl = await RestClient.GetListado<intUrlWebServices>("Suppliapi/intUrlWebServices/GetUrl?username=" + userConnected.userName + "&pass=" + userConnected.password + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
+                var resultUrl = await RestClient.GetListado<intUrlWebServices>("Suppliapi/intUrlWebServices/GetUrl?username=" + WebUtility.UrlEncode(userConnected.userName) + "&pass=" + WebUtility.UrlEncode(userConnected.password) + "&tenantId=" + userConnected.tenantId, userConnected.userName, userConnected.password);
                 if (resultUrl != null) {
                     foreach (var u in resultUrl) {
                         u.urlComplete = u.urlBase + u.urlController + "?";
                         foreach (var item in resultUrlParameter.Where(a => a.intUrlWebServicesId == u.intUrlWebServicesId && a.tenantId == u.tenantId)) {
-                            u.urlComplete += item.parameterKey + "=" + WebUtility.UrlEncode(item.parameterValue);
+                            u.urlComplete += (u.urlComplete.EndsWith("?") ? "" : "&") + item.parameterKey + "=" + WebUtility.UrlEncode(item.parameterValue);
                         }
                         db.UpdateUrlWebServices(u);
                     }
