@@ -729,7 +729,7 @@ namespace Renmetor.PageModels.Setting
                         return;
                     status = 1;
 
-                    if (!(Email.Contains("@") && (Email.Contains(".com") || Email.Contains(".net"))))
+                    if (!Email.Contains("@") || !Email.Substring(Email.IndexOf("@")).Contains("."))
                     {
                         await new MessageBox("belneren_basic_icons_attention", ValidateFormatEmail, "belneren_basic_icons_line_arrow_right").Show();
                         status = 0;
