@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -34,11 +35,11 @@ namespace Renmetor.Helpers
             int beforeDaysOrders = Convert.ToInt32(confBeforeDays?.parameter ?? "0");
 
             List<orderHeader> orderH;
-            if (variablesGlobal.firstTime_order == 1) {
+            if (variablesGlobal.firstTime_order == 1 && userConnected.lastLoginDateTime.HasValue) {
                 orderH = await RestClient
                     .GetListado<orderHeader>($"{Constants.DeltaOrder}{parametro}" +
                     $"&userLoginRoleId={userConnected.userLoginRoleId}&userLoginId={userConnected.userLoginId}" +
-                    $"&contactId={userConnected.contactId}&lastSyncDate={userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy")}",
+                    $"&contactId={userConnected.contactId}&lastSyncDate={userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}",
                     userConnected.userName, userConnected.password);
             } else
             {
@@ -53,8 +54,9 @@ namespace Renmetor.Helpers
             foreach (orderHeader item in orderH)
             {
                 order_count++;
+                int shownOrders = order_count;
                 Device.BeginInvokeOnMainThread(() => {
-                    progresslb.Text = $"Descarga de Ordenes: {order_count.ToString()}/{orderH.Count.ToString()}";
+                    progresslb.Text = $"Descarga de Ordenes: {shownOrders.ToString()}/{orderH.Count.ToString()}";
                 });
 
                 clienteModel clienteModel = db.Get<clienteModel>(a => 
@@ -86,8 +88,9 @@ namespace Renmetor.Helpers
             foreach (orderDetail detail in OrderDetail)
             {
                 orderD_count++;
+                int shownDetails = orderD_count;
                 Device.BeginInvokeOnMainThread(() => {
-                    progresslb.Text = $"Descarga de Detalle de Ordenes: {orderD_count.ToString()}/{OrderDetail.Count.ToString()}";
+                    progresslb.Text = $"Descarga de Detalle de Ordenes: {shownDetails.ToString()}/{OrderDetail.Count.ToString()}";
                 });
                 var head = db.Get<orderHeader>(a => a.orderHeaderId == detail.orderHeaderId);
                 if (head != null)
