@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Renmetor.Modelo;
@@ -20,23 +21,25 @@ namespace Renmetor.Helpers
                 var log = new List<vw_LogVisitSalesRep>();
                 if (userConnected.userLoginRole.Equals(Constants.salesManager))
                 {
-                    log = await RestClient.GetListado<vw_LogVisitSalesRep>("Suppliapi/LogVisitSalesRep/getLogVisit" + url_parameter + "&today=" + DateTime.Now.ToString("MM/dd/yyyy"), userConnected.userName, userConnected.password);
+                    log = await RestClient.GetListado<vw_LogVisitSalesRep>("Suppliapi/LogVisitSalesRep/getLogVisit" + url_parameter + "&today=" + DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), userConnected.userName, userConnected.password);
                     int log_count = 0;
                     foreach (var o in log)
                     {
                         log_count ++;
-                        Device.BeginInvokeOnMainThread(() => progresslb.Text = "Descarga de Logs: " + log_count + "/" + log.Count);
+                        int shownLogs = log_count;
+                        Device.BeginInvokeOnMainThread(() => progresslb.Text = "Descarga de Logs: " + shownLogs + "/" + log.Count);
                         db.UpdateLog(o);
                     }
                 }
                 else
                 {
-                    log = await RestClient.GetListado<vw_LogVisitSalesRep>(Constants.getLogVisitSales + url_parameter + "&today=" + DateTime.Now.ToString("MM/dd/yyyy") + "&accountRepId=" + userConnected.accountRepId, userConnected.userName, userConnected.password);
+                    log = await RestClient.GetListado<vw_LogVisitSalesRep>(Constants.getLogVisitSales + url_parameter + "&today=" + DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "&accountRepId=" + userConnected.accountRepId, userConnected.userName, userConnected.password);
                     int log_count = 0;
                     foreach (var o in log)
                     {
                         log_count ++;
-                        Device.BeginInvokeOnMainThread(() => progresslb.Text = "Descarga de Logs: " + log_count + "/" + log.Count);
+                        int shownLogs = log_count;
+                        Device.BeginInvokeOnMainThread(() => progresslb.Text = "Descarga de Logs: " + shownLogs + "/" + log.Count);
                         db.UpdateLog(o);
                     }
                 }
