@@ -115,7 +115,9 @@ namespace Renmetor.PageModels.Order
 
                 foreach (var item in list)
                 {
-                    ImageSource source = ImageSource.FromUri(new Uri(item.URLImagen));
+                    if (!Uri.TryCreate(item.URLImagen, UriKind.Absolute, out var imageUri))
+                        continue;
+                    ImageSource source = ImageSource.FromUri(imageUri);
                     listCarrete.Add(new Carrete
                     {
                         source = source

@@ -147,7 +147,9 @@ namespace Renmetor.PageModels.Products
                     CarruselImage.Add(new Carrete() { source = product.source });
                     foreach (var item in listImage)
                     {
-                        var imgCarrusel = ImageSource.FromUri(new Uri(item.URLImagen));
+                        if (!Uri.TryCreate(item.URLImagen, UriKind.Absolute, out var imageUri))
+                            continue;
+                        var imgCarrusel = ImageSource.FromUri(imageUri);
                         CarruselImage.Add(new Carrete() { source = imgCarrusel });
                     }
                 }

@@ -226,7 +226,9 @@ namespace Renmetor.PageModels.Tablet
 
                 foreach (var item in imgenesDelProducto)
                 {
-                    ImageSource img = ImageSource.FromUri(new Uri(item.URLImagen));
+                    if (!Uri.TryCreate(item.URLImagen, UriKind.Absolute, out var imageUri))
+                        continue;
+                    ImageSource img = ImageSource.FromUri(imageUri);
                     lista.Add(new Carrete()
                     {
                         source = img
