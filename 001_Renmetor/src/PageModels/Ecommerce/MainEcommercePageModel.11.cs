@@ -45,7 +45,7 @@ namespace Renmetor.PageModels.Ecommerce
                     button.Source = "less";
                     foreach (var item in CatalogoSubLinea)
                     {
-                        var itemName = new Label {Text = item.SubLinea.ToUpper(),Margin = new Thickness(80,0,0,0), VerticalOptions = LayoutOptions.Center}; 
+                        var itemName = new Label {Text = item.SubLinea?.ToUpper(),Margin = new Thickness(80,0,0,0), VerticalOptions = LayoutOptions.Center}; 
                         var itemNameTapGestureRecognizer = new TapGestureRecognizer();
                         itemNameTapGestureRecognizer.Tapped += (a, p) =>
                         {
