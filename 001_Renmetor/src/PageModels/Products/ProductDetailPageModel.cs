@@ -765,8 +765,8 @@ namespace Renmetor.PageModels.Products
                 FontFamily = "SF-Pro-Display-Bold.ttf#SF Pro Display Bold",
                 ItemDisplayBinding = new Binding("genCusComboboxvalue"),
             };
-            picker.SelectedIndexChanged += SetValue;
             picker.SelectedIndex = position;
+            picker.SelectedIndexChanged += SetValue;
             var lblTitle = new Label
             {
                 Text = name,
