@@ -35,6 +35,8 @@ namespace Renmetor.Pages.Client
             {                
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    try
+                    {
                     var geocoder = new Geocoder();
                     var approximateLocations = await geocoder.GetPositionsForAddressAsync(entryAddress.Text);
                     if (approximateLocations.Count() > 0)
@@ -47,6 +49,11 @@ namespace Renmetor.Pages.Client
                     else
                     {
                         await DisplayAlert("Aviso", "No se encontro la ubicación ingresada.", "Aceptar");
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                     }
                 });
             }
