@@ -99,7 +99,7 @@ namespace Renmetor.Pages.Ecommerce
 					FontAttributes = FontAttributes.Bold,
 					FontFamily = BoldFontFamily ()
 				};
-				totalAmount.SetBinding (Label.TextProperty, new Binding ("totalAmount", stringFormat: "{0:0,0.00}"));
+				totalAmount.SetBinding (Label.TextProperty, new Binding ("totalAmount", stringFormat: "{0:#,0.00}"));
 				totalAmount.SetBinding (Label.FontSizeProperty, "SubTitleSize");
 				amountStack.Children.Add (totalAmount);
 				grid.Children.Add (amountStack);
