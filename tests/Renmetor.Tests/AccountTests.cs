@@ -121,6 +121,22 @@ namespace Renmetor.Tests
         }
 
         [Fact]
+        public void S8_CreateAccount_EmailOfAnyDomainAndAPasswordWithAPlus_AreKeptAsTyped()
+        {
+            using (var server = new ServerProcess())
+            {
+                var login = StartAtLogin();
+                AppStart.Tap(login.CreateUserCommand);
+                var form = FilledForm("ana+compras@correo.cr", "Nueva+1234", "Nueva+1234");
+
+                Assert.Equal(form.ACCOUNT_CREATED_SUCCESS, TapForMessage(form.RegisterCommand));
+                Assert.NotNull(On<MainEcommercePageModel>());
+                var user = server.Rows("users").Single(u => (string)u["userName"] == "ana+compras@correo.cr");
+                Assert.Equal("Nueva+1234", (string)user["password"]);
+            }
+        }
+
+        [Fact]
         public void S8_CreateAccount_FormErrorAndUsedEmail_ShowTheMessage()
         {
             using (new ServerProcess())
