@@ -171,6 +171,32 @@ namespace Renmetor.Tests
             }
         }
 
+        [Fact]
+        public void P5_TwoProductsForAnotherEmailAtTheBranch_AreSentLineByLine()
+        {
+            using (var server = new ServerProcess())
+            {
+                var main = AppStart.OpenMainScreen();
+                AppStart.WaitAddresses();
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 101));
+                AppStart.Tap(main.PlusCommand, main.listCategoryOne.Single(a => a.itemId == 102));
+                AppStart.Tap(OpenCart(main).CheckOutCommand);
+                var checkout = PaymentTests.PickUp(WaitCheckout());
+                Set(checkout, "emailCustomer", "cliente@correo.cr");
+                AppStart.Tap(PaymentTests.OpenPayment(checkout).CashCommand, "CASH");
+                Answer(true);
+                CloseMessage();
+                Assert.NotNull(AppStart.WaitFor<MainEcommercePageModel>());
+
+                var orders = Call(server, "Suppliapi/Order/GetAllOrdersByAccount?accountId=" + AccountId() + "&tenantId=127");
+                var header = Assert.Single(orders["header"]);
+                Assert.Equal("cliente@correo.cr", (string)header["emailTo"]);
+                Assert.Equal(9.9281, (double)header["latitude2"]);
+                Assert.Equal(-84.0907, (double)header["longitude2"]);
+                Assert.Equal(new[] { 1, 2 }, orders["detail"].Select(d => (int)d["lineNumber"]).OrderBy(n => n));
+            }
+        }
+
         // ---------- helpers ----------
 
         /// <summary>The cart icon (a product in the cart): the app asks to confirm, the user says yes.</summary>
