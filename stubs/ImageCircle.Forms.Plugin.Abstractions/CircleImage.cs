@@ -1,5 +1,5 @@
 // Stand-in for the Xam.Plugins.Forms.ImageCircle NuGet package (not served here): CircleImage, an
-// Image cropped to a circle with a border, as the app's XAML and Helpers/FillList.5.cs use it.
+// Image cropped to a circle with a border, as the app's XAML and Helpers/FillList.CatalogList.cs use it.
 // It is a plain Xamarin.Forms Image; nothing is drawn here.
 using Xamarin.Forms;
 

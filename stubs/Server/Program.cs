@@ -338,7 +338,7 @@ JsonObject? SaveOrderInfo(JsonObject body, bool pay)
     return answer;
 }
 
-// InfoItems (Helpers/FillList.6.cs): the catalogue as one answer. Items carry the vw_itemByTenant names and
+// InfoItems (Helpers/FillList.CatalogDownload.cs): the catalogue as one answer. Items carry the vw_itemByTenant names and
 // also the ordenModel names that differ (DepartamentoId, priority, UrlImage, imageDefault, unitPrice, inStock).
 JsonObject InfoItems(int tenant, int accountId)
 {

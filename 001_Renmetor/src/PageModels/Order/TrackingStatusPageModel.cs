@@ -24,7 +24,7 @@ namespace Renmetor.PageModels.Order
     {
         /// <summary>
         /// orderHeader.orderStatusId of an order in progress (5, cancelled, has no tracking:
-        /// HistoryOrdersPageModel.2).
+        /// HistoryOrdersPageModel.Init).
         /// </summary>
         enum OrderStatus { Confirmed = 1, Prepared = 2, Invoiced = 3, Received = 4 }
 

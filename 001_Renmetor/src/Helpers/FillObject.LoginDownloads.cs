@@ -182,7 +182,7 @@ namespace Renmetor.Helpers
                         data.InsertListNew(orderAll.detail);
                     }    
 
-                    // Each login path downloads the user's orders here: the user's catalogue (FillList.6) too.
+                    // Each login path downloads the user's orders here: the user's catalogue (FillList.CatalogDownload) too.
                     await new FillList().GetList(customer, userConnected, new ValidateList().IsShowElement(data, "SEM2"));
                 }
 

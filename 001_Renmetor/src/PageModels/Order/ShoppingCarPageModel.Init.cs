@@ -14,7 +14,7 @@ namespace Renmetor.PageModels.Order
 {
     /// <summary>
     /// The cart's constructor, Init and the members its other pieces use (the piece that held them,
-    /// .2, belongs to another app and is left out of the build; its Init and its cart icon's command are taken here).
+    /// ShoppingCarPageModel.OtherInit, belongs to another app and is left out of the build; its Init and its cart icon's command are taken here).
     /// </summary>
     public partial class ShoppingCarPageModel : BasePageModel
     {
