@@ -80,7 +80,7 @@ namespace Renmetor.PageModels.Ecommerce
             }
         }
 
-		public async void LoadItemDetails(Orden productSelected)
+		public async void ChangeWishList(Orden productSelected)
 		{
 			try
 			{

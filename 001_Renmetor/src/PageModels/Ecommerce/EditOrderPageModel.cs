@@ -141,7 +141,7 @@ public EditOrderPageModel()
     CategoryCommand = new Command(OpenSearchDepartment);
     ImagenCommand = new Command<Orden>(ToucheItem);
     FullScreenCommand = new Command<Orden>(OpenImageFullScreen);
-    FavoriteCommand = new Command<Orden>(LoadItemDetails);
+    FavoriteCommand = new Command<Orden>(ChangeWishList);
     InfoPromotionCommand = new Command<Orden>(OnGoToInfoProductButtonClicked);
     SelectedCommand = new Command<object>(ToggleListItem);
     DeleteCommand = new Command<Orden>(RemoveOneItem);

@@ -256,7 +256,7 @@ namespace Renmetor.PageModels.Ecommerce
 
             RefreshCommand = new Command<string>(LoadDataDB);
             SlideMenuCommand = new Command(() => menu = !menu);
-            ProfileCommand = new Command(() => OnClickCart(null, null));
+            ProfileCommand = new Command(() => OnClickProfile(null, null));
             PushCommand = new Command(() => OnClickNotification(null, null));
             wishlistCommand = new Command<Orden>(GoProduct);
             ShoopingCarCommand = new Command(() => OnClickAddShoppingCar(null, null));

@@ -90,7 +90,7 @@ namespace Renmetor.PageModels.Ecommerce
                 status = 0;
             }
         }
-        public async void OnClickCart(object sender, EventArgs e)
+        public async void OnClickProfile(object sender, EventArgs e)
         {
             try
             {

@@ -168,7 +168,7 @@ namespace Renmetor.PageModels.Tablet
                             };
 
                             var tapGestureRecognizer = new TapGestureRecognizer();
-                            tapGestureRecognizer.Tapped += (s, e) => ValidarDescuentoAsync(f.genLineaId);
+                            tapGestureRecognizer.Tapped += (s, e) => ViewByLine(f.genLineaId);
 
                             var frameSub = new StackLayout
                             {

@@ -102,7 +102,7 @@ namespace Renmetor.PageModels.Tablet
         /// <summary>
         /// Validate if exist user autentication login data
         /// </summary>
-        private async void NotificationValidateHanlde()
+        private async void OpenProfile()
         {
             try
             {

@@ -42,7 +42,7 @@ namespace Renmetor.PageModels.Tablet
 {
     public partial class MainTabletPageModel : BasePageModel
     {
-        private async void ValidarDescuentoAsync(int id)
+        private async void ViewByLine(int id)
         {
             try
             {

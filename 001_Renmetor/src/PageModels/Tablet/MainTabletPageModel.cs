@@ -983,7 +983,7 @@ namespace Renmetor.PageModels.Tablet
             SincronizarDatos = new Command(() => SelectProductsTablet("1"));
             SearchDepartment = new Command<int>(cleanFilters);
             SearchFamily = new Command<int>(cleanGroupFilter);
-            SearchLine = new Command<int>(ValidarDescuentoAsync);
+            SearchLine = new Command<int>(ViewByLine);
             DepartamentoCommand = new Command<ButtonImageControl>(Sub_Familia_Clicked);
             ChangeFilterStatusCommand = new Command<string>(async option => await SerachSpecialItems(option));
             CategoryCommand = new Command(SelectCategories);
@@ -993,7 +993,7 @@ namespace Renmetor.PageModels.Tablet
             CheckOutCommand = new Command(CheckoutCatalogo);
             ShoopingCarCommand = new Command(() => ValidateAddItemsLayout());
             wishlistCommand = new Command(OpenWishList);
-            ProfileCommand = new Command(NotificationValidateHanlde);
+            ProfileCommand = new Command(OpenProfile);
             PushCommand = new Command(NotificationHanlde);
             OrderListCommand = new Command(OrderEvent);
             SearchCommand = new Command(SearchTextChange);
