@@ -10,7 +10,7 @@ namespace Renmetor.PageModels.Tablet
     public partial class MainTabletPageModel : BasePageModel
     {
 
-        #region PEDIDOS A PROVEEDORES
+        #region ARBOL DE CATEGORIAS
        private async void Sub_Familia_Clicked(ButtonImageControl button)
         {
             try

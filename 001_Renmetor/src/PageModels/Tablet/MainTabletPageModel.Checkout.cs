@@ -17,7 +17,7 @@ namespace Renmetor.PageModels.Tablet
 {
     public partial class MainTabletPageModel : BasePageModel
     {
-        #region overrided
+        #region wish list
         public async void OpenWishList(object initData)
         {
             try

@@ -25,13 +25,10 @@ namespace Renmetor.PageModels.Tablet
 	public partial class MainTabletPageModel : BasePageModel
 	{
 
-		#region traduccion
-		#endregion
-
 		// The codeOption values of the slide menu (SlideMenuEcommerce)
 		enum MenuItemsEnum { MenuHome = 1, MenuSettings, MenuMyAddress, MenuDirectionFavorite, MenuAboutUs, MenuMyProfile, MenuWishList, MenuOrders }
 
-		#region MyRegion
+		#region slide menu
 
 		public RelayCommand GoToPageDetail => new RelayCommand(async (obj) =>
 		{
