@@ -42,7 +42,7 @@ namespace Renmetor.PageModels.Ecommerce
                 else
                 {
 #pragma warning disable IDE0060 // Remove unused parameter
-                    var lineas = (IEnumerable<vw_Catalogo>) ArbolCatalogo.Where(
+                    var lineas = ArbolCatalogo.Where(
                             x => x.genDepartamentoId == id)
                         .GroupBy(x => x.genFamiliaId)
                         .Select(x => x.First())
@@ -144,7 +144,7 @@ namespace Renmetor.PageModels.Ecommerce
                 else
                 {
 #pragma warning disable IDE0060 // Remove unused parameter
-                    var lineas = (IEnumerable<vw_Catalogo>) ArbolCatalogo.Where(
+                    var lineas = ArbolCatalogo.Where(
                             x => x.genFamiliaId == id)
                         .GroupBy(x => x.genLineaId)
                         .Select(x => x.First());
