@@ -130,9 +130,20 @@ namespace Renmetor.Tests
                 var form = FilledForm("ana+compras@correo.cr", "Nueva+1234", "Nueva+1234");
 
                 Assert.Equal(form.ACCOUNT_CREATED_SUCCESS, TapForMessage(form.RegisterCommand));
-                Assert.NotNull(On<MainEcommercePageModel>());
+                var main = On<MainEcommercePageModel>();
+                Assert.NotNull(main);
                 var user = server.Rows("users").Single(u => (string)u["userName"] == "ana+compras@correo.cr");
                 Assert.Equal("Nueva+1234", (string)user["password"]);
+
+                // The order history's download logs in with them too (the menu opens the history of an account with an order).
+                AppStart.WaitMain();
+                using (var db = AppStart.Database())
+                    db.Insert(new Renmetor.Modelo.orderHeader { accountId = (int)server.Rows("accounts").Single(a => (string)a["email"] == "ana+compras@correo.cr")["accountId"], tenantId = 127 });
+                main.OptionMenuSelected = new OptionMenu { codeOption = 8 };
+                var history = On<HistoryOrdersPageModel>();
+                ListsTests.Click(history.DownLoadCommand);
+                Answer(true);
+                Assert.Equal(history.MessageDownloadSuccess, CloseMessage());
             }
         }
 

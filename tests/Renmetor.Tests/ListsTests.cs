@@ -146,6 +146,9 @@ namespace Renmetor.Tests
                 Wait(() => history.status == 0 && list.ItemsSource.Cast<orderHeader>().Count() == 2); // the list shown again
                 Assert.Equal(new[] { numbers[1], numbers[0] }, list.ItemsSource.Cast<orderHeader>().Select(a => a.orderNumber));
                 Assert.Equal(2, server.Rows("orderHeaders").Count);
+                Click(history.DownLoadCommand);   // again: only what changed since the last login (its date in the address)
+                Answer(true);
+                Assert.Equal(history.MessageDownloadSuccess, CloseMessage());
 
                 TapRow(list, "Orden : " + numbers[1]);
                 Click(history.TrackingCommand);
@@ -220,6 +223,7 @@ namespace Renmetor.Tests
                 Answer(true);
                 Assert.Equal(favourites.SyncInfoSuccess, CloseMessage());
                 Assert.Contains(server.Rows("addresses"), a => (string)a["name"] == "Oficina" && (double)a["latitude"] == 9.95);
+                Assert.Contains(favourites.ListAddress, a => a.name == "Oficina" && a.isSelected && a.contactAddressId > 0);   // the list holds the synced row, still chosen
 
                 // Edit: a new point and name on the map screen.
                 TapRow(list, "Oficina ");

@@ -58,6 +58,7 @@ namespace Renmetor.Tests
                 Wait(() => Task.Run(() => Xamarin.Auth.Authenticator.CompleteSignIn(account)).Result);
                 Answer(true);   // a new user: create the account
                 Assert.Equal(guest.ACCOUNT_CREATED_SUCCESS, CloseMessage());
+                Assert.NotEqual("0", (string)server.Rows("users").Single(u => (string)u["userName"] == "nuevo.google@example.com")["password"]);
                 var checkout = OrderTests.WaitCheckout();
                 Assert.Equal("2", CrossSecureStorage.Current.GetValue("isLogin"));
                 Renmetor.Datos.variablesGlobal.objCheckout = null;
@@ -107,6 +108,7 @@ namespace Renmetor.Tests
                 Assert.Equal(card.TypeCardNotFount, CloseMessage());
 
                 Fill(card, "4111111111111111", "12/30", "123");
+                card.isSaveCreditCard = true;
                 AppStart.Tap(card.ProcessPayment);
                 FinishThreeDSecure();
                 var message = CloseMessage();
@@ -124,7 +126,14 @@ namespace Renmetor.Tests
                 Assert.Contains(server.Rows("emails"), e => (string)e["kind"] == "order" && ((string)e["subject"]).Contains((string)header["orderNumber"]));
                 Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
                 using (var db = AppStart.Database())
+                {
                     Assert.Empty(db.GetList<ShoppingCar>(a => a.itemId == 101));
+                    // The card kept as asked, without its security code.
+                    var saved = db.Get<CreditCard>();
+                    db.connection.DeleteAll<CreditCard>();
+                    Assert.Equal("4111111111111111", saved.cardNumber);
+                    Assert.Null(saved.cvv);
+                }
             }
         }
 

@@ -154,6 +154,7 @@ namespace Renmetor.Tests
                     Assert.Equal("nuevo.fb@example.com", db.GetLog().userName);
                 var user = server.Rows("users").Single(u => (string)u["userName"] == "nuevo.fb@example.com");
                 Assert.Equal("fb-2001", (string)user["facebookClientId"]);
+                Assert.NotEqual("0", (string)user["password"]);   // no password shared by the social accounts
             }
         }
 

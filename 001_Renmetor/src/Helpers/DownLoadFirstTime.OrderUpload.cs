@@ -37,6 +37,7 @@ namespace Renmetor.Helpers
             foreach (var orden in ordenes)
             {
                 order_count++;
+                ordenDet = new List<orderDetail>();
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     progresslb.Text = "Envio de Ordenes: " + order_count.ToString() + "/" + ordenes.Count.ToString();
@@ -64,7 +65,7 @@ namespace Renmetor.Helpers
 
                         //Enviar el detalle de la orden
                         var det = await RestClient.Post<ordenDetail>("Suppliapi/orderDetail/PostorderDetail", orderDet, userConnected.userName, userConnected.password);
-                        orderDet.orderDetailId = det.orderDetailId;
+                        orderDet.orderDetailId = det?.orderDetailId ?? orderDet.orderDetailId;
                         orderDet.accountId = ordH.accountId;
 
                         db.Update(orderDet);

@@ -39,7 +39,7 @@ namespace Renmetor.Helpers
                 orderH = await RestClient
                     .GetListado<orderHeader>($"{Constants.DeltaOrder}{parametro}" +
                     $"&userLoginRoleId={userConnected.userLoginRoleId}&userLoginId={userConnected.userLoginId}" +
-                    $"&contactId={userConnected.contactId}&lastSyncDate={userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}",
+                    $"&contactId={userConnected.contactId}&lastSyncDate={Uri.EscapeDataString(userConnected.lastLoginDateTime.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture))}",
                     userConnected.userName, userConnected.password);
             } else
             {

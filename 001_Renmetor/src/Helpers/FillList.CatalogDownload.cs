@@ -72,7 +72,7 @@ namespace Renmetor.Helpers
                     .OrderBy(a=> a.prioridadPromo);
 
                 string nameCustomField = dataBase.GetNameCustomFieldSort();
-                var customfields = (!string.IsNullOrEmpty(nameCustomField))
+                var customfields = (!string.IsNullOrEmpty(nameCustomField) && allData.ResultCustomFields != null)
                     ? allData.ResultCustomFields.Where(a=> a.FielName.Equals(nameCustomField)).ToList()
                     : new List<CustomField>();
 
@@ -120,7 +120,7 @@ namespace Renmetor.Helpers
                         if (item.activeDepartamento == true && item.active == true && item.allowSale == true) 
                         {
                             ImageSource icon_promotion = null;
-                            vw_Catalogo resultCatalogo = allData.ResultCatalogo
+                            vw_Catalogo resultCatalogo = allData.ResultCatalogo?
                                 .Where(a => a.genCatalogoId == item.genCatalogoId && a.tenantId == item.tenantId)
                                 .FirstOrDefault();
                             
@@ -276,7 +276,7 @@ namespace Renmetor.Helpers
                                 orden.precio = calculate.convertCurrency(orden.precio);
                                 orden.totalAmount = calculate.convertCurrency(orden.totalAmount);
                                 orden.lastPrice = calculate.convertCurrency(orden.lastPrice);
-                                orden.listPrice = calculate.convertCurrency(orden.precio).ToString();
+                                orden.listPrice = orden.precio.ToString();
                                 orden.currency = currency;
 
                                 calculate.offer(orden);

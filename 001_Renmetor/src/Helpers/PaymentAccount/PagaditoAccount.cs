@@ -19,7 +19,7 @@ namespace Renmetor.Helpers.PaymentAccount
         /// The transaction is started only when the connection code is PG1001. Otherwise the
         /// connection result is returned as is, so the caller sees its code.
         /// </summary>
-        public ResultPagadito GetFormPagadito(decimal amount, string detail, ResultPagadito connectModel)
+        public ResultPagadito GetFormPagadito(decimal amount, string detail, ResultPagadito connectModel, int redirects = 0)
         {
             try
             {
@@ -36,11 +36,11 @@ namespace Renmetor.Helpers.PaymentAccount
             catch (WebException wex)
             {
                 Crashes.TrackError(wex);
-                // A redirect response retries the same call recursively. Any other web error
+                // A redirect response retries the same call, at most three times. Any other web error
                 // yields an empty result.
-                if ((wex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Redirect)
+                if ((wex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Redirect && redirects < 3)
                 {
-                    return GetFormPagadito(amount, detail, connectModel);
+                    return GetFormPagadito(amount, detail, connectModel, redirects + 1);
                 }
                 else
                 {
@@ -49,7 +49,7 @@ namespace Renmetor.Helpers.PaymentAccount
 
             }
         }
-        public ResultStatusPagadito GetStatusPagadito(string token_trans)
+        public ResultStatusPagadito GetStatusPagadito(string token_trans, int redirects = 0)
         {
             try
             {
@@ -64,9 +64,9 @@ namespace Renmetor.Helpers.PaymentAccount
             catch (WebException wex)
             {
                 Crashes.TrackError(wex);
-                if ((wex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Redirect)
+                if ((wex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Redirect && redirects < 3)
                 {
-                    return GetStatusPagadito(token_trans);
+                    return GetStatusPagadito(token_trans, redirects + 1);
                 }
                 else
                 {
@@ -80,7 +80,7 @@ namespace Renmetor.Helpers.PaymentAccount
         /// The code and value of this result are what the transaction and status calls check and
         /// pass on.
         /// </summary>
-        public ResultPagadito getConnection()
+        public ResultPagadito getConnection(int redirects = 0)
         {
             try
             {
@@ -89,9 +89,9 @@ namespace Renmetor.Helpers.PaymentAccount
             catch (WebException wex)
             {
                 Crashes.TrackError(wex);
-                if ((wex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Redirect)
+                if ((wex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Redirect && redirects < 3)
                 {
-                    return getConnection();
+                    return getConnection(redirects + 1);
                 }
                 else
                 {

@@ -483,6 +483,8 @@ namespace Renmetor.PageModels.Ecommerce
                                 if (_Address != null)
                                 {
                                     _Address.Id = AddressSelected.Id;
+                                    _Address.isSelected = AddressSelected.isSelected;
+                                    ListAddress[ListAddress.IndexOf(AddressSelected)] = _Address;
                                     AddressSelected = _Address;
 
                                     db.Update(AddressSelected);

@@ -102,7 +102,7 @@ namespace Renmetor.PageModels.Ecommerce
                         conex = await cn.CheckConnect();
                         if (conex)
                         {
-                            string uri = "?username=" + userConnected.userName + "&pass=" + userConnected.password;
+                            string uri = "?username=" + Uri.EscapeDataString(userConnected.userName) + "&pass=" + Uri.EscapeDataString(userConnected.password);
                             var userLogin = await RestClient.Get<userLogin>("Suppliapi/Login/GetExistUserLogin" + uri,
                                                                             userConnected.userName, userConnected.password);
                             var existuser = db.ExistUser(userLogin.userLoginId);

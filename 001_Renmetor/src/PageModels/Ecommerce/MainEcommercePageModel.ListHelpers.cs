@@ -197,7 +197,7 @@ namespace Renmetor.PageModels.Ecommerce
 				productWs.precio = convert.convertCurrency(productWs.precio);
 				productWs.totalAmount = convert.convertCurrency(productWs.totalAmount);
 				productWs.lastPrice = convert.convertCurrency(productWs.lastPrice);
-				productWs.listPrice = convert.convertCurrency(productWs.precio).ToString();
+				productWs.listPrice = productWs.precio.ToString();
 				productWs.currency = stringSymbol;
 			}
 		}

@@ -255,7 +255,7 @@ namespace Renmetor.PageModels.Login
 
                     GetConfigCurrency();
 
-                    GetIntegrationConfig();
+                    await GetIntegrationConfig();
 
                     db.UpdateEcommerceUsers(user_array);
                     user.lastLoginDateTime = DateTime.Now;

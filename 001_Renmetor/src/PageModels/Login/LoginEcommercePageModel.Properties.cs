@@ -148,7 +148,7 @@ namespace Renmetor.PageModels.Login {
         /// <summary>
         /// Sincronizacion inteligente de los datos
         /// </summary>
-        async void GetIntegrationConfig() {
+        async Task GetIntegrationConfig() {
             try {
                 var synServer = new SyncServerModel();
 

@@ -179,7 +179,7 @@ namespace Renmetor.PageModels.Login
 
             GetConfigCurrency();
 
-            GetIntegrationConfig();
+            await GetIntegrationConfig();
 
             db.UpdateEcommerceUsers(searchEcommerce);
 

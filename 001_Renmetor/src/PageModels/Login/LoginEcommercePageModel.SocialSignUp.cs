@@ -107,7 +107,7 @@ namespace Renmetor.PageModels.Login
                             user1.contactId = postCustomer.contactId;
                             user1.userName = SocialAuth.User.Email;
                             user1.email = SocialAuth.User.Email;
-                            user1.password = "0";
+                            user1.password = Guid.NewGuid().ToString("N");
                             user1.password2 = "";
                             user1.iterations = 10002;
                             user1.confirmKey = "";
@@ -209,7 +209,7 @@ namespace Renmetor.PageModels.Login
                                 userConnected.lastLoginDateTime = local_user.lastLoginDateTime;
                                 userConnected.lastPasswordReset = local_user.lastPasswordReset;
                                 userConnected.modifyDateTime = local_user.modifyDateTime;
-                                userConnected.password = "0";
+                                userConnected.password = user1.password;
                                 userConnected.tenantId = user3.tenantId;
                                 userConnected.updatedById = local_user.updatedById;
                                 userConnected.userLoginId = local_user.userLoginId;

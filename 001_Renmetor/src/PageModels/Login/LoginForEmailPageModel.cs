@@ -393,7 +393,7 @@ namespace Renmetor.PageModels.Login
 
 										//Guarda la moneda que se utiliza en cada tenant y actualiza las tasas de cambios.
 										GetConfigCurrency();
-										GetIntegrationConfig();
+										await GetIntegrationConfig();
 										db.UpdateEcommerceUsers(info_usuario);
 										//Actualizar la ultima de vez que el usuario accedio al sistema.
 										user.lastLoginDateTime = DateTime.Now;
@@ -472,7 +472,7 @@ namespace Renmetor.PageModels.Login
 			}
 		}
 
-		async void GetIntegrationConfig()
+		async Task GetIntegrationConfig()
 		{
 			try
 			{

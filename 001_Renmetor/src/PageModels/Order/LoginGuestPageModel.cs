@@ -472,7 +472,7 @@ namespace Renmetor.PageModels.Order
                                             }
                                         }
 
-                                        GetIntegrationConfig();
+                                        await GetIntegrationConfig();
 
                                         db.UpdateEcommerceUsers(result);
 
@@ -602,7 +602,7 @@ namespace Renmetor.PageModels.Order
 
         }
 
-        async void GetIntegrationConfig()
+        async Task GetIntegrationConfig()
         {
             try
             {
@@ -756,7 +756,7 @@ namespace Renmetor.PageModels.Order
                 newLoginClient.contactId = newUser.contactId;
                 newLoginClient.userName = SocialAuth.User.Email;
                 newLoginClient.email = SocialAuth.User.Email;
-                newLoginClient.password = "0";
+                newLoginClient.password = Guid.NewGuid().ToString("N");
                 newLoginClient.password2 = "";
                 newLoginClient.iterations = 10002;
                 newLoginClient.confirmKey = "";

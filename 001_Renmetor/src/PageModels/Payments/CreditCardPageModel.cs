@@ -582,14 +582,14 @@ namespace Renmetor.PageModels.Payments
           {
             cardNumber = CardNumber,
             expiredDate = CardExpirationDate,
-            cvv = CardCvv
+            cvv = null // the security code is never kept
           });
         }
         else
         {
           card.cardNumber = CardNumber;
           card.expiredDate = CardExpirationDate;
-          card.cvv = CardCvv;
+          card.cvv = null;
           db.Update<CreditCard>(card);
         }
       }

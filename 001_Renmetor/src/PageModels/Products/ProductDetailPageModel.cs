@@ -1126,6 +1126,7 @@ namespace Renmetor.PageModels.Products
                 validate.CompleteList(product);
                 listCategoryOne = new ObservableCollection<Orden>(orderInfo.ProductList.Where(a => a.cantidad > 0));
                 balance = promotion.calcularBalance(listCategoryOne);
+                shoppingCarItem = ShoppingCarItem();
                 if (cantidad == 0)
                 {
                     minus = "minusGray";
