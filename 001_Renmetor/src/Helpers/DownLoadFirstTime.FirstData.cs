@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace Renmetor.Helpers {
-    public class DownLoadFirstTime : BasePageModel {
+    public partial class DownLoadFirstTime : BasePageModel {
         public async Task<bool> DownloadFirstData(Label progresslb, ProgressBar progressBar, Modelo.UserLog userConnected) {
             Utility.FirstDownLoadCompleted = false;
             Utility.FirstDownLoadError = false;

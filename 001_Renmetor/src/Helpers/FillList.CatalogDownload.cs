@@ -237,7 +237,7 @@ namespace Renmetor.Helpers
                                         }
                                         else
                                         {
-                                            orden.precio = Math.Round(orden.precio * Convert.ToDecimal(item.baseUmSize), 5); ;
+                                            orden.precio = Math.Round(orden.precio, 5); ;
                                             orden.listPrice = Math.Round(orden.precio, 5).ToString();
                                         }
                                         

@@ -1194,7 +1194,7 @@ namespace Renmetor.PageModels.Products
                                 }
                                 else
                                 {
-                                    product.precio = product.precio * Convert.ToDecimal(product.baseUmSize);
+                                    product.precio = product.precio * Convert.ToDecimal(product.baseUmSize > 0 ? product.baseUmSize : 1);
                                     product.listPrice = product.precio.ToString();
                                 }
                                 product.baseItemUMId = um.itemUMId;

@@ -1652,7 +1652,7 @@ namespace Renmetor.PageModels.Tablet
                                     }
                                     else
                                     {
-                                        product.precio = product.precio * Convert.ToDecimal(product.baseUmSize);
+                                        product.precio = product.precio * Convert.ToDecimal(product.baseUmSize > 0 ? product.baseUmSize : 1);
                                         product.listPrice = product.precio.ToString();
                                     }
 

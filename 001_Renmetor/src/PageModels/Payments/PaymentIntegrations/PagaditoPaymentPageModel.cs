@@ -351,6 +351,9 @@ namespace Renmetor.PageModels.Payments.PaymentIntegrations
                 string valorString = urlResult[1];
                 PagaditoAccount pagadito = new PagaditoAccount();
                 ResultStatusPagadito statusPagadito = pagadito.GetStatusPagadito(valorString);
+                // No status (the lookup failed): the payment is unknown, not unpaid, so the order stays.
+                if (statusPagadito.value == null)
+                    throw new System.Net.WebException(statusPagadito.message);
 
                 if (statusPagadito.value != null && !string.IsNullOrEmpty(statusPagadito.value.status) && statusPagadito.value.status.Equals("COMPLETED"))
                     return true;
@@ -359,7 +362,7 @@ namespace Renmetor.PageModels.Payments.PaymentIntegrations
             }
             catch (Exception ex)
             {
-                return false;
+                throw;
             }
 
         }
