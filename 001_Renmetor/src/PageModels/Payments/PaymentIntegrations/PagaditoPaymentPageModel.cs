@@ -345,26 +345,19 @@ namespace Renmetor.PageModels.Payments.PaymentIntegrations
 
         public bool isCompletePayment(ResultPagadito connectModel)
         {
-            try
-            {
-                string[] urlResult = ((UrlWebViewSource)webView_pagadito.Source).Url.Split('&').Where(a => a.Contains("?")).FirstOrDefault().Split('=');
-                string valorString = urlResult[1];
-                PagaditoAccount pagadito = new PagaditoAccount();
-                ResultStatusPagadito statusPagadito = pagadito.GetStatusPagadito(valorString);
-                // No status (the lookup failed): the payment is unknown, not unpaid, so the order stays.
-                if (statusPagadito.value == null)
-                    throw new System.Net.WebException(statusPagadito.message);
+            // A lookup that throws or gives no status leaves the payment unknown, not unpaid: the
+            // exception goes to the exit command, which keeps the order.
+            string[] urlResult = ((UrlWebViewSource)webView_pagadito.Source).Url.Split('&').Where(a => a.Contains("?")).FirstOrDefault().Split('=');
+            string valorString = urlResult[1];
+            PagaditoAccount pagadito = new PagaditoAccount();
+            ResultStatusPagadito statusPagadito = pagadito.GetStatusPagadito(valorString);
+            if (statusPagadito.value == null)
+                throw new System.Net.WebException(statusPagadito.message);
 
-                if (statusPagadito.value != null && !string.IsNullOrEmpty(statusPagadito.value.status) && statusPagadito.value.status.Equals("COMPLETED"))
-                    return true;
-                else
-                    return false;
-            }
-            catch (Exception ex)
-            {
-                throw;
-            }
-
+            if (!string.IsNullOrEmpty(statusPagadito.value.status) && statusPagadito.value.status.Equals("COMPLETED"))
+                return true;
+            else
+                return false;
         }
         #endregion
     }
